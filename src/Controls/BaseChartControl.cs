@@ -1,0 +1,26 @@
+using System.Windows;
+using BoardConnection;
+using BoardSharedStructures;
+using BoardUILibrary;
+using BoardUILibrary.ViewModels;
+using DevExpress.Xpf.Core;
+using BoardSharedStructures.Utilities;
+
+namespace BoardToolbox.Controls
+{
+    public class BaseChartControl : BoardToolboxControlWithLayout
+    {
+        public override Layout GetDefaultLayout()
+        {
+            // With no owning screen the chart layout gets a null database instead of throwing.
+            return new ChartLayout(OwnerScreenObj == null ? null : OwnerScreenObj.DefaultDatabase);
+        }
+
+        /// <summary>
+        /// Intentionally empty: visitors walking the toolbox skip this control.
+        /// </summary>
+        public override void Accept(IBoardToolboxVisitor visitor)
+        {
+        }
+    }
+}

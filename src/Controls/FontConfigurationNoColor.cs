@@ -1,0 +1,42 @@
+using ActiproSoftware.ComponentModel;
+using ActiproSoftware.Windows.Controls.Ribbon;
+using ActiproSoftware.Windows.Controls.Ribbon.Controls;
+using ActiproSoftware.Windows.Controls.Ribbon.Input;
+using BoardProcedures;
+using BoardSharedStructures;
+using BoardSilverlightSharedStructures;
+using BoardUILibrary.EditableGrids.EditableGrid;
+using BoardClientLibrary;
+using BoardLibrary;
+using BoardToolbox.Toolboxes;
+using BoardUILibrary.Colors;
+using BoardUtilities.Controls;
+using BoardUtilities.Globalization;
+using Infragistics.Controls.Charts;
+using Infragistics.Controls.Gauges;
+using Microsoft.CSharp.RuntimeBinder;
+using MitsuControls;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace BoardToolbox.Controls
+{
+    /// <summary>
+    /// This class is used for all controls that does not have colors in the font.
+    /// In the constructor should pass false, it is do not display color options.
+    /// </summary>
+    public class FontConfigurationNoColor:FontConfiguration
+    {
+        /// <summary>
+        /// Passing false to the base constructor is the only thing this class adds. It hides the
+        /// colour options, so use this type for any control whose font has no colour settings.
+        /// Every other font behaviour comes from FontConfiguration unchanged.
+        /// </summary>
+        public FontConfigurationNoColor() : base(false)
+        {
+
+        }
+
+
+    }
+}

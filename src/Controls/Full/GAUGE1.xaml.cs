@@ -1,0 +1,88 @@
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+
+namespace BoardToolbox.Controls.Full
+{
+
+    /// <summary>
+    /// Interaction logic for GAUGE1.xaml
+    /// </summary>
+    public partial class GAUGE1 : AbstractGauge, IColorableGauge
+    {
+
+        /// <summary>
+        /// Needle sweep in degrees: 290 in all, symmetric about 0 (straight up).
+        /// </summary>
+        private static readonly double GAUGEMIN = -145;
+        private static readonly double GAUGEMAX = 145;
+        public GAUGE1()
+        {
+            InitializeComponent();
+            GaugeTitle.Text = string.Empty;
+        }
+
+
+        protected override void DrawSpecificGauge(CockpitControl control, BoardSharedStructures.Block block, bool disableAnimation, Brush gaugeColor, Brush foreground, FontFamily fontfamily, FontStyle fontstyle, double fontsize, FontWeight fontweight)
+        {
+            this.GaugeTitle.FontFamily = fontfamily;
+            this.GaugeTitle.FontSize = fontsize;
+            this.GaugeTitle.FontStyle = fontstyle;
+            this.GaugeTitle.Foreground = foreground;
+            this.GaugeTitle.FontWeight = fontweight;
+
+            if (gaugeColor != null)
+            {
+                // A null colour keeps the fill set in XAML, which is what "restore default" relies
+                // on.
+                this.sfondo.Fill = gaugeColor;
+            }
+            this.GaugeTitle.Text = Title;
+             DoubleAnimation anim = new DoubleAnimation();
+            // Values outside Min..Max pin the needle to the ends instead of going past the dial.
+            if (this._value < Min)
+            {
+
+                anim.To = GAUGEMIN;
+            }
+            else if (this._value > Max)
+            {
+                anim.To = GAUGEMAX;
+            }
+            else
+            {
+                // The value is shifted so Min maps to -145 and Max to +145. For example, Min 10,
+                // Max 30 and value 20 give perc 0.5 and an angle of 0.
+                anim.To = ValueConverter(this._value-Min, Max-Min, GAUGEMAX, GAUGEMIN);
+            }
+            // The needle starts from the end that matches the dial's direction. The angle is set
+            // first so that a non-animated draw also begins there.
+            if (!_reverse)
+            {
+                GaugeTransform.Angle = GAUGEMIN;
+                anim.From = (GAUGEMIN);
+
+            }
+            else
+            {
+                GaugeTransform.Angle = GAUGEMAX;
+                anim.From = (GAUGEMAX);
+
+            }
+            if (!disableAnimation)
+            {
+                GaugeTransform.BeginAnimation(RotateTransform.AngleProperty, anim);
+
+            }
+            else
+            {
+                // Setting the angle directly does not clear an animation started by an earlier
+                // draw on the same transform.
+                GaugeTransform.Angle = (double)anim.To;
+            }
+           
+        }
+
+       
+    }
+}

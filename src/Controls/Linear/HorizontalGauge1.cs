@@ -1,0 +1,116 @@
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows;
+using System.Windows.Shapes;
+using BoardUtilities;
+using BoardSilverlightSharedStructures;
+using BoardClientLibrary;
+using ActiproSoftware.Windows.Controls.Ribbon;
+
+namespace BoardToolbox.Controls.Linear
+{
+    public partial class HorizontalGauge1 : AbstractGauge, IColorableGauge
+    {
+        /// <summary>
+        /// Bar length in pixels at the empty end of the track; values below Min are clamped here.
+        /// </summary>
+        private static readonly double GAUGEMIN = 0;
+        /// <summary>
+        /// Bar length in pixels when full; values above Max are clamped here.
+        /// </summary>
+        private static readonly double GAUGEMAX = 156;
+
+        public HorizontalGauge1()
+        {
+            InitializeComponent();
+            GaugeTitle.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Scales a value already offset by Min onto 0..GAUGEMAX, e.g. Min 0, Max 200, value 50
+        /// gives 50 / 200 * 156 = 39 pixels. The GAUGEMIN parameter is not used.
+        /// </summary>
+        private double CalculateValue(double value, double maxValue, double GAUGEMAX, double GAUGEMIN)
+        {
+            return value / maxValue * GAUGEMAX;
+        }
+
+        protected override void DrawSpecificGauge(CockpitControl control, BoardSharedStructures.Block block, bool disableAnimation, Brush gaugeColor, Brush foreground, FontFamily fontfamily, FontStyle fontstyle, double fontsize, FontWeight fontweight)
+        {
+            GaugeTitle.FontFamily = fontfamily;
+            GaugeTitle.FontSize = fontsize;
+            GaugeTitle.FontStyle = fontstyle;
+            GaugeTitle.Foreground = foreground;
+            GaugeTitle.FontWeight = fontweight;
+
+            // Applica colore gauge
+            if (gaugeColor != null)
+            {
+                sfondo.Fill = gaugeColor;
+            }
+
+            // Visualizzazione titolo gauge
+            GaugeTitle.Text = Title;
+
+            // shape animation
+            DoubleAnimation animation;
+
+            // Calculate gange value
+            animation = new DoubleAnimation();
+            // Out-of-range values pin the bar to an end, so the width never goes negative or past
+            // the track.
+            if (this._value < Min)
+            {
+                animation.To = GAUGEMIN;
+            }
+            else if (this._value > Max)
+            {
+                animation.To = GAUGEMAX;
+            }
+            else
+            {
+                // When Max equals Min this divides by zero and yields NaN or infinity.
+                animation.To = CalculateValue((this._value - Min), (Max - Min), GAUGEMAX, GAUGEMIN);
+            }
+
+            // Shape to animate
+            Shape shapeToAnimate;
+
+            // Normal gauge?
+            if (_reverse)
+            {
+                // Exactly one of the two bar-and-gradient pairs is visible; the chosen pair is the
+                // only shape whose width changes.
+                animation.From = GAUGEMIN;
+                GaugeTransform_Reverse.Visibility = Visibility.Hidden;
+                ReverseGradient.Visibility = Visibility.Hidden;
+                GaugeTransform.Visibility = Visibility.Visible;
+                NormalGradient.Visibility = Visibility.Visible;
+                shapeToAnimate = GaugeTransform;
+            }
+            else
+            {
+                // This branch starts the animation from the full width, so the bar shrinks towards
+                // the target.
+                animation.From = GAUGEMAX;
+                GaugeTransform_Reverse.Visibility = Visibility.Visible;
+                ReverseGradient.Visibility = Visibility.Visible;
+                GaugeTransform.Visibility = Visibility.Hidden;
+                NormalGradient.Visibility = Visibility.Hidden;
+                shapeToAnimate = GaugeTransform_Reverse;
+            }
+
+            // Do animation
+            if (!disableAnimation)
+            {
+                shapeToAnimate.BeginAnimation(WidthProperty, animation);
+            }
+            else
+            {
+                // With animation off, the final width is written directly so the bar jumps
+                // straight to the target.
+                shapeToAnimate.Width = animation.To.Value;
+            }
+        }
+    }
+}

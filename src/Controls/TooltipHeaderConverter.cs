@@ -1,0 +1,71 @@
+using System;
+using System.Windows.Data;
+using Telerik.Charting;
+using Telerik.Windows.Controls.ChartView;
+
+namespace BoardToolbox.Controls
+{
+    /// <summary>
+    /// Converter for the tooltip header
+    /// </summary>
+    public class TooltipHeaderConverter : BaseConverter<TooltipHeaderConverter>, IValueConverter
+    {
+        /// <summary>
+        /// Converts the values
+        /// </summary>
+        /// <param name="value">The value.</param>
+        /// <param name="targetType">Type of the target.</param>
+        /// <param name="parameter">The parameter.</param>
+        /// <param name="culture">The culture.</param>
+        /// <returns>A custom content of the tooltip</returns>
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // A value that is null or not a DataPoint gives an empty header, not an exception.
+            var dataPoint = value as DataPoint;
+            if (dataPoint == null)
+            {
+                return string.Empty;
+            }
+
+            var cdp = dataPoint.DataItem as BoardCategoricalDataPoint;
+            // The point's Parent is cast without a check, so a point that has no ChartNode parent
+            // throws here, while a parent whose presenter is not a ChartSeries gives an empty
+            // header.
+            var chartSeries = ((ChartNode)dataPoint.Parent).Presenter as ChartSeries;
+            if (chartSeries == null)
+            {
+                return string.Empty;
+            }
+
+            // The header function is read from the view model set as the series' DataContext. A
+            // series bound to anything else shows no header.
+            var series = chartSeries.DataContext as BoardSeriesViewModel;
+            if (series == null)
+            {
+                return string.Empty;
+            }
+
+            if (series.TooltipHeaderFunction != null)
+            {
+                // cdp is null when the point's DataItem is not a BoardCategoricalDataPoint, and
+                // the header function must then cope with null.
+                return series.TooltipHeaderFunction(cdp);
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Converts the back.
+        /// </summary>
+        /// <param name="value">The value.</param>
+        /// <param name="targetType">Type of the target.</param>
+        /// <param name="parameter">The parameter.</param>
+        /// <param name="culture">The culture.</param>
+        /// <returns>The original</returns>
+        /// <exception cref="System.NotImplementedException"></exception>
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using BoardClientLibrary;
+using BoardSharedStructures.BoardClasses;
+using BoardServerInterface;
+using BoardSharedStructures;
+using PresenterNameSpace;
+using System;
+using System.Windows.Threading;
+using Mitsubishi.BMCALibrary;
+using System.Windows.Controls.Primitives;
+using BoardSharedStructures.BoardClasses.Extensions;
+using Environment = BoardSharedStructures.Environment;
+using BoardClientLibrary.Events;
+using BoardSharedStructures.BoardClasses.Model;
+
+namespace BoardToolbox.Controls
+{
+    /// <summary>
+    /// Filtering is handed to a caller-supplied callback instead of being done by the base combo
+    /// box.
+    /// </summary>
+    public class TunerAutocompleteComboBox : AutocompleteComboBox
+    {
+        public delegate void FilterDelegate(string filterText);
+
+        FilterDelegate m_filterCallback;
+
+        public FilterDelegate FilterCallback
+        {
+            get { return m_filterCallback; }
+            set { m_filterCallback = value; }
+        }
+
+        /// <summary>
+        /// With no callback assigned, typing filters nothing.
+        /// </summary>
+        protected override void Filter(string filterText)
+        {
+            if(FilterCallback != null)
+                FilterCallback(filterText);
+        }
+    }
+}
