@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardBaseClasses
+{
+    public class BoardContext
+    {
+    }
+}

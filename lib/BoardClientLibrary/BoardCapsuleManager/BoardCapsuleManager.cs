@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardCapsuleManager
+{
+    public static class BoardCapsuleManager
+    {
+    }
+}

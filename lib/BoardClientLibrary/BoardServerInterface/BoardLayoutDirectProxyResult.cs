@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardServerInterface
+{
+    public class BoardLayoutDirectProxyResult
+    {
+    }
+}

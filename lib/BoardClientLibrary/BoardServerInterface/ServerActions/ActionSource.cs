@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardServerInterface.ServerActions
+{
+    public class ActionSource
+    {
+    }
+}

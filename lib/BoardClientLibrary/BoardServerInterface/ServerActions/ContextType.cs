@@ -1,0 +1,10 @@
+using System;
+
+namespace BoardServerInterface.ServerActions
+{
+    public enum ContextType
+    {
+        BoardSelectorControlWindow,
+        Viewer,
+    }
+}

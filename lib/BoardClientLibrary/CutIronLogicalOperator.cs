@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardClientLibrary
+{
+    public class CutIronLogicalOperator
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardClientLibrary
+{
+    public static class CutIronUtils
+    {
+    }
+}

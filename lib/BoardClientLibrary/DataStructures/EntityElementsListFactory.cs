@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardClientLibrary.DataStructures
+{
+    public class EntityElementsListFactory
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace LayoutAnalysis
+{
+    public static class LayoutAnalysis
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardClientLibrary.ToolboxControls.Dataview
+{
+    public class CompareMode
+    {
+    }
+}

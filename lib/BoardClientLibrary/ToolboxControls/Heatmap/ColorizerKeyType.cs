@@ -1,0 +1,10 @@
+using System;
+
+namespace BoardClientLibrary.ToolboxControls.Heatmap
+{
+    public enum ColorizerKeyType
+    {
+        DiscreteInterval,
+        Categories,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardClientLibrary.ToolboxControls.Heatmap
+{
+    public static class ColorizersHelper
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace BoardClientLibrary
+{
+    public enum TransparentImageButton
+    {
+        VisibilityProperty,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardClientLibrary.Utilities
+{
+    public class BoardDesaturationColorizer
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace ViewModelUtils
+{
+    public class FontChangedMessage
+    {
+    }
+}

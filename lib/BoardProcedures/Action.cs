@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardProcedures
+{
+    public class Action
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardWindows.BoardProcedures
+{
+    public class PagerTriggerControl
+    {
+    }
+}

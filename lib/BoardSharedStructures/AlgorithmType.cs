@@ -1,0 +1,10 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum AlgorithmType
+    {
+        ImageFromValues,
+        BinaryImage,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum BlockAppearance
+    {
+        Keys,
+        AsCheckboxY,
+        DropDown,
+        Button,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardSilverlightSharedStructures
+{
+    public interface IBoardDataViewControl
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum ColumnTypeEnum
+    {
+        Binary,
+        Date,
+        Number,
+        Text,
+        CubeData,
+        CaptionColumns,
+        Actual,
+        String,
+        EntityRelationship,
+        File,
+        Note,
+        PartialNumber,
+        BinaryHeader,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum DataCellLTVGenum
+    {
+        Value,
+        GrandTotal,
+        Total,
+        Description,
+    }
+}

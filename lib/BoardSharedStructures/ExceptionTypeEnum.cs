@@ -1,0 +1,14 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum ExceptionTypeEnum
+    {
+        Ok,
+        CLIENT,
+        Major,
+        MenuStructureProblem,
+        Critical,
+        PageDropped,
+    }
+}

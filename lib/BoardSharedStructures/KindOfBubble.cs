@@ -1,0 +1,11 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum KindOfBubble
+    {
+        Normal,
+        NoText,
+        Simple,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public class MapObjectInfo
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum NodeType
+    {
+        SiteMapScreen,
+        SiteMapCapsule,
+        singlecapsule,
+        Screen,
+        Chart,
+    }
+}

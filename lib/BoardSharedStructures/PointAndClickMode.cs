@@ -1,0 +1,16 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum PointAndClickMode
+    {
+        None,
+        TextCubeBlock,
+        AlgorithmBlock,
+        DeepestEntityLevel,
+        pointAndClick,
+        pointAndClickNoLink,
+        Cube,
+        TextBlock,
+    }
+}

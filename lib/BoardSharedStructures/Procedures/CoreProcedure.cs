@@ -1,0 +1,8 @@
+using System;
+
+namespace Procedures
+{
+    public class CoreProcedure
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum ResetMode
+    {
+        FullReset,
+        KeepSimulatedChanges,
+        RemoveSimulatedCells,
+        ClearAll,
+        ChangesResetOnly,
+    }
+}

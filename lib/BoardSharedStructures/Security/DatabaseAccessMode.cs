@@ -1,0 +1,11 @@
+using System;
+
+namespace BoardSharedStructures.Security
+{
+    public enum DatabaseAccessMode
+    {
+        ReadOnly,
+        ReadWrite,
+        None,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace BoardSharedStructures.Security
+{
+    public enum LicenseType
+    {
+        Regular,
+        Designer,
+        Administrator,
+        Power,
+        DataEntry,
+        Full,
+        LitePlus,
+        Summit,
+    }
+}

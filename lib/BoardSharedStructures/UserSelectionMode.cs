@@ -1,0 +1,9 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum UserSelectionMode
+    {
+        Indexes,
+    }
+}

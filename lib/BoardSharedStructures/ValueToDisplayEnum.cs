@@ -1,0 +1,15 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    public enum ValueToDisplayEnum
+    {
+        LayoutParameterCube,
+        ValueCube,
+        VisibilityType,
+        OpacityType,
+        EnabledType,
+        LayoutValue,
+        None,
+    }
+}

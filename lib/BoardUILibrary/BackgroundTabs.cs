@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardUILibrary
+{
+    public static class BackgroundTabs
+    {
+    }
+}

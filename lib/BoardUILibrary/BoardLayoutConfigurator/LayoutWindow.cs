@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardLayoutConfigurator
+{
+    public class LayoutWindow
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardSelectionConfigurator
+{
+    public class SelectionConfigurationWindow
+    {
+    }
+}

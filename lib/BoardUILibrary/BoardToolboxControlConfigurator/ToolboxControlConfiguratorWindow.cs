@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardToolboxControlConfigurator
+{
+    public class ToolboxControlConfiguratorWindow
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardUIElements
+{
+    public class MessageBoxIcon
+    {
+    }
+}

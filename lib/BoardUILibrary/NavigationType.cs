@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardUILibrary
+{
+    public enum NavigationType
+    {
+        Folder,
+        Item,
+        FIRSTLEVEL,
+        container,
+    }
+}

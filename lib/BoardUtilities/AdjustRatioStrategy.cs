@@ -1,0 +1,9 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum AdjustRatioStrategy
+    {
+        None,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum AlgoTypeEnum
+    {
+        Text,
+        Boolean,
+        Date,
+        Image,
+    }
+}

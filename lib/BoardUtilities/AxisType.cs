@@ -1,0 +1,10 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum AxisType
+    {
+        PrimaryX,
+        SecondaryX,
+    }
+}

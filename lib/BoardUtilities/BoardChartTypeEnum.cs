@@ -1,0 +1,22 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum BoardChartTypeEnum
+    {
+        BarChart,
+        ColumnChart,
+        DoughnutChart,
+        GanttChart,
+        HiLoChart,
+        LineChart,
+        PieChart,
+        RadarChart,
+        RangeColumn,
+        AreaColumnChart,
+        AreaLineChart,
+        AreaChart,
+        StackBarChart,
+        StackLineChart,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum BoardMessageBoxImageEnum
+    {
+        Warning,
+        Exclamation,
+        Information,
+    }
+}

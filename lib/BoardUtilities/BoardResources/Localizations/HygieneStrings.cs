@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardResources.Localizations
+{
+    public class HygieneStrings
+    {
+    }
+}

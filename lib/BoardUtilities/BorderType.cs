@@ -1,0 +1,13 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum BorderType
+    {
+        None,
+        AsHeader,
+        Normal,
+        CustomBorders,
+        VerticalOnly,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum CrosshairVisibilityTypes
+    {
+        None,
+        Horizontal,
+        Vertical,
+        Both,
+    }
+}

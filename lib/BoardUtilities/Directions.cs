@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum Directions
+    {
+        Left,
+        Right,
+        Up,
+        Down,
+    }
+}

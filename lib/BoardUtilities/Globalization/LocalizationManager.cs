@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardUtilities.Globalization
+{
+    public class LocalizationManager
+    {
+    }
+}

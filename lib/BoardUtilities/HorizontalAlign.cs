@@ -1,0 +1,10 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum HorizontalAlign
+    {
+        Left,
+        Center,
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum IntervalsType
+    {
+        Month,
+        Year,
+        Quarter,
+        Week,
+        Day,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardUtilities
+{
+    public class IsFormattingSettingAttribute : Attribute
+    {
+    }
+}

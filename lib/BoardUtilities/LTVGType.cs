@@ -1,0 +1,10 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum LTVGType
+    {
+        TOTAL,
+        TOTAL_TTLCOLUMNS,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum MarkerTypes
+    {
+        None,
+        Square,
+        Diamond,
+        Triangle,
+        Circle,
+        Star,
+        Hexagon,
+        Ring,
+    }
+}

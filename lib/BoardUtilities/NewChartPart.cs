@@ -1,0 +1,11 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum NewChartPart
+    {
+        ChartUI,
+        Legend,
+        Title,
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace BoardUtilities
+{
+    public delegate void ObjectDeletedDelegate(object sender);
+}

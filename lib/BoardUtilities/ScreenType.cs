@@ -1,0 +1,20 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum ScreenType
+    {
+        Template,
+        Mask,
+        Normal,
+        Screen,
+        Bp,
+        Onl,
+        CoreScreen,
+        AnalyticsScreen,
+        Classic,
+        Mapping,
+        Viewer,
+        Wz,
+    }
+}

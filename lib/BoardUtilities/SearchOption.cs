@@ -1,0 +1,16 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum SearchOption
+    {
+        BeginsWith,
+        ANYWHERE,
+        ActiveDB,
+        AllRecords,
+        Anywhere,
+        All,
+        AllInformations,
+        LightMembers,
+    }
+}

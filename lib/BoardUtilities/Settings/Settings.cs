@@ -1,0 +1,8 @@
+using System;
+
+namespace BoardUtilities.Settings
+{
+    public class Settings
+    {
+    }
+}

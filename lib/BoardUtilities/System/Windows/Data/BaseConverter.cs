@@ -1,0 +1,8 @@
+using System;
+
+namespace System.Windows.Data
+{
+    public class BaseConverter<T>
+    {
+    }
+}

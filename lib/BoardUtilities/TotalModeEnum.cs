@@ -1,0 +1,12 @@
+using System;
+
+namespace BoardUtilities
+{
+    public enum TotalModeEnum
+    {
+        NoEdit,
+        LinkedToTopMost,
+        Sum,
+        Max,
+    }
+}
