@@ -3,6 +3,7 @@ using System.Windows;
 using BoardToolbox.Controls;
 using BoardToolbox.Controls.DXGrid;
 using BoardSharedStructures;
+using DravaBex.Controls;
 
 namespace BoardToolbox
 {

@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using BoardClientLibrary;
 using BoardSharedStructures;
+using BoardToolbox.Controls;
 
 namespace BoardToolbox
 {

@@ -20,6 +20,7 @@ namespace BoardToolbox
     using BoardUtilities;
     using BoardUtilities.Globalization;
     using ActiproSoftware.Windows.Controls.Ribbon.Controls;
+    using DravaBex.Controls;
     using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
     using ContextMenu = ActiproSoftware.Windows.Controls.Ribbon.Controls.ContextMenu;
     using Menu = ActiproSoftware.Windows.Controls.Ribbon.Controls.Menu;

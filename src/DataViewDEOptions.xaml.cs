@@ -12,6 +12,7 @@ using BoardSharedStructures.BoardBaseClasses;
 using BoardWindows.BoardProcedures;
 using BoardBaseClasses;
 using BoardUILibrary;
+using BoardToolbox.Controls;
 
 
 namespace BoardToolbox

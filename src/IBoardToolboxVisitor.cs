@@ -8,6 +8,7 @@ using BoardServerInterface;
 namespace BoardToolbox
 {
     using Controls;
+    using DravaBex.Controls;
     /// <summary>
     /// Double dispatch over toolbox controls: each control calls the overload for its own type, so
     /// adding a control type means adding an overload here and implementing it in every visitor.

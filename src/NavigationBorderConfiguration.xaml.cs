@@ -7,6 +7,7 @@ using BoardSharedStructures;
 using BoardUILibrary;
 using System.Reflection;
 using BoardBaseClasses;
+using BoardToolbox.Controls;
 
 namespace BoardToolbox
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Markup;
-using BoardBaseClasses = BoardSharedStructures.BoardBaseClasses;
 using System;
 using System.ComponentModel;
 using System.Timers;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Xml.Serialization;
 using BoardSharedStructures;
 using BoardUtilities.Globalization;
-using BoardBaseClasses = BoardSharedStructures.BoardBaseClasses;
 
 namespace BoardToolbox
 {

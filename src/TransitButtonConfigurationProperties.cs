@@ -5,6 +5,7 @@ using BoardToolbox;
 using BoardToolbox.Procedures;
 using BoardUtilities;
 using BoardUtilities.Globalization;
+using BoardToolbox.Controls;
 
 // ReSharper disable once CheckNamespace
 namespace BoardToolbox

@@ -5,6 +5,7 @@ using BoardSilverlightSharedStructures;
 using BoardToolbox;
 using BoardUtilities;
 using BoardUtilities.Globalization;
+using BoardToolbox.Controls;
 
 // ReSharper disable once CheckNamespace
 namespace BoardToolbox

@@ -15,6 +15,7 @@ using BoardToolbox.Controls.ImageCacheDownloader;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using Infragistics.Windows.Chart;
+using DravaBex.Controls;
 
 #endregion
 

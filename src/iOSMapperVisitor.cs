@@ -4,6 +4,7 @@ using BoardSharedStructures;
 using BoardToolbox.Controls;
 using BoardToolbox.Controls.DXGrid;
 using BoardUtilities;
+using DravaBex.Controls;
 
 namespace BoardToolbox
 {

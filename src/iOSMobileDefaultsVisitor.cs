@@ -1,6 +1,7 @@
 using BoardToolbox.Controls;
 using System.Windows.Media;
 using BoardSharedStructures;
+using DravaBex.Controls;
 
 namespace BoardToolbox
 {

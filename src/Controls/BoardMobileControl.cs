@@ -15,6 +15,7 @@ using BoardUILibrary.QueryStringControl;
 using BoardBaseClasses;
 using BoardUILibrary.Services;
 using System.Web;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

@@ -18,6 +18,7 @@ using BoardServerInterface;
 using BoardSharedStructures;
 using BoardUtilities;
 using BoardUtilities.Globalization;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

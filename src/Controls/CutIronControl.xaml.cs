@@ -18,6 +18,7 @@ using BoardToolbox.Controls;
 using BoardClientLibrary.Utilities;
 using BoardSharedStructures.PackageArguments;
 using System.Windows.Data;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

@@ -9,6 +9,7 @@ using BoardSilverlightSharedStructures;
 using LayoutAnalysis;
 using BoardClientLibrary.Extensions;
 using Serialization;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

@@ -5,7 +5,6 @@ using BoardSharedStructures.BoardBaseClasses;
 using Utilities = BoardUtilities;
 using Language = BoardUtilities.Globalization;
 
-using BoardBaseClasses = BoardSharedStructures.BoardBaseClasses;
 using BoardUILibrary;
 
 

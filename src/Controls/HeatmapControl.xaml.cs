@@ -23,8 +23,8 @@ using BoardUtilities.Globalization;
 using GalaSoft.MvvmLight.Command;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.HeatMap;
-using BoardBaseClasses = BoardSharedStructures.BoardBaseClasses.BoardBaseClasses;
 using System.ComponentModel;
+using BoardToolbox.BoardToolboxControls.HeatmapControl.LayoutWinCustomization;
 
 namespace BoardToolbox.Controls
 {

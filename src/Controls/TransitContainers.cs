@@ -5,6 +5,7 @@ using BoardToolbox.Controls;
 using BoardUtilities;
 using BoardSharedStructures;
 using System.Runtime.Serialization;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

@@ -5,6 +5,7 @@ using System.Windows;
 using BoardSharedStructures;
 using System.Runtime.Serialization;
 using BoardServerInterface;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

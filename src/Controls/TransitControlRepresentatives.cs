@@ -15,6 +15,7 @@ using Telerik.Windows.Controls.Map.TileServices;
 
 
 using System.Reflection;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Controls
 {

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using BoardBaseClasses = BoardSharedStructures.BoardBaseClasses;
 using BoardSharedStructures;
 using BoardUtilities;
 

@@ -11,6 +11,7 @@ namespace DravaBex.Controls
     using BoardSilverlightSharedStructures;
     using BoardUI.Common;
     using BoardUtilities;
+    using BoardToolbox.Controls;
 
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using BoardUtilities;
 using System.ComponentModel;
+using BoardToolbox.Controls;
 
 namespace DravaBex.Controls
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Data;
 using System.Globalization;
+using BoardToolbox.Controls;
 
 namespace DravaBex.Controls
 {

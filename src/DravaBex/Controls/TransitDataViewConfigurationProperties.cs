@@ -6,6 +6,7 @@ using BoardUtilities;
 namespace DravaBex.Controls
 {
     using BoardSharedStructures;
+    using BoardToolbox.Controls;
 
     /// <summary>
     /// Serializable copy of the data view's display settings for remote clients.

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using BoardUtilities;
 using BoardSharedStructures.BoardBaseClasses;
+using BoardToolbox.Controls;
 
 namespace DravaBex.Controls
 {

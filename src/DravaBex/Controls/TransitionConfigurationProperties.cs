@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Media;
 using BoardUtilities;
 using System.ComponentModel;
+using BoardToolbox.Controls;
 
 namespace DravaBex.Controls
 {

@@ -12,6 +12,7 @@ using System.Windows.Input;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using System.ComponentModel;
+using BoardToolbox.Controls;
 
 namespace DravaBex.Controls
 {

@@ -30,6 +30,7 @@ using BoardUIControlsSilverlight.Legend;
 
 using BoardUtilities;
 using BoardUtilities.Globalization;
+using BoardToolbox.Controls;
 
 #endregion
 

@@ -7,6 +7,7 @@ using BoardToolbox.Controls;
 using BoardToolbox.Controls.DXGrid;
 using BoardUtilities;
 using System;
+using DravaBex.Controls;
 
 namespace BoardToolbox.Visitor.Web
 {
