@@ -12,10 +12,11 @@ using System.Windows.Markup;
 using System.Windows.Data;
 using System.Globalization;
 
-using ActiproSoftware.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
+using CheckBox = System.Windows.Controls.CheckBox;
+using ComboBox = System.Windows.Controls.ComboBox;
 
 using BoardSharedStructures;
 

@@ -14,7 +14,6 @@ using BoardSelectionConfigurator;
 using System.Collections;
 using System.Linq;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Data;
 using Procedures;
 
 namespace BoardToolbox.Controls

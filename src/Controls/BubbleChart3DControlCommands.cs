@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ActiproSoftware.Shared.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 

@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Navigation;
 using BoardBaseClasses;
 using BoardClientLibrary;
 using BoardServerInterface;

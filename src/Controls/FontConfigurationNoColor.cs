@@ -1,4 +1,3 @@
-using ActiproSoftware.ComponentModel;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;

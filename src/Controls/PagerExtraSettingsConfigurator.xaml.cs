@@ -5,7 +5,6 @@ using System.Windows.Input;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using BoardBaseClasses;
-using ActiproSoftware.Windows.Controls.Ribbon.Controls.BackstageControls;
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;
 using BoardUILibrary;

@@ -12,7 +12,6 @@ using System.Xml.Serialization;
 
 using WinForms = System.Windows.Forms;
 
-using ActiproSoftware.Windows.Controls.Imaging;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 

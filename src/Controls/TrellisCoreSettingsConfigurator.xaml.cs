@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
-using ActiproSoftware.Windows.Controls.Ribbon.Shapes;
 using BoardBaseClasses;
 using BoardSharedStructures;
 using BoardUtilities;

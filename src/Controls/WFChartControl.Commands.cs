@@ -10,8 +10,6 @@ using System.Windows.Media;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using ActiproSoftware.Windows.Controls.Docking;
-using ActiproSoftware.Windows.Media;
 using BoardUtilities.Retrocompatibility;
 using BoardClientLibrary.Models;
 using BoardClientLibrary.Controls;

@@ -1,0 +1,40 @@
+// Stand-in for Actipro's ribbon control library: one of the ways a ribbon group can be laid out.
+namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
+{
+    /// <summary>
+    /// One of the layouts of a ribbon group: the size its items take, and the priority at which the
+    /// ribbon picks it when space runs short.
+    /// </summary>
+    public class GroupVariant
+    {
+        private readonly int m_priority;
+        private readonly VariantSize m_size;
+
+        /// <summary>
+        /// Creates a layout of the given priority and item size.
+        /// </summary>
+        /// <param name="priority">When the layout is picked; lower values are picked first.</param>
+        /// <param name="size">The size the items of the group take in this layout.</param>
+        public GroupVariant(int priority, VariantSize size)
+        {
+            m_priority = priority;
+            m_size = size;
+        }
+
+        /// <summary>
+        /// When the layout is picked; lower values are picked first.
+        /// </summary>
+        public int Priority
+        {
+            get { return m_priority; }
+        }
+
+        /// <summary>
+        /// The size the items of the group take in this layout.
+        /// </summary>
+        public VariantSize Size
+        {
+            get { return m_size; }
+        }
+    }
+}

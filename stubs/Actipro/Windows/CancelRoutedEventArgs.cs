@@ -1,0 +1,11 @@
+// Stand-in for Actipro's shared WPF library: routed event data of an action that can be
+// cancelled.
+namespace ActiproSoftware.Windows
+{
+    /// <summary>
+    /// Routed event data of an action that a handler can cancel.
+    /// </summary>
+    public class CancelRoutedEventArgs : System.Windows.RoutedEventArgs
+    {
+    }
+}
