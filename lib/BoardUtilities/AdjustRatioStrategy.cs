@@ -5,5 +5,7 @@ namespace BoardUtilities
     public enum AdjustRatioStrategy
     {
         None,
+        UseScreenDimensions,
+        Resize,
     }
 }

@@ -18,5 +18,8 @@ namespace BoardUtilities
         PalettePastel,
         PaletteRainbow,
         PaletteSpring,
+        PaletteSummer,
+        PaletteWarm,
+        PaletteWindows8,
     }
 }

@@ -18,5 +18,18 @@ namespace BoardUtilities
         Gauge5,
         Size1Gauge1,
         VerticalGauge1,
+        CircleAlert,
+        FULLGAUGE4,
+        FULLGAUGE5,
+        HALFGAUGE1,
+        HALFGAUGE1SIZE1,
+        HALFGAUGE2,
+        HALFGAUGE3,
+        HALFGAUGE4,
+        HALFGAUGE5,
+        HorizontalGauge1,
+        HorizontalGauge2,
+        RectangleAlert,
+        VerticalGauge2,
     }
 }

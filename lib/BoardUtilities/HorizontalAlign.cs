@@ -6,5 +6,6 @@ namespace BoardUtilities
     {
         Left,
         Center,
+        Right,
     }
 }

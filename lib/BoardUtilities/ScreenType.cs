@@ -16,5 +16,8 @@ namespace BoardUtilities
         Mapping,
         Viewer,
         Wz,
+        MasterLayout,
+        PERCENT2,
+        Widget,
     }
 }

@@ -14,5 +14,7 @@ namespace BoardUtilities
         InfocubeSlice,
         SpecifiedList,
         QueryList,
+        NoValues,
+        Norm,
     }
 }

@@ -5,5 +5,6 @@ namespace BoardUtilities
     public enum WaterfallModeType
     {
         Delta,
+        Cumulative,
     }
 }
