@@ -8,5 +8,6 @@ namespace BoardSharedStructures
         AsCheckboxY,
         DropDown,
         Button,
+        Combobox,
     }
 }

@@ -17,5 +17,15 @@ namespace BoardSharedStructures
         Note,
         PartialNumber,
         BinaryHeader,
+        BLOB,
+        Boolean,
+        Categorical,
+        DateTime,
+        Double,
+        Icon,
+        Logic,
+        Multi,
+        Normal,
+        Picture,
     }
 }

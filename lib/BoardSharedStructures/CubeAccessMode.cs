@@ -2,7 +2,24 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The restriction the security profile puts on a cube.
+    /// </summary>
     public enum CubeAccessMode
     {
+        /// <summary>
+        /// No restriction: the cube can be read and written.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The cube can be read but not written.
+        /// </summary>
+        ReadOnly,
+
+        /// <summary>
+        /// The cube can be neither read nor written.
+        /// </summary>
+        Denied,
     }
 }

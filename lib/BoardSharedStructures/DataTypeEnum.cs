@@ -4,6 +4,10 @@ namespace BoardSharedStructures
 {
     public enum DataTypeEnum
     {
+        Number,
+        Text,
+        Date,
+        MXC,
         Document,
         Word,
         Pdf,
@@ -17,5 +21,17 @@ namespace BoardSharedStructures
         TextFile,
         PdfFile,
         ProcessData,
+        Algorithm3,
+        BinaryImageUri,
+        Bitmap,
+        DateTime,
+        Excel,
+        Gif,
+        Jpeg,
+        Photo,
+        PowerPoint,
+        Signature,
+        Spreadsheet,
+        TransactionData,
     }
 }

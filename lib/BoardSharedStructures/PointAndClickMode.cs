@@ -12,5 +12,8 @@ namespace BoardSharedStructures
         pointAndClickNoLink,
         Cube,
         TextBlock,
+        CreateBlock,
+        CubeBasedOn,
+        Off,
     }
 }

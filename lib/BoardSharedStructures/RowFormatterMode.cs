@@ -16,5 +16,14 @@ namespace BoardSharedStructures
         ByGroups,
         GroupHeadersAtBottom,
         GroupHeadersAtTop,
+        Column,
+        ColumnGroup,
+        FullRowFormatting,
+        Group,
+        GroupElementCOR,
+        GroupHeadersAtNewColumn,
+        GroupHeadersAtSameColumn,
+        RowElementIDX,
+        TargetRow,
     }
 }
