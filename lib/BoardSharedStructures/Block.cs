@@ -137,6 +137,11 @@ namespace BoardSharedStructures
         public BrushWrapper FirstAlert { get; set; }
 
         /// <summary>
+        /// The alert scale is read the other way round (low values are good).
+        /// </summary>
+        public bool ReverseAlert { get; set; }
+
+        /// <summary>
         /// The block whose values drive this block's alerts; empty when the block's own values do.
         /// </summary>
         public Guid AlertByBlockID { get; set; }
@@ -220,6 +225,14 @@ namespace BoardSharedStructures
         {
             var infocubeBlock = this as InfocubeBlock;
             return infocubeBlock != null && infocubeBlock.Cube != null && infocubeBlock.Cube.IsText();
+        }
+
+        /// <summary>
+        /// The label of the block.
+        /// </summary>
+        public override string ToString()
+        {
+            return Label ?? string.Empty;
         }
 
         /// <summary>

@@ -1,8 +1,29 @@
 using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Procedures;
 
 namespace BoardSharedStructures
 {
-    public class ProcedureDrillDownAction
+    /// <summary>
+    /// Runs procedures with the members of the row drilled from as selection.
+    /// </summary>
+    [Serializable]
+    [DataContract(Namespace = ValueStringConstants.DataContractNameSpace)]
+    public class ProcedureDrillDownAction : AbstractDrillDownAction
     {
+        /// <summary>
+        /// Creates an action with no procedures.
+        /// </summary>
+        public ProcedureDrillDownAction()
+        {
+            Procedures = new List<CoreProcedure>();
+        }
+
+        /// <summary>
+        /// The procedures offered; the user picks one when there are several.
+        /// </summary>
+        [DataMember]
+        public List<CoreProcedure> Procedures { get; set; }
     }
 }
