@@ -1,0 +1,55 @@
+using System;
+
+namespace BoardSharedStructures
+{
+    /// <summary>
+    /// Groups the row and column kinds: values, totals and grand totals.
+    /// </summary>
+    internal static class LTVGenumKinds
+    {
+        /// <summary>
+        /// A detail value.
+        /// </summary>
+        internal static bool IsValue(this LTVGenum type)
+        {
+            switch (type)
+            {
+                case LTVGenum.Value:
+                case LTVGenum.Detail:
+                case LTVGenum.Data:
+                case LTVGenum.DATA:
+                case LTVGenum.D:
+                case LTVGenum.ldv:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// A subtotal or a grand total.
+        /// </summary>
+        internal static bool IsTotal(this LTVGenum type)
+        {
+            switch (type)
+            {
+                case LTVGenum.Total:
+                case LTVGenum.TOTAL:
+                case LTVGenum.T:
+                case LTVGenum.TC:
+                case LTVGenum.SubTotal:
+                case LTVGenum.LTVGSubtotal:
+                case LTVGenum.Value_Total:
+                case LTVGenum.GrandTotal:
+                case LTVGenum.Grandtotal:
+                case LTVGenum.Grand:
+                case LTVGenum.G:
+                case LTVGenum.LockedSubtotalFromGrandTotal:
+                case LTVGenum.LockedTotalFromGrandTotal:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+    }
+}
