@@ -20,7 +20,6 @@ using BoardSharedStructures.Forms;
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;
 using Microsoft.Windows.Controls;
-using Infragistics.Shared;
 using BoardUtilities.Converters;
 using BoardLibrary.Modules.FormAndReportLibrary.Forms;
 using Infragistics.Windows.Chart;

@@ -7,7 +7,6 @@ using BoardBaseClasses;
 using BoardSharedStructures.BoardBaseClasses;
 using System.Windows.Input;
 using BoardUtilities;
-using Infragistics.Windows.Chart.Events;
 using ActiproSoftware.Windows.Controls.Ribbon;
 
 namespace BoardToolbox.Controls

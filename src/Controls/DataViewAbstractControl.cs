@@ -17,7 +17,6 @@ using GalaSoft.MvvmLight.Messaging;
 using ViewModelUtils;
 using BoardSilverlightSharedStructures;
 using System.IO;
-using Infragistics.Windows.Licensing;
 using BoardToolbox;
 using BoardUtilities.BoardTextEditor;
 using System.ComponentModel;

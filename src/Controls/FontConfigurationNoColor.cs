@@ -12,10 +12,7 @@ using BoardToolbox.Toolboxes;
 using BoardUILibrary.Colors;
 using BoardUtilities.Controls;
 using BoardUtilities.Globalization;
-using Infragistics.Controls.Charts;
-using Infragistics.Controls.Gauges;
 using Microsoft.CSharp.RuntimeBinder;
-using MitsuControls;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -15,7 +15,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using System.Windows;
-using Infragistics.Controls.Menus;
 
 namespace BoardToolbox.Controls
 {

@@ -18,7 +18,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using Microsoft.Win32;
 
-using WPFMitsuControls.TimelineControl.WPFClasses;
 
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;
@@ -27,7 +26,6 @@ using BoardServerInterface;
 using BoardClientLibrary;
 
 using WPFMitsuControls;
-using WPFMitsuControls.ClockControl.TimeinePeakControl;
 
 using BoardUILibrary;
 using BoardUILibrary.Layouts;

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using BoardSharedStructures;
 using BoardUtilities;
 using Telerik.Windows.Controls.Charting;
-using PointClickEventArgs = Infragistics.Controls.Charts.PointClickEventArgs;
 
 namespace BoardToolbox.Controls
 {

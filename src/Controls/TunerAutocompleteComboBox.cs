@@ -5,7 +5,6 @@ using BoardSharedStructures;
 using PresenterNameSpace;
 using System;
 using System.Windows.Threading;
-using Mitsubishi.BMCALibrary;
 using System.Windows.Controls.Primitives;
 using BoardSharedStructures.BoardClasses.Extensions;
 using Environment = BoardSharedStructures.Environment;
