@@ -15,7 +15,6 @@ using BoardServerInterface;
 using BoardSharedStructures;
 using BoardUtilities;
 using BoardUtilities.Collections;
-using DevExpress.Xpf.Editors.Helpers;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Calendar;
 

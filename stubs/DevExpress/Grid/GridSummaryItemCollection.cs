@@ -1,0 +1,71 @@
+// Stand-in for DevExpress's WPF grid: the group summaries of a grid control.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>
+    /// The summaries a grid computes for its group rows. Between BeginUpdate and EndUpdate the
+    /// changes are collected and reported once, at the last EndUpdate.
+    /// </summary>
+    public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
+    {
+        private int _updateCount;
+        private bool _changedDuringUpdate;
+
+        /// <summary>
+        /// Starts collecting changes.
+        /// </summary>
+        public void BeginUpdate()
+        {
+            _updateCount++;
+        }
+
+        /// <summary>
+        /// Ends collecting changes; the last call reports them, if any.
+        /// </summary>
+        public void EndUpdate()
+        {
+            if (_updateCount == 0) return;
+            _updateCount--;
+            if (_updateCount == 0 && _changedDuringUpdate)
+            {
+                _changedDuringUpdate = false;
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
+        }
+
+        /// <summary>
+        /// Replaces every summary with <paramref name="items"/>, as one change.
+        /// </summary>
+        public void Assign(IEnumerable<GridSummaryItem> items)
+        {
+            CheckReentrancy();
+            var newItems = items == null ? new List<GridSummaryItem>() : items.ToList();
+            Items.Clear();
+            foreach (var item in newItems)
+            {
+                Items.Add(item);
+            }
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        /// <summary>
+        /// Reports a change at once, or at the last EndUpdate while an update is open.
+        /// </summary>
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            if (_updateCount > 0)
+            {
+                _changedDuringUpdate = true;
+                return;
+            }
+            base.OnCollectionChanged(e);
+        }
+    }
+}
