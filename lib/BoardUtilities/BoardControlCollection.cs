@@ -1,8 +1,13 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Windows;
 
 namespace BoardUtilities
 {
-    public class BoardControlCollection
+    /// <summary>
+    /// The controls held by a container, in their order; saved with the container.
+    /// </summary>
+    public class BoardControlCollection : ObservableCollection<FrameworkElement>
     {
     }
 }

@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 
 namespace BoardUtilities
 {
-    public class BoardList<T>
+    /// <summary>
+    /// A list that is saved with a control's settings.
+    /// </summary>
+    [Serializable]
+    public class BoardList<T> : List<T>
     {
     }
 }

@@ -2,7 +2,14 @@ using System;
 
 namespace BoardUtilities
 {
-    public interface IScreenPoolItem
+    /// <summary>
+    /// A screen kept in a pool of compiled screens.
+    /// </summary>
+    public interface IScreenPoolItem : IDisposable
     {
+        /// <summary>
+        /// Name of the screen.
+        /// </summary>
+        string ScreenName { get; }
     }
 }

@@ -1,6 +1,11 @@
 using System;
+using System.Windows;
 
 namespace BoardUtilities
 {
-    public delegate void ObjectDeletedDelegate(object sender);
+    /// <summary>
+    /// Handler of the removal of a control from a page designer; <paramref name="element"/> is
+    /// null when several controls were removed at once.
+    /// </summary>
+    public delegate void ObjectDeletedDelegate(object sender, FrameworkElement element);
 }

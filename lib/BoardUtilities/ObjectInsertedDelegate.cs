@@ -1,6 +1,10 @@
 using System;
+using System.Windows;
 
 namespace BoardUtilities
 {
-    public delegate void ObjectInsertedDelegate(object sender);
+    /// <summary>
+    /// Handler of the insertion of a control into a page designer.
+    /// </summary>
+    public delegate void ObjectInsertedDelegate(object sender, FrameworkElement element);
 }
