@@ -1,10 +1,306 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+using System.Windows.Media.Effects;
+using System.Xml.Serialization;
+using BoardSharedStructures;
+using BoardUtilities;
 
 namespace BoardBaseClasses
 {
-    public class BoardBaseControl : UserControl
+    /// <summary>
+    /// Root of every toolbox control: its identity, the screen that owns it, its configuration and
+    /// the configuration panels that edit it, and the visual effects that the configuration turns on
+    /// and off (transparency, drop shadow, rotation).
+    /// </summary>
+    public class BoardBaseControl : UserControl, INotifyPropertyChanged, IDisposable
     {
+        private Guid m_ID = Guid.NewGuid();
+        private Guid m_OwnerScreen = Guid.Empty;
+        private ControlConfigurationProperties m_ConfigurationProperties = new ControlConfigurationProperties();
+        private List<FormattingObject> m_FormattingObject = new List<FormattingObject>();
+        private BoardConfigurationControlCollection m_RibbonConfigurationControls;
+        private BoardConfigurationControlCollection m_WindowConfigurationControls;
+
+        /// <summary>
+        /// Raised when a property of the control changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raises <see cref="PropertyChanged"/> for the given property.
+        /// </summary>
+        public void NotifyPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The identity of the control in its screen; a new control gets a new one.
+        /// </summary>
+        public virtual Guid ID
+        {
+            get { return m_ID; }
+            set
+            {
+                m_ID = value;
+                NotifyPropertyChanged("ID");
+            }
+        }
+
+        /// <summary>
+        /// The identity of the screen that holds the control.
+        /// </summary>
+        public virtual Guid OwnerScreen
+        {
+            get { return m_OwnerScreen; }
+            set
+            {
+                m_OwnerScreen = value;
+                NotifyPropertyChanged("OwnerScreen");
+            }
+        }
+
+        /// <summary>
+        /// The settings of the control; never null.
+        /// </summary>
+        public virtual ControlConfigurationProperties ConfigurationProperties
+        {
+            get { return m_ConfigurationProperties; }
+            set
+            {
+                m_ConfigurationProperties = value;
+                NotifyPropertyChanged("ConfigurationProperties");
+            }
+        }
+
+        /// <summary>
+        /// The parts of the control that can be formatted one by one (title, axes, ...); empty when
+        /// the control is formatted as a whole.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual List<FormattingObject> FormattingObject
+        {
+            get { return m_FormattingObject; }
+            set { m_FormattingObject = value ?? new List<FormattingObject>(); }
+        }
+
+        /// <summary>
+        /// The panels that the ribbon shows for the control, built on first use by
+        /// <see cref="AddDefaultConfigurationControls"/>.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual BoardConfigurationControlCollection RibbonConfigurationControls
+        {
+            get
+            {
+                if (m_RibbonConfigurationControls == null)
+                {
+                    m_RibbonConfigurationControls = new BoardConfigurationControlCollection();
+                    AddDefaultConfigurationControls(m_RibbonConfigurationControls);
+                }
+                return m_RibbonConfigurationControls;
+            }
+        }
+
+        /// <summary>
+        /// The pages that the configuration window shows for the control, built on first use by
+        /// <see cref="AddDefaultWindowsConfigurationControls"/>.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual BoardConfigurationControlCollection WindowConfigurationControls
+        {
+            get
+            {
+                if (m_WindowConfigurationControls == null)
+                {
+                    m_WindowConfigurationControls = new BoardConfigurationControlCollection();
+                    AddDefaultWindowsConfigurationControls(m_WindowConfigurationControls);
+                }
+                return m_WindowConfigurationControls;
+            }
+        }
+
+        /// <summary>
+        /// Adds the ribbon panels that every control of the kind has; the base control has none.
+        /// </summary>
+        protected virtual void AddDefaultConfigurationControls(BoardConfigurationControlCollection list)
+        {
+        }
+
+        /// <summary>
+        /// Adds the window pages that every control of the kind has; the base control has none.
+        /// </summary>
+        protected virtual void AddDefaultWindowsConfigurationControls(BoardConfigurationControlCollection list)
+        {
+        }
+
+        /// <summary>
+        /// Binds the size of the control to the size in its settings, both ways, so that resizing
+        /// the control on the page changes its settings.
+        /// </summary>
+        public virtual void CreateBaseBinding()
+        {
+            SetBinding(WidthProperty, new Binding
+            {
+                Source = this,
+                Path = new PropertyPath("ConfigurationProperties.Width"),
+                Mode = BindingMode.TwoWay
+            });
+            SetBinding(HeightProperty, new Binding
+            {
+                Source = this,
+                Path = new PropertyPath("ConfigurationProperties.Height"),
+                Mode = BindingMode.TwoWay
+            });
+        }
+
+        /// <summary>
+        /// Adapts the inner parts of the control after the screen has been scaled by the given
+        /// ratios. The base control has no inner parts; controls that have some override this.
+        /// </summary>
+        public virtual void AdjustInternalRatio(double widthRatio, double heightRatio)
+        {
+        }
+
+        /// <summary>
+        /// Removes a child control. The base control holds no children; containers override this.
+        /// </summary>
+        public virtual void RemoveControl(UIElement ctrl)
+        {
+        }
+
+        /// <summary>
+        /// Brings a child control forward. The base control holds no children; containers override
+        /// this.
+        /// </summary>
+        public virtual void ActivateControl(FrameworkElement control)
+        {
+        }
+
+        #region Visual effects
+
+        /// <summary>
+        /// Makes the control as opaque as the transparency of its settings says, following later
+        /// changes of that value.
+        /// </summary>
+        public void ActivateTransparencyFX()
+        {
+            SetBinding(OpacityProperty, new Binding
+            {
+                Source = this,
+                Path = new PropertyPath("ConfigurationProperties.TransparencyAlpha"),
+                Converter = new PercentToOpacityConverter()
+            });
+        }
+
+        /// <summary>
+        /// Makes the control fully opaque again.
+        /// </summary>
+        public void DeactivateTransparencyFX()
+        {
+            BindingOperations.ClearBinding(this, OpacityProperty);
+            Opacity = 1.0;
+        }
+
+        /// <summary>
+        /// Gives the control a drop shadow.
+        /// </summary>
+        public void ActivateDropShadow()
+        {
+            Effect = new DropShadowEffect
+            {
+                Color = Colors.Black,
+                Opacity = 0.5,
+                ShadowDepth = 5,
+                BlurRadius = 5
+            };
+        }
+
+        /// <summary>
+        /// Removes the drop shadow of the control.
+        /// </summary>
+        public void DeactivateDropShadow()
+        {
+            Effect = null;
+        }
+
+        /// <summary>
+        /// The angle, in degrees, by which the control is rotated; 0 when it is not.
+        /// </summary>
+        public double GetActiveRotation()
+        {
+            var rotation = RenderTransform as RotateTransform;
+            return rotation == null ? 0 : rotation.Angle;
+        }
+
+        /// <summary>
+        /// Rotates the control around its centre by the given angle in degrees; 0 removes the
+        /// rotation.
+        /// </summary>
+        public void ActivateRotation(double angle)
+        {
+            if (angle == 0)
+            {
+                RenderTransform = Transform.Identity;
+                return;
+            }
+            RenderTransformOrigin = new Point(0.5, 0.5);
+            RenderTransform = new RotateTransform(angle);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Releases the configuration panels built for the control and the bindings of the control.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            DisposePanels(m_RibbonConfigurationControls);
+            DisposePanels(m_WindowConfigurationControls);
+            m_RibbonConfigurationControls = null;
+            m_WindowConfigurationControls = null;
+            BindingOperations.ClearAllBindings(this);
+        }
+
+        private static void DisposePanels(BoardConfigurationControlCollection panels)
+        {
+            if (panels == null)
+                return;
+            foreach (var panel in panels)
+            {
+                var disposable = panel as IDisposable;
+                if (disposable != null)
+                    disposable.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Turns a transparency in percent (0 to 100) into an opacity (0 to 1).
+        /// </summary>
+        private class PercentToOpacityConverter : IValueConverter
+        {
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                if (!(value is double))
+                    return 1.0;
+                return Math.Max(0, Math.Min(100, (double)value)) / 100.0;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                return Binding.DoNothing;
+            }
+        }
     }
 }
