@@ -9,5 +9,19 @@ namespace BoardUtilities
     /// </summary>
     public class BoardConfigurationControlCollection : List<IConfigurationControl>
     {
+        /// <summary>
+        /// Creates an empty collection.
+        /// </summary>
+        public BoardConfigurationControlCollection()
+        {
+        }
+
+        /// <summary>
+        /// Creates a collection that starts with the given panels.
+        /// </summary>
+        public BoardConfigurationControlCollection(IEnumerable<IConfigurationControl> panels)
+            : base(panels)
+        {
+        }
     }
 }

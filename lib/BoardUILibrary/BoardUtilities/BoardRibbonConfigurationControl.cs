@@ -62,6 +62,22 @@ namespace BoardUtilities
         }
 
         /// <summary>
+        /// A can-execute handler for commands that are always available.
+        /// </summary>
+        protected void CanAlwaysExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = true;
+        }
+
+        /// <summary>
+        /// An execute handler for commands whose work is done by the ribbon control itself (a
+        /// popup that opens, for example), so that running them does nothing more.
+        /// </summary>
+        protected void DoNothing(object sender, ExecutedRoutedEventArgs e)
+        {
+        }
+
+        /// <summary>
         /// Raises <see cref="PropertyChanged"/> for the given property.
         /// </summary>
         public void NotifyPropertyChanged(string propertyName)
