@@ -2,7 +2,10 @@ using System;
 
 namespace ViewModelUtils
 {
-    public class CurrentCapsuleMessage
+    /// <summary>
+    /// Sent when the current capsule of the client changes (a capsule is opened or closed).
+    /// </summary>
+    public class CurrentCapsuleMessage : Message
     {
     }
 }

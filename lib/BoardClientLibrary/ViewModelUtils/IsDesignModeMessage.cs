@@ -2,7 +2,10 @@ using System;
 
 namespace ViewModelUtils
 {
-    public class IsDesignModeMessage
+    /// <summary>
+    /// Sent when the client switches between design mode and play mode.
+    /// </summary>
+    public class IsDesignModeMessage : Message
     {
     }
 }

@@ -2,7 +2,11 @@ using System;
 
 namespace ViewModelUtils
 {
-    public class PerformDataEntryBasedOnDXMessage
+    /// <summary>
+    /// Asks the data-entry engines to write the changed cells into the cubes their blocks are
+    /// based on.
+    /// </summary>
+    public class PerformDataEntryBasedOnDXMessage : Message
     {
     }
 }

@@ -2,9 +2,13 @@ using System;
 
 namespace BoardServerInterface.ServerActions
 {
+    /// <summary>
+    /// Where a server action comes from.
+    /// </summary>
     public enum ContextType
     {
-        BoardSelectorControlWindow,
+        Screen,
         Viewer,
+        BoardSelectorControlWindow,
     }
 }
