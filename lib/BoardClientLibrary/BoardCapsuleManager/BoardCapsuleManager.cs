@@ -1,8 +1,27 @@
 using System;
+using System.IO;
 
 namespace BoardCapsuleManager
 {
+    /// <summary>
+    /// The local folders the client keeps capsule media in.
+    /// </summary>
     public static class BoardCapsuleManager
     {
+        /// <summary>
+        /// Gets the folder of the media (images, files) downloaded from capsules and BLOB cubes.
+        /// </summary>
+        public static string TMP_MEDIA_DIRECTORY
+        {
+            get { return Path.Combine(Path.GetTempPath(), "Board", "Media"); }
+        }
+
+        /// <summary>
+        /// Gets the folder of the media prepared for the web and mobile clients.
+        /// </summary>
+        public static string TMP_SILVERLIGHT_MEDIA_DIRECTORY
+        {
+            get { return Path.Combine(Path.GetTempPath(), "Board", "WebMedia"); }
+        }
     }
 }

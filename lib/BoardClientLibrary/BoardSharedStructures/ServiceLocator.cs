@@ -27,7 +27,7 @@ namespace BoardSharedStructures
         /// </summary>
         public static IMessageBoxService MessageBoxService
         {
-            get { return s_MessageBoxService; }
+            get { return s_MessageBoxService ?? (s_MessageBoxService = new MessageBoxService()); }
             set { s_MessageBoxService = value; }
         }
 
