@@ -1,8 +1,254 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Threading;
+using BoardServer;
+using BoardSharedStructures;
+using BoardUtilities;
+using BoardUtilities.Globalization;
+using GalaSoft.MvvmLight.Messaging;
+using ViewModelUtils;
 
 namespace BoardBaseClasses
 {
-    public class BoardContext
+    /// <summary>
+    /// The state of the running client that every control reads: design or play mode, the
+    /// capsule and screen in use, the databases of the server and their dictionaries, the
+    /// permissions of the user, and the main window. The program sets what it knows; the server
+    /// parts are asked to the server.
+    /// </summary>
+    public class BoardContext : INotifyPropertyChanged
     {
+        private static readonly BoardContext s_Current = new BoardContext();
+
+        private bool m_IsDesignMode;
+        private Capsule m_CurrentCapsule;
+        private Screen m_CurrentScreen;
+        private int m_RunningDataEntries;
+        private Window m_MainWindow;
+        private Dispatcher m_UIDispatcher;
+
+        private BoardContext()
+        {
+            IsConnected = true;
+        }
+
+        /// <summary>
+        /// Raised when a property of the context changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Gets the context of this client.
+        /// </summary>
+        public static BoardContext Current
+        {
+            get { return s_Current; }
+        }
+
+        /// <summary>
+        /// Lets the dispatcher of the calling thread process what is queued (layout, rendering,
+        /// input) before going on.
+        /// </summary>
+        public static void DoEvents()
+        {
+            var frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            Dispatcher.PushFrame(frame);
+        }
+
+        /// <summary>
+        /// Gets or sets whether the client is in design mode (screens are edited) rather than in
+        /// play mode. A change is notified and sent as an <see cref="IsDesignModeMessage"/>.
+        /// </summary>
+        public bool IsDesignMode
+        {
+            get { return m_IsDesignMode; }
+            set
+            {
+                if (m_IsDesignMode == value)
+                {
+                    return;
+                }
+                m_IsDesignMode = value;
+                LocalizationManager.IsDesignMode = value;
+                NotifyPropertyChanged("IsDesignMode");
+                Messenger.Default.Send(new IsDesignModeMessage());
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the capsule open in the client (null when none). A change is notified
+        /// and sent as a <see cref="CurrentCapsuleMessage"/>.
+        /// </summary>
+        public Capsule CurrentCapsule
+        {
+            get { return m_CurrentCapsule; }
+            set
+            {
+                if (ReferenceEquals(m_CurrentCapsule, value))
+                {
+                    return;
+                }
+                m_CurrentCapsule = value;
+                NotifyPropertyChanged("CurrentCapsule");
+                Messenger.Default.Send(new CurrentCapsuleMessage());
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the screen shown in the client.
+        /// </summary>
+        public Screen CurrentScreen
+        {
+            get { return m_CurrentScreen; }
+            set
+            {
+                if (ReferenceEquals(m_CurrentScreen, value))
+                {
+                    return;
+                }
+                m_CurrentScreen = value;
+                NotifyPropertyChanged("CurrentScreen");
+            }
+        }
+
+        /// <summary>
+        /// Gets the names of the databases of the server.
+        /// </summary>
+        public List<string> AvailableDatabases
+        {
+            get { return InProcessServer.Current.DatabaseNames; }
+        }
+
+        /// <summary>
+        /// Gets or sets the number of data entries being saved.
+        /// </summary>
+        public int RunningDataEntries
+        {
+            get { return m_RunningDataEntries; }
+            set
+            {
+                m_RunningDataEntries = value;
+                NotifyPropertyChanged("RunningDataEntries");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the main window of the client (by default the application's).
+        /// </summary>
+        public Window MainWindow
+        {
+            get { return m_MainWindow ?? (Application.Current == null ? null : Application.Current.MainWindow); }
+            set { m_MainWindow = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the dispatcher of the user interface thread (by default the
+        /// application's, or the one of the thread that first asks).
+        /// </summary>
+        public Dispatcher UIDispatcher
+        {
+            get
+            {
+                if (m_UIDispatcher != null)
+                {
+                    return m_UIDispatcher;
+                }
+                return Application.Current != null ? Application.Current.Dispatcher : (m_UIDispatcher = Dispatcher.CurrentDispatcher);
+            }
+            set { m_UIDispatcher = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether this client runs as the proxy service (no user interface).
+        /// </summary>
+        public bool IsProxyService { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether this client runs inside the server.
+        /// </summary>
+        public bool IsServer { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether this client runs for the web.
+        /// </summary>
+        public bool IsWebEnvironment { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the client is connected to the server.
+        /// </summary>
+        public bool IsConnected { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the point-and-click write-back (Nexel) is enabled.
+        /// </summary>
+        public bool NexelEnabled { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the user's profile forbids changing layouts.
+        /// </summary>
+        public bool DenyLayout { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the user's profile forbids exporting and printing.
+        /// </summary>
+        public bool DenyExportAndPrint { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether layouts are checked for performance problems.
+        /// </summary>
+        public bool CheckChanges { get; set; }
+
+        /// <summary>
+        /// Gets or sets the formatting copied from a control, to paste on another.
+        /// </summary>
+        public ControlConfigurationProperties CopiedFormattingSettings { get; set; }
+
+        /// <summary>
+        /// Gets or sets the server host the client is connected to.
+        /// </summary>
+        public HostDescription SelectedHost { get; set; }
+
+        /// <summary>
+        /// Gets or sets the id of the layout open in the point-and-click designer, if any.
+        /// </summary>
+        public Guid? CurrentLayoutOnNexelDesigner { get; set; }
+
+        /// <summary>
+        /// Gets or sets the customized toolbox (serialized), or null for the default toolbox.
+        /// </summary>
+        public string ToolboxCustomization { get; set; }
+
+        /// <summary>
+        /// Returns the server host the client is connected to.
+        /// </summary>
+        public HostDescription GetCurrentHostDescription()
+        {
+            return SelectedHost;
+        }
+
+        /// <summary>
+        /// Returns the top-left corner of the main window on the screen.
+        /// </summary>
+        public Point GetMainWindowPosition()
+        {
+            var window = MainWindow;
+            if (window == null || window.WindowState == WindowState.Maximized)
+            {
+                return new Point(0, 0);
+            }
+            return new Point(window.Left, window.Top);
+        }
+
+        private void NotifyPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
     }
 }
