@@ -1,8 +1,0 @@
-using System;
-
-namespace BoardBaseClasses
-{
-    public class MasterSelection
-    {
-    }
-}
