@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How a screen adapts its controls to the size of the window.
+    /// </summary>
     public enum AdjustRatioStrategy
     {
         None,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How an alert on a value is shown.
+    /// </summary>
     public enum AlertTypeEnum
     {
         None,

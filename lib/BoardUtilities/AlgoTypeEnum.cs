@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Type of the result of an algorithm block.
+    /// </summary>
     public enum AlgoTypeEnum
     {
         Text,

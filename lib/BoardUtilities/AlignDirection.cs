@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Direction in which items are laid out or aligned.
+    /// </summary>
     public enum AlignDirection
     {
         Horizontal,

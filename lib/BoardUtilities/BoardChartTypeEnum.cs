@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Chart types of the product.
+    /// </summary>
     public enum BoardChartTypeEnum
     {
         BarChart,

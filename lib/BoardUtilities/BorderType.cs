@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How the borders of data view cells are drawn.
+    /// </summary>
     public enum BorderType
     {
         None,

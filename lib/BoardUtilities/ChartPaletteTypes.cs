@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Colour palettes of charts.
+    /// </summary>
     public enum ChartPaletteTypes
     {
         Office2010,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Families of charts.
+    /// </summary>
     public enum ChartTypes
     {
         Pie,

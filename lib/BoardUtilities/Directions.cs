@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// The four directions.
+    /// </summary>
     public enum Directions
     {
         Left,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How an element is shown: by code, by description, or both.
+    /// </summary>
     public enum DisplayEnum
     {
         Description,

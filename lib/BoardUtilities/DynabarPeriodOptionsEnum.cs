@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Periods a pager offers.
+    /// </summary>
     public enum DynabarPeriodOptionsEnum
     {
         AllPeriods,

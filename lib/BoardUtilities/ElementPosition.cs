@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Position of a part inside a control.
+    /// </summary>
     public enum ElementPosition
     {
         TopLeft,

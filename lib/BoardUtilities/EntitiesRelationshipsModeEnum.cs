@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How the members of related entities are shown.
+    /// </summary>
     public enum EntitiesRelationshipsModeEnum
     {
         C,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Gauge models of the cockpit.
+    /// </summary>
     public enum GaugeType
     {
         MultyAlarmGauge,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Horizontal alignment.
+    /// </summary>
     public enum HorizontalAlign
     {
         Left,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Kind of a data view row or column: total or value.
+    /// </summary>
     public enum LTVGType
     {
         TOTAL,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Shapes of chart markers.
+    /// </summary>
     public enum MarkerTypes
     {
         None,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Parts of a chart.
+    /// </summary>
     public enum NewChartPart
     {
         ChartUI,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Primary or secondary, for example the axis of a series.
+    /// </summary>
     public enum PriorityEnum
     {
         Secondary,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Kinds of screens.
+    /// </summary>
     public enum ScreenType
     {
         Template,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How a search matches and where it looks.
+    /// </summary>
     public enum SearchOption
     {
         BeginsWith,

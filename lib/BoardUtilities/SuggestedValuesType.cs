@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// Where the values suggested for data entry come from.
+    /// </summary>
     public enum SuggestedValuesType
     {
         Internal,

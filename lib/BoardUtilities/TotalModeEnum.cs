@@ -2,6 +2,9 @@ using System;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// How a total is computed and edited.
+    /// </summary>
     public enum TotalModeEnum
     {
         NoEdit,
