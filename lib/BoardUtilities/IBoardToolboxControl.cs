@@ -11,5 +11,10 @@ namespace BoardUtilities
         /// ID of the screen that holds the control.
         /// </summary>
         Guid OwnerScreen { get; set; }
+
+        /// <summary>
+        /// ID of the control.
+        /// </summary>
+        Guid ID { get; }
     }
 }

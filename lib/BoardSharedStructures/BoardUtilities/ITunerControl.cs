@@ -2,7 +2,15 @@ using System;
 
 namespace BoardUtilities
 {
-    public interface ITunerControl
+    /// <summary>
+    /// A pager control of a screen.
+    /// </summary>
+    public interface ITunerControl : ITunerState
     {
+        /// <summary>
+        /// Reloads the elements of the pager after <paramref name="changedTuner"/> (another pager
+        /// of the same container, or null) has changed.
+        /// </summary>
+        void RefreshTuner(ITunerControl changedTuner);
     }
 }
