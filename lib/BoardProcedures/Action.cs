@@ -1,7 +1,8 @@
-using System;
-
 namespace BoardProcedures
 {
+    /// <summary>
+    /// One step of a procedure.
+    /// </summary>
     public class Action
     {
     }

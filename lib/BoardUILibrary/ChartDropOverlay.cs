@@ -1,8 +1,18 @@
-using System;
+using BoardUtilities.Globalization;
 
 namespace BoardUILibrary
 {
-    public class ChartDropOverlay
+    /// <summary>
+    /// The layer over a chart that lights up while something is dragged over it.
+    /// </summary>
+    public class ChartDropOverlay : DropOverlay
     {
+        /// <summary>
+        /// Creates the layer.
+        /// </summary>
+        public ChartDropOverlay()
+            : base(Localize.Me("Drop here to add it to the chart"))
+        {
+        }
     }
 }

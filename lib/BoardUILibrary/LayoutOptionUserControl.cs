@@ -1,8 +1,43 @@
 using System;
+using System.Windows.Controls;
+using BoardSharedStructures;
 
 namespace BoardUILibrary
 {
-    public class LayoutOptionUserControl
+    /// <summary>
+    /// Base of the pages that a kind of control adds to the layout window, to set what only that
+    /// kind of layout has (the value blocks of a heat map, the colour block of a chart, ...). The
+    /// window hands the layout being edited over through <see cref="TempUserLayout"/>, and the page
+    /// tells the window, through <see cref="StoplightChanged"/>, that the layout must be checked
+    /// again.
+    /// </summary>
+    public class LayoutOptionUserControl : UserControl
     {
+        private Layout m_TempUserLayout;
+
+        /// <summary>
+        /// Raised when the page has changed the layout, so that the window checks it again.
+        /// </summary>
+        public event EventHandler StoplightChanged;
+
+        /// <summary>
+        /// The layout being edited in the window; it becomes the control's layout only when the
+        /// user confirms the window.
+        /// </summary>
+        public Layout TempUserLayout
+        {
+            get { return m_TempUserLayout; }
+            set { m_TempUserLayout = value; }
+        }
+
+        /// <summary>
+        /// Tells the window that the layout has changed and must be checked again.
+        /// </summary>
+        protected void NotifyStoplightChanged()
+        {
+            var handler = StoplightChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
     }
 }

@@ -1,8 +1,9 @@
-using System;
-
 namespace BoardUIElements
 {
-    public class MessageBox
+    /// <summary>
+    /// The message box of the Board user interface elements.
+    /// </summary>
+    public static class MessageBox
     {
     }
 }

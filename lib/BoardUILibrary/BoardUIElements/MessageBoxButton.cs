@@ -1,8 +1,9 @@
-using System;
-
 namespace BoardUIElements
 {
-    public class MessageBoxButton
+    /// <summary>
+    /// The buttons a <see cref="MessageBox"/> offers.
+    /// </summary>
+    public enum MessageBoxButton
     {
     }
 }

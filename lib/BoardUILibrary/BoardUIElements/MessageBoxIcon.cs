@@ -1,8 +1,9 @@
-using System;
-
 namespace BoardUIElements
 {
-    public class MessageBoxIcon
+    /// <summary>
+    /// The icon a <see cref="MessageBox"/> shows.
+    /// </summary>
+    public enum MessageBoxIcon
     {
     }
 }

@@ -1,9 +1,11 @@
-using System;
-using System.Windows;
 using System.Windows.Controls;
 
 namespace BoardUtilities
 {
+    /// <summary>
+    /// A button whose content is an image; what it stands for (a position, an option) is kept in
+    /// its tag.
+    /// </summary>
     public class ImageButton : Button
     {
     }
