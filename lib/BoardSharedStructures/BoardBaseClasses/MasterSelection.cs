@@ -20,6 +20,19 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
+        /// Creates the selection a master control has made.
+        /// </summary>
+        /// <param name="entitiesByPage">The member picked in each entity.</param>
+        /// <param name="database">The database of the master control's layout.</param>
+        /// <param name="masterControlId">The id of the master control.</param>
+        public MasterSelection(List<LayoutEntityByPage> entitiesByPage, string database, Guid masterControlId)
+        {
+            EntitiesByPage = entitiesByPage ?? new List<LayoutEntityByPage>();
+            Database = database;
+            MasterControlID = masterControlId;
+        }
+
+        /// <summary>
         /// The control the selection comes from.
         /// </summary>
         public Guid MasterControlID { get; set; }
