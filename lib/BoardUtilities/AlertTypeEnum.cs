@@ -20,5 +20,11 @@ namespace BoardUtilities
         UseLastGoodValueOrValue,
         Thermometer,
         Numeric,
+        Arrow,
+
+        /// <summary>
+        /// Same as <see cref="None"/>.
+        /// </summary>
+        NONE = None,
     }
 }

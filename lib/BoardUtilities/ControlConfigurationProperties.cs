@@ -297,10 +297,10 @@ namespace BoardUtilities
         /// <param name="field">Cache of the live value.</param>
         /// <param name="type">Type of the value, e.g. Brush or FontFamily.</param>
         /// <param name="name">Stored string form, null when never set.</param>
-        /// <param name="defaultValue">String form of the default value.</param>
+        /// <param name="defaultValue">The default value, or its string form.</param>
         /// <param name="isXamlDefault">True when <paramref name="defaultValue"/> is XAML (for
         /// example a gradient brush) rather than a plain converter string.</param>
-        protected object GetPropertyValue(ref object field, Type type, string name, string defaultValue, bool isXamlDefault = false)
+        protected object GetPropertyValue(ref object field, Type type, string name, object defaultValue, bool isXamlDefault = false)
         {
             if (field != null)
             {
@@ -311,9 +311,12 @@ namespace BoardUtilities
             {
                 value = ConvertFromStoredString(type, name, false);
             }
-            if (value == null && !string.IsNullOrEmpty(defaultValue))
+            if (value == null && defaultValue != null)
             {
-                value = ConvertFromStoredString(type, defaultValue, isXamlDefault);
+                string defaultText = defaultValue as string;
+                value = defaultText != null && type != typeof(string)
+                    ? (defaultText.Length > 0 ? ConvertFromStoredString(type, defaultText, isXamlDefault) : null)
+                    : defaultValue;
             }
             field = value;
             return value;
