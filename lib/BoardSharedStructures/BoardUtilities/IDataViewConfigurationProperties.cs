@@ -53,5 +53,15 @@ namespace BoardUtilities
         /// The procedure run when data is entered in the view, or null.
         /// </summary>
         OnOpenCoreProcedure OnOpenCoreProcedure { get; }
+
+        /// <summary>
+        /// The row groups are flattened into columns.
+        /// </summary>
+        bool FlattenGroups { get; }
+
+        /// <summary>
+        /// How many row levels are flattened; 0 flattens them all.
+        /// </summary>
+        int FlattenLevel { get; }
     }
 }

@@ -4,12 +4,13 @@ using BoardSharedStructures;
 namespace BoardUtilities
 {
     /// <summary>
-    /// A row or column attribute of a layout result that says what kind of row or column it is.
+    /// A row or column attribute that also tells the kind of row or column (value, total, label,
+    /// ...).
     /// </summary>
-    public interface ISpreadAttributeWithType
+    public interface ISpreadAttributeWithType : ISpreadAttribute
     {
         /// <summary>
-        /// Kind of the row or column (value, total ...).
+        /// The kind of row or column.
         /// </summary>
         LTVGenum LTVGtype { get; }
     }
