@@ -10,9 +10,10 @@ namespace BoardUtilities
 {
     /// <summary>
     /// The design surface of a screen: holds the screen's controls, their selection, the undo
-    /// stack, and the editing commands (align, resize, delete, paste).
+    /// stack, and the editing commands (align, resize, delete, paste). The surface is also the
+    /// screen's ATO container.
     /// </summary>
-    public interface IBoardPageDesigner : IInputElement
+    public interface IBoardPageDesigner : IInputElement, IATOContainer
     {
         /// <summary>
         /// The undo and redo history of the surface.
@@ -43,11 +44,6 @@ namespace BoardUtilities
         /// The element on which the controls are actually drawn.
         /// </summary>
         FrameworkElement TrueCanvas { get; }
-
-        /// <summary>
-        /// Whether the surface is an active ATO container.
-        /// </summary>
-        bool IsActive { get; }
 
         /// <summary>
         /// Whether the controls may refresh: false while a pager of the surface has no element.
