@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Media;
+using System.Xml.Serialization;
 
 namespace BoardSharedStructures
 {
@@ -13,6 +15,10 @@ namespace BoardSharedStructures
     [Serializable]
     public class BrushWrapper : IEnumerable<BrushWrapper>
     {
+        [NonSerialized]
+        private Brush _brush;
+        private string _brushSerialize;
+
         /// <summary>
         /// Creates an empty band.
         /// </summary>
@@ -30,9 +36,24 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// The brush of this band.
+        /// The brush of this band; the same instance is returned on every read.
         /// </summary>
-        public Brush Brush { get; set; }
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Brush Brush
+        {
+            get { return _brush ?? (_brush = BrushText.FromText(_brushSerialize)); }
+            set { _brush = value; _brushSerialize = BrushText.ToText(value); }
+        }
+
+        /// <summary>
+        /// The brush in text form (a colour or XAML); null for no brush.
+        /// </summary>
+        public string BrushSerialize
+        {
+            get { return _brushSerialize; }
+            set { _brushSerialize = value; _brush = null; }
+        }
 
         /// <summary>
         /// The threshold that closes this band and leads to the next one; null on the last band.

@@ -1,17 +1,36 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
+using System.Xml.Serialization;
 
 namespace BoardSharedStructures
 {
     /// <summary>
-    /// The format of one kind of cell (value, total, header, ...) of a row format. Unset parts keep
-    /// the grid's own settings: a null brush, alignment or thickness, an empty symbol, a NaN font
-    /// size and -1 decimal digits.
+    /// The format of one kind of cell (value, total, label, ...) of a row format. Unset parts keep
+    /// the grid's own settings: a null brush, font, alignment or thickness, an empty symbol, a NaN
+    /// font size and -1 decimal digits. Brushes, font and thickness are kept in text form (the
+    /// <c>...Serialize</c> properties) so that the format can be serialized and sent.
     /// </summary>
     [Serializable]
     public class CellFormat
     {
+        [NonSerialized]
+        private Brush _background;
+        [NonSerialized]
+        private Brush _foreground;
+        [NonSerialized]
+        private Brush _border;
+        [NonSerialized]
+        private FontFamily _fontFamily;
+
+        private string _backgroundSerialize;
+        private string _foregroundSerialize;
+        private string _borderSerialize;
+        private string _fontFamilySerialize;
+
         /// <summary>
         /// Creates a format that changes nothing.
         /// </summary>
@@ -24,27 +43,109 @@ namespace BoardSharedStructures
         /// <summary>
         /// Background brush.
         /// </summary>
-        public Brush Background { get; set; }
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Brush Background
+        {
+            get { return _background ?? (_background = BrushText.FromText(_backgroundSerialize)); }
+            set { _background = value; _backgroundSerialize = BrushText.ToText(value); }
+        }
 
         /// <summary>
         /// Text brush.
         /// </summary>
-        public Brush Foreground { get; set; }
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Brush Foreground
+        {
+            get { return _foreground ?? (_foreground = BrushText.FromText(_foregroundSerialize)); }
+            set { _foreground = value; _foregroundSerialize = BrushText.ToText(value); }
+        }
 
         /// <summary>
         /// Border brush.
         /// </summary>
-        public Brush Border { get; set; }
-
-        /// <summary>
-        /// Border thickness.
-        /// </summary>
-        public Thickness? BorderThickness { get; set; }
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Brush Border
+        {
+            get { return _border ?? (_border = BrushText.FromText(_borderSerialize)); }
+            set { _border = value; _borderSerialize = BrushText.ToText(value); }
+        }
 
         /// <summary>
         /// Font family.
         /// </summary>
-        public FontFamily FontFamily { get; set; }
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public FontFamily FontFamily
+        {
+            get
+            {
+                if (_fontFamily == null && !string.IsNullOrEmpty(_fontFamilySerialize))
+                {
+                    _fontFamily = new FontFamily(_fontFamilySerialize);
+                }
+                return _fontFamily;
+            }
+            set
+            {
+                _fontFamily = value;
+                _fontFamilySerialize = value == null ? null : value.Source;
+            }
+        }
+
+        /// <summary>
+        /// The background as text (a colour or XAML); null when unset.
+        /// </summary>
+        public string BackgroundSerialize
+        {
+            get { return _backgroundSerialize; }
+            set { _backgroundSerialize = value; _background = null; }
+        }
+
+        /// <summary>
+        /// The text brush as text (a colour or XAML); null when unset.
+        /// </summary>
+        public string ForegroundSerialize
+        {
+            get { return _foregroundSerialize; }
+            set { _foregroundSerialize = value; _foreground = null; }
+        }
+
+        /// <summary>
+        /// The border brush as text (a colour or XAML); null when unset.
+        /// </summary>
+        public string BorderSerialize
+        {
+            get { return _borderSerialize; }
+            set { _borderSerialize = value; _border = null; }
+        }
+
+        /// <summary>
+        /// The font family name; null when unset.
+        /// </summary>
+        public string FontFamilySerialize
+        {
+            get { return _fontFamilySerialize; }
+            set { _fontFamilySerialize = value; _fontFamily = null; }
+        }
+
+        /// <summary>
+        /// Border thickness.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Thickness? BorderThickness
+        {
+            get { return ThicknessFromText(BorderThicknessSerialize); }
+            set { BorderThicknessSerialize = value == null ? null : ThicknessToText(value.Value); }
+        }
+
+        /// <summary>
+        /// The border thickness as text ("left,top,right,bottom"); null when unset.
+        /// </summary>
+        public string BorderThicknessSerialize { get; set; }
 
         /// <summary>
         /// Font size.
@@ -121,7 +222,38 @@ namespace BoardSharedStructures
         /// </summary>
         public bool HasBorder()
         {
-            return Border != null || BorderThickness != null;
+            return BorderSerialize != null || BorderThicknessSerialize != null;
+        }
+
+        /// <summary>
+        /// True when the format changes nothing.
+        /// </summary>
+        public bool IsEmpty()
+        {
+            return BackgroundSerialize == null && ForegroundSerialize == null && !HasBorder() && FontFamilySerialize == null
+                && double.IsNaN(FontSize) && !IsBold && !IsItalic && TextAlignment == null && DecDigits < 0
+                && !FormatNegativeNumbersWithParentheses && !HasPreOrPost();
+        }
+
+        private static string ThicknessToText(Thickness thickness)
+        {
+            return string.Join(",", new[] { thickness.Left, thickness.Top, thickness.Right, thickness.Bottom }
+                .Select(v => v.ToString("R", CultureInfo.InvariantCulture)));
+        }
+
+        private static Thickness? ThicknessFromText(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return null;
+            }
+            var parts = text.Split(',');
+            var values = new double[4];
+            for (int i = 0; i < 4; i++)
+            {
+                values[i] = double.Parse(parts[Math.Min(i, parts.Length - 1)], CultureInfo.InvariantCulture);
+            }
+            return new Thickness(values[0], values[1], values[2], values[3]);
         }
     }
 }

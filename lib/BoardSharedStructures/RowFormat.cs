@@ -21,7 +21,7 @@ namespace BoardSharedStructures
             ValueFormat = new CellFormat();
             TotalFormat = new CellFormat();
             GrandTotalFormat = new CellFormat();
-            HeaderFormat = new CellFormat();
+            LabelFormat = new CellFormat();
         }
 
         /// <summary>
@@ -40,16 +40,16 @@ namespace BoardSharedStructures
         public CellFormat GrandTotalFormat { get; set; }
 
         /// <summary>
-        /// Format of the labels and headers.
+        /// Format of the labels (row and column headings).
         /// </summary>
-        public CellFormat HeaderFormat { get; set; }
+        public CellFormat LabelFormat { get; set; }
 
         /// <summary>
         /// The four cell formats.
         /// </summary>
         public IEnumerable<CellFormat> CellFormats
         {
-            get { return new[] { ValueFormat, TotalFormat, GrandTotalFormat, HeaderFormat }.Where(f => f != null); }
+            get { return new[] { ValueFormat, TotalFormat, GrandTotalFormat, LabelFormat }.Where(f => f != null); }
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace BoardSharedStructures
                 case LTVGenum.LTVGHeader:
                 case LTVGenum.LTVGElementHeader:
                 case LTVGenum.TitledHeader:
-                    format = HeaderFormat;
+                    format = LabelFormat;
                     break;
                 default:
                     format = ValueFormat;
@@ -114,6 +114,45 @@ namespace BoardSharedStructures
                 return BorderType.Normal;
             }
             return BorderType.CustomBorders;
+        }
+
+        /// <summary>
+        /// True when no cell format changes anything.
+        /// </summary>
+        public bool IsEmpty()
+        {
+            return CellFormats.All(f => f.IsEmpty());
+        }
+
+        /// <summary>
+        /// True when every border thickness set is the default one (1 on each side) or draws
+        /// every side, so that it adds nothing to the grid's own borders.
+        /// </summary>
+        public bool HasAllBorderOrDefaultThickness()
+        {
+            return CellFormats.All(f =>
+            {
+                var thickness = f.BorderThickness;
+                if (thickness == null)
+                {
+                    return true;
+                }
+                var t = thickness.Value;
+                bool isDefault = t.Left == 1 && t.Top == 1 && t.Right == 1 && t.Bottom == 1;
+                bool allSides = t.Left > 0 && t.Top > 0 && t.Right > 0 && t.Bottom > 0;
+                return isDefault || allSides;
+            });
+        }
+
+        /// <summary>
+        /// Clears the border thickness of every cell format, which then takes the grid's.
+        /// </summary>
+        public void ResetBorderThickness()
+        {
+            foreach (var format in CellFormats)
+            {
+                format.BorderThickness = null;
+            }
         }
 
         /// <summary>
