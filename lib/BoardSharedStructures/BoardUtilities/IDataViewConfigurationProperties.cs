@@ -63,5 +63,80 @@ namespace BoardUtilities
         /// How many row levels are flattened; 0 flattens them all.
         /// </summary>
         int FlattenLevel { get; }
+
+        /// <summary>
+        /// Background of the value cells.
+        /// </summary>
+        Brush CellBackground { get; }
+
+        /// <summary>
+        /// Background of the highlighted (alternate) rows.
+        /// </summary>
+        Brush HighlightedBackground { get; }
+
+        /// <summary>
+        /// Background of the cells that accept data entry.
+        /// </summary>
+        Brush EditingEnabledBackground { get; }
+
+        /// <summary>
+        /// Text brush of the value cells.
+        /// </summary>
+        Brush Foreground { get; }
+
+        /// <summary>
+        /// Background of the subtotal cells.
+        /// </summary>
+        Brush TotalBackground { get; }
+
+        /// <summary>
+        /// Text brush of the subtotal cells.
+        /// </summary>
+        Brush TotalForeground { get; }
+
+        /// <summary>
+        /// Background of the grand-total cells.
+        /// </summary>
+        Brush GrandTotalBackground { get; }
+
+        /// <summary>
+        /// Text brush of the grand-total cells.
+        /// </summary>
+        Brush GrandTotalForeground { get; }
+
+        /// <summary>
+        /// Background of the headers.
+        /// </summary>
+        Brush HeaderBackground { get; }
+
+        /// <summary>
+        /// Text brush of the headers.
+        /// </summary>
+        Brush HeaderForeground { get; }
+
+        /// <summary>
+        /// Background of the group-by rows.
+        /// </summary>
+        Brush GroupByBackground { get; }
+
+        /// <summary>
+        /// Text brush of the subtotals changed by data entry.
+        /// </summary>
+        Brush DataEntryTotalForeground { get; }
+
+        /// <summary>
+        /// Text brush of the grand totals changed by data entry.
+        /// </summary>
+        Brush DataEntryGrandTotalForeground { get; }
+
+        /// <summary>
+        /// The group-by rows show no alert counts.
+        /// </summary>
+        bool DisableGroupByAlerts { get; }
+
+        /// <summary>
+        /// Alternate rows are not highlighted.
+        /// </summary>
+        bool AlternateRowHighlightingDisabled { get; }
     }
 }
