@@ -290,5 +290,41 @@ namespace BoardSharedStructures
             }
             return copy;
         }
+
+        /// <summary>
+        /// A copy of the layout restricted to the members set on the tuners of an active ATO
+        /// container: each set tuner on the layout's database whose entity is not by row or column
+        /// becomes a page, replacing a page on the same entity. The layout itself is returned when
+        /// there is no active container or no tuner applies.
+        /// </summary>
+        public static CoreLayout ModifyLayoutForATOTuners(CoreLayout layout, IATOContainer container)
+        {
+            if (layout == null || container == null || !container.IsActive || container.Tuners == null)
+            {
+                return layout;
+            }
+            var tuners = container.Tuners
+                .Where(t => t != null && t.IsSet && t.SelectedEntity != null && t.SelectedElement != null
+                    && string.Equals(t.DataBaseName, layout.DatabaseName, StringComparison.OrdinalIgnoreCase)
+                    && !layout.ByRowIdx.Contains(t.SelectedEntity.Idx) && !layout.ByColIdx.Contains(t.SelectedEntity.Idx))
+                .ToList();
+            if (tuners.Count == 0)
+            {
+                return layout;
+            }
+            CoreLayout copy = Cloner.Clone(layout);
+            foreach (var tuner in tuners)
+            {
+                copy.EntitiesByPage.RemoveAll(p => p.EntityIdx == tuner.SelectedEntity.Idx);
+                copy.EntitiesByPage.Add(new LayoutEntityByPage
+                {
+                    EntityIdx = tuner.SelectedEntity.Idx,
+                    CurrentElementIdx = tuner.SelectedElement.Idx,
+                    CurrentElementDescription = tuner.SelectedElement.Description,
+                    Group = EntityGroup.Tuner
+                });
+            }
+            return copy;
+        }
     }
 }

@@ -21,5 +21,24 @@ namespace BoardUtilities
         /// The edited cell.
         /// </summary>
         public BoardDataViewValue Cell { get; private set; }
+
+        /// <summary>
+        /// True when <paramref name="value"/> is the cell at the same place of the layout result
+        /// (same row, same column, same block), even after the grid was rebuilt.
+        /// </summary>
+        public bool IsInTheSamePlace(BoardDataViewValue value)
+        {
+            if (value == null || Cell == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(value, Cell))
+            {
+                return true;
+            }
+            return value.RowPosition == Cell.RowPosition
+                && value.ColumnPosition == Cell.ColumnPosition
+                && value.GetBlockID() == Cell.GetBlockID();
+        }
     }
 }
