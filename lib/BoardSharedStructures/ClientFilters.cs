@@ -83,6 +83,15 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
+        /// The selects of a database that are on time entities.
+        /// </summary>
+        public IEnumerable<UserSelection> GetTemporalUserSelections(string databaseName)
+        {
+            var list = databaseName == null ? null : Selections[databaseName];
+            return list == null ? new List<UserSelection>() : list.Where(s => s != null && s.IsTemporal).ToList();
+        }
+
+        /// <summary>
         /// Replaces, in the selects of a database, the select of each entity of
         /// <paramref name="selections"/> with its members; an entity with no member is no longer
         /// selected.

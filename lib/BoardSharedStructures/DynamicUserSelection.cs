@@ -2,7 +2,29 @@ using System;
 
 namespace BoardSharedStructures
 {
-    public class DynamicUserSelection
+    /// <summary>
+    /// A time selection worked out again each time it is applied (for example, the last months
+    /// up to today) instead of naming fixed members.
+    /// </summary>
+    [Serializable]
+    public class DynamicUserSelection : UserSelection
     {
+        /// <summary>
+        /// Creates a dynamic time selection.
+        /// </summary>
+        public DynamicUserSelection()
+        {
+            IsTemporal = true;
+        }
+
+        /// <summary>
+        /// How many periods back from the current one the selection starts.
+        /// </summary>
+        public int PeriodsBack { get; set; }
+
+        /// <summary>
+        /// How many periods the selection spans.
+        /// </summary>
+        public int PeriodCount { get; set; }
     }
 }

@@ -47,6 +47,14 @@ namespace BoardSharedStructures
         public bool IsTemporal { get; set; }
 
         /// <summary>
+        /// True when the selection names at least one member.
+        /// </summary>
+        public bool HasElements
+        {
+            get { return ElementsList != null && ElementsList.Count > 0; }
+        }
+
+        /// <summary>
         /// A selection of the given members of an entity.
         /// </summary>
         public static UserSelection Create(int entityIdx, UserSelectionMode mode, List<Element> elements)
