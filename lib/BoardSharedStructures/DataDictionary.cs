@@ -97,6 +97,14 @@ namespace BoardSharedStructures
         /// <summary>
         /// The cube with the index, or null.
         /// </summary>
+        public Cube GetCube(int idx)
+        {
+            return GetCubeFromIdx(idx);
+        }
+
+        /// <summary>
+        /// The cube with the index, or null.
+        /// </summary>
         public Cube GetCubeFromIdx(int idx)
         {
             return Cubes.FirstOrDefault(c => c.Idx == idx);

@@ -32,6 +32,11 @@ namespace BoardSharedStructures
         IDataViewConfigurationProperties DataViewProperties { get; }
 
         /// <summary>
+        /// How the grid draws the thumbnails of its rows.
+        /// </summary>
+        ThumbnailMode ThumbnailMode { get; }
+
+        /// <summary>
         /// The command that opens the data-entry helper of a cell.
         /// </summary>
         RoutedCommand UseHelperCommand { get; }

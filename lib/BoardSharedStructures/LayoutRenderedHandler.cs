@@ -1,8 +1,10 @@
 using System;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
-    public class LayoutRenderedHandler
-    {
-    }
+    /// <summary>
+    /// Handles a control whose layout was drawn (or failed to be).
+    /// </summary>
+    public delegate void LayoutRenderedHandler(IBoardToolboxControlWithLayout control);
 }
