@@ -10,7 +10,6 @@ using BoardSharedStructures;
 using BoardToolbox.Controls.DXGrid;
 using BoardUtilities;
 using BoardUtilities.Globalization;
-using Telerik.Windows.Data;
 using Object = System.Object;
 
 namespace BoardToolbox.Controls

@@ -1,7 +1,6 @@
 using BoardClientLibrary.DataStructures;
 using BoardSharedStructures;
 using Infragistics.Windows.DataPresenter;
-using Telerik.Windows.Data;
 using System;
 using System.Linq;
 using System.Windows;

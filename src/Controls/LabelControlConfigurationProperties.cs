@@ -5,7 +5,6 @@ using BoardBaseClasses;
 using System.Windows;
 using BoardSharedStructures;
 using BoardUtilities;
-using Telerik.Windows.Data;
 using System.Linq.Expressions;
 
 namespace BoardToolbox.Controls

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using BoardUtilities;
 using BoardServerInterface;
 using System.Windows;
-using Telerik.Windows.Data;
 using BoardClientLibrary.infra;
 using BoardToolbox.BoardToolboxControls.MapControl;
 

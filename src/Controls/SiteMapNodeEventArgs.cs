@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System;
-using Telerik.Windows.Data;
 using BoardSharedStructures;
 
 namespace BoardToolbox.Controls

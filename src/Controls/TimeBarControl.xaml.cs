@@ -18,11 +18,9 @@ using BoardClientLibrary.ToolboxControls.Timebar;
 using BoardClientLibrary.DataStructures;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.TimeBar;
-using Telerik.Windows.Shared.Propagation;
 using System.Windows.Input;
 using Rule = BoardUtilities.StoryBoardUpdateProvider.RuleDistributedAtDayLevel;
 using System.Linq.Expressions;
-using Telerik.Windows.Controls.Sparklines;
 using HygieneStrings = BoardResources.Localizations.HygieneStrings;
 
 namespace BoardToolbox.Controls

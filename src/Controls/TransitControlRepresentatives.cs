@@ -11,7 +11,6 @@ using System.Windows.Markup;
 using BoardTracker;
 using Telerik.Windows.Controls.Map;
 using BoardSamlLib.Utility;
-using Telerik.Windows.Controls.Map.TileServices;
 
 
 using System.Reflection;

@@ -6,7 +6,6 @@ using BoardBaseClasses;
 using System.Windows;
 using BoardSharedStructures;
 using BoardUtilities;
-using Telerik.Windows.Data;
 using System.Linq.Expressions;
 
 namespace BoardToolbox.Controls

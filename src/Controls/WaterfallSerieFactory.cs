@@ -8,7 +8,6 @@ using BoardSharedStructures;
 using BoardToolbox.Controls.ChartConfigurationViewModel;
 using BoardUtilities;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Media;
 
 namespace BoardToolbox.Controls
 {

@@ -28,7 +28,6 @@ using BoardSharedStructures;
 using BoardSharedStructures.Security;
 using BoardToolbox.ClientControls;
 using BoardToolbox.Controls.Custom;
-using BoardToolbox.Controls.Telerik;
 using BoardToolbox.HelperClasses;
 using BoardToolbox.SilverlightControls;
 using BoardUILibrary;
