@@ -1,8 +1,0 @@
-using System;
-
-namespace BoardClientLibrary.ToolboxControls.Dataview
-{
-    public class CompareMode
-    {
-    }
-}
