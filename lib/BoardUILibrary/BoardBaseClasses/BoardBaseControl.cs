@@ -146,6 +146,36 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
+        /// A binding that shows an element (a menu item, a button) only while the screens are
+        /// being designed.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Binding EditModeMenuItemBinding
+        {
+            get { return DesignModeBinding(false); }
+        }
+
+        /// <summary>
+        /// A binding that shows an element only while the screens are being used, not designed.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Binding UserModeMenuItemBinding
+        {
+            get { return DesignModeBinding(true); }
+        }
+
+        private static Binding DesignModeBinding(bool visibleInUserMode)
+        {
+            return new Binding("IsDesignMode")
+            {
+                Source = BoardContext.Current,
+                Converter = new DesignModeVisibilityConverter(visibleInUserMode)
+            };
+        }
+
+        /// <summary>
         /// Binds the size of the control to the size in its settings, both ways, so that resizing
         /// the control on the page changes its settings.
         /// </summary>
@@ -295,6 +325,30 @@ namespace BoardBaseClasses
                 if (!(value is double))
                     return 1.0;
                 return Math.Max(0, Math.Min(100, (double)value)) / 100.0;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                return Binding.DoNothing;
+            }
+        }
+
+        /// <summary>
+        /// Turns the design-mode flag of the context into the visibility of an element.
+        /// </summary>
+        private class DesignModeVisibilityConverter : IValueConverter
+        {
+            private readonly bool m_VisibleInUserMode;
+
+            public DesignModeVisibilityConverter(bool visibleInUserMode)
+            {
+                m_VisibleInUserMode = visibleInUserMode;
+            }
+
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                bool isDesignMode = value is bool && (bool)value;
+                return isDesignMode != m_VisibleInUserMode ? Visibility.Visible : Visibility.Collapsed;
             }
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

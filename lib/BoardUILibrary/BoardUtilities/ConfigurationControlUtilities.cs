@@ -16,8 +16,8 @@ namespace BoardUtilities
     public static class ConfigurationControlUtilities
     {
         /// <summary>
-        /// Decides whether a command that changes the given setting can run: with at least one
-        /// control configured, every one of which has the setting. When it can,
+        /// Decides whether a command that changes the given setting can run: only in design mode,
+        /// with at least one control configured, every one of which has the setting. When it can,
         /// the common value of the setting is handed to the ribbon control through the command
         /// parameter, so the control shows it.
         /// </summary>
@@ -27,7 +27,7 @@ namespace BoardUtilities
         public static void ManageCanExecute(string propertyName, IConfigurationControl control, CanExecuteRoutedEventArgs e)
         {
             var controls = control == null ? null : control.ReferenceObjs;
-            if (controls == null || controls.Count == 0)
+            if (controls == null || controls.Count == 0 || !BoardContext.Current.IsDesignMode)
             {
                 e.CanExecute = false;
                 return;
