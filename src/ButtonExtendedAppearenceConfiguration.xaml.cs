@@ -7,8 +7,6 @@ namespace BoardToolbox
 	using BoardBaseClasses;
 	using BoardClientLibrary;
 	using BoardSharedStructures.BoardBaseClasses;
-	using BoardSharedStructures.BoardPropertiesList;
-	using BoardUI;
 	using BoardUILibrary;
 
 	using BoardToolbox.Controls;

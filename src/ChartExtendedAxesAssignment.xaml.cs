@@ -13,19 +13,12 @@ using System.Windows.Input;
 using System.Windows.Media.Effects;
 using System.ComponentModel;
 using Microsoft.Win32;
-using ServerCommunication;
 using BoardServerInterface;
 using System.ServiceModel;
-using BoardSharedStructures.Forms;
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;
-using Microsoft.Windows.Controls;
-using BoardUtilities.Converters;
-using BoardLibrary.Modules.FormAndReportLibrary.Forms;
 using Infragistics.Windows.Chart;
 using BoardToolbox.Controls;
-using BoardLibrary.Modules.FormAndReportLibrary.Forms.ChartControls;
-using BoardLibrary.Modules.FormAndReportLibrary.Forms.DevelopmentManagmentSystem.XAMLControls;
 using BoardClientLibrary;
 
 namespace BoardToolbox

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using BoardSharedStructures;
 using BoardSilverlightSharedStructures;
-using BoardUitls;
 using BoardToolbox.Controls;
 using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.FormatProviders.Rtf;

@@ -5,11 +5,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using BoardBaseClasses;
-using BoardControls;
-using BoardControls.ClassesForControls.DXGrid;
 using BoardToolbox.Controls.DXGrid;
-using BoardShared.ReadWriteComponents;
-using BoardToolbox.Classes;
 using BoardUtilities;
 
 namespace BoardToolbox

@@ -3,15 +3,11 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
 using BoardUtilities;
-using BoardToolbox.Classes;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
-using BoardControls;
 using System.Windows.Ink;
 using BoardToolbox.Controls;
-using BoardControls.Controls.DXGrid;
-using BoardControls.ClassesForControls.DXGrid;
 
 namespace BoardToolbox
 {

@@ -25,12 +25,10 @@ namespace BoardToolbox {
     using BoardSilverlightSharedStructures;
     using BoardToolbox.Controls;
     using BoardToolbox.Controls.DXGrid;
-    using BoardToolbox.Converters;
     using BoardUtilities;
     using GalaSoft.MvvmLight.Messaging;
     using Microsoft.CSharp.RuntimeBinder;
     using ViewModelUtils;
-    using VisualizationComponents;
     using BoardUtilities.Globalization;
     [Serializable]
     public class CoordinatesPageDesigner : BoardInkCanvas, IBoardPageDesigner, IInputElement, IBoardConfigurableControl, IATOContainer, IVisitableItem, IDisposable, ICoordinateControl {

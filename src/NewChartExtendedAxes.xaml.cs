@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Forms.Integration;
-using BoardClientLibrary.IntersectionBehaviors;
-using BoardClientLibrary.PivotSteeringAngleIntersectionBehaviours;
 using BoardToolbox.Controls;
 using System.ComponentModel;
 using System.Linq;
@@ -17,10 +15,6 @@ using BoardUtilities;
 using BoardUtilities.Globalization;
 using Telerik.Charting;
 using Telerik.Windows.Controls.ChartView;
-using BoardClientLibrary.AbstractObjects.ReferencedObjects;
-using BoardUILibrary.ColorGradientSelector;
-using BoardUtilities.WindowsMessageBoxes;
-using BoardClientLibrary.ChartExperimental;
 
 namespace BoardToolbox
 {

@@ -12,8 +12,6 @@ namespace BoardToolbox
 	using BoardClientLibrary;
 	using BoardSharedStructures;
 	using BoardSharedStructures.BoardBaseClasses;
-	using BoardSharedStructures.BoardPropertiesList;
-	using BoardUI;
 	using BoardUILibrary;
 	using BoardUtilities;
 	using BoardUtilities.Globalization;

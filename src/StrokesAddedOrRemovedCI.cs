@@ -9,7 +9,6 @@ using System.Windows.Ink;
 using System.Windows.Markup;
 using System.Xml;
 using System.IO;
-using BoardToolbox.Helpers;
 using BoardToolbox.Controls;
 
 namespace BoardToolbox

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Windows;
 using BoardToolbox;
-using BoardToolbox.Procedures;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using BoardToolbox.Controls;

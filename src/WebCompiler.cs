@@ -11,7 +11,6 @@ using BoardUtilities.Globalization;
 using BoardToolbox.Controls;
 using BoardToolbox.Visitor.Web;
 using System.Windows.Controls;
-using BoardSharedStructures.Collections;
 using BoardProcedures;
 
 

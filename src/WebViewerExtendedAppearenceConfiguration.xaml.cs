@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using BoardClientLibrary;
-using BoardLibrary_SL;
 using BoardSharedStructures.BoardBaseClasses;
 using BoardToolbox.Controls;
 using BoardUtilities;

@@ -1,10 +1,8 @@
-using BoardClientInterface;
 using BoardSharedStructures;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using BoardSharedStructures.Cells;
 
 namespace BoardSilverlightSharedStructures
 {

@@ -7,10 +7,8 @@ using BoardSharedStructures;
 using BoardToolbox.Controls;
 using BoardToolbox.Controls.DXGrid;
 using BoardLayoutConfigurator;
-using BoardUILibrary.FastTrack.View;
 using BoardUtilities;
 using BoardUtilities.Globalization;
-using BoardWindows.DB_Manager;
 using GalaSoft.MvvmLight.Messaging;
 using ViewModelUtils;
 

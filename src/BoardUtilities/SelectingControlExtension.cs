@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BoardBaseClasses;
 using BoardClientLibrary;
-using BoardClientLibrary.BoardBaseClasses;
 using BoardClientLibrary.Utilities;
 using BoardServerInterface.ServerActions;
 using BoardSharedStructures;

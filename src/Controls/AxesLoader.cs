@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using Telerik.Windows.Controls.ChartView;
-using BoardClientLibrary.infra;
 
 namespace BoardToolbox.Controls
 {

@@ -1,10 +1,7 @@
 using System.Windows;
-using BoardConnection;
 using BoardSharedStructures;
 using BoardUILibrary;
-using BoardUILibrary.ViewModels;
 using DevExpress.Xpf.Core;
-using BoardSharedStructures.Utilities;
 
 namespace BoardToolbox.Controls
 {

@@ -21,10 +21,8 @@ using BoardBaseClasses;
 using BoardClientLibrary;
 using BoardServerInterface;
 using BoardSharedStructures;
-using BoardToolbox.Policies;
 using BoardUILibrary;
 using BoardUtilities;
-using BoardUtilities.ClipboardPasteSpecial;
 using BoardUtilities.Globalization;
 using BoardSilverlightSharedStructures;
 

@@ -9,15 +9,11 @@ namespace BoardToolbox.Controls
 	using System.Windows.Controls;
 	using System.Windows.Controls.Primitives;
 	using BoardBaseClasses;
-	using BoardClient;
 	using BoardClientLibrary;
-	using BoardProcedures.Schema.CapsuleTableAdapters;
 	using BoardSharedStructures;
-	using BoardToolbox.SupportingClasses;
 	using BoardUtilities;
 	using BoardUtilities.Globalization;
 	using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-	using BoardToolbox.Reporting;
 	using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 	using MessageBox = ActiproSoftware.Windows.Controls.Ribbon.MessageBox;
 

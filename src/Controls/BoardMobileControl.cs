@@ -2,18 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using HTMLConverter;
 using System.Runtime.Serialization;
 using System.Windows;
 using BoardSilverlightSharedStructures;
 using System.Windows.Media;
 using BoardUtilities;
 using BoardSharedStructures;
-using BoardConstants.QueryParsing;
-using SystemMonitoring.ParameterScanning;
-using BoardUILibrary.QueryStringControl;
 using BoardBaseClasses;
-using BoardUILibrary.Services;
 using System.Web;
 using DravaBex.Controls;
 

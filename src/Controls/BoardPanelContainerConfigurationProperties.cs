@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using BoardBaseClasses;
-using BoardUILibrary.Controls;
 using BoardUtilities;
 
 namespace BoardToolbox.Controls

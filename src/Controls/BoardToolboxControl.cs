@@ -27,7 +27,6 @@ using BoardProcedures;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 
 using GalaSoft.MvvmLight.Command;
-using BoardLayoutControls.V3;
 using BoardBaseClasses;
 using DevExpress.Xpf.Core;
 using BoardToolbox.BoardToolboxControls.BoardAnimatedExpander;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Controls;
 using BoardClientLibrary;
 using BoardToolbox;
-using BoardToolbox.Libraries;
 using System.Windows;
 using BoardSharedStructures;
 using BoardUILibrary;
@@ -12,9 +11,7 @@ using BoardUtilities;
 using System.Windows.Input;
 using Procedures;
 using BoardBaseClasses;
-using BoardUILibrary.Interfaces;
 using System.Diagnostics;
-using BoardPresentationLibrary.Utils;
 
 namespace BoardToolbox.Controls
 {

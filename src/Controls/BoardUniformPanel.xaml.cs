@@ -1,7 +1,6 @@
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using BoardBaseClasses;
 using BoardClientLibrary;
-using BoardTaskPane;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using Popup = ActiproSoftware.Windows.Controls.Ribbon.Controls.Popup;

@@ -1,7 +1,5 @@
 using System.Windows.Input;
-using BoardSharedStructures.Utilities;
 using BoardUtilities;
-using BoardUtilities.Libraries.SilverlightLibrary;
 using BoardBaseClasses;
 using BoardSharedStructures.BoardBaseClasses;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
-using BoardToolbox.Code;
 using BoardUtilities;
 
 namespace BoardToolbox.Controls

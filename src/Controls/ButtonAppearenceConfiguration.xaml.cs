@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using BoardUILibrary;
-using BoardResourceLibrary;
 using BoardUtilities;
 using BoardClientLibrary;
 using BoardSharedStructures;

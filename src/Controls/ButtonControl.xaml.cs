@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
-using ClientLibrary;
 using Utilities = BoardClientLibrary.BoardClientUtils;
 using System.Linq;
 using BoardUtilities.Globalization;
@@ -16,11 +15,8 @@ using System.Collections.Concurrent;
 using System.Windows.Media.Imaging;
 using BoardUtilities;
 using System.Windows.Threading;
-using BoardClientLibrary.Commands;
 using System.Windows.Controls.Primitives;
 using BoardBaseClasses;
-using BoardClientLibrary.PresentationUtils;
-using CommonSharedStructures.Configurations.Global.FeatureConfiguration;
 
 namespace BoardToolbox.Controls
 {

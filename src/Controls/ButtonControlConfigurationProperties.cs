@@ -6,10 +6,7 @@ using System.Windows.Media.Animation;
 using BoardSharedStructures;
 using BoardUtilities;
 using BoardClientLibrary;
-using BoardResourceLibrary;
-using BoardLibrary;
 using BoardUILibrary;
-using NBTException;
 
 namespace BoardToolbox.Controls
 {

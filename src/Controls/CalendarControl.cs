@@ -10,11 +10,9 @@ using System.Windows;
 using System.Windows.Controls;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using BoardClientLibrary;
-using BoardPictureLibrary;
 using BoardServerInterface;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardUtilities.Collections;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Calendar;
 

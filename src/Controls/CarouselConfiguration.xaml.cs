@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BoardSharedStructures.Bindables;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 
 namespace BoardToolbox.Controls

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media.Effects;
 using Microsoft.Win32;
 using BoardSharedStructures;
-using ServerCommunication;
 using Infragistics.Windows.Chart;
 using BoardServerInterface;
 using System.ServiceModel;
@@ -14,13 +13,7 @@ using Microsoft.Windows;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows;
 using BoardToolbox;
-using BoardUtilities.Converters;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardSharedStructures.Forms;
-using BoardLibrary.Procedures.DynamicForms.Chart.Interfaces;
-using BoardLibrary.Procedures.DynamicForms.Chart;
-using BoardLibrary.Procedures.DynamicForms.Chart.Objects;
-using BoardLibrary.Modules.FormAndReportLibrary.Forms;
 using BoardBaseClasses;
 
 namespace BoardToolbox.Controls

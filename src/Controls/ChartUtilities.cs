@@ -8,7 +8,6 @@ using System.Windows.Data;
 using System.Windows.Media.Effects;
 using Microsoft.Win32;
 using BoardSharedStructures;
-using ServerCommunication;
 using Infragistics.Windows.Chart;
 using BoardServerInterface;
 using System.ServiceModel;
@@ -17,14 +16,8 @@ using Microsoft.Windows;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows;
 using BoardToolbox;
-using BoardUtilities.Converters;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardSharedStructures.Forms;
 using System.Windows.Data;
-using BoardLibrary.Procedures.DynamicForms.Chart.Interfaces;
-using BoardLibrary.Procedures.DynamicForms.Chart;
-using BoardLibrary.Procedures.DynamicForms.Chart.Objects;
-using BoardLibrary.Modules.FormAndReportLibrary.Forms;
 using Infragistics.Windows.Chart;
 
 namespace BoardToolbox.Controls

@@ -1,14 +1,11 @@
-using BoardDataObjects.Grids;
 using BoardProcedures;
 
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using SharedStructures;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardMultilanguageLib;
 
 namespace BoardToolbox.Controls
 {

@@ -7,13 +7,11 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using BoardClientLibrary;
-using BoardDomain;
 using BoardServerInterface;
 using BoardSharedStructures;
 using System.ComponentModel;
 using BoardBaseClasses;
 
-using BoardGlobalization.Resources;
 
 namespace BoardToolbox.Controls
 {

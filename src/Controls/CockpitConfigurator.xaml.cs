@@ -17,7 +17,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using BoardSharedStructures;
-using BoardSharedStructures.Conditions;
 using System.Windows.Input;
 
 namespace BoardToolbox.Controls

@@ -5,8 +5,6 @@ using System.Windows.Media;
 
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardUtilities.DataModel;
-using BoardUtilities.DataBinding;
 using System.Windows.Resources;
 
 namespace BoardToolbox.Controls

@@ -1,14 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using BoardUtilities;
-using BoardEntities;
 using BoardBaseClasses;
 using BoardServerInterface;
-using BoardWorkspaceControl;
 using BoardClientLibrary;
-using BoardClientComponents.DAOProviders;
 using BoardUtilities.Globalization;
-using BoardUtilities.Validation;
 
 
 namespace BoardToolbox.Controls

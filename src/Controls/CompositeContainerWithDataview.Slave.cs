@@ -8,7 +8,6 @@ using BoardSilverlightSharedStructures;
 using BoardSharedStructures;
 using BoardServerInterface;
 using BoardToolbox.Controls.DXGrid;
-using BoardSharedStructures.Clipboarding;
 
 namespace BoardToolbox.Controls
 {

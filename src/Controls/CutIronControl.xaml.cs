@@ -5,18 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using BoardBaseClasses;
-using BoardClientLibrary.ToolboxControls.CutIron;
-using BoardProcedures.EntityExtractor;
 using BoardSharedStructures;
 using BoardServerInterface;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardSharedStructures.ToolboxArguments;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using BoardClientLibrary;
 using BoardToolbox.Controls;
 using BoardClientLibrary.Utilities;
-using BoardSharedStructures.PackageArguments;
 using System.Windows.Data;
 using DravaBex.Controls;
 

@@ -16,7 +16,6 @@ using BoardUtilities;
 using BoardUtilities.Globalization;
 using GalaSoft.MvvmLight.Messaging;
 using Procedures;
-using Procedures.Action;
 using ViewModelUtils;
 
 namespace BoardToolbox.Controls

@@ -7,8 +7,6 @@ using BoardSharedStructures;
 using BoardUtilities;
 using BoardSilverlightSharedStructures;
 using LayoutAnalysis;
-using BoardClientLibrary.Extensions;
-using Serialization;
 using DravaBex.Controls;
 
 namespace BoardToolbox.Controls

@@ -18,7 +18,6 @@ using ViewModelUtils;
 using BoardSilverlightSharedStructures;
 using System.IO;
 using BoardToolbox;
-using BoardUtilities.BoardTextEditor;
 using System.ComponentModel;
 using BoardSharedStructures;
 using BoardSharedStructures.Security;
@@ -26,10 +25,7 @@ using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using BoardUILibrary;
 using BoardUtilities;
 using BoardClientLibrary;
-using BoardUILibrary.BoardWindows;
-using BoardClientLibrary.View;
 using BoardToolbox.Controls;
-using BoardUILibrary.Cultures;
 using BoardServerInterface;
 using BoardUtilities.Globalization;
 using BoardBaseClasses;
@@ -39,7 +35,6 @@ using System.Text;
 using System.Security.Cryptography;
 using System.Web.Security;
 using BoardToolbox.Controls.DXGrid;
-using BoardUtilities.Security;
 using MoreLinq;
 #endregion
 

@@ -9,7 +9,6 @@ using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using BoardClientLibrary;
 using BoardSharedStructures.BoardBaseClasses;
 using BoardUtilities;
-using BoardUtilities.Printing;
 using Infragistics.Windows.DataPresenter;
 
 namespace BoardToolbox.Controls

@@ -1,6 +1,5 @@
 namespace BoardToolbox.Controls
 {
-    using BoardA3PanelManager;
     using BoardBaseClasses;
     using BoardServerInterface;
     using BoardSharedStructures;

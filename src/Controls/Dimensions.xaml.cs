@@ -6,7 +6,6 @@ using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using BoardBaseClasses;
 using BoardUtilities;
-using BoardUtilities.ExtensionMethods;
 using BoardClientLibrary;
 
 namespace BoardToolbox.Controls

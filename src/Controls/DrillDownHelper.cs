@@ -1,11 +1,8 @@
 namespace BoardToolbox.Controls
 {
     using ActiproSoftware.Windows.Controls.Ribbon;
-    using BoardA3PanelManager;
-    using BoardA3PanelManager.Data;
     using BoardBaseClasses;
     using BoardClientLibrary;
-    using BoardConfiguration;
     using BoardProcedures;
     using BoardServerInterface;
     using BoardSharedStructures;
@@ -13,12 +10,10 @@ namespace BoardToolbox.Controls
     using BoardUtilities;
     using BoardUtilities.Globalization;
     using BoardWindows;
-    using BoardWindows.DB_Manager;
     using Controls.DXGrid;
     using DevExpress.Xpf.Grid;
     using GalaSoft.MvvmLight.Command;
     using Procedures;
-    using Procedures.Action;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

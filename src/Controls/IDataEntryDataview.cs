@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using BoardServerInterface;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardUserControlsLibrary;
 
 #endregion
 

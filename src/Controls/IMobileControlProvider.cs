@@ -2,7 +2,6 @@ using System;
 using BoardServerInterface;
 using BoardSharedStructures;
 using System.Windows;
-using BoardUtilities.Controls.ColorPicker;
 
 namespace BoardToolbox.Controls
 {

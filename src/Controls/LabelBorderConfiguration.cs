@@ -7,12 +7,9 @@ using System.Windows.Media;
 using BoardBaseClasses;
 using BoardServerInterface;
 using BoardSharedStructures;
-using BoardUtilities.Controls.ColorPicker;
-using BoardUserControlsLibrary;
 using System.Windows.Controls.Primitives;
 using BoardUtilities;
 using BoardUILibrary;
-using BoardUserControlsLibrary;
 
 #endregion
 namespace BoardToolbox.Controls

@@ -21,10 +21,8 @@ using System.Globalization;
 using System.Timers;
 using System.Windows.Threading;
 using BoardUtilities;
-using BoardUtilities.Appearence;
 using BoardUtilities.Globalization;
 using BoardBaseClasses;
-using BoardUtilities.Files;
 using BoardCapsuleManager;
 
 namespace BoardToolbox.Controls

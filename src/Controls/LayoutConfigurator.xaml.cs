@@ -5,10 +5,8 @@ using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using BoardBaseClasses;
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardSharedStructures.CustomToolTips;
 using BoardUILibrary;
 using BoardUtilities;
-using BoardUtilities.ExtensionMethods;
 using Microsoft.Win32;
 using RightImage = System.Drawing;
 

@@ -1,12 +1,10 @@
 using System;
-using BoardSilverlightStructures;
 using BoardToolbox.Controls;
 using System.ComponentModel;
 using System.Windows.Media;
 using BoardUtilities;
 using BoardServerInterface;
 using System.Windows;
-using BoardClientLibrary.infra;
 using BoardToolbox.BoardToolboxControls.MapControl;
 
 

@@ -1,4 +1,3 @@
-using BoardClientLibrary.Model;
 using BoardUtilities;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,10 +1,8 @@
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
 using BoardBaseClasses;
-using BoardBaseUtilities;
 using BoardProcedures;
 using BoardSharedStructures;
 using BoardClientLibrary;
-using BoardUILibrary.EditableGrids;
 using BoardUtilities.Globalization;
 using System;
 using System.Linq;
@@ -12,8 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
-using TileProcedures;
-using BoardToolbox.Entities.Properties;
 using Microsoft.Win32;
 using BoardUtilities;
 

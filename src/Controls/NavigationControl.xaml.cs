@@ -14,14 +14,12 @@ using BoardSharedStructures;
 using BoardToolbox;
 using BoardUILibrary;
 using BoardUtilities;
-using BoardViewModelContract;
 
 
 using BoardUtilities.Globalization;
 using System.Windows.Input;
 using BoardBaseClasses;
 using SiteMapNode = BoardSharedStructures.SiteMapNode;
-using BoardUILibrary.Controls.SiteMaps;
 
 namespace BoardToolbox.Controls
 {

@@ -14,8 +14,6 @@ using System.Windows.Resources;
 using System.Windows.Threading;
 using BoardBaseClasses;
 using BoardClientLibrary;
-using BoardClientLibraryShared;
-using BoardInterface;
 using BoardProcedures;
 using BoardServerInterface;
 using BoardSharedStructures;

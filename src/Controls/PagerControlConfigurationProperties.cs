@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using BoardSharedStructures;
-using BoardToolbox.Procedures;
 using BoardUtilities;
 
 namespace BoardToolbox.Controls

@@ -8,10 +8,8 @@ using System.Windows;
 using System.Windows.Media;
 using BoardSharedStructures;
 using BoardSilverlightSharedStructures;
-using BoardLayoutRepository;
 using BoardServerInterface;
 using GalaSoft.MvvmLight;
-using BoardUtilities.UI.ConnectivityConductor;
 using System.Data;
 
 

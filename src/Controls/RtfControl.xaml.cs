@@ -15,7 +15,6 @@ using BoardSharedStructures;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using System.Windows.Media;
-using BoardUtilities.Printing;
 
 namespace BoardToolbox.Controls
 {

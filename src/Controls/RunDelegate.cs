@@ -9,8 +9,6 @@ using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardClientLibrary.Logic;
-using BoardClientLibrary.Helpers;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Xml.Serialization;

@@ -2,14 +2,12 @@ using System;
 using System.Windows;
 using System.Data;
 using BoardBaseClasses;
-using BoardControlLibrary;
 using BoardSharedStructures;
 using BoardUtilities;
 using System.Collections.Generic;
 using System.Collections;
 using LayoutAnalysis;
 using System.Windows.Media;
-using BoardUILibrary.Controls.Data_Entry_Controls;
 
 namespace BoardToolbox.Controls
 {

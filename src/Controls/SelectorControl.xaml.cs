@@ -27,17 +27,14 @@ using BoardClientLibrary;
 using WPFMitsuControls;
 
 using BoardUILibrary;
-using BoardUILibrary.Layouts;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 
-using BoardCalculators;
 
 using BoardSelectionConfigurator;
 
 using GalaSoft.MvvmLight.Messaging;
 
-using BoardUILibrary.Muuri;
 
 using Silverlight = BoardSilverlightSharedStructures;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using BoardSharedStructures;
-using BoardToolbox.Controls.ChartConfigurationViewModel;
 
 namespace BoardToolbox.Controls
 {

@@ -1,6 +1,5 @@
 using BoardBaseClasses;
 using BoardSharedStructures;
-using BoardToolbox.Properties;
 using BoardUILibrary;
 using BoardUtilities;
 using BoardUtilities.Globalization;

@@ -1,7 +1,6 @@
 using BoardBaseClasses;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardUtilities.TreeNods;
 using Microsoft.Win32;
 using System;
 using System.Windows.Media;

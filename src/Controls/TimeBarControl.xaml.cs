@@ -14,7 +14,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardClientLibrary.ToolboxControls.Timebar;
 using BoardClientLibrary.DataStructures;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.TimeBar;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardUtilities.Types;
 using BoardUtilities;
 
 namespace BoardToolbox.Controls

@@ -8,9 +8,7 @@ using BoardUtilities;
 using BoardClientLibrary;
 using BoardBaseClasses;
 using System.Windows.Markup;
-using BoardTracker;
 using Telerik.Windows.Controls.Map;
-using BoardSamlLib.Utility;
 
 
 using System.Reflection;

@@ -1,5 +1,4 @@
 using BoardSharedStructures.BoardBaseClasses;
-using BoardSharedStructures.BoardClasses;
 using BoardSilverlightSharedStructures;
 using BoardUILibrary;
 using GalaSoft.MvvmLight;

@@ -9,14 +9,8 @@ using BoardUtilities;
 using INTRA=Infragistics.Windows.DataPresenter;
 using DTE=Telerik.Windows.Documents.FormatProviders;
 using System.Runtime.Serialization;
-using BoardToolbox.Helpers;
 using BoardToolbox.Controls;
-using BoardToolbox.Mapping.PivotMapping;
-using BoardToolbox.Converters;
-using BoardToolbox.Generators;
-using BoardUILibrary.CellSchema;
 using BoardClientLibrary;
-using BoardToolbox.Serialization;
 using Procedures;
 
 

@@ -8,24 +8,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using BoardClientLibrary.Configurators;
 using BoardClientLibrary.Utilities;
-using BoardClientLibrary.Visitors;
 using BoardLayoutConfigurator;
 using BoardProcedures;
-using BoardProcedures.FormatRow;
 using BoardServerInterface;
-using BoardServerInterface.ProxyResults;
 using BoardSharedStructures;
 using BoardSilverlightSharedStructures;
-using BoardStandardLabels;
-using BoardToolbox.DragAndDrop;
-using BoardToolbox.ViewModel.CommonViewModels.TableColumnsTracking;
 using BoardUtilities;
-using BoardUtilities.BoardMainWindow;
 using BoardUtilities.Globalization;
-using BoardUtilities.Icons.GenericStandardSelection;
-using BoardUtilities.ToolboxControl;
 using BoardSharedStructures.BoardBaseClasses;
 
 // ReSharper disable PossibleInvalidOperationException

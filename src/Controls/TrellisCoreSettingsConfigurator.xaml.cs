@@ -9,8 +9,6 @@ using BoardSharedStructures;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardUtilities.API;
-using BoardUtilities.View;
 
 namespace BoardToolbox.Controls
 {

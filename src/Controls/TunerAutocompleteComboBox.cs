@@ -1,15 +1,10 @@
 using BoardClientLibrary;
-using BoardSharedStructures.BoardClasses;
 using BoardServerInterface;
 using BoardSharedStructures;
-using PresenterNameSpace;
 using System;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using BoardSharedStructures.BoardClasses.Extensions;
 using Environment = BoardSharedStructures.Environment;
-using BoardClientLibrary.Events;
-using BoardSharedStructures.BoardClasses.Model;
 
 namespace BoardToolbox.Controls
 {

@@ -1,10 +1,5 @@
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;
-using BoardSharedStructures.BoardClasses;
-using BoardSharedStructures.BoardClasses.Localization;
-using BoardSharedStructures.BoardClasses.Model;
-using BoardSharedStructures.GlobalizationInfo;
-using BoardUtilities.BoardClasses;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,12 +1,7 @@
 using BoardSharedStructures;
-using BoardSharedStructures.BoardClasses.Model;
-using BoardSharedStructures.BoardClasses;
-using BoardSharedStructures.GlobalizationInfo;
 using BoardSilverlightSharedStructures;
 using BoardUILibrary;
 using BoardUtilities;
-using BoardUtilities.Controls;
-using BoardUtilities.DesignPanel;
 using BoardUtilities.Globalization;
 using LayoutAnalysis;
 using Microsoft.Win32;

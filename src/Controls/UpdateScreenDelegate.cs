@@ -6,8 +6,6 @@ using Telerik.Windows.Controls.Map;
 using System.Drawing.Imaging;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardClientLibrary.Logic;
-using BoardClientLibrary.Helpers;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Xml.Serialization;

@@ -6,7 +6,6 @@ using BoardBaseClasses;
 using BoardSharedStructures;
 using BoardUILibrary;
 using BoardUtilities;
-using BoardWorkspace;
 
 namespace BoardToolbox.Controls
 {

@@ -10,9 +10,6 @@ using System.Windows.Media;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using BoardUtilities.Retrocompatibility;
-using BoardClientLibrary.Models;
-using BoardClientLibrary.Controls;
 using System.Windows.Controls;
 namespace BoardToolbox.Controls
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using BoardSilverlightSharedStructures.Attributes;
 using System.Windows.Media;
 using BoardSharedStructures;
-using BoardToolbox.Controls.ChartConfigurationViewModel;
 using BoardUtilities;
 using Telerik.Windows.Controls.ChartView;
 

@@ -8,13 +8,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using BoardSharedStructures;
 using BoardToolbox.Controls;
-using BoardSerializer;
 using BoardToolbox.Controls.DXGrid;
 using BoardUtilities;
-using Manager.Controls;
-using BoardToolbox.Controls.Bam;
 using System.Windows.Documents;
-using BoardToolbox.Controls.Legacy;
 
 
 

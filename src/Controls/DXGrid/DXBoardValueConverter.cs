@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Globalization;
 using BoardSharedStructures;
-using BoardSharedStructures.ExtensionMethods;
 using BoardClientLibrary;
 using BoardUtilities;
 using DevExpress.Utils;

@@ -6,7 +6,6 @@ using System.Text;
 using BoardClientLibrary.DataStructures;
 using Procedures;
 using BoardSharedStructures;
-using BoardToolbox.Controls.DXGrid.Properties;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 

@@ -9,14 +9,10 @@ using System.Windows;
 using System.Windows.Input;
 using BoardBaseClasses;
 using BoardClientLibrary;
-using BoardClientLibrary.BoardClientCore;
-using BoardClientLibrary.Controls.Control_Temp;
 using BoardClientLibrary.ToolboxControls.Dataview;
 using BoardProcedures;
 using BoardSharedStructures;
-using BoardUIControlLibrary;
 using BoardUtilities;
-using BoardUtilities.Controls.Dataview;
 
 namespace BoardToolbox.Controls.DXGrid
 {

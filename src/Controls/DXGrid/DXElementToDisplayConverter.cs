@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using BoardSharedStructures;
-using BoardToolbox.Controls.DXGrid.Properties;
 using BoardUtilities;
 
 // ReSharper disable CheckNamespace

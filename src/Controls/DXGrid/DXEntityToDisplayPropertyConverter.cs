@@ -8,7 +8,6 @@ using DevExpress.Utils;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using BoardSharedStructures;
-using BoardToolbox.Controls.DXGrid.Properties;
 using BoardUtilities;
 
 // ReSharper disable CheckNamespace

@@ -8,7 +8,6 @@ using DevExpress.Xpf.Data;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.Printing;
-using BoardToolbox.Controls.DXGrid.Properties;
 using System.Reflection;
 using BoardSharedStructures;
 

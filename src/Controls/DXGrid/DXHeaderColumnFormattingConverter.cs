@@ -1,6 +1,4 @@
 using System.Windows;
-using BoardClientLibrary.QManager;
-using BoardProcedures.ValueObjects.Reports;
 using BoardSharedStructures;
 using DevExpress.Xpf.Grid;
 using System;

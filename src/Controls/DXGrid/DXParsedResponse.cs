@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BoardSharedStructures;
 using BoardUtilities;
-using BoardUtilities.TypedLists;
 using DevExpress.Xpf.Grid;
 
 namespace BoardToolbox.Controls.DXGrid

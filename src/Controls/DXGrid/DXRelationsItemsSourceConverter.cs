@@ -4,7 +4,6 @@ using System.Globalization;
 using BoardBaseClasses;
 using BoardClientLibrary.DataStructures;
 using BoardSharedStructures;
-using BoardToolbox.Controls.DXGrid.Properties;
 using BoardUtilities;
 
 // ReSharper disable CheckNamespace

@@ -5,7 +5,6 @@ using BoardSharedStructures;
 using DevExpress.Utils;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using BoardToolbox.Controls.DXGrid.Properties;
 
 // ReSharper disable CheckNamespace
 namespace BoardToolbox.Controls.DXGrid

@@ -1,5 +1,3 @@
-using BoardClientLibrary.QManager;
-using BoardLayout.RowFormatter;
 using System.Data;
 using System.Windows;
 using System;

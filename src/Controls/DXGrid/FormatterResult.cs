@@ -1,12 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using BoardClientLibrary.ViewModel;
 using BoardSharedStructures;
-using BoardSharedStructures.ExtensionMethods;
 using BoardUtilities;
 using DevExpress.Xpf.Grid;
-using BoardUILibrary.Constants;
 using Color = System.Windows.Media.Color;
 using Brushes = System.Windows.Media.Brushes;
 

@@ -1,7 +1,5 @@
-using BoardClientLibrary.Helpers;
 using Procedures;
 using GalaSoft.MvvmLight.Messaging;
-using BoardClientLibrary.Logic;
 using BoardSharedStructures;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;

@@ -9,7 +9,6 @@ namespace DravaBex.Controls
 
     using BoardSharedStructures;
     using BoardSilverlightSharedStructures;
-    using BoardUI.Common;
     using BoardUtilities;
     using BoardToolbox.Controls;
 

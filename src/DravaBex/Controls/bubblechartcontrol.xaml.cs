@@ -21,12 +21,7 @@ using BoardClientLibrary.Utilities;
 
 using BoardSharedStructures;
 
-using DravaBex.BarChart;
-using DravaBex.BarChart.Alert;
-using DravaBex.Managers;
-using DravaBex.ToolboxControl;
 
-using BoardUIControlsSilverlight.Legend;
 
 using BoardUtilities;
 using BoardUtilities.Globalization;
