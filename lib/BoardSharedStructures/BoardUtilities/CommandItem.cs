@@ -24,8 +24,8 @@ namespace BoardUtilities
         }
 
         /// <summary>
-        /// True when the earlier history can no longer be replayed once this step is recorded
-        /// (for example after controls were removed); the stack then drops it.
+        /// True when the steps undone before this one can no longer be redone once it is recorded
+        /// (for example after controls were removed); the stack then drops them.
         /// </summary>
         public abstract bool NeedsStackClearing { get; }
 
@@ -40,8 +40,8 @@ namespace BoardUtilities
         public abstract void Redo();
 
         /// <summary>
-        /// Offers the step recorded after this one. Returns true when this step has absorbed it,
-        /// so it is not recorded on its own.
+        /// Offers a step recorded after this one; this step may update itself from it. Returns
+        /// true when this step has absorbed it, so it is not recorded on its own.
         /// </summary>
         public abstract bool Merge(CommandItem newitem);
 

@@ -6,7 +6,9 @@ namespace BoardUtilities
     /// <summary>
     /// Undo and redo history of a page designer. <see cref="Enqueue"/> records a step after it
     /// has been done; <see cref="Undo"/> reverts the latest step and <see cref="Redo"/> applies
-    /// again the latest step undone. Recording a new step forgets the steps undone.
+    /// again the latest step undone. Steps find their controls by ID, so undone steps can still be
+    /// redone after other edits; only a step that needs the stack cleared (one that removed
+    /// controls) makes the undone steps impossible to redo.
     /// </summary>
     public class CommandStack
     {
@@ -43,9 +45,11 @@ namespace BoardUtilities
         }
 
         /// <summary>
-        /// Records <paramref name="item"/>, a change just done. The latest step may absorb it (see
-        /// <see cref="CommandItem.Merge"/>); a step that needs the stack cleared replaces the
-        /// whole history. Either way the steps undone so far can no longer be redone.
+        /// Records <paramref name="item"/>, a change just done. Every recorded step, the newest
+        /// first, is offered the new one (see <see cref="CommandItem.Merge"/>): a step may update
+        /// itself from it, and the first that absorbs it ends the recording. Otherwise the step is
+        /// added on top. When <see cref="CommandItem.NeedsStackClearing"/> is true, the steps
+        /// undone so far are dropped and can no longer be redone.
         /// </summary>
         public void Enqueue(CommandItem item)
         {
@@ -53,14 +57,16 @@ namespace BoardUtilities
             {
                 throw new ArgumentNullException("item");
             }
-            _redoStack.Clear();
             if (item.NeedsStackClearing)
             {
-                _undoStack.Clear();
+                _redoStack.Clear();
             }
-            else if (_undoStack.Count > 0 && _undoStack[_undoStack.Count - 1].Merge(item))
+            for (int i = _undoStack.Count - 1; i >= 0; i--)
             {
-                return;
+                if (_undoStack[i].Merge(item))
+                {
+                    return;
+                }
             }
             _undoStack.Add(item);
         }
