@@ -20,5 +20,10 @@ namespace BoardUtilities
             get { return _blobEntities; }
             set { _blobEntities = value ?? new List<TypedPair<int, int>>(); }
         }
+
+        /// <summary>
+        /// The name of the cube the object is stored in.
+        /// </summary>
+        public string CubeName { get; set; }
     }
 }
