@@ -8,7 +8,8 @@ namespace BoardServer
 {
     /// <summary>
     /// The result of a layout: the member crossing of each row and column, and for each row,
-    /// column and block the value (a number, a text for a text cube, or null).
+    /// column and block the value (a number; for a text cube the text when one cell falls there;
+    /// for a file cube the list of the cells that fall there; null for a block with no cube).
     /// </summary>
     public class LayoutAnswer
     {
@@ -90,7 +91,9 @@ namespace BoardServer
             for (int b = 0; b < BlockCount; b++)
             {
                 var value = m_Values[row, column, b];
-                if (value is string ? !string.IsNullOrEmpty((string)value) : value != null && Convert.ToDouble(value) != 0)
+                var text = value as string;
+                var cells = value as System.Collections.ICollection;
+                if (text != null ? text.Length > 0 : cells != null ? cells.Count > 0 : value != null && Convert.ToDouble(value) != 0)
                 {
                     return true;
                 }

@@ -22,6 +22,7 @@ namespace BoardServer
             Idx = idx;
             Name = name;
             IsText = isText;
+            DataType = isText ? "Text" : "Number";
             Dimensions = dimensions.ToList().AsReadOnly();
             if (Dimensions.Count == 0)
             {
@@ -43,6 +44,13 @@ namespace BoardServer
         /// Gets whether the cube holds texts instead of numbers.
         /// </summary>
         public bool IsText { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the kind of value the cube holds, as the client names it ("Number",
+        /// "Text", "Date", or a file kind such as "Note" or "Pdf"; the cells of a file cube hold
+        /// the key of the stored file).
+        /// </summary>
+        public string DataType { get; set; }
 
         /// <summary>
         /// Gets the entity indexes of the dimensions, in order.

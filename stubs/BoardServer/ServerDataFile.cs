@@ -14,12 +14,13 @@ namespace BoardServer
     /// &lt;BoardServer capsulesPath="..."&gt;
     ///   &lt;Database name="Sales" readOnly="false"&gt;
     ///     &lt;Time day="true" week="false" quarter="true" firstWeekOfTheYear="FirstFourDayWeek" /&gt;
-    ///     &lt;Entity name="Year"&gt;&lt;Member code="2024" description="2024" /&gt;&lt;/Entity&gt;
+    ///     &lt;Entity name="Year" temporal="true"&gt;&lt;Member code="2024" description="2024" /&gt;&lt;/Entity&gt;
     ///     &lt;Entity name="Month"&gt;
     ///       &lt;Member code="202401" description="Jan 2024"&gt;&lt;Parent entity="Year" code="2024" /&gt;&lt;/Member&gt;
     ///     &lt;/Entity&gt;
     ///     &lt;Cube name="Revenue" dimensions="Month"&gt;&lt;Cell members="202401" value="100" /&gt;&lt;/Cube&gt;
     ///     &lt;Cube name="Notes" text="true" dimensions="Month"&gt;&lt;Cell members="202401" text="..." /&gt;&lt;/Cube&gt;
+    ///     &lt;Cube name="Memos" type="Note" dimensions="Month" /&gt;
     ///     &lt;Procedure name="Refresh" /&gt;
     ///   &lt;/Database&gt;
     /// &lt;/BoardServer&gt;
@@ -58,6 +59,7 @@ namespace BoardServer
                 foreach (var xentity in xdb.Elements("Entity"))
                 {
                     var entity = db.AddEntity((string)xentity.Attribute("name"), (string)xentity.Attribute("description") ?? (string)xentity.Attribute("name"));
+                    entity.IsTemporal = (bool?)xentity.Attribute("temporal") ?? false;
                     foreach (var xmember in xentity.Elements("Member"))
                     {
                         var code = (string)xmember.Attribute("code");
@@ -72,8 +74,13 @@ namespace BoardServer
                 foreach (var xcube in xdb.Elements("Cube"))
                 {
                     var dimensions = ((string)xcube.Attribute("dimensions")).Split(',').Select(n => Entity(db, n.Trim())).ToList();
-                    var isText = (bool?)xcube.Attribute("text") ?? false;
+                    var type = (string)xcube.Attribute("type");
+                    var isText = ((bool?)xcube.Attribute("text") ?? false) || (type != null && type != "Number" && type != "Date");
                     var cube = db.AddCube((string)xcube.Attribute("name"), isText, dimensions.Select(e => e.Idx).ToArray());
+                    if (type != null)
+                    {
+                        cube.DataType = type;
+                    }
                     foreach (var xcell in xcube.Elements("Cell"))
                     {
                         var codes = ((string)xcell.Attribute("members")).Split(',');

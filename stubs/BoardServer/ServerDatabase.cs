@@ -41,6 +41,12 @@ namespace BoardServer
         public bool ReadOnly { get; set; }
 
         /// <summary>
+        /// Gets a number that changes whenever an entity or a cube is added, so that a client
+        /// knows when its copy of the dictionary is out of date.
+        /// </summary>
+        public int Version { get; private set; }
+
+        /// <summary>
         /// Gets the calendar settings of the database.
         /// </summary>
         public ServerTimeSettings Time { get; private set; }
@@ -70,7 +76,7 @@ namespace BoardServer
         }
 
         /// <summary>
-        /// Adds an entity with the next free index.
+        /// Adds an entity with the next free index (indexes start at 1; 0 means no entity).
         /// </summary>
         public ServerEntity AddEntity(string name, string description)
         {
@@ -78,13 +84,15 @@ namespace BoardServer
             {
                 throw new InvalidOperationException(string.Format("The database '{0}' already has an entity '{1}'.", Name, name));
             }
-            var entity = new ServerEntity(m_Entities.Count == 0 ? 0 : m_Entities.Max(e => e.Idx) + 1, name, description);
+            var entity = new ServerEntity(m_Entities.Count == 0 ? 1 : m_Entities.Max(e => e.Idx) + 1, name, description);
             m_Entities.Add(entity);
+            Version++;
             return entity;
         }
 
         /// <summary>
-        /// Adds a cube over the given entities, with the next free index.
+        /// Adds a cube over the given entities, with the next free index (indexes start at 1; 0
+        /// means no cube).
         /// </summary>
         public ServerCube AddCube(string name, bool isText, params int[] dimensions)
         {
@@ -96,8 +104,9 @@ namespace BoardServer
             {
                 GetEntity(dimension);
             }
-            var cube = new ServerCube(m_Cubes.Count == 0 ? 0 : m_Cubes.Max(c => c.Idx) + 1, name, isText, dimensions);
+            var cube = new ServerCube(m_Cubes.Count == 0 ? 1 : m_Cubes.Max(c => c.Idx) + 1, name, isText, dimensions);
             m_Cubes.Add(cube);
+            Version++;
             return cube;
         }
 
@@ -521,6 +530,10 @@ namespace BoardServer
         private object Aggregate(ServerCube cube, IDictionary<int, int> coordinates, ServerSelection selection)
         {
             var cells = MatchingCells(cube, coordinates, selection).ToList();
+            if (cube.IsText && cube.DataType != "Text")
+            {
+                return cells;
+            }
             if (cube.IsText)
             {
                 return cells.Count == 1 ? cells[0].Text : null;

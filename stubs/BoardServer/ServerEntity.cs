@@ -39,6 +39,11 @@ namespace BoardServer
         public string Description { get; private set; }
 
         /// <summary>
+        /// Gets or sets whether the entity is a level of the calendar (day, week, month, ...).
+        /// </summary>
+        public bool IsTemporal { get; set; }
+
+        /// <summary>
         /// Gets the members, in the order they were added.
         /// </summary>
         public IList<ServerMember> Members
@@ -55,7 +60,7 @@ namespace BoardServer
         }
 
         /// <summary>
-        /// Adds a member with the next free index.
+        /// Adds a member with the next free index (indexes start at 1).
         /// </summary>
         public ServerMember AddMember(string code, string description)
         {
@@ -67,7 +72,7 @@ namespace BoardServer
             {
                 throw new InvalidOperationException(string.Format("The entity '{0}' already has a member '{1}'.", Name, code));
             }
-            var member = new ServerMember(m_Members.Count == 0 ? 0 : m_Members.Max(m => m.Idx) + 1, code, description);
+            var member = new ServerMember(m_Members.Count == 0 ? 1 : m_Members.Max(m => m.Idx) + 1, code, description);
             m_Members.Add(member);
             return member;
         }
