@@ -49,6 +49,12 @@ namespace BoardServer
         public ServerSelection Selection { get; set; }
 
         /// <summary>
+        /// Gets or sets the simulation the layout reads (the screen whose simulated data entry it
+        /// shows), or <see cref="Guid.Empty"/> for the stored data.
+        /// </summary>
+        public Guid Simulation { get; set; }
+
+        /// <summary>
         /// Gets or sets whether rows with no value in any block are left out.
         /// </summary>
         public bool SuppressEmptyRows { get; set; }

@@ -118,6 +118,28 @@ namespace BoardServer
             return keys.Count;
         }
 
+        /// <summary>
+        /// Returns a copy of the cube with its own cells.
+        /// </summary>
+        public ServerCube Clone()
+        {
+            var copy = new ServerCube(Idx, Name, IsText, Dimensions) { DataType = DataType };
+            copy.ReplaceCells(this);
+            return copy;
+        }
+
+        /// <summary>
+        /// Replaces the cells of this cube by those of another cube of the same shape.
+        /// </summary>
+        public void ReplaceCells(ServerCube source)
+        {
+            m_Cells.Clear();
+            foreach (var pair in source.m_Cells)
+            {
+                m_Cells.Add(pair.Key, pair.Value);
+            }
+        }
+
         private string KeyOf(int[] members)
         {
             if (members == null || members.Length != Dimensions.Count)

@@ -20,6 +20,7 @@ namespace BoardServer
         private readonly List<string> m_Procedures = new List<string>();
         private readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, object> m_Documents = new Dictionary<string, object>();
+        private readonly Dictionary<Guid, Dictionary<string, ServerCube>> m_Simulations = new Dictionary<Guid, Dictionary<string, ServerCube>>();
 
         /// <summary>
         /// Creates an empty database.
@@ -309,7 +310,7 @@ namespace BoardServer
         {
             var rows = Crossings(request.RowEntities, request.Selection);
             var columns = Crossings(request.ColumnEntities, request.Selection);
-            var cubes = request.Blocks.Select(b => string.IsNullOrEmpty(b) ? null : GetCube(b)).ToList();
+            var cubes = request.Blocks.Select(b => string.IsNullOrEmpty(b) ? null : CubeOf(b, request.Simulation)).ToList();
             var values = new object[rows.Count, columns.Count, cubes.Count];
             for (int r = 0; r < rows.Count; r++)
             {
@@ -332,12 +333,13 @@ namespace BoardServer
         /// Writes a number into a cube at the given coordinates (entity index to member index),
         /// under the selection. A single crossing is written as is; a value above the cube's
         /// level is spread over the crossings below it, in proportion to what they hold, or
-        /// evenly when they hold nothing.
+        /// evenly when they hold nothing. With a simulation, only that simulation's copy of the
+        /// cube changes.
         /// </summary>
-        public void WriteValue(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, double value)
+        public void WriteValue(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, double value, Guid simulation)
         {
             CheckWritable();
-            var cube = GetCube(cubeName);
+            var cube = CubeOf(cubeName, simulation, true);
             var candidates = CandidateCrossings(cube, coordinates, selection);
             if (candidates.Count == 1)
             {
@@ -363,16 +365,35 @@ namespace BoardServer
         }
 
         /// <summary>
-        /// Writes a text into a text cube at every crossing below the given coordinates.
+        /// Writes a text into a text cube at every crossing below the given coordinates (in the
+        /// simulation's copy of the cube, with a simulation).
         /// </summary>
-        public void WriteText(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, string text)
+        public void WriteText(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, string text, Guid simulation)
         {
             CheckWritable();
-            var cube = GetCube(cubeName);
+            var cube = CubeOf(cubeName, simulation, true);
             foreach (var crossing in CandidateCrossings(cube, coordinates, selection))
             {
                 cube.SetText(text, crossing);
             }
+        }
+
+        /// <summary>
+        /// Makes the changes of a simulation permanent and ends it.
+        /// </summary>
+        public void CommitSimulation(Guid simulation)
+        {
+            Dictionary<string, ServerCube> copies;
+            if (!m_Simulations.TryGetValue(simulation, out copies))
+            {
+                return;
+            }
+            CheckWritable();
+            foreach (var copy in copies.Values)
+            {
+                GetCube(copy.Name).ReplaceCells(copy);
+            }
+            m_Simulations.Remove(simulation);
         }
 
         /// <summary>
@@ -492,6 +513,36 @@ namespace BoardServer
         public List<object> GetDocuments(string kind)
         {
             return m_Documents.Where(p => p.Key.StartsWith(kind + "/", StringComparison.Ordinal)).Select(p => p.Value).ToList();
+        }
+
+        private ServerCube CubeOf(string cubeName, Guid simulation, bool forWriting = false)
+        {
+            var cube = GetCube(cubeName);
+            if (simulation == Guid.Empty)
+            {
+                return cube;
+            }
+            Dictionary<string, ServerCube> copies;
+            if (!m_Simulations.TryGetValue(simulation, out copies))
+            {
+                if (!forWriting)
+                {
+                    return cube;
+                }
+                copies = new Dictionary<string, ServerCube>();
+                m_Simulations.Add(simulation, copies);
+            }
+            ServerCube copy;
+            if (!copies.TryGetValue(cube.Name, out copy))
+            {
+                if (!forWriting)
+                {
+                    return cube;
+                }
+                copy = cube.Clone();
+                copies.Add(cube.Name, copy);
+            }
+            return copy;
         }
 
         private void CheckWritable()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using BoardServer;
@@ -28,6 +29,7 @@ namespace BoardBaseClasses
         private int m_RunningDataEntries;
         private Window m_MainWindow;
         private Dispatcher m_UIDispatcher;
+        private readonly Dictionary<string, Tuple<int, DataDictionary>> m_Dictionaries = new Dictionary<string, Tuple<int, DataDictionary>>(StringComparer.OrdinalIgnoreCase);
 
         private BoardContext()
         {
@@ -220,6 +222,31 @@ namespace BoardBaseClasses
         /// Gets or sets the customized toolbox (serialized), or null for the default toolbox.
         /// </summary>
         public string ToolboxCustomization { get; set; }
+
+        /// <summary>
+        /// Returns the data dictionary (entities and cubes) of a database of the server, or null
+        /// when the server has no such database. The copy is kept until the server's dictionary
+        /// changes.
+        /// </summary>
+        /// <param name="databaseName">The name of the database.</param>
+        public DataDictionary GetDataDictionary(string databaseName)
+        {
+            if (string.IsNullOrEmpty(databaseName) || !AvailableDatabases.Contains(databaseName, StringComparer.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+            lock (m_Dictionaries)
+            {
+                Tuple<int, DataDictionary> cached;
+                var version = InProcessServer.Current.Execute(databaseName, db => db.Version);
+                if (!m_Dictionaries.TryGetValue(databaseName, out cached) || cached.Item1 != version)
+                {
+                    cached = InProcessServer.Current.Execute(databaseName, db => Tuple.Create(db.Version, BoardServerInterface.ServerTranslation.ToDataDictionary(db)));
+                    m_Dictionaries[databaseName] = cached;
+                }
+                return cached.Item2;
+            }
+        }
 
         /// <summary>
         /// Returns the server host the client is connected to.
