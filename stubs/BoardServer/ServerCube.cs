@@ -22,6 +22,7 @@ namespace BoardServer
             Idx = idx;
             Name = name;
             IsText = isText;
+            DataType = isText ? "Text" : "Number";
             Dimensions = dimensions.ToList().AsReadOnly();
             if (Dimensions.Count == 0)
             {
@@ -43,6 +44,13 @@ namespace BoardServer
         /// Gets whether the cube holds texts instead of numbers.
         /// </summary>
         public bool IsText { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the kind of value the cube holds, as the client names it ("Number",
+        /// "Text", "Date", or a file kind such as "Note" or "Pdf"; the cells of a file cube hold
+        /// the key of the stored file).
+        /// </summary>
+        public string DataType { get; set; }
 
         /// <summary>
         /// Gets the entity indexes of the dimensions, in order.
@@ -108,6 +116,28 @@ namespace BoardServer
             var keys = m_Cells.Where(p => predicate(p.Value)).Select(p => p.Key).ToList();
             keys.ForEach(k => m_Cells.Remove(k));
             return keys.Count;
+        }
+
+        /// <summary>
+        /// Returns a copy of the cube with its own cells.
+        /// </summary>
+        public ServerCube Clone()
+        {
+            var copy = new ServerCube(Idx, Name, IsText, Dimensions) { DataType = DataType };
+            copy.ReplaceCells(this);
+            return copy;
+        }
+
+        /// <summary>
+        /// Replaces the cells of this cube by those of another cube of the same shape.
+        /// </summary>
+        public void ReplaceCells(ServerCube source)
+        {
+            m_Cells.Clear();
+            foreach (var pair in source.m_Cells)
+            {
+                m_Cells.Add(pair.Key, pair.Value);
+            }
         }
 
         private string KeyOf(int[] members)

@@ -20,6 +20,7 @@ namespace BoardServer
         private readonly List<string> m_Procedures = new List<string>();
         private readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, object> m_Documents = new Dictionary<string, object>();
+        private readonly Dictionary<Guid, Dictionary<string, ServerCube>> m_Simulations = new Dictionary<Guid, Dictionary<string, ServerCube>>();
 
         /// <summary>
         /// Creates an empty database.
@@ -39,6 +40,12 @@ namespace BoardServer
         /// Gets or sets whether the database refuses writes.
         /// </summary>
         public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// Gets a number that changes whenever an entity or a cube is added, so that a client
+        /// knows when its copy of the dictionary is out of date.
+        /// </summary>
+        public int Version { get; private set; }
 
         /// <summary>
         /// Gets the calendar settings of the database.
@@ -70,7 +77,7 @@ namespace BoardServer
         }
 
         /// <summary>
-        /// Adds an entity with the next free index.
+        /// Adds an entity with the next free index (indexes start at 1; 0 means no entity).
         /// </summary>
         public ServerEntity AddEntity(string name, string description)
         {
@@ -78,13 +85,15 @@ namespace BoardServer
             {
                 throw new InvalidOperationException(string.Format("The database '{0}' already has an entity '{1}'.", Name, name));
             }
-            var entity = new ServerEntity(m_Entities.Count == 0 ? 0 : m_Entities.Max(e => e.Idx) + 1, name, description);
+            var entity = new ServerEntity(m_Entities.Count == 0 ? 1 : m_Entities.Max(e => e.Idx) + 1, name, description);
             m_Entities.Add(entity);
+            Version++;
             return entity;
         }
 
         /// <summary>
-        /// Adds a cube over the given entities, with the next free index.
+        /// Adds a cube over the given entities, with the next free index (indexes start at 1; 0
+        /// means no cube).
         /// </summary>
         public ServerCube AddCube(string name, bool isText, params int[] dimensions)
         {
@@ -96,8 +105,9 @@ namespace BoardServer
             {
                 GetEntity(dimension);
             }
-            var cube = new ServerCube(m_Cubes.Count == 0 ? 0 : m_Cubes.Max(c => c.Idx) + 1, name, isText, dimensions);
+            var cube = new ServerCube(m_Cubes.Count == 0 ? 1 : m_Cubes.Max(c => c.Idx) + 1, name, isText, dimensions);
             m_Cubes.Add(cube);
+            Version++;
             return cube;
         }
 
@@ -300,7 +310,7 @@ namespace BoardServer
         {
             var rows = Crossings(request.RowEntities, request.Selection);
             var columns = Crossings(request.ColumnEntities, request.Selection);
-            var cubes = request.Blocks.Select(b => string.IsNullOrEmpty(b) ? null : GetCube(b)).ToList();
+            var cubes = request.Blocks.Select(b => string.IsNullOrEmpty(b) ? null : CubeOf(b, request.Simulation)).ToList();
             var values = new object[rows.Count, columns.Count, cubes.Count];
             for (int r = 0; r < rows.Count; r++)
             {
@@ -323,12 +333,13 @@ namespace BoardServer
         /// Writes a number into a cube at the given coordinates (entity index to member index),
         /// under the selection. A single crossing is written as is; a value above the cube's
         /// level is spread over the crossings below it, in proportion to what they hold, or
-        /// evenly when they hold nothing.
+        /// evenly when they hold nothing. With a simulation, only that simulation's copy of the
+        /// cube changes.
         /// </summary>
-        public void WriteValue(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, double value)
+        public void WriteValue(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, double value, Guid simulation)
         {
             CheckWritable();
-            var cube = GetCube(cubeName);
+            var cube = CubeOf(cubeName, simulation, true);
             var candidates = CandidateCrossings(cube, coordinates, selection);
             if (candidates.Count == 1)
             {
@@ -354,16 +365,35 @@ namespace BoardServer
         }
 
         /// <summary>
-        /// Writes a text into a text cube at every crossing below the given coordinates.
+        /// Writes a text into a text cube at every crossing below the given coordinates (in the
+        /// simulation's copy of the cube, with a simulation).
         /// </summary>
-        public void WriteText(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, string text)
+        public void WriteText(string cubeName, IDictionary<int, int> coordinates, ServerSelection selection, string text, Guid simulation)
         {
             CheckWritable();
-            var cube = GetCube(cubeName);
+            var cube = CubeOf(cubeName, simulation, true);
             foreach (var crossing in CandidateCrossings(cube, coordinates, selection))
             {
                 cube.SetText(text, crossing);
             }
+        }
+
+        /// <summary>
+        /// Makes the changes of a simulation permanent and ends it.
+        /// </summary>
+        public void CommitSimulation(Guid simulation)
+        {
+            Dictionary<string, ServerCube> copies;
+            if (!m_Simulations.TryGetValue(simulation, out copies))
+            {
+                return;
+            }
+            CheckWritable();
+            foreach (var copy in copies.Values)
+            {
+                GetCube(copy.Name).ReplaceCells(copy);
+            }
+            m_Simulations.Remove(simulation);
         }
 
         /// <summary>
@@ -485,6 +515,36 @@ namespace BoardServer
             return m_Documents.Where(p => p.Key.StartsWith(kind + "/", StringComparison.Ordinal)).Select(p => p.Value).ToList();
         }
 
+        private ServerCube CubeOf(string cubeName, Guid simulation, bool forWriting = false)
+        {
+            var cube = GetCube(cubeName);
+            if (simulation == Guid.Empty)
+            {
+                return cube;
+            }
+            Dictionary<string, ServerCube> copies;
+            if (!m_Simulations.TryGetValue(simulation, out copies))
+            {
+                if (!forWriting)
+                {
+                    return cube;
+                }
+                copies = new Dictionary<string, ServerCube>();
+                m_Simulations.Add(simulation, copies);
+            }
+            ServerCube copy;
+            if (!copies.TryGetValue(cube.Name, out copy))
+            {
+                if (!forWriting)
+                {
+                    return cube;
+                }
+                copy = cube.Clone();
+                copies.Add(cube.Name, copy);
+            }
+            return copy;
+        }
+
         private void CheckWritable()
         {
             if (ReadOnly)
@@ -521,6 +581,10 @@ namespace BoardServer
         private object Aggregate(ServerCube cube, IDictionary<int, int> coordinates, ServerSelection selection)
         {
             var cells = MatchingCells(cube, coordinates, selection).ToList();
+            if (cube.IsText && cube.DataType != "Text")
+            {
+                return cells;
+            }
             if (cube.IsText)
             {
                 return cells.Count == 1 ? cells[0].Text : null;
