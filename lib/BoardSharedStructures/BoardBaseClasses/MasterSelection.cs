@@ -5,37 +5,46 @@ using BoardSharedStructures;
 namespace BoardBaseClasses
 {
     /// <summary>
-    /// The row that a master control (a grid, a chart, a map) has picked on its screen: the member
-    /// of each of its entities. The other controls of the screen filter their layouts by it.
+    /// The row chosen in a master control of a screen: the entity members it stands for, which
+    /// the slave controls of the screen add to their layouts.
     /// </summary>
+    [Serializable]
     public class MasterSelection
     {
+        /// <summary>
+        /// Creates an empty selection.
+        /// </summary>
+        public MasterSelection()
+        {
+            EntitiesByPage = new List<LayoutEntityByPage>();
+        }
+
         /// <summary>
         /// Creates the selection a master control has made.
         /// </summary>
         /// <param name="entitiesByPage">The member picked in each entity.</param>
         /// <param name="database">The database of the master control's layout.</param>
-        /// <param name="sourceControlId">The id of the master control.</param>
-        public MasterSelection(List<LayoutEntityByPage> entitiesByPage, string database, Guid sourceControlId)
+        /// <param name="masterControlId">The id of the master control.</param>
+        public MasterSelection(List<LayoutEntityByPage> entitiesByPage, string database, Guid masterControlId)
         {
             EntitiesByPage = entitiesByPage ?? new List<LayoutEntityByPage>();
             Database = database;
-            SourceControlId = sourceControlId;
+            MasterControlID = masterControlId;
         }
 
         /// <summary>
-        /// Gets the member picked in each entity.
+        /// The control the selection comes from.
         /// </summary>
-        public List<LayoutEntityByPage> EntitiesByPage { get; private set; }
+        public Guid MasterControlID { get; set; }
 
         /// <summary>
-        /// Gets the database of the master control's layout.
+        /// The database of the master control's layout.
         /// </summary>
-        public string Database { get; private set; }
+        public string Database { get; set; }
 
         /// <summary>
-        /// Gets the id of the master control (whose own layout is not filtered by it).
+        /// The members of the selected row, one per entity.
         /// </summary>
-        public Guid SourceControlId { get; private set; }
+        public List<LayoutEntityByPage> EntitiesByPage { get; set; }
     }
 }
