@@ -1,8 +1,12 @@
-using System;
+using BoardBaseClasses;
 
 namespace BoardSharedStructures
 {
-    public class BoardPreviewPanel
+    /// <summary>
+    /// The toolbox panel that shows the preview of a screen; the screen compilers visit it as any
+    /// other control.
+    /// </summary>
+    public class BoardPreviewPanel : BoardBaseControl
     {
     }
 }
