@@ -1,6 +1,6 @@
 using System;
 
-namespace BoardSharedStructures
+namespace BoardWindows.BoardProcedures
 {
     public class DataViewTriggerControl
     {
