@@ -1,8 +1,9 @@
-using System;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
-    public class LayoutRenderedHandler
-    {
-    }
+    /// <summary>
+    /// Handles the notification of a control whose layout has been drawn (or has failed).
+    /// </summary>
+    public delegate void LayoutRenderedHandler(IBoardToolboxControlWithLayout control);
 }
