@@ -7,10 +7,5 @@ namespace BoardUtilities
     /// </summary>
     public interface ITunerControl : ITunerState
     {
-        /// <summary>
-        /// Reloads the elements of the pager after <paramref name="changedTuner"/> (another pager
-        /// of the same container, or null) has changed.
-        /// </summary>
-        void RefreshTuner(ITunerControl changedTuner);
     }
 }

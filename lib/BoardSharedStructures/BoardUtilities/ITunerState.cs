@@ -42,5 +42,11 @@ namespace BoardUtilities
         /// The filters the pager applies.
         /// </summary>
         ClientFilters ClientFilters { get; }
+
+        /// <summary>
+        /// Reloads the elements of the pager after <paramref name="changedTuner"/> (another pager
+        /// of the same container, or null) has changed.
+        /// </summary>
+        void RefreshTuner(ITunerControl changedTuner);
     }
 }
