@@ -1,10 +1,9 @@
-using System;
 using BoardUtilities;
 
 namespace BoardSharedStructures
 {
     /// <summary>
-    /// Handles a control whose layout was drawn (or failed to be).
+    /// Handles the notification of a control whose layout has been drawn (or has failed).
     /// </summary>
     public delegate void LayoutRenderedHandler(IBoardToolboxControlWithLayout control);
 }

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using BoardSilverlightSharedStructures.Attributes;
 using System.Windows.Media;
 using BoardSharedStructures;
-using BoardToolbox.Controls.ChartConfigurationViewModel;
 using BoardUtilities;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Media;
 
 namespace BoardToolbox.Controls
 {

@@ -4,57 +4,58 @@ using BoardSharedStructures;
 namespace BoardUtilities
 {
     /// <summary>
-    /// A screen control that shows the result of a layout.
+    /// A toolbox control that shows the result of a layout: what the designers, the containers
+    /// and the selections read and set on it.
     /// </summary>
     public interface IBoardToolboxControlWithLayout
     {
         /// <summary>
-        /// Raised when the layout's result is drawn.
-        /// </summary>
-        event LayoutRenderedHandler BoardLayoutRendered;
-
-        /// <summary>
-        /// Raised when the layout's result is drawn or the layout failed.
-        /// </summary>
-        event LayoutRenderedHandler BoardLayoutRenderedOrFailed;
-
-        /// <summary>
-        /// The screen the control is on.
-        /// </summary>
-        Guid OwnerScreen { get; }
-
-        /// <summary>
-        /// That screen.
-        /// </summary>
-        Screen OwnerScreenObj { get; }
-
-        /// <summary>
-        /// The selections of that screen.
-        /// </summary>
-        ClientFilters CurrentScreenFilters { get; }
-
-        /// <summary>
-        /// The control's layout.
+        /// The layout the control runs.
         /// </summary>
         Layout Layout { get; }
 
         /// <summary>
-        /// The result the control shows.
+        /// The last response of the server to the layout.
         /// </summary>
         LayoutResponse Result { get; }
 
         /// <summary>
-        /// The layout's result is drawn.
+        /// The screen that holds the control.
+        /// </summary>
+        Guid OwnerScreen { get; }
+
+        /// <summary>
+        /// The screen object that holds the control, or null.
+        /// </summary>
+        Screen OwnerScreenObj { get; }
+
+        /// <summary>
+        /// The filters of the screen the layout runs under.
+        /// </summary>
+        ClientFilters CurrentScreenFilters { get; }
+
+        /// <summary>
+        /// Whether the current result has been drawn.
         /// </summary>
         bool IsLayoutRendered { get; set; }
 
         /// <summary>
-        /// Running the layout is held back (for example while a container is not shown).
+        /// Set when a container did not pass an invalidation on to the control.
         /// </summary>
         bool HasLayoutExecutionBeenBlocked { get; set; }
 
         /// <summary>
-        /// True when the control can run its layout.
+        /// Raised once the result has been drawn.
+        /// </summary>
+        event LayoutRenderedHandler BoardLayoutRendered;
+
+        /// <summary>
+        /// Raised once the result has been drawn, or once the layout has failed.
+        /// </summary>
+        event LayoutRenderedHandler BoardLayoutRenderedOrFailed;
+
+        /// <summary>
+        /// Whether the layout can be run.
         /// </summary>
         bool CanExecute();
     }
