@@ -24,6 +24,7 @@ namespace BoardSharedStructures
             EntitiesByPage = new List<LayoutEntityByPage>();
             Blocks = new SortedList<Guid, Block>();
             References = new List<UserSelection>();
+            Selections = new List<UserSelection>();
             Sort = new LayoutSort();
             Align = AlignDirection.Horizontal;
             TotalsAlign = HorizontalAlign.Left;
@@ -56,7 +57,13 @@ namespace BoardSharedStructures
         public List<LayoutEntityByPage> EntitiesByPage { get; set; }
 
         /// <summary>
-        /// The selections the layout itself applies, on top of the screen's.
+        /// The selects the layout itself applies on its database, on top of the screen's.
+        /// </summary>
+        public List<UserSelection> Selections { get; set; }
+
+        /// <summary>
+        /// The selections a drill-through from the layout carries, on top of the row drilled
+        /// from.
         /// </summary>
         public List<UserSelection> References { get; set; }
 

@@ -1,6 +1,5 @@
 using System;
-using System.Collections;
-using System.Runtime.Serialization;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
@@ -9,30 +8,40 @@ namespace BoardSharedStructures
     /// for the actions of a grid's columns.
     /// </summary>
     [Serializable]
-    public class DrillDownHashtable : Hashtable
+    public class DrillDownHashtable : SerializableHashtable
     {
         /// <summary>
         /// Creates an empty table.
         /// </summary>
         public DrillDownHashtable()
         {
-        }
-
-        /// <summary>
-        /// Rebuilds a table from serialized data.
-        /// </summary>
-        protected DrillDownHashtable(SerializationInfo info, StreamingContext context)
-            : base(info, context)
-        {
+            typeOfKey = typeof(object);
+            typeOfValue = typeof(AbstractDrillDownAction);
         }
 
         /// <summary>
         /// The action stored under the key, or null.
         /// </summary>
-        public new AbstractDrillDownAction this[object key]
+        public AbstractDrillDownAction this[object key]
         {
-            get { return (AbstractDrillDownAction)base[key]; }
-            set { base[key] = value; }
+            get { return data[key] as AbstractDrillDownAction; }
+            set { data[key] = value; }
+        }
+
+        /// <summary>
+        /// True when an action is stored under the key.
+        /// </summary>
+        public bool ContainsKey(object key)
+        {
+            return data.ContainsKey(key);
+        }
+
+        /// <summary>
+        /// True when an action is stored under the key.
+        /// </summary>
+        public bool Contains(object key)
+        {
+            return data.Contains(key);
         }
 
         /// <summary>
@@ -40,7 +49,15 @@ namespace BoardSharedStructures
         /// </summary>
         public void AddOrReplace(object key, AbstractDrillDownAction action)
         {
-            base[key] = action;
+            data[key] = action;
+        }
+
+        /// <summary>
+        /// Removes the action stored under the key.
+        /// </summary>
+        public void Remove(object key)
+        {
+            data.Remove(key);
         }
     }
 }

@@ -83,6 +83,28 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
+        /// Brings a copy of the core layout (as sent to a web client) in line with this layout:
+        /// each of its blocks takes the heading, visibility and position the layout's block has.
+        /// </summary>
+        public void ApplyBlockRoles(CoreLayout target)
+        {
+            if (target == null || CoreLayout == null || ReferenceEquals(target, CoreLayout))
+            {
+                return;
+            }
+            foreach (var block in CoreLayout.Blocks.Values)
+            {
+                var copy = target.GetBlockByID(block.ID);
+                if (copy != null)
+                {
+                    copy.Heading = block.Heading;
+                    copy.Hidden = block.Hidden;
+                    copy.Position = block.Position;
+                }
+            }
+        }
+
+        /// <summary>
         /// The row format the data dictionary gives by default to the innermost entity by column
         /// or, failing that, by row; null when neither has one saved.
         /// </summary>

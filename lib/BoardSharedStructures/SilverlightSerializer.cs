@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using System.Xml;
 using BoardUtilities;
 
-namespace Serialization
+namespace BoardSharedStructures
 {
     /// <summary>
     /// Turns data objects into compact bytes for the web and mobile clients, and back: the object
