@@ -74,6 +74,16 @@ namespace BoardSharedStructures
         public bool Enabled { get; set; }
 
         /// <summary>
+        /// The index of the entity's first member (for the year entity, the earliest year).
+        /// </summary>
+        public int ElementIdxMin { get; set; }
+
+        /// <summary>
+        /// The index of the entity's last member (for the year entity, the latest year).
+        /// </summary>
+        public int ElementIdxMax { get; set; }
+
+        /// <summary>
         /// A regular entity (not one of the database's internal ones).
         /// </summary>
         public bool IsNormal { get; set; }

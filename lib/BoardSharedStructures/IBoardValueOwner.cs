@@ -9,7 +9,7 @@ namespace BoardSharedStructures
     /// <summary>
     /// The grid a cell belongs to, as the cell's converters and tooltips reach it.
     /// </summary>
-    public interface IBoardValueOwner : IToolTipHost
+    public interface IBoardValueOwner : IToolTipHost, IDataEntryEngineHostAppearance
     {
         /// <summary>
         /// The result the grid shows.
@@ -55,11 +55,6 @@ namespace BoardSharedStructures
         /// The row shown after the given one; null after the last.
         /// </summary>
         DataRowView GetNextRow(int row);
-
-        /// <summary>
-        /// True when the cell was edited and not saved yet.
-        /// </summary>
-        bool CellHasBeenEdited(BoardDataViewValue value);
 
         /// <summary>
         /// Attaches a new document to a cell.
