@@ -7,11 +7,13 @@ namespace BoardBaseClasses
     /// Base of the model items that the screens bind to and drag around (blocks, elements, ...):
     /// it notifies the changes of their properties.
     /// </summary>
+    [Serializable]
     public class BoardBindableClass : INotifyPropertyChanged
     {
         /// <summary>
         /// Raised when a property value changes.
         /// </summary>
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
