@@ -11,13 +11,13 @@ namespace BoardSharedStructures
     /// (format, alerts, data-entry and point-and-click settings).
     /// </summary>
     [Serializable]
-    public abstract class Block
+    public abstract class Block : BoardBaseClasses.BoardBindableClass
     {
         [NonSerialized]
         private DataDictionary _dataDictionary;
 
         /// <summary>
-        /// Creates a block with a new identifier and no decimal override.
+        /// Creates a block with a new identifier, no decimal override and no based-on cube.
         /// </summary>
         protected Block()
         {
@@ -25,6 +25,7 @@ namespace BoardSharedStructures
             DecDigits = -1;
             AllowChanges = true;
             SuggestedValues = new BlockSuggestedValues();
+            DataEntryBasedOnCubeIdx = -1;
         }
 
         /// <summary>
@@ -157,7 +158,7 @@ namespace BoardSharedStructures
         public BlockSuggestedValues SuggestedValues { get; set; }
 
         /// <summary>
-        /// Index of the cube whose values initialise data entry on this block; 0 for none.
+        /// Index of the cube whose values initialise data entry on this block; -1 for none.
         /// </summary>
         public int DataEntryBasedOnCubeIdx { get; set; }
 
@@ -198,6 +199,16 @@ namespace BoardSharedStructures
         public bool IsEntityBlock
         {
             get { return BlockType == BlockTypeEnum.ENTITY; }
+        }
+
+        /// <summary>
+        /// True for blocks that show cube data (infocube blocks), whose cells are written back to
+        /// their cube.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsDataBlock
+        {
+            get { return BlockType == BlockTypeEnum.INFOCUBE; }
         }
 
         /// <summary>

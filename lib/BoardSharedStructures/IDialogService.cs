@@ -3,19 +3,17 @@ using BoardUtilities;
 
 namespace BoardSharedStructures
 {
-    /// <summary>
-    /// Opens the dialogs that controls ask for without knowing the window that shows them.
-    /// </summary>
     public interface IDialogService
     {
         /// <summary>
-        /// Shows a layout and its result in a drill window owned by the given screen.
+        /// Shows a layout and its result in a drill-down window of a screen.
         /// </summary>
-        void ShowLayoutInDrill(Guid ownerScreen, DataViewLayout layout, LayoutResponse response);
+        void ShowLayoutInDrill(Guid OwnerScreen, DataViewLayout layout, LayoutResponse resp);
 
         /// <summary>
-        /// Asks for a new composite container built on the layout of the given control.
+        /// Asks for the name of a new composite container (mini-screen) built on a control's
+        /// layout and filters, and creates it.
         /// </summary>
-        void ShowNewCompositeContainerDialog(IBoardToolboxControlWithLayout control, ClientFilters filters, string name);
+        void ShowNewCompositeContainerDialog(IBoardToolboxControlWithLayout pControl, ClientFilters pFilters, string pName);
     }
 }
