@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BoardUtilities;
 
 namespace BoardSharedStructures
@@ -74,6 +75,14 @@ namespace BoardSharedStructures
         /// The entities the cube is stored by.
         /// </summary>
         public List<int> Structure { get; set; }
+
+        /// <summary>
+        /// The indexes of the entities the cube is split by, in the order of its structure.
+        /// </summary>
+        public List<int> GetCubeEntityIdxs()
+        {
+            return Structure == null ? new List<int>() : Structure.Distinct().ToList();
+        }
 
         /// <summary>
         /// The group the cube is listed under in cube pickers.

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// A control whose cube versions the cube versions dialog edits.
+    /// </summary>
     public interface ICubeVersionsOwner
     {
     }

@@ -52,6 +52,15 @@ namespace BoardSharedStructures
         public SiteMapFolder Parent { get; set; }
 
         /// <summary>
+        /// Whether the entry can be shown: it has a name. A node also needs the screen or
+        /// capsule it opens.
+        /// </summary>
+        public virtual bool IsValid()
+        {
+            return !string.IsNullOrWhiteSpace(Name);
+        }
+
+        /// <summary>
         /// Raises <see cref="PropertyChanged"/> for a property.
         /// </summary>
         protected void OnPropertyChanged(string propertyName)

@@ -42,5 +42,13 @@ namespace BoardSharedStructures
             get { return _realName ?? Name; }
             set { _realName = value; OnPropertyChanged("RealName"); }
         }
+
+        /// <summary>
+        /// Whether the node can be shown: it names the screen or capsule it opens.
+        /// </summary>
+        public override bool IsValid()
+        {
+            return !string.IsNullOrWhiteSpace(RealName);
+        }
     }
 }

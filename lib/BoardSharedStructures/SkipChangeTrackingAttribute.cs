@@ -2,7 +2,12 @@ using System;
 
 namespace BoardSharedStructures
 {
-    public class SkipChangeTrackingAttribute : Attribute
+    /// <summary>
+    /// Marks a property whose changes do not count as changes of the screen (values computed
+    /// or shown only, not saved).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public sealed class SkipChangeTrackingAttribute : Attribute
     {
     }
 }

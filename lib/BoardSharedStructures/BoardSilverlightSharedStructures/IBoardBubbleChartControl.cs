@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSilverlightSharedStructures
 {
+    /// <summary>
+    /// A bubble chart control.
+    /// </summary>
     public interface IBoardBubbleChartControl
     {
     }

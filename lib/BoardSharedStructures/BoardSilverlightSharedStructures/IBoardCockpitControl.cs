@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSilverlightSharedStructures
 {
+    /// <summary>
+    /// A cockpit control.
+    /// </summary>
     public interface IBoardCockpitControl
     {
     }
