@@ -175,7 +175,7 @@ namespace BoardClientLibrary
 
         /// <summary>
         /// Returns a raw value as the block shows it: numbers with the block's decimals (empty
-        /// for a hidden zero), dates as short dates, texts as they are.
+        /// for a hidden zero), dates as short dates, files as their count, texts as they are.
         /// </summary>
         public static string GetStringValue(object value, Layout layout, Guid cubeId)
         {
@@ -191,8 +191,9 @@ namespace BoardClientLibrary
                 {
                     return string.Empty;
                 }
-                var digits = block == null ? 0 : Math.Max(0, block.DecDigits);
-                return number.ToString("N" + digits, CultureInfo.CurrentCulture);
+                // A block with no decimal setting (-1) shows up to two decimals.
+                var format = block == null || block.DecDigits < 0 ? "#,##0.##" : "N" + block.DecDigits;
+                return number.ToString(format, CultureInfo.CurrentCulture);
             }
             if (value is DateTime)
             {

@@ -446,8 +446,31 @@ namespace BoardServer
                 {
                     member.Parents[parent.Key] = parent.Value;
                 }
+                Version++;
             }
             return member;
+        }
+
+        /// <summary>
+        /// Sets the members a member rolls up to in the given more aggregate entities.
+        /// </summary>
+        public void SetParents(int entityIdx, int memberIdx, IDictionary<int, int> parents)
+        {
+            CheckWritable();
+            var member = GetEntity(entityIdx).GetMember(memberIdx);
+            if (member == null)
+            {
+                throw new ArgumentException(string.Format("The entity {0} has no member {1}.", entityIdx, memberIdx));
+            }
+            foreach (var parent in parents)
+            {
+                if (GetEntity(parent.Key).GetMember(parent.Value) == null)
+                {
+                    throw new ArgumentException(string.Format("The entity {0} has no member {1}.", parent.Key, parent.Value));
+                }
+                member.Parents[parent.Key] = parent.Value;
+            }
+            Version++;
         }
 
         /// <summary>

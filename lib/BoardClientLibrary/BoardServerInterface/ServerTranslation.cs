@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using BoardBaseClasses;
 using BoardServer;
 using BoardSharedStructures;
 using BoardUtilities;
@@ -82,9 +83,9 @@ namespace BoardServerInterface
         /// Builds the request of a layout: its row and column entities, the cube of each block,
         /// the selection, and the members the layout fixes by page.
         /// </summary>
-        public static LayoutRequest ToLayoutRequest(CoreLayout layout, ServerSelection selection)
+        public static LayoutRequest ToLayoutRequest(CoreLayout layout, string database, ServerSelection selection, Guid simulation)
         {
-            var request = new LayoutRequest(layout.DatabaseName);
+            var request = new LayoutRequest(database) { Simulation = simulation };
             request.RowEntities.AddRange(layout.ByRowIdx);
             request.ColumnEntities.AddRange(layout.ByColIdx);
             foreach (var block in VisibleBlocks(layout))
@@ -216,6 +217,200 @@ namespace BoardServerInterface
                 SpreadColAttributes = columns,
                 ErrorCode = LayoutResponse.NoError,
             };
+        }
+
+        /// <summary>
+        /// Returns the selection the server applies for the selects and pages of a database.
+        /// A select or page with no member leaves its entity whole, unless a page offers no
+        /// "all members" entry.
+        /// </summary>
+        public static ServerSelection ToSelection(ClientFilters filters, string database)
+        {
+            var selection = new ServerSelection();
+            if (filters == null || string.IsNullOrEmpty(database))
+            {
+                return selection;
+            }
+            foreach (var list in new[] { filters.Selections[database], filters.Pages[database] })
+            {
+                if (list == null)
+                {
+                    continue;
+                }
+                foreach (var userSelection in list.Where(u => u != null))
+                {
+                    var members = userSelection.ElementsList.Where(e => e != null).Select(e => e.ElementIdx).ToList();
+                    if (members.Count > 0 || userSelection.PagerNoAll)
+                    {
+                        selection.Select(userSelection.EntityIdx, members);
+                    }
+                }
+            }
+            return selection;
+        }
+
+        /// <summary>
+        /// Builds the answer of a selection: a copy of the filters, and the members left of every
+        /// entity (filtered by element where the selection narrows the entity, not filtered
+        /// otherwise).
+        /// </summary>
+        public static SelectResponse ToSelectResponse(ClientFilters filters, ServerDatabase database, Dictionary<int, List<int>> members)
+        {
+            var serverFilters = new ServerFilters();
+            serverFilters.Selections[database.Name] = members
+                .Select(p => new FilterParams
+                {
+                    EntityIdx = p.Key,
+                    FilterMode = p.Value.Count < database.GetEntity(p.Key).Members.Count ? FiltersTypeEnum.Element : FiltersTypeEnum.None,
+                    ElementIdxList = p.Value.ToArray(),
+                })
+                .ToList();
+            return new SelectResponse(filters == null ? new ClientFilters() : Cloner.Clone(filters), serverFilters);
+        }
+
+        /// <summary>
+        /// Runs a layout on a database under the filters (and the screen's simulation, if any)
+        /// and returns its response.
+        /// </summary>
+        public static LayoutResponse ExecuteLayout(CoreLayout layout, string database, ClientFilters filters, Guid simulation)
+        {
+            var selection = ToSelection(filters, database);
+            var dictionary = BoardContext.Current.GetDataDictionary(database);
+            return InProcessServer.Current.Execute(database, db =>
+            {
+                var answer = db.ExecuteLayout(ToLayoutRequest(layout, database, selection, simulation));
+                return ToLayoutResponse(layout, answer, db, dictionary);
+            });
+        }
+
+        /// <summary>
+        /// Writes changed cells of a layout response into their cubes: each cell is found again
+        /// by running the layout, and its value goes to the cube of its block, or to the
+        /// based-on cube the cell names.
+        /// </summary>
+        public static void WriteCells(CoreLayout layout, ClientFilters filters, List<SpreadCellChangedClass> cells, Guid simulation)
+        {
+            var database = layout.DatabaseName;
+            var selection = ToSelection(filters, database);
+            InProcessServer.Current.Execute(database, db =>
+            {
+                var answer = db.ExecuteLayout(ToLayoutRequest(layout, database, selection, simulation));
+                foreach (var cell in cells.Where(c => c != null))
+                {
+                    Block block;
+                    var coordinates = Locate(layout, answer, cell.Row, cell.Col, out block);
+                    var cubeBlock = block as InfocubeBlock;
+                    var cubeName = !string.IsNullOrEmpty(cell.BasedOnCubeName) ? cell.BasedOnCubeName : cubeBlock == null ? null : cubeBlock.CubeName;
+                    if (coordinates == null || string.IsNullOrEmpty(cubeName))
+                    {
+                        throw new InvalidOperationException(BoardUtilities.Globalization.Localize.Me("The cell cannot be written: it is not a cell of a cube."));
+                    }
+                    Write(db, db.GetCube(cubeName), coordinates, selection, cell.NewValue, simulation);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Stores the file of a cell of a file cube and writes its key into the cell; an empty
+        /// content clears the cell.
+        /// </summary>
+        public static void SaveFile(CoreLayout layout, ClientFilters filters, SpreadCellChangedClass cell, byte[] content)
+        {
+            var database = layout.DatabaseName;
+            var selection = ToSelection(filters, database);
+            InProcessServer.Current.Execute(database, db =>
+            {
+                var answer = db.ExecuteLayout(ToLayoutRequest(layout, database, selection, Guid.Empty));
+                Block block;
+                var coordinates = Locate(layout, answer, cell.Row, cell.Col, out block);
+                var cubeBlock = block as InfocubeBlock;
+                if (coordinates == null || cubeBlock == null)
+                {
+                    throw new InvalidOperationException(BoardUtilities.Globalization.Localize.Me("The file cannot be saved: the cell is not a cell of a cube."));
+                }
+                var key = string.Empty;
+                if (content != null && content.Length > 0)
+                {
+                    key = Guid.NewGuid().ToString();
+                    db.SaveFile(key, content);
+                }
+                db.WriteText(cubeBlock.CubeName, coordinates, selection, key, Guid.Empty);
+            });
+        }
+
+        /// <summary>
+        /// Writes a value into a cube: a text into a text or file cube, a number (or a date)
+        /// into the others.
+        /// </summary>
+        public static void Write(ServerDatabase database, ServerCube cube, IDictionary<int, int> coordinates, ServerSelection selection, object value, Guid simulation)
+        {
+            if (cube.IsText)
+            {
+                database.WriteText(cube.Name, coordinates, selection, value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture), simulation);
+                return;
+            }
+            double number;
+            if (value is DateTime)
+            {
+                number = ((DateTime)value) == DateTime.MinValue ? 0 : ((DateTime)value).ToOADate();
+            }
+            else if (value == null || (value is string && string.IsNullOrWhiteSpace((string)value)))
+            {
+                number = 0;
+            }
+            else
+            {
+                number = Convert.ToDouble(value, CultureInfo.CurrentCulture);
+            }
+            database.WriteValue(cube.Name, coordinates, selection, number, simulation);
+        }
+
+        /// <summary>
+        /// Returns the client copy of an entry of the server's capsule folder.
+        /// </summary>
+        public static FullSelectableDirectory ToDirectory(ServerDirectory directory)
+        {
+            var result = new FullSelectableDirectory
+            {
+                Name = directory.Name,
+                Path = directory.Path,
+                IsFile = directory.IsFile,
+                IsSelectable = directory.IsSelectable,
+            };
+            foreach (var sub in directory.SubDirectories)
+            {
+                result.Children.Add(ToDirectory(sub));
+            }
+            return result;
+        }
+
+        private static Dictionary<int, int> Locate(CoreLayout layout, LayoutAnswer answer, int row, int column, out Block block)
+        {
+            block = null;
+            var blocks = VisibleBlocks(layout);
+            var labelColumns = Math.Max(1, answer.RowEntities.Count);
+            var r = row - FIRST_DATA_ROW;
+            var k = column - 1 - labelColumns;
+            if (r < 0 || r >= answer.Rows.Count || k < 0 || blocks.Count == 0 || k / blocks.Count >= answer.Columns.Count)
+            {
+                return null;
+            }
+            block = blocks[k % blocks.Count];
+            var coordinates = new Dictionary<int, int>();
+            foreach (var page in layout.EntitiesByPage.Where(p => p != null && p.CurrentElementIdx > 0))
+            {
+                coordinates[page.EntityIdx] = page.CurrentElementIdx;
+            }
+            for (int i = 0; i < answer.RowEntities.Count; i++)
+            {
+                coordinates[answer.RowEntities[i]] = answer.Rows[r][i];
+            }
+            var crossing = answer.Columns[k / blocks.Count];
+            for (int i = 0; i < answer.ColumnEntities.Count; i++)
+            {
+                coordinates[answer.ColumnEntities[i]] = crossing[i];
+            }
+            return coordinates;
         }
 
         /// <summary>

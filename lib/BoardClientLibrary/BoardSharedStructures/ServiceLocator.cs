@@ -18,7 +18,7 @@ namespace BoardSharedStructures
         /// </summary>
         public static IBoardServerService BoardServerService
         {
-            get { return s_BoardServerService; }
+            get { return s_BoardServerService ?? (s_BoardServerService = new BoardServerService()); }
             set { s_BoardServerService = value; }
         }
 
