@@ -149,5 +149,19 @@ namespace BoardUtilities
         /// Marks every layout of the surface as drawn.
         /// </summary>
         void MarkAllLayoutsAsRendered();
+
+        /// <summary>
+        /// Tells the controls of the screen that its layouts are about to be invalidated (all but
+        /// <paramref name="doNotInvalidateThisLayout"/>; only those of
+        /// <paramref name="invalidateOnlyThisDb"/> when it is set).
+        /// </summary>
+        void PreviewLayoutInvalidated(Guid doNotInvalidateThisLayout, string invalidateOnlyThisDb);
+
+        /// <summary>
+        /// Invalidates the layouts of the screen (all but
+        /// <paramref name="doNotInvalidateThisLayout"/>; only those of
+        /// <paramref name="invalidateOnlyThisDb"/> when it is set), so they run again.
+        /// </summary>
+        void LayoutInvalidated(Guid doNotInvalidateThisLayout, string invalidateOnlyThisDb);
     }
 }
