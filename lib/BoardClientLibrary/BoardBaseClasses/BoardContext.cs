@@ -29,6 +29,7 @@ namespace BoardBaseClasses
         private int m_RunningDataEntries;
         private Window m_MainWindow;
         private Dispatcher m_UIDispatcher;
+        private readonly Dictionary<Guid, Screen> m_Screens = new Dictionary<Guid, Screen>();
         private readonly Dictionary<string, Tuple<int, DataDictionary>> m_Dictionaries = new Dictionary<string, Tuple<int, DataDictionary>>(StringComparer.OrdinalIgnoreCase);
 
         private BoardContext()
@@ -94,13 +95,19 @@ namespace BoardBaseClasses
                     return;
                 }
                 m_CurrentCapsule = value;
+                m_Screens.Clear();
+                if (m_CurrentScreen != null)
+                {
+                    m_Screens[m_CurrentScreen.Guid] = m_CurrentScreen;
+                }
                 NotifyPropertyChanged("CurrentCapsule");
                 Messenger.Default.Send(new CurrentCapsuleMessage());
             }
         }
 
         /// <summary>
-        /// Gets or sets the screen shown in the client.
+        /// Gets or sets the screen shown in the client. A screen set here stays known (to
+        /// <see cref="GetScreen"/>) until the capsule changes.
         /// </summary>
         public Screen CurrentScreen
         {
@@ -112,6 +119,10 @@ namespace BoardBaseClasses
                     return;
                 }
                 m_CurrentScreen = value;
+                if (value != null)
+                {
+                    m_Screens[value.Guid] = value;
+                }
                 NotifyPropertyChanged("CurrentScreen");
             }
         }
@@ -125,7 +136,8 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
-        /// Gets or sets the number of data entries being saved.
+        /// Gets or sets the number of data entries being saved. A change is notified and sent,
+        /// for the current screen, as a <see cref="DataEntryMessage"/>.
         /// </summary>
         public int RunningDataEntries
         {
@@ -134,6 +146,7 @@ namespace BoardBaseClasses
             {
                 m_RunningDataEntries = value;
                 NotifyPropertyChanged("RunningDataEntries");
+                Messenger.Default.Send(new DataEntryMessage(m_CurrentScreen == null ? Guid.Empty : m_CurrentScreen.Guid, value));
             }
         }
 
@@ -222,6 +235,47 @@ namespace BoardBaseClasses
         /// Gets or sets the customized toolbox (serialized), or null for the default toolbox.
         /// </summary>
         public string ToolboxCustomization { get; set; }
+
+        /// <summary>
+        /// Returns whether a screen with the given id is known (it was shown since the capsule was
+        /// opened).
+        /// </summary>
+        public bool DoesTheScreenExist(Guid screenId)
+        {
+            return m_Screens.ContainsKey(screenId);
+        }
+
+        /// <summary>
+        /// Returns the screen with the given id, or null when it is not known.
+        /// </summary>
+        public Screen GetScreen(Guid screenId)
+        {
+            Screen screen;
+            return m_Screens.TryGetValue(screenId, out screen) ? screen : null;
+        }
+
+        /// <summary>
+        /// Makes the layouts of a screen run again, except the one of the given control, and only
+        /// those of the given database when one is named.
+        /// </summary>
+        public void InvalidateLayouts(Guid screenId, Guid doNotInvalidateThisLayout, string invalidateOnlyThisDb = null)
+        {
+            InvalidateLayouts(GetScreen(screenId), doNotInvalidateThisLayout, invalidateOnlyThisDb);
+        }
+
+        /// <summary>
+        /// Makes the layouts of a screen run again, except the one of the given control, and only
+        /// those of the given database when one is named.
+        /// </summary>
+        public void InvalidateLayouts(Screen screen, Guid doNotInvalidateThisLayout, string invalidateOnlyThisDb)
+        {
+            if (screen == null || screen.PageDesigner == null)
+            {
+                return;
+            }
+            screen.PageDesigner.PreviewLayoutInvalidated(doNotInvalidateThisLayout, invalidateOnlyThisDb);
+            screen.PageDesigner.LayoutInvalidated(doNotInvalidateThisLayout, invalidateOnlyThisDb);
+        }
 
         /// <summary>
         /// Returns the data dictionary (entities and cubes) of a database of the server, or null
