@@ -12,7 +12,13 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using DocumentReference = ActiproSoftware.Windows.DocumentManagement.DocumentReference;
+using BoardBaseClasses;
+using BoardServer;
+using BoardSharedStructures;
+using Block = System.Windows.Documents.Block;
 using BoardUtilities;
+using Infragistics.Windows.DataPresenter;
 
 namespace BoardClientLibrary
 {
@@ -322,6 +328,94 @@ namespace BoardClientLibrary
         }
 
         /// <summary>
+        /// Asks, when the screen has data entered and not saved, whether to go on and lose it.
+        /// Returns true when the caller may go on: no pending data entry, the screen skips the
+        /// check, or the user agrees.
+        /// </summary>
+        public static bool CheckPendingDataEntry(Screen screen)
+        {
+            if (screen == null || screen.SkipPendingDataEntryCheck || !screen.HasPendingDataEntry)
+            {
+                return true;
+            }
+            return ServiceLocator.MessageBoxService.Show(
+                "There is data entry not saved on this screen: do you want to go on and lose it?",
+                "Data entry", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
+        }
+
+        /// <summary>
+        /// Replaces, in a text, each "@" followed by the name of an entity with the descriptions
+        /// of the members the screen selects in that entity (in the screen's default database).
+        /// The given selects and server filters, when there are some, take the place of the
+        /// screen's; the members the server filters leave are used first. An entity with no
+        /// member selected keeps its "@" name.
+        /// </summary>
+        public static string ParseSubtitutionString(this string text, Screen screen, ClientFilters selects = null, ServerFilters serverFilters = null)
+        {
+            if (string.IsNullOrEmpty(text) || screen == null || text.IndexOf('@') < 0)
+            {
+                return text;
+            }
+            var database = screen.DefaultDatabase;
+            var dictionary = BoardContext.Current.GetDataDictionary(database);
+            if (dictionary == null)
+            {
+                return text;
+            }
+            var filters = selects ?? screen.Filters;
+            var result = text;
+            foreach (var entity in dictionary.Entities.OrderByDescending(e => e.Name.Length))
+            {
+                var token = "@" + entity.Name;
+                if (result.IndexOf(token, StringComparison.OrdinalIgnoreCase) < 0)
+                {
+                    continue;
+                }
+                var members = SelectedMembers(database, entity.Idx, filters, serverFilters);
+                if (members.Count == 0)
+                {
+                    continue;
+                }
+                var descriptions = InProcessServer.Current.Execute(database, db =>
+                    string.Join(", ", members.Select(m => BoardServerInterface.ServerTranslation.MemberDescription(db, entity.Idx, m))));
+                result = System.Text.RegularExpressions.Regex.Replace(result, System.Text.RegularExpressions.Regex.Escape(token), descriptions.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Returns the document to open for a capsule path of the current host: a path relative
+        /// to the server's capsule folder is made full; null when no such capsule exists.
+        /// </summary>
+        public static DocumentReference GetDocumentReferenceFromCapsulePath(HostDescription host, string capsulePath)
+        {
+            if (string.IsNullOrWhiteSpace(capsulePath))
+            {
+                return null;
+            }
+            var path = capsulePath;
+            var root = InProcessServer.Current.CapsulesPath;
+            if (!Path.IsPathRooted(path) && !string.IsNullOrEmpty(root))
+            {
+                path = Path.Combine(root, path);
+            }
+            if (!File.Exists(path) && File.Exists(path + ".cpsx"))
+            {
+                path += ".cpsx";
+            }
+            return File.Exists(path) ? new DocumentReference(new Uri(Path.GetFullPath(path))) : null;
+        }
+
+        /// <summary>
+        /// Returns where the grid puts its new-record row for a layout's new-row position: fixed
+        /// on top, or the grid's own place (after the records) for the bottom.
+        /// </summary>
+        public static AddNewRecordLocation? TranslateToInfragisticsValue(NewRowPosition position)
+        {
+            return position == NewRowPosition.Top ? AddNewRecordLocation.OnTopFixed : (AddNewRecordLocation?)null;
+        }
+
+        /// <summary>
         /// Reads a rich text stored as XAML (or, failing that, as plain text) into a document.
         /// </summary>
         public static FlowDocument FromStringToFlowDoc(string text)
@@ -488,6 +582,31 @@ namespace BoardClientLibrary
                 style.AppendFormat("color:#{0:X2}{1:X2}{2:X2};", color.Color.R, color.Color.G, color.Color.B);
             }
             return " style=\"" + style + "\"";
+        }
+
+        private static List<int> SelectedMembers(string database, int entityIdx, ClientFilters filters, ServerFilters serverFilters)
+        {
+            if (serverFilters != null)
+            {
+                var filter = serverFilters.GetSelectionFilter(database, entityIdx);
+                if (filter != null && filter.FilterMode == FiltersTypeEnum.Element && filter.ElementIdxList != null)
+                {
+                    return filter.ElementIdxList.ToList();
+                }
+            }
+            if (filters == null)
+            {
+                return new List<int>();
+            }
+            foreach (var list in new[] { filters.Pages[database], filters.Selections[database] })
+            {
+                var selection = list == null ? null : list.FirstOrDefault(u => u != null && u.EntityIdx == entityIdx && u.ElementsList.Count > 0);
+                if (selection != null)
+                {
+                    return selection.ElementsList.Select(e => e.ElementIdx).ToList();
+                }
+            }
+            return new List<int>();
         }
 
         private static DependencyObject GetParent(DependencyObject element)

@@ -19,7 +19,7 @@ namespace BoardBaseClasses
     /// permissions of the user, and the main window. The program sets what it knows; the server
     /// parts are asked to the server.
     /// </summary>
-    public class BoardContext : INotifyPropertyChanged
+    public class BoardContext : INotifyPropertyChanged, IBoardContext
     {
         private static readonly BoardContext s_Current = new BoardContext();
 
