@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -413,6 +414,191 @@ namespace BoardClientLibrary
         public static AddNewRecordLocation? TranslateToInfragisticsValue(NewRowPosition position)
         {
             return position == NewRowPosition.Top ? AddNewRecordLocation.OnTopFixed : (AddNewRecordLocation?)null;
+        }
+
+        /// <summary>
+        /// Blocks the tuners of an ATO container while its screen has data entered and not
+        /// saved, and unblocks them once it is saved or undone.
+        /// </summary>
+        public static void BlockUnBlockTuners(IATOContainer container)
+        {
+            if (container == null)
+            {
+                return;
+            }
+            var designer = container as IBoardPageDesigner;
+            var screen = designer != null ? designer.OwnerScreen : BoardContext.Current.CurrentScreen;
+            var blocked = screen != null && screen.HasPendingDataEntry;
+            foreach (var tuner in container.Tuners.OfType<UIElement>())
+            {
+                tuner.IsEnabled = !blocked;
+            }
+        }
+
+        /// <summary>
+        /// Turns the ATO mode of a container on or off. It cannot be turned on inside a container
+        /// whose ATO mode is on; when it is turned on, the containers inside the given elements
+        /// leave ATO mode, as ATO containers do not nest. The container is reset afterwards.
+        /// </summary>
+        /// <param name="container">The container to switch.</param>
+        /// <param name="parentContainer">The ATO container the container sits in, if any.</param>
+        /// <param name="elements">The elements whose inner containers leave ATO mode.</param>
+        public static void SwitchIsActive(IATOContainer container, IATOContainer parentContainer, List<UIElement> elements)
+        {
+            if (container == null)
+            {
+                return;
+            }
+            var activate = !container.IsActive;
+            if (activate && parentContainer != null && !ReferenceEquals(parentContainer, container) && parentContainer.IsActive)
+            {
+                ServiceLocator.MessageBoxService.Show("This object is inside a container whose ATO is enabled: ATO cannot be enabled here too.", "ATO");
+                return;
+            }
+            SetIsActive(container, activate);
+            if (activate && elements != null)
+            {
+                foreach (var inner in elements.SelectMany(e => FindControl(e, typeof(IATOContainer))).OfType<IATOContainer>().Where(c => !ReferenceEquals(c, container) && c.IsActive))
+                {
+                    SetIsActive(inner, false);
+                    inner.ResetContainer(false);
+                }
+            }
+            container.ResetContainer(true);
+        }
+
+        /// <summary>
+        /// Returns whether an element sits inside an ATO container (a container or the page
+        /// designer) whose ATO mode is on.
+        /// </summary>
+        public static bool IsInsideActiveATOContainer(DependencyObject element)
+        {
+            var parent = GetParent(element);
+            while (parent != null)
+            {
+                var container = parent as IATOContainer;
+                if (container != null && container.IsActive)
+                {
+                    return true;
+                }
+                parent = GetParent(parent);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Scales the font of a control: the font size of its configuration, when it has one,
+        /// otherwise the control's own.
+        /// </summary>
+        public static void AdjustFont(double ratio, FrameworkElement item)
+        {
+            if (item == null || ratio <= 0 || double.IsNaN(ratio) || double.IsInfinity(ratio))
+            {
+                return;
+            }
+            var configurable = item as IBoardConfigurableControl;
+            var configuration = configurable == null ? null : configurable.ConfigurationProperties;
+            var fontSize = configuration == null ? null : TypeDescriptor.GetProperties(configuration)["FontSize"];
+            if (fontSize != null && !fontSize.IsReadOnly && fontSize.PropertyType == typeof(double))
+            {
+                fontSize.SetValue(configuration, Math.Max(1, (double)fontSize.GetValue(configuration) * ratio));
+                return;
+            }
+            var control = item as Control;
+            if (control != null)
+            {
+                control.FontSize = Math.Max(1, control.FontSize * ratio);
+            }
+        }
+
+        /// <summary>
+        /// Lays out a container and its objects again at its present size, so that the sizes
+        /// read next are those of the present arrangement.
+        /// </summary>
+        public static void RearrangeScreenObjects(FrameworkElement container)
+        {
+            if (container == null)
+            {
+                return;
+            }
+            var size = new Size(
+                double.IsNaN(container.Width) ? container.ActualWidth : container.Width,
+                double.IsNaN(container.Height) ? container.ActualHeight : container.Height);
+            container.InvalidateMeasure();
+            container.Measure(size);
+            container.Arrange(new Rect(size));
+            container.UpdateLayout();
+        }
+
+        /// <summary>
+        /// Fits the controls of a screen designed for another screen resolution to this one:
+        /// with <see cref="AdjustRatioStrategy.UseScreenDimensions"/> nothing changes, with
+        /// <see cref="AdjustRatioStrategy.Resize"/> widths and heights follow their own ratio,
+        /// with <see cref="AdjustRatioStrategy.None"/> both follow the smaller ratio, keeping the
+        /// proportions.
+        /// </summary>
+        public static void AdjustRatio(Screen screen, AdjustRatioStrategy strategy)
+        {
+            if (screen == null || strategy == AdjustRatioStrategy.UseScreenDimensions
+                || screen.ScreenResolution.Width <= 0 || screen.ScreenResolution.Height <= 0)
+            {
+                return;
+            }
+            var widthRatio = SystemParameters.PrimaryScreenWidth / screen.ScreenResolution.Width;
+            var heightRatio = SystemParameters.PrimaryScreenHeight / screen.ScreenResolution.Height;
+            if (strategy == AdjustRatioStrategy.None)
+            {
+                widthRatio = heightRatio = Math.Min(widthRatio, heightRatio);
+            }
+            AdjustRatioUsingRatio(screen, new Size(widthRatio, heightRatio), strategy);
+        }
+
+        /// <summary>
+        /// Scales the positions, sizes and fonts of the controls of a screen by a ratio (width and
+        /// height) and records it as the ratio applied to the screen.
+        /// </summary>
+        public static void AdjustRatioUsingRatio(Screen screen, Size ratio, AdjustRatioStrategy strategy)
+        {
+            if (screen == null || screen.PageDesigner == null || ratio.Width <= 0 || ratio.Height <= 0)
+            {
+                return;
+            }
+            foreach (var element in screen.PageDesigner.Children.OfType<FrameworkElement>())
+            {
+                var left = InkCanvas.GetLeft(element);
+                var top = InkCanvas.GetTop(element);
+                if (!double.IsNaN(left))
+                {
+                    InkCanvas.SetLeft(element, left * ratio.Width);
+                }
+                if (!double.IsNaN(top))
+                {
+                    InkCanvas.SetTop(element, top * ratio.Height);
+                }
+                var configurable = element as IBoardConfigurableControl;
+                var configuration = configurable == null ? null : configurable.ConfigurationProperties;
+                if (configuration != null)
+                {
+                    configuration.Width = configuration.Width * ratio.Width;
+                    configuration.Height = configuration.Height * ratio.Height;
+                }
+                else
+                {
+                    element.Width = element.Width * ratio.Width;
+                    element.Height = element.Height * ratio.Height;
+                }
+                AdjustFont(ratio.Height, element);
+            }
+            screen.ScreenRatioApplied = ratio;
+        }
+
+        private static void SetIsActive(IATOContainer container, bool active)
+        {
+            var property = TypeDescriptor.GetProperties(container)["IsActive"];
+            if (property != null && !property.IsReadOnly)
+            {
+                property.SetValue(container, active);
+            }
         }
 
         /// <summary>

@@ -244,6 +244,25 @@ namespace BoardClientLibrary
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Returns the title a control shows for its layout: the layout's title (or, without one,
+        /// the labels of its blocks), translated as a capsule text and with the selected members
+        /// of the screen put in its "@" entity names.
+        /// </summary>
+        public static string GetToolboxControlTitle(Screen screen, Layout layout)
+        {
+            if (layout == null || layout.CoreLayout == null)
+            {
+                return string.Empty;
+            }
+            var title = layout.CoreLayout.Title;
+            if (string.IsNullOrEmpty(title))
+            {
+                title = string.Join(" - ", ServerTranslation.VisibleBlocks(layout.CoreLayout).Select(b => b.Label).Where(l => !string.IsNullOrEmpty(l)));
+            }
+            return BoardUtilities.Globalization.Localize.CapsuleWithCheckDesignMode(title).ParseSubtitutionString(screen);
+        }
+
         private static Guid FirstBlockId(Layout layout, ValueToDisplayEnum valueToDisplay)
         {
             var valueLayout = layout as ValueControlLayout;
