@@ -1,4 +1,5 @@
 using System;
+using BoardSharedStructures;
 
 namespace BoardUtilities
 {
@@ -11,6 +12,11 @@ namespace BoardUtilities
         /// ID of the screen that holds the control.
         /// </summary>
         Guid OwnerScreen { get; set; }
+
+        /// <summary>
+        /// The screen that holds the control, or null.
+        /// </summary>
+        Screen OwnerScreenObj { get; }
 
         /// <summary>
         /// ID of the control.
