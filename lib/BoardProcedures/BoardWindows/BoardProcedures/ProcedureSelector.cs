@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using BoardBaseClasses;
+using BoardUILibrary;
 using BoardUtilities.Globalization;
 using Procedures;
 
@@ -13,8 +12,7 @@ namespace BoardWindows.BoardProcedures
 {
     /// <summary>
     /// Lets the user pick a procedure: a database, then one of the procedures the server holds for
-    /// it. A procedure is known by its database and name, so the same pick always gives the same
-    /// procedure identity.
+    /// it.
     /// </summary>
     public class ProcedureSelector : UserControl
     {
@@ -105,31 +103,6 @@ namespace BoardWindows.BoardProcedures
             m_IsChangingByCode = false;
         }
 
-        /// <summary>
-        /// The procedure with the given name in the given database.
-        /// </summary>
-        internal static CoreProcedure CreateProcedure(string database, string name)
-        {
-            return new CoreProcedure
-            {
-                ID = ProcedureId(database, name),
-                Description = name,
-                DefaultDatabase = database
-            };
-        }
-
-        /// <summary>
-        /// The identity of a procedure, made from its database and name.
-        /// </summary>
-        private static Guid ProcedureId(string database, string name)
-        {
-            using (var md5 = MD5.Create())
-            {
-                var key = (database ?? string.Empty).ToUpperInvariant() + "\n" + (name ?? string.Empty).ToUpperInvariant();
-                return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(key)));
-            }
-        }
-
         private void Databases_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             bool byUser = !m_IsChangingByCode;
@@ -139,7 +112,7 @@ namespace BoardWindows.BoardProcedures
             if (!string.IsNullOrEmpty(database))
             {
                 foreach (var name in BoardServerInterface.BoardServerInterface.GetDatabaseProcedures(database))
-                    m_Procedures.Items.Add(CreateProcedure(database, name));
+                    m_Procedures.Items.Add(ProcedureIdentity.Create(database, name));
             }
             m_IsChangingByCode = !byUser;
         }
