@@ -175,6 +175,18 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
+        /// Puts an entity on the rows, after the row entities already there; an entity that is
+        /// already on the rows is not added twice.
+        /// </summary>
+        public void AddEntityByRow(int entityIdx)
+        {
+            if (!ByRowIdx.Contains(entityIdx))
+            {
+                ByRowIdx.Add(entityIdx);
+            }
+        }
+
+        /// <summary>
         /// Adds a block; it takes the layout's database when it names none. A block with the same
         /// identifier is replaced.
         /// </summary>
