@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// How the cells of a block are edited.
+    /// </summary>
     public enum BlockAppearance
     {
         Keys,

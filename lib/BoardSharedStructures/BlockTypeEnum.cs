@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The kinds of block.
+    /// </summary>
     public enum BlockTypeEnum
     {
         INFOCUBE,

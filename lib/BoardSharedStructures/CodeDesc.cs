@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// Whether members are shown by code, description or both.
+    /// </summary>
     public enum CodeDesc
     {
         Default,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The type of the values of a result column.
+    /// </summary>
     public enum ColumnTypeEnum
     {
         Binary,

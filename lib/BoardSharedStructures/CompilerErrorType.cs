@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// How serious a message of the screen compiler is.
+    /// </summary>
     public enum CompilerErrorType
     {
         Error,

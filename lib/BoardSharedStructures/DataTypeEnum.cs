@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The type of the values a cube holds.
+    /// </summary>
     public enum DataTypeEnum
     {
         Number,

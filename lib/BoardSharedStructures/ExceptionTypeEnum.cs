@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// How serious a client error is.
+    /// </summary>
     public enum ExceptionTypeEnum
     {
         Ok,

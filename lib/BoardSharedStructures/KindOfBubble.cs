@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// How the bubbles of a bubble chart are drawn.
+    /// </summary>
     public enum KindOfBubble
     {
         Normal,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The kind of a row or column of a layout result (label, total, value, group, ...).
+    /// </summary>
     public enum LTVGenum
     {
         Total,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// What a site map node opens.
+    /// </summary>
     public enum NodeType
     {
         SiteMapScreen,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The moves of a pager through its members.
+    /// </summary>
     public enum PagerActionEnum
     {
         NavigateNext,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// How a block takes part in point-and-click formulas.
+    /// </summary>
     public enum PointAndClickMode
     {
         None,

@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// What a reset of data entry discards.
+    /// </summary>
     public enum ResetMode
     {
         FullReset,

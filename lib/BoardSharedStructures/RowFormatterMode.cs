@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// How a row format applies to the rows and groups of a grid.
+    /// </summary>
     public enum RowFormatterMode
     {
         NONE_ROW,

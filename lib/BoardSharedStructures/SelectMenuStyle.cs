@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// The looks of a navigation menu.
+    /// </summary>
     public enum SelectMenuStyle
     {
         Breadcrumb,

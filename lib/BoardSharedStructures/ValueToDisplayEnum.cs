@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// Where a value control takes the value it shows or acts on.
+    /// </summary>
     public enum ValueToDisplayEnum
     {
         LayoutParameterCube,

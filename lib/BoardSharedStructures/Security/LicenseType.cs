@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures.Security
 {
+    /// <summary>
+    /// The kinds of user licence.
+    /// </summary>
     public enum LicenseType
     {
         Regular,
