@@ -69,6 +69,31 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
+        /// The screen that holds the control, looked up in the running context; null when the
+        /// screen is not open.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Screen OwnerScreenObj
+        {
+            get { return BoardContext.Current.GetScreen(OwnerScreen); }
+        }
+
+        /// <summary>
+        /// The selection that the owner screen currently applies; null when the screen is not open.
+        /// </summary>
+        [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public ClientFilters CurrentScreenFilters
+        {
+            get
+            {
+                var screen = OwnerScreenObj;
+                return screen == null ? null : screen.Filters;
+            }
+        }
+
+        /// <summary>
         /// The settings of the control; never null.
         /// </summary>
         public virtual ControlConfigurationProperties ConfigurationProperties
