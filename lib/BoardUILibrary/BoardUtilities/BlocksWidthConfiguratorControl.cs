@@ -1,8 +1,0 @@
-using System;
-
-namespace BoardUtilities
-{
-    public class BlocksWidthConfiguratorControl
-    {
-    }
-}
