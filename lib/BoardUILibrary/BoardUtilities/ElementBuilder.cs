@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using BoardBaseClasses;
 using BoardClientLibrary.DataStructures;
 using BoardSharedStructures;
@@ -13,173 +14,253 @@ using BoardUtilities.Globalization;
 namespace BoardUtilities
 {
     /// <summary>
-    /// The dialog that creates a member of an entity, or edits one: its code and description and,
-    /// for each more aggregate entity, the member it rolls up to. When the ATO settings of the
-    /// entity ask for it, the code of a new member is the next number. OK sends the member to the
-    /// server; <see cref="NewElementIdx"/> is then its index.
+    /// Dialog page that creates a member of an entity, or changes the description of one. A new
+    /// member gets a code, a description and, for each more aggregate entity, the member it
+    /// belongs to; the ATO settings of the container propose those members and may make the code
+    /// count up by itself. The change is sent to the server when <see cref="OKButton"/> is
+    /// clicked; <see cref="NewElementIdx"/> then tells which member was created or changed.
     /// </summary>
     public class ElementBuilder : UserControl
     {
-        private readonly Button m_OkButton = DialogLayout.CreateButton("OK", true, false);
-        private readonly Button m_CancelButton = DialogLayout.CreateButton("Cancel", false, true);
-        private readonly string m_Database;
-        private readonly Entity m_Entity;
-        private readonly Element m_EditedElement;
-        private readonly TextBox m_Code = new TextBox();
-        private readonly TextBox m_Description = new TextBox();
-        private readonly TextBlock m_Message = new TextBlock { Foreground = System.Windows.Media.Brushes.Firebrick, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 6, 0, 0) };
-        private readonly Dictionary<int, ComboBox> m_Parents = new Dictionary<int, ComboBox>();
-        private int m_NewElementIdx;
+        private readonly string _database;
+        private readonly Entity _entity;
+        private readonly Element _editedElement;
+        private readonly ATOEntityConfigurationHashtable _atoConfiguration;
+        private readonly TextBox _codeBox;
+        private readonly TextBox _descriptionBox;
+        private readonly TextBlock _messageBlock;
+        private readonly Dictionary<Entity, ComboBox> _parentBoxes = new Dictionary<Entity, ComboBox>();
+        private readonly HashSet<string> _existingCodes;
 
         /// <summary>
-        /// Creates the dialog for a new member.
+        /// Page that creates a member of entity <paramref name="entityIdx"/>.
         /// </summary>
         /// <param name="database">The database of the entity.</param>
         /// <param name="entityIdx">The entity.</param>
-        /// <param name="configuration">The ATO settings of the container; may be null.</param>
-        public ElementBuilder(string database, int entityIdx, ATOEntityConfigurationHashtable configuration)
-            : this(database, entityIdx, null, configuration)
+        /// <param name="atoConfiguration">The ATO settings of the container, by entity; may be
+        /// null.</param>
+        public ElementBuilder(string database, int entityIdx, ATOEntityConfigurationHashtable atoConfiguration)
+            : this(database, entityIdx, null, atoConfiguration)
         {
         }
 
         /// <summary>
-        /// Creates the dialog for a member.
+        /// Page that changes the description of <paramref name="element"/>, a member of entity
+        /// <paramref name="entityIdx"/>; with a null element it creates a member.
         /// </summary>
         /// <param name="database">The database of the entity.</param>
         /// <param name="entityIdx">The entity.</param>
-        /// <param name="element">The member to edit; null for a new one.</param>
-        /// <param name="configuration">The ATO settings of the container; may be null.</param>
-        public ElementBuilder(string database, int entityIdx, Element element, ATOEntityConfigurationHashtable configuration)
+        /// <param name="element">The member to change, or null.</param>
+        /// <param name="atoConfiguration">The ATO settings of the container, by entity; may be
+        /// null.</param>
+        public ElementBuilder(string database, int entityIdx, Element element, ATOEntityConfigurationHashtable atoConfiguration)
         {
-            m_Database = database;
-            m_EditedElement = element;
-            var dataDictionary = BoardContext.Current.GetDataDictionary(database);
-            m_Entity = dataDictionary == null ? null : dataDictionary.GetEntity(entityIdx);
-            var settings = configuration != null && configuration.ContainsKey(entityIdx) ? configuration[entityIdx] : null;
+            _database = database;
+            _editedElement = element;
+            _atoConfiguration = atoConfiguration;
+            NewElementIdx = -1;
 
-            var form = new StackPanel { Margin = new Thickness(10) };
-            form.Children.Add(new TextBlock { Text = m_Entity == null ? string.Empty : m_Entity.Description, FontWeight = FontWeights.Bold });
-            form.Children.Add(DialogLayout.Label("Code"));
-            form.Children.Add(m_Code);
-            form.Children.Add(DialogLayout.Label("Description"));
-            form.Children.Add(m_Description);
-
-            if (element != null)
+            DataDictionary dataDictionary = BoardContext.Current.GetDataDictionary(database);
+            _entity = dataDictionary != null ? dataDictionary.GetEntity(entityIdx) : null;
+            if (_entity == null)
             {
-                m_Code.Text = element.Code;
-                m_Code.IsReadOnly = true;
-                m_Description.Text = element.Description;
-            }
-            else if (settings != null && settings.Incremental)
-            {
-                m_Code.Text = NextCode();
-                m_Code.IsReadOnly = true;
+                throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, Localize.Me("The entity {0} does not exist in the database '{1}'."), entityIdx, database), "entityIdx");
             }
 
-            if (m_Entity != null && m_Entity.MoreAggregate != null)
+            OKButton = new Button { Content = Localize.Me("OK"), IsDefault = true, MinWidth = 75, Margin = new Thickness(5) };
+            CancelButton = new Button { Content = Localize.Me("Cancel"), IsCancel = true, MinWidth = 75, Margin = new Thickness(5) };
+            OKButton.Click += OKButton_Click;
+
+            _existingCodes = new HashSet<string>(
+                new EntityElementsList(_entity, database, null).Elements.Where(e => e.Code != null).Select(e => e.Code.Trim()),
+                StringComparer.CurrentCultureIgnoreCase);
+
+            Grid grid = new Grid { Margin = new Thickness(10) };
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+
+            AddRow(grid, Localize.Me("Entity"), new TextBlock { Text = _entity.Extended.CapsuleWithCheckDesignMode(), FontWeight = FontWeights.Bold, VerticalAlignment = VerticalAlignment.Center });
+
+            _codeBox = new TextBox { MinWidth = 200 };
+            _descriptionBox = new TextBox { MinWidth = 200 };
+            if (IsEditing)
             {
-                foreach (var parent in m_Entity.MoreAggregate.Where(p => p.Enabled))
+                _codeBox.Text = element.Code;
+                _codeBox.IsReadOnly = true;
+                _descriptionBox.Text = element.Description;
+            }
+            else if (GetConfiguration(entityIdx) != null && GetConfiguration(entityIdx).Incremental)
+            {
+                _codeBox.Text = GetNextCode();
+                _codeBox.IsReadOnly = true;
+            }
+            _codeBox.TextChanged += (sender, args) => Validate();
+            _descriptionBox.TextChanged += (sender, args) => Validate();
+            AddRow(grid, Localize.Me("Code"), _codeBox);
+            AddRow(grid, Localize.Me("Description"), _descriptionBox);
+
+            if (!IsEditing && _entity.MoreAggregate_EnabledOnly != null)
+            {
+                foreach (Entity parent in _entity.MoreAggregate_EnabledOnly.Where(p => p != null))
                 {
-                    var combo = new ComboBox { DisplayMemberPath = "CodeAndDesc" };
-                    foreach (var member in new EntityElementsList(parent, database, string.Empty).Elements)
-                        combo.Items.Add(member);
-                    form.Children.Add(DialogLayout.Label(parent.Description));
-                    form.Children.Add(combo);
-                    m_Parents.Add(parent.Idx, combo);
+                    ComboBox parentBox = CreateParentBox(parent);
+                    _parentBoxes.Add(parent, parentBox);
+                    AddRow(grid, parent.Extended.CapsuleWithCheckDesignMode(), parentBox);
                 }
             }
-            form.Children.Add(m_Message);
 
-            m_Code.TextChanged += (sender, e) => Validate();
-            m_Description.TextChanged += (sender, e) => Validate();
+            _messageBlock = new TextBlock { Foreground = Brushes.Red, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 8, 0, 0) };
+            Grid.SetColumnSpan(_messageBlock, 2);
+            AddRow(grid, null, _messageBlock);
+
+            Content = new ScrollViewer { Content = grid, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+            Loaded += (sender, args) => (IsEditing || _codeBox.IsReadOnly ? _descriptionBox : _codeBox).Focus();
             Validate();
-            m_OkButton.Click += OkButton_Click;
-            Content = DialogLayout.Frame(new ScrollViewer { Content = form, VerticalScrollBarVisibility = ScrollBarVisibility.Auto }, m_OkButton, m_CancelButton);
         }
 
         /// <summary>
-        /// Sends the member to the server.
+        /// The button that sends the new member or the new description to the server.
         /// </summary>
-        public Button OKButton
+        public Button OKButton { get; private set; }
+
+        /// <summary>
+        /// The button that closes the page without a change.
+        /// </summary>
+        public Button CancelButton { get; private set; }
+
+        /// <summary>
+        /// Index of the member created or changed; -1 until the change has been sent, or when it
+        /// failed.
+        /// </summary>
+        public int NewElementIdx { get; private set; }
+
+        private bool IsEditing
         {
-            get { return m_OkButton; }
+            get { return _editedElement != null; }
+        }
+
+        private ATOEntityConfigurationStructure GetConfiguration(int entityIdx)
+        {
+            return _atoConfiguration != null && _atoConfiguration.ContainsKey(entityIdx) ? _atoConfiguration[entityIdx] : null;
         }
 
         /// <summary>
-        /// Sends nothing.
+        /// The next code of a counting entity: one more than the highest numeric code, written
+        /// with as many digits as that code.
         /// </summary>
-        public Button CancelButton
+        private string GetNextCode()
         {
-            get { return m_CancelButton; }
-        }
-
-        /// <summary>
-        /// The index of the member sent to the server; 0 when none was sent.
-        /// </summary>
-        public int NewElementIdx
-        {
-            get { return m_NewElementIdx; }
-        }
-
-        private string NextCode()
-        {
-            if (m_Entity == null)
-                return "1";
             long highest = 0;
-            foreach (var member in new EntityElementsList(m_Entity, m_Database, string.Empty).Elements)
+            int digits = 1;
+            foreach (string code in _existingCodes)
             {
                 long number;
-                if (long.TryParse(member.Code, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) && number > highest)
+                if (long.TryParse(code, NumberStyles.None, CultureInfo.InvariantCulture, out number) && number >= highest)
+                {
                     highest = number;
+                    digits = Math.Max(digits, code.Length);
+                }
             }
-            return (highest + 1).ToString(CultureInfo.InvariantCulture);
+            return (highest + 1).ToString(CultureInfo.InvariantCulture).PadLeft(digits, '0');
         }
 
+        private ComboBox CreateParentBox(Entity parent)
+        {
+            List<Element> members = new EntityElementsList(parent, _database, null).Elements;
+            ComboBox box = new ComboBox { ItemsSource = members, MinWidth = 200, IsTextSearchEnabled = true };
+            ATOEntityConfigurationStructure configuration = GetConfiguration(parent.Idx);
+            if (configuration != null && configuration.DefaultElementIdx > 0)
+            {
+                box.SelectedItem = members.FirstOrDefault(m => m.Idx == configuration.DefaultElementIdx);
+            }
+            box.SelectionChanged += (sender, args) => Validate();
+            return box;
+        }
+
+        private static void AddRow(Grid grid, string label, FrameworkElement content)
+        {
+            int row = grid.RowDefinitions.Count;
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            if (label != null)
+            {
+                TextBlock labelBlock = new TextBlock { Text = label, Margin = new Thickness(0, 4, 10, 4), VerticalAlignment = VerticalAlignment.Center };
+                Grid.SetRow(labelBlock, row);
+                grid.Children.Add(labelBlock);
+                Grid.SetColumn(content, 1);
+            }
+            content.Margin = new Thickness(content.Margin.Left, 4, content.Margin.Right, 4);
+            Grid.SetRow(content, row);
+            grid.Children.Add(content);
+        }
+
+        /// <summary>
+        /// Enables OK only when the page can be sent: a description, and for a new member a code
+        /// not in use and a member for every more aggregate entity.
+        /// </summary>
         private void Validate()
         {
-            string message = string.Empty;
-            if (m_Entity == null)
-                message = Localize.Me("The entity is not available.");
-            else if (m_Code.Text.Trim().Length == 0)
-                message = Localize.Me("Type a code.");
-            else if (m_EditedElement == null && new EntityElementsList(m_Entity, m_Database, m_Code.Text.Trim(), SearchOption.BeginsWith).Elements.Any(e => string.Equals(e.Code, m_Code.Text.Trim(), StringComparison.OrdinalIgnoreCase)))
-                message = Localize.Me("A member with this code exists already.");
-            m_Message.Text = message;
-            m_OkButton.IsEnabled = message.Length == 0;
+            string message = null;
+            string code = _codeBox.Text.Trim();
+            if (!IsEditing && code.Length == 0)
+            {
+                message = Localize.Me("Please insert a code.");
+            }
+            else if (!IsEditing && _existingCodes.Contains(code))
+            {
+                message = Localize.Me("A member with this code already exists.");
+            }
+            else if (_descriptionBox.Text.Trim().Length == 0)
+            {
+                message = Localize.Me("Please insert a description.");
+            }
+            else
+            {
+                Entity missing = _parentBoxes.Where(p => p.Value.SelectedItem == null).Select(p => p.Key).FirstOrDefault();
+                if (missing != null)
+                {
+                    message = string.Format(CultureInfo.CurrentCulture, Localize.Me("Please select a member for the entity '{0}'."), missing.Extended);
+                }
+            }
+            _messageBlock.Text = message ?? string.Empty;
+            OKButton.IsEnabled = message == null;
         }
 
-        private void OkButton_Click(object sender, RoutedEventArgs e)
+        private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            string code = m_Code.Text.Trim();
-            string description = m_Description.Text.Trim();
             try
             {
-                if (m_EditedElement != null)
+                MouseManager.SetWait();
+                if (IsEditing)
                 {
-                    BoardServerInterface.BoardServerInterface.EditElementDescription(m_Database, m_Entity.Idx, m_EditedElement.Idx, description);
+                    BoardServerInterface.BoardServerInterface.EditElementDescription(_database, _entity.Idx, _editedElement.Idx, _descriptionBox.Text.Trim());
+                    NewElementIdx = _editedElement.Idx;
+                    return;
                 }
 
-                var newElement = new ATONewElement
+                string code = _codeBox.Text.Trim();
+                ATONewElement newElement = new ATONewElement
                 {
-                    EntityIdx = m_Entity.Idx,
-                    ThisElement = m_EditedElement ?? new Element(0, code, description)
+                    EntityIdx = _entity.Idx,
+                    ThisElement = new Element(-1, code, _descriptionBox.Text.Trim()),
                 };
-                foreach (var parent in m_Parents)
+                foreach (KeyValuePair<Entity, ComboBox> parent in _parentBoxes)
                 {
-                    var member = parent.Value.SelectedItem as Element;
-                    if (member != null)
-                        newElement.MoreAggElements.Add(new ATONewElement { EntityIdx = parent.Key, ThisElement = member });
+                    newElement.MoreAggElements.Add(new ATONewElement { EntityIdx = parent.Key.Idx, ThisElement = (Element)parent.Value.SelectedItem });
                 }
-                BoardServerInterface.BoardServerInterface.InsertNewElement(m_Database, newElement);
+                BoardServerInterface.BoardServerInterface.InsertNewElement(_database, newElement);
 
-                var saved = new EntityElementsList(m_Entity, m_Database, code, SearchOption.BeginsWith).Elements
-                    .FirstOrDefault(m => string.Equals(m.Code, code, StringComparison.OrdinalIgnoreCase));
-                m_NewElementIdx = saved == null ? 0 : saved.Idx;
+                Element created = new EntityElementsList(_entity, _database, code, SearchOption.BeginsWith).Elements
+                    .FirstOrDefault(m => string.Equals((m.Code ?? string.Empty).Trim(), code, StringComparison.CurrentCultureIgnoreCase));
+                NewElementIdx = created != null ? created.Idx : -1;
             }
             catch (Exception ex)
             {
-                m_NewElementIdx = 0;
-                BoardMessageBox.Show(string.Format(Localize.Me("The member could not be saved: {0}"), ex.Message));
+                NewElementIdx = -1;
+                BoardMessageBox.Show(Localize.Me("The member could not be saved:") + "\r\n" + ex.Message, Localize.Me("Error"), MessageBoxButton.OK, MessageBoxImage.Exclamation, false);
+            }
+            finally
+            {
+                MouseManager.SetToNull();
             }
         }
     }
