@@ -329,6 +329,54 @@ namespace BoardClientLibrary
         }
 
         /// <summary>
+        /// Replaces the file references of a cell of a file cube by the file itself, downloaded
+        /// from the server: a note becomes its rich-text document, any other file a pointer to
+        /// its local copy (with the cube's file extension). For a tooltip only notes are read.
+        /// A cell that holds no file reference is left as it is.
+        /// </summary>
+        public static void DownloadBLOBIfNeeded(BoardDataViewValue value, Layout layout, InfocubeBlock block, bool isToolTip = false)
+        {
+            var blobs = value == null ? null : value.UnformattedValue as List<BLOBType>;
+            if (blobs == null || blobs.Count == 0 || layout == null || block == null)
+            {
+                return;
+            }
+            var database = layout.CoreLayout.DatabaseName;
+            var cube = block.Cube;
+            if (cube == null)
+            {
+                var dictionary = BoardContext.Current.GetDataDictionary(database);
+                cube = dictionary == null ? null : dictionary.GetCube(block.CubeName);
+            }
+            if (cube != null && cube.DataType == DataTypeEnum.Note)
+            {
+                using (var content = BoardServerInterface.BoardServerInterface.GetBLOBFile(database, blobs[0]))
+                {
+                    value.UnformattedValue = FromMemoryStreamToFlowDocString(content);
+                }
+                return;
+            }
+            if (isToolTip)
+            {
+                return;
+            }
+            var path = ValueToImageSourceConverter.DownloadBlob(blobs[0], database, BoardCapsuleManager.BoardCapsuleManager.TMP_MEDIA_DIRECTORY);
+            if (path == null)
+            {
+                return;
+            }
+            var extension = cube == null ? null : cube.BLOBExtension;
+            if (!string.IsNullOrEmpty(extension))
+            {
+                var named = path + (extension.StartsWith(".", StringComparison.Ordinal) ? extension : "." + extension);
+                File.Copy(path, named, true);
+                File.Delete(path);
+                path = named;
+            }
+            value.UnformattedValue = new BLOBPointer { Uri = new Uri(path, UriKind.Absolute) };
+        }
+
+        /// <summary>
         /// Asks, when the screen has data entered and not saved, whether to go on and lose it.
         /// Returns true when the caller may go on: no pending data entry, the screen skips the
         /// check, or the user agrees.

@@ -5,6 +5,7 @@ using System.Linq;
 using BoardBaseClasses;
 using BoardServerInterface;
 using BoardSharedStructures;
+using Procedures;
 using BoardUtilities;
 
 namespace BoardClientLibrary
@@ -261,6 +262,74 @@ namespace BoardClientLibrary
                 title = string.Join(" - ", ServerTranslation.VisibleBlocks(layout.CoreLayout).Select(b => b.Label).Where(l => !string.IsNullOrEmpty(l)));
             }
             return BoardUtilities.Globalization.Localize.CapsuleWithCheckDesignMode(title).ParseSubtitutionString(screen);
+        }
+
+        /// <summary>
+        /// Reads the action a layout's value names: a web address ("http://..." or
+        /// "https://..."), else the name of a screen of the capsule, else the name of a procedure
+        /// of the database (the list is asked only then). Without one of them, no action.
+        /// </summary>
+        /// <param name="layout">The layout of the control.</param>
+        /// <param name="result">The result of the layout.</param>
+        /// <param name="capsule">The capsule whose screens the value may name.</param>
+        /// <param name="database">The database whose procedures the value may name.</param>
+        /// <param name="getProcedures">Returns the procedures of the database.</param>
+        public static LayoutActionValues TryExecuteActionFromLayout(Layout layout, LayoutResponse result, Capsule capsule, string database, Func<List<string>> getProcedures)
+        {
+            var action = new LayoutActionValues();
+            var value = GetValueFromResult(result, layout);
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return action;
+            }
+            value = value.Trim();
+            Uri uri;
+            if (Uri.TryCreate(value, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+            {
+                action.IsActionValueLayout = true;
+                action.NavigateUrl = value;
+                return action;
+            }
+            if (capsule != null && capsule.ScreenList != null)
+            {
+                foreach (Guid id in capsule.ScreenList.Keys)
+                {
+                    if (string.Equals(capsule.ScreenList[id], value, StringComparison.OrdinalIgnoreCase))
+                    {
+                        action.IsActionValueLayout = true;
+                        action.ScreenId = id;
+                        return action;
+                    }
+                }
+            }
+            var procedures = getProcedures == null ? null : getProcedures();
+            var procedure = procedures == null ? null : procedures.FirstOrDefault(p => string.Equals(p, value, StringComparison.OrdinalIgnoreCase));
+            if (procedure != null)
+            {
+                action.IsActionValueLayout = true;
+                action.CoreProcedure = new CoreProcedure { Description = procedure, DefaultDatabase = database };
+            }
+            return action;
+        }
+
+        /// <summary>
+        /// Returns the colours a value takes from the alert scale of a block: the alert colours
+        /// the background (and the text keeps its colour) when <paramref name="alertOnBackground"/>
+        /// is set, the text otherwise. Null when the block has no scale or the value falls in no
+        /// band.
+        /// </summary>
+        public static ColorCoding DetermineColorCoding(double alertValue, Block block, bool alertOnBackground)
+        {
+            if (block == null || block.FirstAlert == null || double.IsNaN(alertValue))
+            {
+                return null;
+            }
+            var brush = AlertUtils.GetBrushBasedOnValue(block.FirstAlert, alertValue);
+            if (brush == null)
+            {
+                return null;
+            }
+            return alertOnBackground ? new ColorCoding(brush, null) : new ColorCoding(null, brush);
         }
 
         private static Guid FirstBlockId(Layout layout, ValueToDisplayEnum valueToDisplay)

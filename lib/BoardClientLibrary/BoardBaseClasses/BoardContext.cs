@@ -303,6 +303,21 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
+        /// Returns what the user may do on a database: read only when the server's database
+        /// refuses writes, read and write otherwise; nothing when the server has no such
+        /// database.
+        /// </summary>
+        public DbSecuritySettings GetDbSecuritySettings(string databaseName)
+        {
+            if (string.IsNullOrEmpty(databaseName) || !AvailableDatabases.Contains(databaseName, StringComparer.OrdinalIgnoreCase))
+            {
+                return new DbSecuritySettings(BoardSharedStructures.Security.DatabaseAccessMode.None);
+            }
+            var readOnly = InProcessServer.Current.Execute(databaseName, db => db.ReadOnly);
+            return new DbSecuritySettings(readOnly ? BoardSharedStructures.Security.DatabaseAccessMode.ReadOnly : BoardSharedStructures.Security.DatabaseAccessMode.ReadWrite);
+        }
+
+        /// <summary>
         /// Returns the server host the client is connected to.
         /// </summary>
         public HostDescription GetCurrentHostDescription()
