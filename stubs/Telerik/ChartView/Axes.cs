@@ -204,4 +204,25 @@ namespace Telerik.Windows.Controls.ChartView
             set { SetValue(SweepDirectionProperty, value); }
         }
     }
+
+    /// <summary>
+    /// A cartesian axis of categories, one tick per category.
+    /// </summary>
+    public class CategoricalAxis : CartesianAxis
+    {
+    }
+
+    /// <summary>
+    /// A cartesian axis of values on a linear scale.
+    /// </summary>
+    public class LinearAxis : CartesianAxis
+    {
+    }
+
+    /// <summary>
+    /// A cartesian axis of values on a logarithmic scale.
+    /// </summary>
+    public class LogarithmicAxis : CartesianAxis
+    {
+    }
 }

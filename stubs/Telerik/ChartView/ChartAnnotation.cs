@@ -1,5 +1,5 @@
-// Stand-in for Telerik UI for WPF (ChartView): the chart annotations (plot bands). They hold their
-// settings; nothing is drawn.
+// Stand-in for Telerik UI for WPF (ChartView): the chart annotations (plot bands of a polar or a
+// cartesian axis). They hold their settings; nothing is drawn.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -49,6 +49,72 @@ namespace Telerik.Windows.Controls.ChartView
         /// </summary>
         public static readonly DependencyProperty FillProperty = DependencyProperty.Register(
             "Fill", typeof(Brush), typeof(PolarAxisPlotBandAnnotation), new PropertyMetadata(null));
+
+        /// <summary>
+        /// Gets or sets the value where the band starts.
+        /// </summary>
+        public double From
+        {
+            get { return (double)GetValue(FromProperty); }
+            set { SetValue(FromProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the value where the band ends.
+        /// </summary>
+        public double To
+        {
+            get { return (double)GetValue(ToProperty); }
+            set { SetValue(ToProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the fill of the band.
+        /// </summary>
+        public Brush Fill
+        {
+            get { return (Brush)GetValue(FillProperty); }
+            set { SetValue(FillProperty, value); }
+        }
+    }
+
+    /// <summary>
+    /// A band of a cartesian axis, between two values, across the plot area.
+    /// </summary>
+    public class CartesianPlotBandAnnotation : ChartAnnotation
+    {
+        /// <summary>
+        /// The axis whose values the band spans.
+        /// </summary>
+        public static readonly DependencyProperty AxisProperty = DependencyProperty.Register(
+            "Axis", typeof(CartesianAxis), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(null));
+
+        /// <summary>
+        /// The value where the band starts.
+        /// </summary>
+        public static readonly DependencyProperty FromProperty = DependencyProperty.Register(
+            "From", typeof(double), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(0.0));
+
+        /// <summary>
+        /// The value where the band ends.
+        /// </summary>
+        public static readonly DependencyProperty ToProperty = DependencyProperty.Register(
+            "To", typeof(double), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(0.0));
+
+        /// <summary>
+        /// The fill of the band.
+        /// </summary>
+        public static readonly DependencyProperty FillProperty = DependencyProperty.Register(
+            "Fill", typeof(Brush), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(null));
+
+        /// <summary>
+        /// Gets or sets the axis whose values the band spans.
+        /// </summary>
+        public CartesianAxis Axis
+        {
+            get { return (CartesianAxis)GetValue(AxisProperty); }
+            set { SetValue(AxisProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets the value where the band starts.
