@@ -47,5 +47,24 @@ namespace BoardToolbox.Controls
 
             return image;
         }
+
+        /// <summary>
+        /// Asks the user to confirm an action protected by a password and, when
+        /// <paramref name="askPassword"/> is set, to type the password.
+        /// </summary>
+        /// <param name="confirmMessage">The title of the prompt.</param>
+        /// <param name="comment">The text of the prompt.</param>
+        /// <param name="askPassword">Whether a password is asked for.</param>
+        /// <param name="savedPassword">The password remembered earlier, filled in; null for none.</param>
+        /// <returns>The answer, or null when the user gave the action up.</returns>
+        public static PasswordAnswer AskPassword(string confirmMessage, string comment, bool askPassword, string savedPassword = null)
+        {
+            var dialog = new PasswordPromptDialog(comment, askPassword, savedPassword);
+            using (var window = new BoardUILibrary.BoardModalWindow(dialog, dialog.OkButton, dialog.CancelButton))
+            {
+                window.Title = string.IsNullOrEmpty(confirmMessage) ? BoardUtilities.Globalization.Localize.Me("Password") : confirmMessage;
+                return window.ShowDialog(360, askPassword ? 220 : 160, false) == true ? dialog.GetAnswer() : null;
+            }
+        }
     }
 }
