@@ -1227,7 +1227,7 @@ namespace BoardToolbox.Controls
                 {
                     var innerList = new List<FrameworkElement>();
                     foreach (var control in ((IBoardBaseContainerControl)child).GetControlList())
-                        innerList.Add(((IBoardBaseContainerControl)child).GetUserDroppedObject(control));
+                        innerList.Add(((IBoardBaseContainerControl)child).GetUserDroppedObject((FrameworkElement)control));
                     // A child container becomes the current container only while it is active;
                     // otherwise the outer candidate is passed down.
                     var innerContainer = SearchMyATOContainer(innerList, child as IATOContainer != null && ((IATOContainer)child).IsActive ? (IATOContainer)child : currentContainer);
