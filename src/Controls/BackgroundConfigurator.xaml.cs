@@ -158,7 +158,7 @@ namespace BoardToolbox.Controls
 			// several objects are selected.
 			CustomBackgroundConfigurationWindow w = new CustomBackgroundConfigurationWindow(ReferenceObjs[0].ConfigurationProperties.Background, BackgroundTabs.CustomBg);
 			mWin = new BoardModalWindow(w, w.OkButton, w.CancelButton);
-			mWin.Title = Globalization.Localize.Me("Custom Background");
+			mWin.Title = BoardUtilities.Globalization.Localize.Me("Custom Background");
 			mWin.WindowClosed += new DialogClosing(mWin_WindowClosed);
 			mWin.ShowDialog();
 

@@ -63,7 +63,7 @@ namespace BoardToolbox.Controls
             {
                 String stylerule = MakeCSSStyleStandalone(ConfigurationProperties.BorderHTML, ConfigurationProperties.ForegroundHTML, ConfigurationProperties.BackgroundHTML,
                     ConfigurationProperties.FontFamily, ConfigurationProperties.FontWeight, ConfigurationProperties.FontSize, ConfigurationProperties.FontStyle,
-                    ta, ConfigurationProperties.Width, ConfigurationProperties.Height);
+                    ta, ConfigurationProperties.Width, ConfigurationProperties.Height, null);
                 // Identical rules are stored once, so items with the same look share one class.
                 // For example, if the rule is already at index 2, the class becomes autoStyle2.
                 if (!cssContainer.Contains(stylerule))
@@ -78,7 +78,7 @@ namespace BoardToolbox.Controls
             {
                 String inlinestyle = MakeCSSStyleInline(ConfigurationProperties.BorderHTML, ConfigurationProperties.ForegroundHTML, ConfigurationProperties.BackgroundHTML,
                     ConfigurationProperties.FontFamily, ConfigurationProperties.FontWeight, ConfigurationProperties.FontSize, ConfigurationProperties.FontStyle,
-                    ta, ConfigurationProperties.Width, ConfigurationProperties.Height);
+                    ta, ConfigurationProperties.Width, ConfigurationProperties.Height, null);
                 sb.Append("<div style=\"");
                 sb.Append(inlinestyle);
             }

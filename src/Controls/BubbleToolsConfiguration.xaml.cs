@@ -93,9 +93,8 @@ namespace BoardToolbox.Controls
                 var isChecked = true;
                 foreach (BubbleChart3DControl control in ReferenceObjs)
                 {
-                    // The rubber-band button is checked for SelectedTool.None, so the rubber band
-                    // is the state in which no other tool is selected.
-                    if (control.Control.Tool != SelectedTool.None)
+                    // The rubber-band button is checked while every control uses the rubber band.
+                    if (control.Control.Tool != SelectedTool.RubberBand)
                     {
                         isChecked = false;
                     }

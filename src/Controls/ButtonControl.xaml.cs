@@ -321,7 +321,7 @@ namespace BoardToolbox.Controls
             // parsed caption is cleared, and the getter falls back to the raw configured caption.
             if (BoardContext.Current.DoesTheScreenExist(OwnerScreen))
             {
-                CaptionText = Utilities.ParseSubtitutionString(ButtonConfigurationProperties.Caption, OwnerScreenObj);
+                CaptionText = BoardClientUtils.ParseSubtitutionString(ButtonConfigurationProperties.Caption, OwnerScreenObj);
             }
             else
             {
@@ -332,7 +332,7 @@ namespace BoardToolbox.Controls
 
         public void DisplayParsedString(Screen screen, ClientFilters selects, ServerFilters serverFilters)
         {
-            CaptionText = Utilities.ParseSubtitutionString(ButtonConfigurationProperties.Caption, screen,selects, serverFilters);
+            CaptionText = BoardClientUtils.ParseSubtitutionString(ButtonConfigurationProperties.Caption, screen,selects, serverFilters);
         }
 
         public override BoardClickableControlConfigurationProperties GetConfigurationProperties()
