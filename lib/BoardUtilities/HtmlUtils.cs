@@ -39,7 +39,7 @@ namespace BoardUtilities
         /// The colour of <paramref name="brush"/> for the mobile viewer, which reads "#AARRGGBB";
         /// fully transparent when the brush has no colour.
         /// </summary>
-        public static string MobileBrushToHtmlString(Brush brush)
+        public static string MobileBrushToHtmlString(this Brush brush)
         {
             return BrushToHtmlString(brush, "#00FFFFFF", true);
         }
