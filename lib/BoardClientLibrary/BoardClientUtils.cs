@@ -892,5 +892,32 @@ namespace BoardClientLibrary
             {
             }
         }
+
+        /// <summary>
+        /// Returns the element of the given name among the logical descendants of a panel, searched
+        /// depth-first; null when none has that name.
+        /// </summary>
+        public static FrameworkElement FindControl(this Panel panel, string name)
+        {
+            return FindNamedDescendant(panel, name);
+        }
+
+        private static FrameworkElement FindNamedDescendant(DependencyObject parent, string name)
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var element = child as FrameworkElement;
+                if (element != null && element.Name == name)
+                {
+                    return element;
+                }
+                var found = FindNamedDescendant(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
     }
 }
