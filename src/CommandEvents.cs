@@ -33,7 +33,7 @@ namespace BoardToolbox
             get { return _NeedsStackClearing; }
         }
 
-        public StrokesAddedOrRemovedContainer(CommandStack commandStack, Collection<UIElement> added, BoardBaseContainerControl container, Collection<UIElement> removed)
+        public StrokesAddedOrRemovedContainer(CommandStack commandStack, Collection<UIElement> added, BoardBaseContainerControl container, Collection<UIElement> removed = null)
             : base(commandStack)
         {
             // Only the container ID is kept, because Undo/Redo replace control instances and the
@@ -102,7 +102,7 @@ namespace BoardToolbox
                 if (control is BoardBaseContainerControl)
                 {
                     var childElements = new List<FrameworkElement>();
-                    foreach (var el in (control as BoardBaseContainerControl).GetControlList())
+                    foreach (FrameworkElement el in (control as BoardBaseContainerControl).GetControlList())
                     {
                         childElements.Add((control as BoardBaseContainerControl).GetUserDroppedObject(el));
                     }

@@ -42,7 +42,7 @@ namespace BoardToolbox
 		/// </summary>
 		public ControlExtendedDescription()
 		{
-			this.GroupName = Globalization.Localize.Me("Annotations");
+			this.GroupName = BoardUtilities.Globalization.Localize.Me("Annotations");
 			PropertyChanged += new PropertyChangedEventHandler(Comments_PropertyChanged);
 			InitializeComponent();
 		}

@@ -51,7 +51,7 @@ namespace BoardToolbox
 		/// </summary>
 		public ControlExtendedToolTip()
 		{
-			this.GroupName = Globalization.Localize.Me("ToolTip");
+			this.GroupName = BoardUtilities.Globalization.Localize.Me("ToolTip");
 			// The handler is attached before InitializeComponent so that a ReferenceObjs change
 			// raised during setup still refreshes ControlToolTip.
 			PropertyChanged += new PropertyChangedEventHandler(ToolTip_PropertyChanged);

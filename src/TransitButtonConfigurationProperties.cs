@@ -5,6 +5,7 @@ using BoardToolbox;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using BoardToolbox.Controls;
+using Procedures;
 
 // ReSharper disable once CheckNamespace
 namespace BoardToolbox

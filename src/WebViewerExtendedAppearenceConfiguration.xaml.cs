@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using BoardBaseClasses;
 using BoardClientLibrary;
 using BoardSharedStructures.BoardBaseClasses;
 using BoardToolbox.Controls;

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using BoardClientLibrary;
 using BoardSharedStructures;
 using BoardToolbox.Controls;
-using BoardToolbox.Controls.ImageCacheDownloader;
 using BoardUtilities;
 using BoardUtilities.Globalization;
 using Infragistics.Windows.Chart;

@@ -151,7 +151,7 @@ namespace BoardSharedStructures
         }
         public static bool IsAlgorithmOfType(this Block block, BoardUtilities.AlgoTypeEnum type)
         {
-            return (block is AlgorithmBlock && ((AlgorithmBlock)block).AlgorithmType == type);
+            return (block is AlgorithmBlock && ((AlgorithmBlock)block).AlgoType == type);
         }
     }
 }

@@ -363,13 +363,13 @@ namespace DravaBex.Controls
             }
         }
 
-        public BoardUtilities.IDravaBexControl GetInnerControl()
+        public BoardUtilities.IBoardToolboxControl GetInnerControl()
         {
             // Wrappers are unwrapped one level through their own GetInnerControl.
             if (_selectedElement is IBoardGenericWrapperControl)
                 return ((IBoardGenericWrapperControl)_selectedElement).GetInnerControl();
 
-            return _selectedElement as IDravaBexControl;
+            return _selectedElement as IBoardToolboxControl;
         }
 
         public void MoveToNext()
@@ -377,7 +377,7 @@ namespace DravaBex.Controls
             SelectNext();
         }
 
-        public override void Accept(IDravaBexVisitor visitor)
+        public override void Accept(BoardToolbox.IBoardToolboxVisitor visitor)
         {
             visitor.Visit(this);
         }
