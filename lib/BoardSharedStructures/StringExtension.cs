@@ -72,5 +72,18 @@ namespace BoardSharedStructures
             }
             return false;
         }
+
+        /// <summary>
+        /// The text with its first letter in upper case (as month and day names are shown in
+        /// headers); null and empty text are returned as they are.
+        /// </summary>
+        public static string CapitalizeFirstLetter(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+            return char.ToUpper(text[0], CultureInfo.CurrentCulture) + text.Substring(1);
+        }
     }
 }
