@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace BoardSharedStructures
 {
@@ -57,6 +58,20 @@ namespace BoardSharedStructures
         {
             bool enabled;
             return enabledEntities != null && enabledEntities.TryGetValue(entityIdx, out enabled) && enabled;
+        }
+
+        /// <summary>
+        /// The day a day code ("yyyymmdd", the code of the members of the day entity) stands for;
+        /// null when the text is not such a code.
+        /// </summary>
+        public static DateTime? ParseDateTimeCode(this string code)
+        {
+            DateTime day;
+            if (code != null && DateTime.TryParseExact(code.Trim(), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out day))
+            {
+                return day;
+            }
+            return null;
         }
     }
 }
