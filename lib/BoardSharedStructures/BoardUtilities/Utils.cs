@@ -65,7 +65,7 @@ namespace BoardUtilities
         /// <summary>
         /// The containers among the elements and inside them, depth first.
         /// </summary>
-        public static List<UIElement> GetAllContainers(IList elements)
+        public static List<UIElement> GetAllContainers(this IList elements)
         {
             return GetAllChildren(elements).Where(e => e is IBoardBaseContainerControl).ToList();
         }
