@@ -104,6 +104,22 @@ namespace Telerik.Windows.Controls.ChartView
     }
 
     /// <summary>
+    /// A categorical series shown as bars (columns), side by side or stacked as its combine mode
+    /// says.
+    /// </summary>
+    public class BarSeries : CategoricalSeries
+    {
+    }
+
+    /// <summary>
+    /// A categorical series shown as a box and its whiskers per category; the stand-in reads each
+    /// item's category and value as the other categorical series do.
+    /// </summary>
+    public class BoxPlotSeries : CategoricalSeries
+    {
+    }
+
+    /// <summary>
     /// A cartesian series of ranges (low to high) by category.
     /// </summary>
     public abstract class RangeSeriesBase : CartesianSeries
@@ -396,6 +412,13 @@ namespace Telerik.Windows.Controls.ChartView
             point.Value = (ValueBinding != null ? ValueBinding.GetNumber(item) : null) ?? 0;
             _dataPoints.Add(point);
         }
+    }
+
+    /// <summary>
+    /// A pie series shown as a ring: one arc per item, sized by its value.
+    /// </summary>
+    public class DoughnutSeries : PieSeries
+    {
     }
 
     /// <summary>
