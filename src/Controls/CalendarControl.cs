@@ -15,6 +15,8 @@ using BoardSharedStructures;
 using BoardUtilities;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Calendar;
+using MoreLinq;
+using Globalization = BoardUtilities.Globalization;
 
 #endregion
 

@@ -23,7 +23,7 @@ namespace BoardToolbox.Controls
         {
             // A new list is built on every read, so callers should not rely on the same instance
             // between reads.
-            get { return BoardTypesGrouped.GetAvaiblesChartTypes(); }
+            get { return BoardChartTypeGrouped.GetAvaiblesChartTypes(); }
         }
 
         public String[] AvailableChartThemes

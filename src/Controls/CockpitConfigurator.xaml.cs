@@ -18,6 +18,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using BoardSharedStructures;
 using System.Windows.Input;
+using BoardBaseClasses;
 
 namespace BoardToolbox.Controls
 {
@@ -104,12 +105,12 @@ namespace BoardToolbox.Controls
             {
                 foreach (CockpitControl cockpit in ReferenceObjs.OfType<CockpitControl>())
                 {
-                    if (cockpit != null && cockpit.Layout != null && cockpit.Layout.CockpitCube != null)
+                    if (cockpit != null && cockpit.Layout != null && ((CockpitLayout)cockpit.Layout).CockpitCube != null)
                     {
                         if (e.Parameter is CheckableCommandParameter)
                         {
                             CheckableCommandParameter p = (CheckableCommandParameter)e.Parameter;
-                            p.IsChecked = cockpit.Layout.CockpitCube.ReverseAlert;
+                            p.IsChecked = ((CockpitLayout)cockpit.Layout).CockpitCube.ReverseAlert;
                             p.Handled = true;
                         }
 
@@ -136,7 +137,7 @@ namespace BoardToolbox.Controls
                 // CockpitCube is null.
                 foreach (CockpitControl cockpit in ReferenceObjs.OfType<CockpitControl>())
                 {
-                    cockpit.Layout.CockpitCube.ReverseAlert = !isText;
+                    ((CockpitLayout)cockpit.Layout).CockpitCube.ReverseAlert = !isText;
                     cockpit.LayoutResult();
                 }
             }

@@ -17,6 +17,7 @@ using BoardUtilities.Globalization;
 using GalaSoft.MvvmLight.Messaging;
 using Procedures;
 using ViewModelUtils;
+using ServerActions = BoardServerInterface.ServerActions;
 
 namespace BoardToolbox.Controls
 {

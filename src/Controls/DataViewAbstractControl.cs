@@ -1874,7 +1874,7 @@ namespace BoardToolbox.Controls
 				CellValuePresenter cp = CellValuePresenter.FromCell(cell);
 				if (cp != null && cp.Value is BoardDataViewValue)
 				{
-					DXUtils.OpenDataEntryHelper(this, (BoardDataViewValue)cp.Value);
+					DXUtils.OpenDataEntryHelper(this, (BoardDataViewValue)cp.Value, false);
 				}
 			}
 		}
@@ -2107,7 +2107,7 @@ namespace BoardToolbox.Controls
                     IsMaximized,
                     true,
                     DXUtils.GetRowFormatForDrill(value.RowAttribute, value.ColumnAttribute, this.DataViewConfigurationProperties, m_RowFormatterSettings, Result),
-                    this.GetMyATOContainer());                    
+                    this.GetMyATOContainer(), IsMasterLayout);                    
             }
             else if (action is GotoScreenDrillDownAction)
             {
@@ -2211,7 +2211,7 @@ namespace BoardToolbox.Controls
 				{
 					// A new note starts from the value's current content when that content is a
 					// FlowDocument.
-					var editor = new TextEditor(value, value.UnformattedValue as System.Windows.Documents.FlowDocument);//does not matter the value of the blob pointer because it is a new one
+					var editor = new TextEditor(value, value.UnformattedValue as System.Windows.Documents.FlowDocument, false);//does not matter the value of the blob pointer because it is a new one
 					BoardModalWindow window = new BoardModalWindow(editor, new System.Windows.Controls.Button[] { editor.OKButton, editor.CancelButton });
 					window.Title = Localize.Me("Text Editor");
 
@@ -2549,7 +2549,7 @@ namespace BoardToolbox.Controls
 						if (fieldValue.Field.Index == 0 && value.RowPosition > -1 && value.RowPosition < int.MaxValue && this.Table.RowPositionToDataRow.ContainsKey(value.RowPosition))
 						{
 							dr = this.Table.Rows[this.Table.RowPositionToDataRow[value.RowPosition]];
-                            value.ToolTip = DataViewUtils.GenerateThumbnailToolTip(Layout as DataViewLayout, Result, dr, 400, 150);
+                            value.ToolTip = DataViewUtils.GenerateThumbnailToolTip(Layout as DataViewLayout, Result, dr, 400, 150, false);
 						}
                         else if (value.ColumnAttribute != null && blockAction.ContainsKey(value.ColumnAttribute.BlockID))
                         {
@@ -3049,7 +3049,7 @@ namespace BoardToolbox.Controls
 								}
 
 								field.Visibility = block.Hidden ? Visibility.Collapsed : Visibility.Visible;
-								field.Settings.AllowEdit = this.CanDoDataEntryOnBlock(LastLayoutAnalysis, Layout.CoreLayout, block, dt.ColumnType, true);
+								field.Settings.AllowEdit = CanDoDataEntryOnBlock(LastLayoutAnalysis, Layout.CoreLayout, block, dt.ColumnType, true);
 
 								var icb = block as InfocubeBlock;
 								if (icb != null && icb.Cube != null)
@@ -3604,7 +3604,7 @@ namespace BoardToolbox.Controls
                             newRowValue.RowAttribute.LTVGtype = LTVGenum.Value;
 
 						    newRowValue.SetOriginalValue(block.HideZeros, string.Empty);
-                            AbstractDataTableBuilder.CheckAndAssignColumnType(newRowValue, block, BoardContext.Current.GetDataDictionary(this.Layout.CoreLayout.DatabaseName));
+                            AbstractDataTableBuilder.CheckAndAssignColumnType(newRowValue, block, BoardContext.Current.GetDataDictionary(this.Layout.CoreLayout.DatabaseName), null);
                             newRowValue.TextAlignment = newRowValue.ColumnAttribute.ColumnType == ColumnTypeEnum.Text ? TextAlignment.Left : TextAlignment.Right;
                             record.Cells[field].EditorStyle = field.Settings.EditorStyle;
                         }

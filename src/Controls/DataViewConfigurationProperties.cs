@@ -96,6 +96,8 @@ namespace BoardToolbox.Controls
 					return "DataEntryTotalForeground";
 				case DataViewPropertiesEnum.DATAENTRYGRANDTOTALFOREGROUND:
 					return "DataEntryGrandTotalForeground";
+				case DataViewPropertiesEnum.NOTSELECTED:
+					return string.Empty;
 				
 			}
 			// Any enum value without a case lands here. Adding a new enum member without a mapping

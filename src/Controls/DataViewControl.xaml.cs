@@ -28,6 +28,7 @@ using Procedures;
 using BoardToolbox.Controls.DXGrid;
 using DevExpress.Xpf.Grid;
 using System.Windows.Markup;
+using BoardUtilities.Globalization;
 
 namespace BoardToolbox.Controls
 {
@@ -41,7 +42,7 @@ namespace BoardToolbox.Controls
 		public TransitToolboxControl AddSilverlightControl(List<TransitToolboxControl> targetList, BoardSharedStructures.ClientFilters clientFilters, BoardSharedStructures.ServerFilters serverFilters, BoardLayoutDirectProxyResult layoutResults, Action<TransitToolboxControl, BoardToolboxControl, BoardLayoutDirectProxyResult> ExecuteLayoutCallback, Guid masterObjectGuid, Screen screen)
 		{
 			// Creo la nuova Dataview
-			var tdv = new TransitDataView(this, DataViewConfigurationProperties, masterObjectGuid);
+			var tdv = new TransitDataView(this, DataViewConfigurationProperties, masterObjectGuid, false);
 
             // Layoutizza i dati
 			ExecuteLayoutAndAddSilverlightControl(tdv, targetList, layoutResults, ExecuteLayoutCallback);
@@ -84,7 +85,7 @@ namespace BoardToolbox.Controls
 				DataViewConfigurationProperties.PrintColors = true;
 
 			// Creo la nuova Dataview
-			var tdv = new TransitDataView(this, DataViewConfigurationProperties, Guid.Empty);
+			var tdv = new TransitDataView(this, DataViewConfigurationProperties, Guid.Empty, false);
 
             // Layoutizza i dati
             ExecuteLayoutAndAddSilverlightControl(tdv, null, layoutResults, ExecuteLayoutCallback);
@@ -484,13 +485,13 @@ namespace BoardToolbox.Controls
             // Non posso effettuare DD espandendo a tutto schermo
             if (IsMaximized && !(action is ContinueDrillDownAction))
             {
-                BoardUILibrary.BoardMessageBox.Show("This operation cannot be performed while the object is maximized");
+                BoardMessageBox.Show("This operation cannot be performed while the object is maximized");
                 return;
             }
 
             if (action is ContinueDrillDownAction) // Continua drill downs
             {
-                DrillDownHelper.ExecuteDrillDown(Layout, Layout.DrillDownActions, Result, (ContinueDrillDownAction)action, selectedRow, DataViewConfigurationProperties, 0, null, OwnerScreenObj, IsMaximized, false, rowFormatForDrill: DXGrid.DXUtils.GetRowFormatForDrill(selectedRow, null, DataViewConfigurationProperties, m_RowFormatterSettings, Result), wkAto: GetMyATOContainer());
+                DrillDownHelper.ExecuteDrillDown(Layout, Layout.DrillDownActions, Result, (ContinueDrillDownAction)action, selectedRow, DataViewConfigurationProperties, 0, null, OwnerScreenObj, IsMaximized, false, customRowFormat: DXGrid.DXUtils.GetRowFormatForDrill(selectedRow, null, DataViewConfigurationProperties, m_RowFormatterSettings, Result), atoContainer: GetMyATOContainer(), ignoreMaster: IsMasterLayout);
             }
             else if (action is GotoScreenDrillDownAction) // Vai su schermata
             {

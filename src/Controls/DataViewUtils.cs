@@ -16,6 +16,7 @@ using MoreLinq;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Charting;
 using Thread = System.Threading.Thread;
+using Block = BoardSharedStructures.Block;
 
 namespace BoardToolbox.Controls
 {

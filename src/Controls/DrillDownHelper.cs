@@ -92,7 +92,7 @@ namespace BoardToolbox.Controls
             // handler.
             worker.DoWork += (o, workEvents) =>
             {
-                    workEvents.Result = BoardServerInterface.BoardServerInterface.ExecuteDrillThrough(database, action.Idx, actionFilters);
+                    workEvents.Result = BoardServerInterface.ExecuteDrillThrough(database, action.Idx, actionFilters);
             };
             worker.RunWorkerCompleted += (o, workEvents) =>
             {
@@ -280,7 +280,7 @@ namespace BoardToolbox.Controls
                 var worker = new BoardSilverlightSharedStructures.BoardBackgroundWorker<object, LayoutResponse>();
                 worker.DoWork += (sender, e) =>
                 {
-                        e.Result = BoardServerInterface.BoardServerInterface.ExecuteLayoutToSpread(cLyt, controlID, cLyt.DatabaseName, BoardContext.Current.CurrentScreen.GetFilters(cLyt.DatabaseName), null,
+                        e.Result = BoardServerInterface.ExecuteLayoutToSpread(cLyt, controlID, cLyt.DatabaseName, BoardContext.Current.CurrentScreen.GetFilters(cLyt.DatabaseName), null,
                                                                                 BoardContext.Current.CurrentScreen.ScreenName, BoardContext.Current.CurrentCapsule == null ? string.Empty : BoardContext.Current.CurrentCapsule.Path, 
                                                                                 BoardContext.Current.CurrentScreen.Guid);                   
                 };

@@ -111,7 +111,8 @@ namespace BoardToolbox.Controls
 
         [Description("Grand Total Foreground")]GRANDTOTALFOREGROUND,
         [Description("Grand Total Background")]GRANDTOTALBACKGROUND,
-        [Description("Data Entry Grand Total Foreground")]DATAENTRYGRANDTOTALFOREGROUND
+        [Description("Data Entry Grand Total Foreground")]DATAENTRYGRANDTOTALFOREGROUND,
+        [Description("Not selected")]NOTSELECTED
     }
 
     public enum AxisEnum
