@@ -1,4 +1,5 @@
 using System;
+using BoardSharedStructures;
 
 namespace BoardUtilities
 {
@@ -28,5 +29,15 @@ namespace BoardUtilities
         /// Resets the control after its ATO container has been reset.
         /// </summary>
         void ResetDataEntryFromATOContainer();
+
+        /// <summary>
+        /// The layout whose values the control edits.
+        /// </summary>
+        Layout Layout { get; }
+
+        /// <summary>
+        /// The last response of the server to the layout, holding the values shown.
+        /// </summary>
+        LayoutResponse Result { get; }
     }
 }
