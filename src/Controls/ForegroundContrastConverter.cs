@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Media;
 using System.Windows.Data;
+using BoardUtilities;
 
 namespace BoardToolbox.Controls
 {

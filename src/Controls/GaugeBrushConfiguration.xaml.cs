@@ -13,7 +13,7 @@ namespace BoardToolbox.Controls
     /// <summary>
     /// Interaction logic for GaugeBrushConfiguration.xaml
     /// </summary>
-    public partial class GaugeBrushConfiguration : Utilities.BoardRibbonConfigurationControl
+    public partial class GaugeBrushConfiguration : global::BoardUtilities.BoardRibbonConfigurationControl
     {
         private BoardModalWindow mWin = null;
 
@@ -41,7 +41,7 @@ namespace BoardToolbox.Controls
         {
             if (CanExecute())
             {
-                Utilities.ConfigurationControlUtilities.ManageCanExecute("GaugeBrush", this, e);
+                global::BoardUtilities.ConfigurationControlUtilities.ManageCanExecute("GaugeBrush", this, e);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace BoardToolbox.Controls
 
         public void ApplyGaugeBrushCommandExecute(object sender, ExecutedRoutedEventArgs e)
         {
-            Utilities.ConfigurationControlUtilities.ManageExecute("GaugeBrush", this, e);
+            global::BoardUtilities.ConfigurationControlUtilities.ManageExecute("GaugeBrush", this, e);
         }
         #endregion
 
@@ -107,7 +107,7 @@ namespace BoardToolbox.Controls
         /// </summary>
         public void ApplyDefaultGaugeBrushCommandExecute(object sender, ExecutedRoutedEventArgs e)
         {
-            Utilities.ConfigurationControlUtilities.SetCommonValue("GaugeBrush", Brushes.Transparent, this);
+            global::BoardUtilities.ConfigurationControlUtilities.SetCommonValue("GaugeBrush", Brushes.Transparent, this);
         }
 
         #endregion

@@ -14,7 +14,7 @@ namespace BoardToolbox.Controls
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
             if (item == null) return null;
-            var legendItem = item as LegendItem;
+            var legendItem = item as Telerik.Windows.Controls.Legend.LegendItem;
             if (legendItem == null)
             {
                 return null;

@@ -964,7 +964,7 @@ namespace BoardToolbox.Controls
             {
                 return;
             }
-            var item = comboBox.DataContext as LegendItem;
+            var item = comboBox.DataContext as Telerik.Windows.Controls.Legend.LegendItem;
             if (item == null)
             {
                 return;
@@ -1027,7 +1027,7 @@ namespace BoardToolbox.Controls
             {
                 return;
             }
-            var item = comboBox.DataContext as LegendItem;
+            var item = comboBox.DataContext as Telerik.Windows.Controls.Legend.LegendItem;
             if (item == null)
             {
                 return;
@@ -1075,7 +1075,7 @@ namespace BoardToolbox.Controls
             {
                 return;
             }
-            var item = comboBox.DataContext as LegendItem;
+            var item = comboBox.DataContext as Telerik.Windows.Controls.Legend.LegendItem;
             if (item == null)
             {
                 return;
@@ -1101,7 +1101,7 @@ namespace BoardToolbox.Controls
             {
                 return;
             }
-            var item = comboBox.DataContext as LegendItem;
+            var item = comboBox.DataContext as Telerik.Windows.Controls.Legend.LegendItem;
             if (item == null)
             {
                 return;
@@ -1398,7 +1398,7 @@ namespace BoardToolbox.Controls
             // Unsubscribes at once, so the bindings are set up only on the first load of each
             // picker.
             colorPicker.Loaded -= PieColorPicker_OnLoaded;
-            var legendItem = (LegendItem)colorPicker.DataContext;
+            var legendItem = (Telerik.Windows.Controls.Legend.LegendItem)colorPicker.DataContext;
             var pieDataPoint = (PieDataPoint)legendItem.Presenter;
             var pieSeries = (PieSeries)pieDataPoint.Presenter;
             var chartControl = pieSeries.Chart.DataContext as NewChartControl;
