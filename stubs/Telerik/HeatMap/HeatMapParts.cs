@@ -23,6 +23,18 @@ namespace Telerik.Windows.Controls.HeatMap
     /// </summary>
     public class HeatMapLabelInfo
     {
+        /// <summary>
+        /// Creates the label of a row or column.
+        /// </summary>
+        public HeatMapLabelInfo(object header)
+        {
+            Header = header;
+        }
+
+        /// <summary>
+        /// The header shown for the row or column.
+        /// </summary>
+        public object Header { get; private set; }
     }
 
     /// <summary>
