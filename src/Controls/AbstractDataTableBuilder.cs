@@ -398,6 +398,16 @@ namespace BoardToolbox.Controls
                 cache.TryAdd(b.ID, cType);
         }
         #endregion
+
+        /// <summary>
+        /// Builds the table with no layout analysis, for the controls that only read the values of
+        /// a layout (heat map, map, charts, screen summaries). Without <paramref name="properties"/>
+        /// or <paramref name="rowFormatterSettings"/> the defaults are used.
+        /// </summary>
+        public BoardDataTable BuildDataStructure(IBoardValueOwner owner, CoreLayout coreLayout, LayoutResponse result, DataViewConfigurationProperties properties = null, RowFormatterSettings rowFormatterSettings = null)
+        {
+            return BuildDataStructure(owner, coreLayout, result, properties, rowFormatterSettings, null);
+        }
     }
 
 }
