@@ -11,7 +11,7 @@ namespace BoardSharedStructures
     {
         private string _id;
         private string _name;
-        private Brush _icon;
+        private ImageBrush _icon;
 
         /// <summary>
         /// Raised when a property value changes.
@@ -39,7 +39,7 @@ namespace BoardSharedStructures
         /// <summary>
         /// The icon shown next to the name; null for none.
         /// </summary>
-        public Brush Icon
+        public ImageBrush Icon
         {
             get { return _icon; }
             set { _icon = value; OnPropertyChanged("Icon"); }
