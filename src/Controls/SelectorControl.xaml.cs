@@ -23,6 +23,7 @@ using BoardSharedStructures.BoardBaseClasses;
 using BoardServerInterface;
 
 using BoardClientLibrary;
+using BoardBaseClasses;
 
 using WPFMitsuControls;
 

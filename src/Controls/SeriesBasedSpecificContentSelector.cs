@@ -5,6 +5,7 @@ using Telerik.Windows.Controls.Legend;
 
 namespace BoardToolbox.Controls
 {
+    using LegendItem = Telerik.Windows.Controls.Legend.LegendItem;
     public class SeriesBasedSpecificContentSelector : DataTemplateSelector
     {
         public DataTemplate EmptyDataTemplate { get; set; }

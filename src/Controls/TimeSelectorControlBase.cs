@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using BoardClientLibrary;
+using BoardBaseClasses;
 using BoardClientLibrary.DataStructures;
 using BoardSharedStructures;
 using BoardSharedStructures.BoardBaseClasses;

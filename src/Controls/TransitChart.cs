@@ -64,7 +64,7 @@ namespace BoardToolbox.Controls
             // Only pie charts colour each slice from the theme. One colour is requested per data
             // point, so slice i gets colour i. For other chart types seriesColors stays null and
             // every point keeps its own Fill.
-            if (chartType == ChartType.Pie || chartType == ChartType.PieExploded)
+            if (chartType == Infragistics.Windows.Chart.ChartType.Pie || chartType == Infragistics.Windows.Chart.ChartType.PieExploded)
             {
                 seriesColors = BoardToolbox.Controls.ChartThemeUtils.GetColors(theme, originalSeries.DataPoints.Count);
             }

@@ -7,6 +7,7 @@ using BoardSharedStructures;
 using BoardUtilities;
 using BoardClientLibrary;
 using BoardBaseClasses;
+using BoardSilverlightSharedStructures;
 using System.Windows.Markup;
 using Telerik.Windows.Controls.Map;
 

@@ -16,6 +16,7 @@ using BoardSharedStructures;
 using BoardServerInterface;
 using BoardUILibrary;
 using BoardUtilities;
+using Globalization = BoardUtilities.Globalization;
 using BoardClientLibrary.DataStructures;
 
 namespace BoardToolbox.Controls

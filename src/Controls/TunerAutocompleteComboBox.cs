@@ -4,7 +4,6 @@ using BoardSharedStructures;
 using System;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using Environment = BoardSharedStructures.Environment;
 
 namespace BoardToolbox.Controls
 {

@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using System.Collections;
 using BoardClientLibrary;
+using BoardBaseClasses;
 using BoardClientLibrary.DataStructures;
 using BoardServerInterface;
 using BoardServerInterface.ServerActions;

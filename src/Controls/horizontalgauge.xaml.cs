@@ -5,6 +5,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using BoardSharedStructures;
+using Block = BoardSharedStructures.Block;
 
 namespace BoardToolbox.Controls
 {
