@@ -398,6 +398,15 @@ namespace BoardToolbox.Controls
                 cache.TryAdd(b.ID, cType);
         }
         #endregion
+
+        /// <summary>
+        /// Builds the table of a layout's result with no row formats, no analysis of an earlier run
+        /// and, unless given, no grid settings.
+        /// </summary>
+        public BoardDataTable BuildDataStructure(IBoardValueOwner owner, CoreLayout coreLayout, LayoutResponse result, DataViewConfigurationProperties properties = null, RowFormatterSettings rowFormatterSettings = null)
+        {
+            return BuildDataStructure(owner, coreLayout, result, properties, rowFormatterSettings, null);
+        }
     }
 
 }
