@@ -197,7 +197,7 @@ namespace BoardToolbox.Controls
         {
             get
             {
-                if (PlaceholderVisibility == PlaceholderVisibility.Hidden)
+                if (PlaceholderVisibility == Visibility.Hidden)
                     return Visibility.Collapsed;
                 else
                     return Visibility.Visible;
