@@ -804,6 +804,26 @@ namespace BoardToolbox.Controls
         }
 
         /// <summary>
+        /// The index of the first column whose cells come from the block with the given id; each
+        /// column is judged by its first cell that carries a column attribute. Gives -1 when no
+        /// column comes from that block.
+        /// </summary>
+        private static int GetColumnIndexFromBlockId(IBoardTable<IBoardDataViewValue> table, Guid blockId)
+        {
+            for (var col = 0; col < table.Columns; col++)
+            {
+                for (var row = 0; row < table.Rows; row++)
+                {
+                    var cell = table.GetCell(row, col);
+                    if (cell == null || !cell.HasColumnAttribute()) continue;
+                    if (cell.GetBlockID() == blockId) return col;
+                    break;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
         /// The selected block GUIDs, not the blocks themselves, are sent, so the web client
         /// resolves them against the exported block id lists.
         /// </summary>
