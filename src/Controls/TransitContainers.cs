@@ -181,7 +181,7 @@ namespace BoardToolbox.Controls
         /// </summary>
         public CompositeContainerBase GetOriginalObject(BoardToolboxControlWithLayout masterControl)
         {
-            return new CompositeContainerWithDataviewMaster(masterControl) { Model = this.Model };
+            return new CompositeContainerWithDataviewMaster(masterControl, this.Model.Title) { Model = this.Model };
         }
     }
 
@@ -199,7 +199,7 @@ namespace BoardToolbox.Controls
         /// </summary>
         public CompositeContainerBase GetOriginalObject(BoardToolboxControlWithLayout masterControl)
         {
-            return new CompositeContainerWithDataviewSlave(masterControl) { Model = this.Model };
+            return new CompositeContainerWithDataviewSlave(masterControl, this.Model.Title) { Model = this.Model };
         }
     }
 
