@@ -43,6 +43,8 @@ namespace BoardServerInterface
                     Extended = serverEntity.Description,
                     IsTemporal = serverEntity.IsTemporal,
                     IsDescriptionEnabled = true,
+                    ElementIdxMin = serverEntity.Members.Count == 0 ? 0 : serverEntity.Members.Min(m => m.Idx),
+                    ElementIdxMax = serverEntity.Members.Count == 0 ? 0 : serverEntity.Members.Max(m => m.Idx),
                 });
             }
             foreach (var serverEntity in database.Entities)
