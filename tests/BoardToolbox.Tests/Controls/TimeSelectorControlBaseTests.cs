@@ -12,7 +12,6 @@ namespace BoardToolbox.Tests.Controls
     {
         private class SelectorDelegate : ITimeSelectorDelegate
         {
-            public string Database;
             public int UpdateCalls;
             public int EntityIdxCalls;
 
@@ -24,7 +23,7 @@ namespace BoardToolbox.Tests.Controls
             public ClientFilters CurrentScreenFilters { get { return null; } }
             public void UpdateValues() { UpdateCalls++; }
             public void SetWeekRule(CalendarWeekRule rule) { }
-            public string GetDatabase() { return Database; }
+            public string GetDatabase() { return null; }
             public int GetEntityIdx() { EntityIdxCalls++; return 6; }
         }
 
