@@ -84,7 +84,7 @@ namespace BoardBaseClasses
         /// </summary>
         [XmlIgnore]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public ClientFilters CurrentScreenFilters
+        public virtual ClientFilters CurrentScreenFilters
         {
             get
             {
