@@ -96,6 +96,9 @@ namespace BoardToolbox.Controls
 					return "DataEntryTotalForeground";
 				case DataViewPropertiesEnum.DATAENTRYGRANDTOTALFOREGROUND:
 					return "DataEntryGrandTotalForeground";
+				// NONE names no property, so the grid-wide setters and resets pass over it.
+				case DataViewPropertiesEnum.NONE:
+					return string.Empty;
 				
 			}
 			// Any enum value without a case lands here. Adding a new enum member without a mapping

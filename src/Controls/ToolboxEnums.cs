@@ -111,7 +111,12 @@ namespace BoardToolbox.Controls
 
         [Description("Grand Total Foreground")]GRANDTOTALFOREGROUND,
         [Description("Grand Total Background")]GRANDTOTALBACKGROUND,
-        [Description("Data Entry Grand Total Foreground")]DATAENTRYGRANDTOTALFOREGROUND
+        [Description("Data Entry Grand Total Foreground")]DATAENTRYGRANDTOTALFOREGROUND,
+
+        /// <summary>
+        /// No property is selected; the colour configurator then resets them all.
+        /// </summary>
+        [Description("None")]NONE
     }
 
     public enum AxisEnum
