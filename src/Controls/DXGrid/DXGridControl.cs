@@ -566,7 +566,7 @@ namespace BoardToolbox.Controls.DXGrid
             
             if (value != null && value.ColumnAttribute != null && value.RowAttribute != null)
             {
-                Block block = Layout.CoreLayout.GetBlockByID(value.ColumnAttribute.BlockID);
+                BoardSharedStructures.Block block = Layout.CoreLayout.GetBlockByID(value.ColumnAttribute.BlockID);
                 if (block == null) return;
                 if (((DataViewLayout)Layout).BlocksActions.Contains(value.ColumnAttribute.BlockID))
                 {
@@ -1291,7 +1291,7 @@ namespace BoardToolbox.Controls.DXGrid
                             value.ColumnAttribute.LTVGtype = LTVGenum.Item;
                             value.RowAttribute.LTVGtype = LTVGenum.Item;
                             value.SetOriginalValue(block.HideZeros, string.Empty);
-                            AbstractDataTableBuilder.CheckAndAssignColumnType(value, block, BoardContext.Current.GetDataDictionary(Layout.CoreLayout.DatabaseName));
+                            AbstractDataTableBuilder.CheckAndAssignColumnType(value, block, BoardContext.Current.GetDataDictionary(Layout.CoreLayout.DatabaseName), null);
                             value.TextAlignment = value.ColumnAttribute.ColumnType == ColumnTypeEnum.String ? TextAlignment.Left : TextAlignment.Right;
                         }
                         else

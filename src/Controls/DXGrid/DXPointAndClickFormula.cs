@@ -22,7 +22,7 @@ namespace BoardToolbox.Controls.DXGrid {
 				return String.Empty;
 			// Only the block of the leftmost selected cell is used. Cells selected in other blocks
 			// are ignored.
-			var leftMostValue = validSelectedValues.MinBy(x => x.ColumnPosition);
+			var leftMostValue = validSelectedValues.MinBy(x => x.ColumnPosition).First();
 			BoardDataViewValue left = null;
 			BoardDataViewValue right = null;
 			// Corners are kept only when both row and column move the same way. For cells (2,5)

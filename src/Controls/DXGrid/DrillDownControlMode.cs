@@ -8,6 +8,12 @@ namespace BoardToolbox.Controls.DXGrid
         /// </summary>
         Drilldown,
         ProcedureDebugger,
-        TileLayout
+        TileLayout,
+
+        /// <summary>
+        /// The drill-down stands in a window of its own; only then does it show the button that
+        /// opens its layout.
+        /// </summary>
+        Windowed
     }
 }
