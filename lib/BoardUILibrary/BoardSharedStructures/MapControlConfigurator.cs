@@ -1,8 +1,0 @@
-using System;
-
-namespace BoardSharedStructures
-{
-    public class MapControlConfigurator
-    {
-    }
-}
