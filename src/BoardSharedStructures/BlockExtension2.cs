@@ -153,5 +153,13 @@ namespace BoardSharedStructures
         {
             return (block is AlgorithmBlock && ((AlgorithmBlock)block).AlgorithmType == type);
         }
+        /// <summary>
+        /// The alert colour of a cell with no fading: the colour the block's alerts give its
+        /// alert value. False, with no brush, when the cell has no alert value.
+        /// </summary>
+        public static bool GetAlertBrush(this Block block, CoreLayout coreLayout, BoardDataViewValue value, BoardUtilities.IBoardDataTable table, out Brush brush)
+        {
+            return GetAlertBrush(block, coreLayout, value, table, out brush, false);
+        }
     }
 }
