@@ -400,8 +400,9 @@ namespace BoardToolbox.Controls
         #endregion
 
         /// <summary>
-        /// Builds the table of a layout's result with no row formats, no analysis of an earlier run
-        /// and, unless given, no grid settings.
+        /// Builds the table with no layout analysis, for the controls that only read the values of
+        /// a layout (heat map, map, charts, screen summaries). Without <paramref name="properties"/>
+        /// or <paramref name="rowFormatterSettings"/> the defaults are used.
         /// </summary>
         public BoardDataTable BuildDataStructure(IBoardValueOwner owner, CoreLayout coreLayout, LayoutResponse result, DataViewConfigurationProperties properties = null, RowFormatterSettings rowFormatterSettings = null)
         {
