@@ -5,7 +5,6 @@ using Telerik.Windows.Controls.Legend;
 
 namespace BoardToolbox.Controls
 {
-    using LegendItem = Telerik.Windows.Controls.Legend.LegendItem;
     public class SeriesBasedSpecificContentSelector : DataTemplateSelector
     {
         public DataTemplate EmptyDataTemplate { get; set; }
@@ -16,7 +15,7 @@ namespace BoardToolbox.Controls
             // A null item gets the empty template here, but an item that is not a LegendItem gets
             // null.
             if (item == null) return EmptyDataTemplate;
-            var legendItem = item as LegendItem;
+            var legendItem = item as Telerik.Windows.Controls.Legend.LegendItem;
             if (legendItem == null)
             {
                 return null;
