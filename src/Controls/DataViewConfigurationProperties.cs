@@ -97,8 +97,6 @@ namespace BoardToolbox.Controls
 				case DataViewPropertiesEnum.DATAENTRYGRANDTOTALFOREGROUND:
 					return "DataEntryGrandTotalForeground";
 				case DataViewPropertiesEnum.NOTSELECTED:
-				// NONE names no property, so the grid-wide setters and resets pass over it.
-				case DataViewPropertiesEnum.NONE:
 					return string.Empty;
 				
 			}

@@ -112,12 +112,7 @@ namespace BoardToolbox.Controls
         [Description("Grand Total Foreground")]GRANDTOTALFOREGROUND,
         [Description("Grand Total Background")]GRANDTOTALBACKGROUND,
         [Description("Data Entry Grand Total Foreground")]DATAENTRYGRANDTOTALFOREGROUND,
-        [Description("Not selected")]NOTSELECTED,
-
-        /// <summary>
-        /// No property is selected; the colour configurator then resets them all.
-        /// </summary>
-        [Description("None")]NONE
+        [Description("Not selected")]NOTSELECTED
     }
 
     public enum AxisEnum

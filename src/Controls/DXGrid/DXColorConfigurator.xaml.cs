@@ -111,12 +111,12 @@ namespace BoardToolbox.Controls.DXGrid
         private void ApplyDefaultDataViewBrushExecute(object sender, ExecutedRoutedEventArgs e)
         {
             //Is it to reset all the properties
-            if (m_SelectedProperty == DataViewPropertiesEnum.GRIDBACKGROUND || m_SelectedProperty == DataViewPropertiesEnum.NONE)
+            if (m_SelectedProperty == DataViewPropertiesEnum.GRIDBACKGROUND || m_SelectedProperty == DataViewPropertiesEnum.NOTSELECTED)
             {
                 //I will reset all of them but the Grid itself, and then I will recalculate the grid style
                 foreach (DataViewPropertiesEnum propertyEnum in Enum.GetValues(typeof(DataViewPropertiesEnum)))
                 {
-                    if (propertyEnum != DataViewPropertiesEnum.GRIDBACKGROUND && propertyEnum != DataViewPropertiesEnum.NONE)
+                    if (propertyEnum != DataViewPropertiesEnum.GRIDBACKGROUND && propertyEnum != DataViewPropertiesEnum.NOTSELECTED)
                     {
                         string commonPropertyName = DataViewConfigurationProperties.FromEnumToProperty(propertyEnum);
                         Brush defaultBrush = DataViewConfigurationProperties.GetDefaultBrush(propertyEnum);
