@@ -13,7 +13,7 @@ namespace BoardUILibrary
 {
     /// <summary>
     /// Lists the members of an entity, by code and description, to pick from; a search field
-    /// narrows the list. The members of <see cref="UserSelection"/> start picked. The members are
+    /// narrows the list. The members that <see cref="UserSelection"/> picks on the entity start picked. The members are
     /// read once both <see cref="DatabaseName"/> and <see cref="EntityIdx"/> are set.
     /// </summary>
     public class ElementsControl : UserControl
@@ -29,7 +29,7 @@ namespace BoardUILibrary
         private readonly List<Element> m_Elements = new List<Element>();
         private string m_DatabaseName;
         private int m_EntityIdx = -1;
-        private UserSelection m_UserSelection;
+        private List<UserSelection> m_UserSelection;
 
         /// <summary>
         /// Raised when the user double-clicks a member.
@@ -60,9 +60,9 @@ namespace BoardUILibrary
         }
 
         /// <summary>
-        /// The selection whose members start picked; may be null.
+        /// The selections whose members of the listed entity start picked; may be null.
         /// </summary>
-        public UserSelection UserSelection
+        public List<UserSelection> UserSelection
         {
             get { return m_UserSelection; }
             set
@@ -122,10 +122,11 @@ namespace BoardUILibrary
         private void Fill()
         {
             var picked = new HashSet<int>(SelectedElements.Select(e => e.Idx));
-            if (m_UserSelection != null && m_UserSelection.ElementsList != null && picked.Count == 0)
+            if (m_UserSelection != null && picked.Count == 0)
             {
-                foreach (var element in m_UserSelection.ElementsList)
-                    picked.Add(element.ElementIdx);
+                foreach (var selection in m_UserSelection.Where(s => s != null && s.EntityIdx == m_EntityIdx && s.ElementsList != null))
+                    foreach (var element in selection.ElementsList)
+                        picked.Add(element.ElementIdx);
             }
 
             m_List.Items.Clear();
