@@ -3,11 +3,12 @@ using System;
 namespace BoardUtilities
 {
     /// <summary>
-    /// Kind of a data view row or column: total or value.
+    /// Kind of a data view row or column: total or grand total. The codes are those that a cell
+    /// gives for its row or column (the total and grand-total codes of the layout result).
     /// </summary>
     public enum LTVGType
     {
-        TOTAL,
-        TOTAL_TTLCOLUMNS,
+        TOTAL = 0,
+        TOTAL_TTLCOLUMNS = 2,
     }
 }
