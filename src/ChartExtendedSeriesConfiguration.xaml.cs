@@ -139,6 +139,23 @@ namespace BoardToolbox
             e.Handled = true;
         }
 
+        /// <summary>
+        /// Gives the series whose colour button had the focus last the colour that the command
+        /// carries, then repaints the series. A colour that is only previewed, or no colour,
+        /// changes nothing.
+        /// </summary>
+        public void ChartChangeSeriesColorExecute(Object sender, ExecutedRoutedEventArgs e)
+        {
+            var valueParameter = e.Parameter as IValueCommandParameter;
+            object color = valueParameter != null ? valueParameter.Value : e.Parameter;
+            if (this.SelectedSerieName == null || color == null || (valueParameter != null && valueParameter.PreviewValue != null))
+                return;
+            CurrentChart.ChartConfigurationProperties.SeriesColor[this.SelectedSerieName] = color.ToString();
+            Controls.ChartSeriesMapper.ChartRefreshSeriesColor((ChartLayout)CurrentChart.Layout, CurrentChart.ChartConfigurationProperties, CurrentChart.ChartElement.Series);
+
+            e.Handled = true;
+        }
+
         public void ChartChangeSeriesDefaultColorExecute(Object sender, ExecutedRoutedEventArgs e)
         {
             // SelectedSerieName is set when a row's colour PopupButton gets focus, so the command
