@@ -8,4 +8,9 @@ namespace ActiproSoftware.Windows
     public class CancelRoutedEventArgs : System.Windows.RoutedEventArgs
     {
     }
+
+    /// <summary>
+    /// Handles a routed event whose action can be cancelled.
+    /// </summary>
+    public delegate void CancelRoutedEventHandler(object sender, CancelRoutedEventArgs e);
 }

@@ -36,6 +36,12 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         public static readonly RoutedEvent PopupOpenedEvent =
             EventManager.RegisterRoutedEvent("PopupOpened", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(PopupButton));
 
+        /// <summary>
+        /// Identifies the <see cref="PopupOpening"/> routed event.
+        /// </summary>
+        public static readonly RoutedEvent PopupOpeningEvent =
+            EventManager.RegisterRoutedEvent("PopupOpening", RoutingStrategy.Bubble, typeof(CancelRoutedEventHandler), typeof(PopupButton));
+
         private readonly System.Windows.Controls.Primitives.Popup m_popup;
 
         /// <summary>
@@ -82,6 +88,15 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
 
         /// <summary>
+        /// Raised when a click is about to open the popup, before its content is shown.
+        /// </summary>
+        public event CancelRoutedEventHandler PopupOpening
+        {
+            add { AddHandler(PopupOpeningEvent, value); }
+            remove { RemoveHandler(PopupOpeningEvent, value); }
+        }
+
+        /// <summary>
         /// The logical children: the content and the popup.
         /// </summary>
         protected override IEnumerator LogicalChildren
@@ -101,11 +116,14 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
 
         /// <summary>
-        /// Runs the click, then opens or closes the popup.
+        /// Runs the click, then opens or closes the popup; before opening it raises
+        /// <see cref="PopupOpening"/>.
         /// </summary>
         protected override void OnClick()
         {
             base.OnClick();
+            if (!IsPopupOpen)
+                RaiseEvent(new CancelRoutedEventArgs { RoutedEvent = PopupOpeningEvent, Source = this });
             SetCurrentValue(IsPopupOpenProperty, !IsPopupOpen);
         }
 
