@@ -43,5 +43,23 @@ namespace BoardUtilities
             };
             return offered.Select(type => new BoardChartTypeGrouped { BoardChartType = type }).ToList();
         }
+
+        /// <summary>
+        /// Two entries are equal when they stand for the same chart type (the picker builds its
+        /// list anew on every read, so the entry shown as chosen comes from another list).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as BoardChartTypeGrouped;
+            return other != null && other.BoardChartType == BoardChartType;
+        }
+
+        /// <summary>
+        /// The hash of the chart type.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return BoardChartType.GetHashCode();
+        }
     }
 }
