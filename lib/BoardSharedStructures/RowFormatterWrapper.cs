@@ -35,5 +35,24 @@ namespace BoardSharedStructures
         {
             return Name ?? string.Empty;
         }
+
+        /// <summary>
+        /// Two entries are equal when they name the same format of the same entity (the options
+        /// panel builds its entries anew on every read, so the entry shown as chosen comes from
+        /// another list).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as RowFormatterWrapper;
+            return other != null && other.EntityIdx == EntityIdx && string.Equals(other.Name, Name);
+        }
+
+        /// <summary>
+        /// The hash of the entity and the name.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return EntityIdx.GetHashCode() ^ (Name ?? string.Empty).GetHashCode();
+        }
     }
 }
