@@ -15,7 +15,7 @@ namespace BoardToolbox.Controls
     /// a procedure, another screen, a refresh, the save or undo of the ATO container, or a web
     /// address.
     /// </summary>
-    public abstract class BoardClickableControl : BoardToolboxControlWithLayout, IBoardConfigurableControl
+    public class BoardClickableControl : BoardToolboxControlWithLayout, IBoardConfigurableControl
     {
         /// <summary>
         /// Turns a value of the layout into the image it names, for the layouts whose value is an
