@@ -154,7 +154,7 @@ namespace BoardToolbox
 				{
 					if (HelpList[s] == this.ReferenceObjs.Count)
 					{
-						ResList.Add(Utils.Decrypt(s, "ENCRYPTION_KEY_PLACEHOLDER"));
+						ResList.Add(Utils.Decrypt(s, BoardToolboxRunnableControl.ENCRYPTION_KEY));
 					}
 				}
 
@@ -205,15 +205,15 @@ namespace BoardToolbox
 				if (bbc is BoardClickableControl)
 				{
 					bcc = (BoardClickableControl)bbc;
-                    if (!bcc.GetConfigurationProperties().Password.Contains(Utils.Encrypt(this._textBoxPassword.Text, "ENCRYPTION_KEY_PLACEHOLDER")))
+                    if (!bcc.GetConfigurationProperties().Password.Contains(Utils.Encrypt(this._textBoxPassword.Text, BoardToolboxRunnableControl.ENCRYPTION_KEY)))
 					{
 						// Supprimer le mot de passe "null"
-                        if (bcc.GetConfigurationProperties().Password.Contains(Utils.Encrypt(string.Empty, "ENCRYPTION_KEY_PLACEHOLDER")))
+                        if (bcc.GetConfigurationProperties().Password.Contains(Utils.Encrypt(string.Empty, BoardToolboxRunnableControl.ENCRYPTION_KEY)))
 						{
-                            bcc.GetConfigurationProperties().Password.Remove(Utils.Encrypt(string.Empty, "ENCRYPTION_KEY_PLACEHOLDER"));
+                            bcc.GetConfigurationProperties().Password.Remove(Utils.Encrypt(string.Empty, BoardToolboxRunnableControl.ENCRYPTION_KEY));
 						}
 						// Ajouter le nouveau mot de passe
-                        bcc.GetConfigurationProperties().Password.Add(Utils.Encrypt(this._textBoxPassword.Text, "ENCRYPTION_KEY_PLACEHOLDER"));
+                        bcc.GetConfigurationProperties().Password.Add(Utils.Encrypt(this._textBoxPassword.Text, BoardToolboxRunnableControl.ENCRYPTION_KEY));
 					}
 				}
 			}
@@ -234,9 +234,9 @@ namespace BoardToolbox
 				if (bbc is BoardClickableControl)
 				{
 					bcc = (BoardClickableControl)bbc;
-                    if (bcc.GetConfigurationProperties().Password.Contains(Utils.Encrypt(((FrameworkElement)sender).Tag.ToString(), "ENCRYPTION_KEY_PLACEHOLDER")))
+                    if (bcc.GetConfigurationProperties().Password.Contains(Utils.Encrypt(((FrameworkElement)sender).Tag.ToString(), BoardToolboxRunnableControl.ENCRYPTION_KEY)))
 					{
-                        bcc.GetConfigurationProperties().Password.Remove(Utils.Encrypt(((FrameworkElement)sender).Tag.ToString(), "ENCRYPTION_KEY_PLACEHOLDER"));
+                        bcc.GetConfigurationProperties().Password.Remove(Utils.Encrypt(((FrameworkElement)sender).Tag.ToString(), BoardToolboxRunnableControl.ENCRYPTION_KEY));
 					}
 				}
 			}

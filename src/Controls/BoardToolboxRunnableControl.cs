@@ -17,7 +17,7 @@ namespace BoardToolbox.Controls
 {
     public class BoardToolboxRunnableControl : BoardToolboxControl
     {
-        private const string ENCRYPTION_KEY = "board";
+        internal const string ENCRYPTION_KEY = "board";
         private const string SAP_EXE = "sapshcut.exe";
 
         protected void Run(bool isActionProcedure, bool isActionScreen, string comment, string confirmMessage, BoardList<string> password
