@@ -28,27 +28,27 @@ namespace Telerik.Windows.Controls.ChartView
     }
 
     /// <summary>
-    /// A band of the polar axis, between two values, around the chart.
+    /// A band between two values of an axis, filled with a brush.
     /// </summary>
-    public class PolarAxisPlotBandAnnotation : ChartAnnotation
+    public abstract class PlotBandAnnotationBase : ChartAnnotation
     {
         /// <summary>
         /// The value where the band starts.
         /// </summary>
         public static readonly DependencyProperty FromProperty = DependencyProperty.Register(
-            "From", typeof(double), typeof(PolarAxisPlotBandAnnotation), new PropertyMetadata(0.0));
+            "From", typeof(double), typeof(PlotBandAnnotationBase), new PropertyMetadata(0.0));
 
         /// <summary>
         /// The value where the band ends.
         /// </summary>
         public static readonly DependencyProperty ToProperty = DependencyProperty.Register(
-            "To", typeof(double), typeof(PolarAxisPlotBandAnnotation), new PropertyMetadata(0.0));
+            "To", typeof(double), typeof(PlotBandAnnotationBase), new PropertyMetadata(0.0));
 
         /// <summary>
         /// The fill of the band.
         /// </summary>
         public static readonly DependencyProperty FillProperty = DependencyProperty.Register(
-            "Fill", typeof(Brush), typeof(PolarAxisPlotBandAnnotation), new PropertyMetadata(null));
+            "Fill", typeof(Brush), typeof(PlotBandAnnotationBase), new PropertyMetadata(null));
 
         /// <summary>
         /// Gets or sets the value where the band starts.
@@ -79,9 +79,16 @@ namespace Telerik.Windows.Controls.ChartView
     }
 
     /// <summary>
+    /// A band of the polar axis, between two values, around the chart.
+    /// </summary>
+    public class PolarAxisPlotBandAnnotation : PlotBandAnnotationBase
+    {
+    }
+
+    /// <summary>
     /// A band of a cartesian axis, between two values, across the plot area.
     /// </summary>
-    public class CartesianPlotBandAnnotation : ChartAnnotation
+    public class CartesianPlotBandAnnotation : PlotBandAnnotationBase
     {
         /// <summary>
         /// The axis whose values the band spans.
@@ -90,57 +97,12 @@ namespace Telerik.Windows.Controls.ChartView
             "Axis", typeof(CartesianAxis), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(null));
 
         /// <summary>
-        /// The value where the band starts.
-        /// </summary>
-        public static readonly DependencyProperty FromProperty = DependencyProperty.Register(
-            "From", typeof(double), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(0.0));
-
-        /// <summary>
-        /// The value where the band ends.
-        /// </summary>
-        public static readonly DependencyProperty ToProperty = DependencyProperty.Register(
-            "To", typeof(double), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(0.0));
-
-        /// <summary>
-        /// The fill of the band.
-        /// </summary>
-        public static readonly DependencyProperty FillProperty = DependencyProperty.Register(
-            "Fill", typeof(Brush), typeof(CartesianPlotBandAnnotation), new PropertyMetadata(null));
-
-        /// <summary>
         /// Gets or sets the axis whose values the band spans.
         /// </summary>
         public CartesianAxis Axis
         {
             get { return (CartesianAxis)GetValue(AxisProperty); }
             set { SetValue(AxisProperty, value); }
-        }
-
-        /// <summary>
-        /// Gets or sets the value where the band starts.
-        /// </summary>
-        public double From
-        {
-            get { return (double)GetValue(FromProperty); }
-            set { SetValue(FromProperty, value); }
-        }
-
-        /// <summary>
-        /// Gets or sets the value where the band ends.
-        /// </summary>
-        public double To
-        {
-            get { return (double)GetValue(ToProperty); }
-            set { SetValue(ToProperty, value); }
-        }
-
-        /// <summary>
-        /// Gets or sets the fill of the band.
-        /// </summary>
-        public Brush Fill
-        {
-            get { return (Brush)GetValue(FillProperty); }
-            set { SetValue(FillProperty, value); }
         }
     }
 }
