@@ -63,7 +63,7 @@ namespace Telerik.Windows.Controls.ChartView
         /// <summary>
         /// The data points of the series, in item order.
         /// </summary>
-        internal abstract IEnumerable Points { get; }
+        internal abstract IList Points { get; }
 
         /// <summary>
         /// Makes the data points again from the items. Called when a value binding changes.
@@ -74,14 +74,9 @@ namespace Telerik.Windows.Controls.ChartView
         }
 
         /// <summary>
-        /// Clears the points; the series then adds one per item.
+        /// Makes the point of one item, tied to it with <see cref="Attach{T}"/>.
         /// </summary>
-        protected abstract void ClearDataPoints();
-
-        /// <summary>
-        /// Adds the point of one item.
-        /// </summary>
-        protected abstract void AddDataPoint(object item);
+        protected abstract DataPoint CreateDataPoint(object item);
 
         /// <summary>
         /// Ties a new point to its item and to this series.
@@ -107,13 +102,13 @@ namespace Telerik.Windows.Controls.ChartView
 
         private void RefreshDataPoints()
         {
-            ClearDataPoints();
+            Points.Clear();
             var items = ItemsSource;
             if (items != null)
             {
                 foreach (var item in items)
                 {
-                    AddDataPoint(item);
+                    Points.Add(CreateDataPoint(item));
                 }
             }
 

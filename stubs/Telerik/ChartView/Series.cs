@@ -67,25 +67,17 @@ namespace Telerik.Windows.Controls.ChartView
             get { return _dataPoints; }
         }
 
-        internal override IEnumerable Points
+        internal override IList Points
         {
             get { return _dataPoints; }
         }
 
         /// <summary>
-        /// Clears the points.
+        /// Makes the point of the item, with the category and value its bindings read.
         /// </summary>
-        protected override void ClearDataPoints()
+        protected override DataPoint CreateDataPoint(object item)
         {
-            _dataPoints.Clear();
-        }
-
-        /// <summary>
-        /// Adds the point of the item, with the category and value its bindings read.
-        /// </summary>
-        protected override void AddDataPoint(object item)
-        {
-            _dataPoints.Add(Categorical.Create(this, item, CategoryBinding, ValueBinding));
+            return Categorical.Create(this, item, CategoryBinding, ValueBinding);
         }
     }
 
@@ -179,30 +171,22 @@ namespace Telerik.Windows.Controls.ChartView
             get { return _dataPoints; }
         }
 
-        internal override IEnumerable Points
+        internal override IList Points
         {
             get { return _dataPoints; }
         }
 
         /// <summary>
-        /// Clears the points.
-        /// </summary>
-        protected override void ClearDataPoints()
-        {
-            _dataPoints.Clear();
-        }
-
-        /// <summary>
-        /// Adds the point of the item, with the category, low and high values its bindings read
+        /// Makes the point of the item, with the category, low and high values its bindings read
         /// (0 where a value is missing).
         /// </summary>
-        protected override void AddDataPoint(object item)
+        protected override DataPoint CreateDataPoint(object item)
         {
             var point = Attach(new RangeDataPoint(), item);
             point.Category = CategoryBinding != null ? CategoryBinding.GetValue(item) : null;
             point.Low = (LowBinding != null ? LowBinding.GetNumber(item) : null) ?? 0;
             point.High = (HighBinding != null ? HighBinding.GetNumber(item) : null) ?? 0;
-            _dataPoints.Add(point);
+            return point;
         }
     }
 
@@ -287,25 +271,17 @@ namespace Telerik.Windows.Controls.ChartView
             get { return _dataPoints; }
         }
 
-        internal override IEnumerable Points
+        internal override IList Points
         {
             get { return _dataPoints; }
         }
 
         /// <summary>
-        /// Clears the points.
+        /// Makes the point of the item, with the category and value its bindings read.
         /// </summary>
-        protected override void ClearDataPoints()
+        protected override DataPoint CreateDataPoint(object item)
         {
-            _dataPoints.Clear();
-        }
-
-        /// <summary>
-        /// Adds the point of the item, with the category and value its bindings read.
-        /// </summary>
-        protected override void AddDataPoint(object item)
-        {
-            _dataPoints.Add(Categorical.Create(this, item, CategoryBinding, ValueBinding));
+            return Categorical.Create(this, item, CategoryBinding, ValueBinding);
         }
     }
 
@@ -390,27 +366,19 @@ namespace Telerik.Windows.Controls.ChartView
             get { return _dataPoints; }
         }
 
-        internal override IEnumerable Points
+        internal override IList Points
         {
             get { return _dataPoints; }
         }
 
         /// <summary>
-        /// Clears the slices.
+        /// Makes the slice of the item, with the value its binding reads (0 where it is missing).
         /// </summary>
-        protected override void ClearDataPoints()
-        {
-            _dataPoints.Clear();
-        }
-
-        /// <summary>
-        /// Adds the slice of the item, with the value its binding reads (0 where it is missing).
-        /// </summary>
-        protected override void AddDataPoint(object item)
+        protected override DataPoint CreateDataPoint(object item)
         {
             var point = Attach(new PieDataPoint(), item);
             point.Value = (ValueBinding != null ? ValueBinding.GetNumber(item) : null) ?? 0;
-            _dataPoints.Add(point);
+            return point;
         }
     }
 
