@@ -52,10 +52,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         {
             base.OnPropertyChanged(e);
             if (e.Property == CommandProperty)
-            {
-                Primitives.ControlBase.TakeTextFromCommand(this, LabelProperty, e.NewValue as ICommand);
                 m_commandSupport.OnCommandChanged(e.NewValue as ICommand);
-            }
         }
     }
 }

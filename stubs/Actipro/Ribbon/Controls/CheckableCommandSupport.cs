@@ -31,10 +31,12 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
 
         /// <summary>
-        /// Follows a new command of the control.
+        /// Follows a new command of the control: the control takes its label and tooltip from it,
+        /// and shows the checked state it reports.
         /// </summary>
         public void OnCommandChanged(ICommand command)
         {
+            Primitives.ControlBase.TakeTextFromCommand(m_owner, Primitives.ControlBase.LabelProperty, command);
             if (m_command != null)
                 m_command.CanExecuteChanged -= m_canExecuteChangedHandler;
 
