@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using System.Windows.Input;
 
 namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 {
@@ -14,7 +13,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
     /// one carries, and whose command runs with the item the user picks and can report the item to
     /// select.
     /// </summary>
-    public class PopupGallery : System.Windows.Controls.ComboBox
+    public class PopupGallery : Primitives.CommandComboBoxBase
     {
         /// <summary>
         /// Identifies the Category attached property: the category under which an item is shown.
@@ -30,21 +29,10 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
                 new FrameworkPropertyMetadata(null, OnCategorizedItemsSourceChanged));
 
         /// <summary>
-        /// Identifies the <see cref="Command"/> dependency property.
-        /// </summary>
-        public static readonly DependencyProperty CommandProperty =
-            DependencyProperty.Register("Command", typeof(ICommand), typeof(PopupGallery),
-                new FrameworkPropertyMetadata(null, OnCommandChanged));
-
-        private readonly ValueCommandSupport m_commandSupport;
-
-        /// <summary>
         /// Creates a gallery that shows a header above each category.
         /// </summary>
         public PopupGallery()
         {
-            m_commandSupport = new ValueCommandSupport(this, value => SetCurrentValue(SelectedItemProperty, value));
-
             var header = new FrameworkElementFactory(typeof(TextBlock));
             header.SetBinding(TextBlock.TextProperty, new Binding("Name"));
             header.SetValue(TextBlock.FontWeightProperty, FontWeights.Bold);
@@ -58,33 +46,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         {
             get { return (IEnumerable)GetValue(CategorizedItemsSourceProperty); }
             set { SetValue(CategorizedItemsSourceProperty, value); }
-        }
-
-        /// <summary>
-        /// The command run with the picked item.
-        /// </summary>
-        public ICommand Command
-        {
-            get { return (ICommand)GetValue(CommandProperty); }
-            set { SetValue(CommandProperty, value); }
-        }
-
-        /// <summary>
-        /// Enabled only while the command can run.
-        /// </summary>
-        protected override bool IsEnabledCore
-        {
-            get { return base.IsEnabledCore && (m_commandSupport == null || m_commandSupport.CanExecute); }
-        }
-
-        /// <summary>
-        /// Runs the command with an item the user picked.
-        /// </summary>
-        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
-        {
-            base.OnSelectionChanged(e);
-            if (SelectedItem != null && (IsDropDownOpen || IsKeyboardFocusWithin))
-                m_commandSupport.Execute(SelectedItem);
         }
 
         private static void OnCategorizedItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -109,12 +70,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             var view = new ListCollectionView(list);
             view.GroupDescriptions.Add(new CategoryGroupDescription());
             gallery.ItemsSource = view;
-        }
-
-        private static void OnCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            var gallery = (PopupGallery)d;
-            gallery.m_commandSupport.OnCommandChanged(e.NewValue as ICommand);
         }
 
         /// <summary>
