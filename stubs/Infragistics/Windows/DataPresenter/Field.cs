@@ -164,13 +164,11 @@ namespace Infragistics.Windows.DataPresenter
     /// <summary>
     /// The fields of a field layout.
     /// </summary>
-    public class FieldCollection : ObservableCollection<Field>
+    public class FieldCollection : FieldLayoutItemCollection<Field>
     {
-        private readonly FieldLayout m_Owner;
-
         internal FieldCollection(FieldLayout owner)
+            : base(owner, (field, layout) => field.Owner = layout)
         {
-            m_Owner = owner;
         }
 
         /// <summary>
@@ -190,39 +188,6 @@ namespace Infragistics.Windows.DataPresenter
             }
 
             base.OnCollectionChanged(e);
-        }
-
-        /// <summary>Takes the field into this layout.</summary>
-        protected override void InsertItem(int index, Field item)
-        {
-            item.Owner = m_Owner;
-            base.InsertItem(index, item);
-        }
-
-        /// <summary>Releases the field from this layout.</summary>
-        protected override void RemoveItem(int index)
-        {
-            this[index].Owner = null;
-            base.RemoveItem(index);
-        }
-
-        /// <summary>Releases every field from this layout.</summary>
-        protected override void ClearItems()
-        {
-            foreach (var field in this)
-            {
-                field.Owner = null;
-            }
-
-            base.ClearItems();
-        }
-
-        /// <summary>Takes the new field into this layout and releases the old one.</summary>
-        protected override void SetItem(int index, Field item)
-        {
-            this[index].Owner = null;
-            item.Owner = m_Owner;
-            base.SetItem(index, item);
         }
     }
 }

@@ -71,53 +71,18 @@ namespace Infragistics.Windows.DataPresenter
     /// <summary>
     /// The summary definitions of a field layout. Changing it calculates the summaries again.
     /// </summary>
-    public class SummaryDefinitionCollection : ObservableCollection<SummaryDefinition>
+    public class SummaryDefinitionCollection : FieldLayoutItemCollection<SummaryDefinition>
     {
-        private readonly FieldLayout m_Owner;
-
         internal SummaryDefinitionCollection(FieldLayout owner)
+            : base(owner, (definition, layout) => definition.Owner = layout)
         {
-            m_Owner = owner;
-        }
-
-        /// <summary>Takes the definition into this layout.</summary>
-        protected override void InsertItem(int index, SummaryDefinition item)
-        {
-            item.Owner = m_Owner;
-            base.InsertItem(index, item);
-        }
-
-        /// <summary>Releases the definition.</summary>
-        protected override void RemoveItem(int index)
-        {
-            this[index].Owner = null;
-            base.RemoveItem(index);
-        }
-
-        /// <summary>Releases every definition.</summary>
-        protected override void ClearItems()
-        {
-            foreach (var item in this)
-            {
-                item.Owner = null;
-            }
-
-            base.ClearItems();
-        }
-
-        /// <summary>Takes the new definition in and releases the old one.</summary>
-        protected override void SetItem(int index, SummaryDefinition item)
-        {
-            this[index].Owner = null;
-            item.Owner = m_Owner;
-            base.SetItem(index, item);
         }
 
         /// <summary>Asks the grid to calculate the summaries again.</summary>
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnCollectionChanged(e);
-            m_Owner.OnSummariesChanged();
+            Owner.OnSummariesChanged();
         }
     }
 
