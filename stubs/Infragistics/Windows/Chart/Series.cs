@@ -109,19 +109,7 @@ namespace Infragistics.Windows.Chart
 
         private bool Set<T>(ref T field, T value, string propertyName)
         {
-            if (Equals(field, value))
-            {
-                return false;
-            }
-
-            field = value;
-
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
-
-            return true;
+            return PropertyChange.Set(this, PropertyChanged, ref field, value, propertyName);
         }
     }
 
@@ -224,19 +212,7 @@ namespace Infragistics.Windows.Chart
 
         private bool Set<T>(ref T field, T value, string propertyName)
         {
-            if (Equals(field, value))
-            {
-                return false;
-            }
-
-            field = value;
-
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
-
-            return true;
+            return PropertyChange.Set(this, PropertyChanged, ref field, value, propertyName);
         }
     }
 
@@ -266,6 +242,34 @@ namespace Infragistics.Windows.Chart
             item.Series = m_Owner;
             base.SetItem(index, item);
             item.OnActualFillChanged();
+        }
+    }
+
+    /// <summary>
+    /// Stores the new value of a property and tells the listeners of the change.
+    /// </summary>
+    internal static class PropertyChange
+    {
+        /// <summary>
+        /// Stores <paramref name="value"/> in <paramref name="field"/> and raises
+        /// <paramref name="handler"/> for <paramref name="propertyName"/>; false, with nothing
+        /// raised, when the value is the one already stored.
+        /// </summary>
+        internal static bool Set<T>(object sender, PropertyChangedEventHandler handler, ref T field, T value, string propertyName)
+        {
+            if (Equals(field, value))
+            {
+                return false;
+            }
+
+            field = value;
+
+            if (handler != null)
+            {
+                handler(sender, new PropertyChangedEventArgs(propertyName));
+            }
+
+            return true;
         }
     }
 }
