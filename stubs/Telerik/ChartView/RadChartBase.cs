@@ -103,6 +103,25 @@ namespace Telerik.Windows.Controls.ChartView
         }
 
         /// <summary>
+        /// Ties a new axis of the chart to it, and releases the old one unless another chart took
+        /// it meanwhile. The change callback of the charts' axis properties.
+        /// </summary>
+        internal static void OnAxisChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var oldAxis = e.OldValue as Axis;
+            if (oldAxis != null && oldAxis.Chart == d)
+            {
+                oldAxis.Chart = null;
+            }
+
+            var newAxis = e.NewValue as Axis;
+            if (newAxis != null)
+            {
+                newAxis.Chart = (RadChartBase)d;
+            }
+        }
+
+        /// <summary>
         /// Tells the selection behaviours that a point was selected or unselected.
         /// </summary>
         internal void OnDataPointSelectionChanged(DataPoint point)

@@ -78,20 +78,5 @@ namespace Telerik.Windows.Controls
         {
             get { return _series; }
         }
-
-        private static void OnAxisChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            var oldAxis = e.OldValue as Axis;
-            if (oldAxis != null && oldAxis.Chart == d)
-            {
-                oldAxis.Chart = null;
-            }
-
-            var newAxis = e.NewValue as Axis;
-            if (newAxis != null)
-            {
-                newAxis.Chart = (RadChartBase)d;
-            }
-        }
     }
 }
