@@ -15,7 +15,7 @@ namespace BoardToolbox.Controls
     /// built cell by cell from the row headers, and a transparent placeholder row is added when
     /// nothing comes back.
     /// </summary>
-    public sealed class DefaultVerticalDataTableBuilder : AbstractVerticalDataTableBuilder
+    public class DefaultVerticalDataTableBuilder : AbstractVerticalDataTableBuilder
     {
         /// <summary>
         /// Line 1 of the values holds the headings and is localized as a whole; the following

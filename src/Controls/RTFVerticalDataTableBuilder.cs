@@ -4,7 +4,6 @@ namespace BoardToolbox.Controls
     using BoardToolbox.Controls.DXGrid;
     using BoardUtilities;
     using System;
-    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
@@ -16,7 +15,7 @@ namespace BoardToolbox.Controls
     /// row, a header row made of the column names is put first, and every cell is coloured as the
     /// data view would show it.
     /// </summary>
-    public sealed class RTFVerticalDataTableBuilder : AbstractVerticalDataTableBuilder
+    public sealed class RTFVerticalDataTableBuilder : DefaultVerticalDataTableBuilder
     {
         /// <summary>
         /// Gradient brushes are flattened to a solid colour, which the rich-text output can show.
@@ -24,35 +23,11 @@ namespace BoardToolbox.Controls
         private readonly bool transformCellGradientToSolid = true;
 
         /// <summary>
-        /// The lines of the values become rows in their order, line 1 being the headings. Each line
-        /// keeps its position in RowPositionToDataRow.
+        /// The lines of the values become rows as in the data view, without its placeholder row.
         /// </summary>
         protected override void DataViewFillRows(IBoardValueOwner owner, BoardDataTable tempDT, CoreLayout coreLayout, LayoutResponse result, DataDictionary dd, DataViewConfigurationProperties properties, Dictionary<int, string> entitiesToFlatten, RowFormatterSettings rowFormatterSettings, bool createPhantomRowIfEmpty, PerformanceReport performanceReport)
         {
-            bool wrapRowHeader = properties != null && properties.WrapRowHeaders;
-            bool isBold = properties != null && properties.FontWeight == FontWeights.Bold;
-            bool isItalic = properties != null && properties.FontStyle == FontStyles.Italic;
-            // Without properties, the text falls back to 12 pt Tahoma.
-            double fontSize = properties != null ? properties.FontSize : 12.0;
-            FontFamily fontFamily = properties != null ? properties.FontFamily : new FontFamily("Tahoma");
-            var typesCache = new ConcurrentDictionary<Guid, ColumnTypeEnum>();
-
-            int lines = ((object[,])result.Values).GetUpperBound(0) + 1;
-            for (int colLine = 1; colLine < lines; colLine++)
-            {
-                if (colLine >= result.SpreadColAttributes.Length || result.SpreadColAttributes[colLine] == null)
-                    continue;
-
-                if (colLine == 1)
-                    TranslateHeaderLayoutResponseVerticalAigned(result, colLine);
-                else
-                    TranslateLayoutResponseVerticalAligned(result, colLine);
-
-                DataRow row = CreateAndInitRow(owner, coreLayout, result.SpreadColAttributes[colLine].BlockID, result, tempDT, colLine, dd, typesCache,
-                                               wrapRowHeader, isBold, isItalic, fontSize, fontFamily);
-                tempDT.Rows.Add(row);
-                tempDT.RowPositionToDataRow.Add(colLine, tempDT.Rows.Count - 1);
-            }
+            base.DataViewFillRows(owner, tempDT, coreLayout, result, dd, properties, entitiesToFlatten, rowFormatterSettings, false, performanceReport);
         }
 
         /// <summary>
