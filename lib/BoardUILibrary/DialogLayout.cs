@@ -8,7 +8,7 @@ namespace BoardUILibrary
     /// The frame the dialogs of the library share: their content above, a row of buttons at the
     /// bottom right.
     /// </summary>
-    internal static class DialogLayout
+    public static class DialogLayout
     {
         /// <summary>
         /// Creates a button with the given (translated) text.

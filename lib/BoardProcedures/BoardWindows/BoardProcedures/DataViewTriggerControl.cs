@@ -10,11 +10,8 @@ namespace BoardWindows.BoardProcedures
     /// whether it runs before the layouts are refreshed. The caller stores
     /// <see cref="TempOnOpenProcedure"/> when the dialog is closed with <see cref="OKButton"/>.
     /// </summary>
-    public class DataViewTriggerControl : UserControl
+    public class DataViewTriggerControl : ProcedureTriggerControl
     {
-        private readonly Button m_OkButton = PagerTriggerControl.CreateButton("OK", true, false);
-        private readonly Button m_CancelButton = PagerTriggerControl.CreateButton("Cancel", false, true);
-        private readonly ProcedureSelector m_Selector = new ProcedureSelector { Margin = new Thickness(0, 0, 0, 6) };
         private readonly CheckBox m_ExecuteBeforeLayouts = new CheckBox { Content = Localize.Me("Run before the layouts are refreshed"), Margin = new Thickness(0, 2, 0, 2) };
 
         /// <summary>
@@ -22,41 +19,11 @@ namespace BoardWindows.BoardProcedures
         /// </summary>
         /// <param name="current">The procedure the data view runs now; may be null.</param>
         public DataViewTriggerControl(OnOpenCoreProcedure current)
+            : base(current)
         {
             if (current != null)
-            {
-                m_Selector.DatabaseName = current.DefaultDatabase;
-                m_Selector.SelectProcedure(current);
                 m_ExecuteBeforeLayouts.IsChecked = current.ExecuteBeforeLayouts;
-            }
-
-            var none = PagerTriggerControl.CreateButton("No procedure", false, false);
-            none.HorizontalAlignment = HorizontalAlignment.Left;
-            none.Margin = new Thickness(0, 0, 0, 6);
-            none.Click += (sender, e) => m_Selector.DeselectProcedure();
-
-            var form = new StackPanel { Margin = new Thickness(10) };
-            form.Children.Add(m_Selector);
-            form.Children.Add(none);
-            form.Children.Add(m_ExecuteBeforeLayouts);
-            Content = PagerTriggerControl.Frame(form, m_OkButton, m_CancelButton);
-            MinWidth = 320;
-        }
-
-        /// <summary>
-        /// Confirms the procedure.
-        /// </summary>
-        public Button OKButton
-        {
-            get { return m_OkButton; }
-        }
-
-        /// <summary>
-        /// Leaves the data view as it was.
-        /// </summary>
-        public Button CancelButton
-        {
-            get { return m_CancelButton; }
+            AddOption(m_ExecuteBeforeLayouts);
         }
 
         /// <summary>
@@ -66,16 +33,10 @@ namespace BoardWindows.BoardProcedures
         {
             get
             {
-                var picked = m_Selector.SelectedProcedure;
-                if (picked == null)
-                    return null;
-                return new OnOpenCoreProcedure
-                {
-                    ID = picked.ID,
-                    Description = picked.Description,
-                    DefaultDatabase = picked.DefaultDatabase,
-                    ExecuteBeforeLayouts = m_ExecuteBeforeLayouts.IsChecked == true
-                };
+                var procedure = CreatePickedProcedure<OnOpenCoreProcedure>();
+                if (procedure != null)
+                    procedure.ExecuteBeforeLayouts = m_ExecuteBeforeLayouts.IsChecked == true;
+                return procedure;
             }
         }
     }
