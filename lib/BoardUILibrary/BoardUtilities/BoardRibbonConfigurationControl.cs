@@ -1,11 +1,6 @@
-using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Windows.Controls;
 using System.Windows.Input;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls;
-using BoardBaseClasses;
-using BoardSharedStructures.BoardBaseClasses;
 
 namespace BoardUtilities
 {
@@ -15,34 +10,9 @@ namespace BoardUtilities
     /// <see cref="ReferenceObjs"/>; the panel reads the settings of those controls again whenever the
     /// selection changes.
     /// </summary>
-    public class BoardRibbonConfigurationControl : UserControl, IConfigurationControl, INotifyPropertyChanged, IDisposable
+    public class BoardRibbonConfigurationControl : ConfigurationControlBase
     {
-        private static readonly ReadOnlyCollection<BoardBaseControl> NoControls =
-            new ReadOnlyCollection<BoardBaseControl>(new BoardBaseControl[0]);
-
-        private ReadOnlyCollection<BoardBaseControl> m_ReferenceObjs = NoControls;
         private readonly Collection<GroupVariant> m_Variants = new Collection<GroupVariant>();
-
-        /// <summary>
-        /// Raised when a property of the panel changes; "ReferenceObjs" when the selection changes.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// The controls the panel configures; empty, never null, when nothing is selected.
-        /// Setting it tells the bindings and <see cref="ReferenceObjsIsChanged"/> that the settings
-        /// must be read again.
-        /// </summary>
-        public ReadOnlyCollection<BoardBaseControl> ReferenceObjs
-        {
-            get { return m_ReferenceObjs; }
-            set
-            {
-                m_ReferenceObjs = value ?? NoControls;
-                NotifyPropertyChanged("ReferenceObjs");
-                ReferenceObjsIsChanged();
-            }
-        }
 
         /// <summary>
         /// The layouts the ribbon may give the group that holds this panel when space runs short.
@@ -78,23 +48,11 @@ namespace BoardUtilities
         }
 
         /// <summary>
-        /// Raises <see cref="PropertyChanged"/> for the given property.
+        /// Tells <see cref="ReferenceObjsIsChanged"/> that the selection has changed.
         /// </summary>
-        public void NotifyPropertyChanged(string propertyName)
+        protected override void OnReferenceObjsChanged()
         {
-            var handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>
-        /// Lets go of the configured controls and of the command bindings.
-        /// </summary>
-        public virtual void Dispose()
-        {
-            m_ReferenceObjs = NoControls;
-            CommandBindings.Clear();
-            DataContext = null;
+            ReferenceObjsIsChanged();
         }
     }
 }

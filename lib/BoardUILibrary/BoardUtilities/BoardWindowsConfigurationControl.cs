@@ -1,10 +1,3 @@
-using System;
-using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Windows.Controls;
-using BoardBaseClasses;
-using BoardSharedStructures.BoardBaseClasses;
-
 namespace BoardUtilities
 {
     /// <summary>
@@ -13,31 +6,9 @@ namespace BoardUtilities
     /// <see cref="GroupName"/>; the page reads the settings of those controls again when they change,
     /// by listening to its own "ReferenceObjs" notification.
     /// </summary>
-    public class BoardWindowsConfigurationControl : UserControl, IConfigurationControl, INotifyPropertyChanged, IDisposable
+    public class BoardWindowsConfigurationControl : ConfigurationControlBase
     {
-        private static readonly ReadOnlyCollection<BoardBaseControl> NoControls =
-            new ReadOnlyCollection<BoardBaseControl>(new BoardBaseControl[0]);
-
-        private ReadOnlyCollection<BoardBaseControl> m_ReferenceObjs = NoControls;
         private string m_GroupName = string.Empty;
-
-        /// <summary>
-        /// Raised when a property of the page changes; "ReferenceObjs" when the controls change.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// The controls the page configures; empty, never null, when there are none.
-        /// </summary>
-        public ReadOnlyCollection<BoardBaseControl> ReferenceObjs
-        {
-            get { return m_ReferenceObjs; }
-            set
-            {
-                m_ReferenceObjs = value ?? NoControls;
-                NotifyPropertyChanged("ReferenceObjs");
-            }
-        }
 
         /// <summary>
         /// The title of the group under which the configuration window lists the page.
@@ -50,26 +21,6 @@ namespace BoardUtilities
                 m_GroupName = value ?? string.Empty;
                 NotifyPropertyChanged("GroupName");
             }
-        }
-
-        /// <summary>
-        /// Raises <see cref="PropertyChanged"/> for the given property.
-        /// </summary>
-        public void NotifyPropertyChanged(string propertyName)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>
-        /// Lets go of the configured controls and of the command bindings.
-        /// </summary>
-        public virtual void Dispose()
-        {
-            m_ReferenceObjs = NoControls;
-            CommandBindings.Clear();
-            DataContext = null;
         }
     }
 }
