@@ -1,9 +1,5 @@
 // Stand-in for DevExpress's WPF grid: the group summaries of a grid control.
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using System.ComponentModel;
-using System.Linq;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -11,7 +7,7 @@ namespace DevExpress.Xpf.Grid
     /// The summaries a grid computes for its group rows. Between BeginUpdate and EndUpdate the
     /// changes are collected and reported once, at the last EndUpdate.
     /// </summary>
-    public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
+    public class GridSummaryItemCollection : AssignableCollection<GridSummaryItem>
     {
         private int _updateCount;
         private bool _changedDuringUpdate;
@@ -36,23 +32,6 @@ namespace DevExpress.Xpf.Grid
                 _changedDuringUpdate = false;
                 OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
-        }
-
-        /// <summary>
-        /// Replaces every summary with <paramref name="items"/>, as one change.
-        /// </summary>
-        public void Assign(IEnumerable<GridSummaryItem> items)
-        {
-            CheckReentrancy();
-            var newItems = items == null ? new List<GridSummaryItem>() : items.ToList();
-            Items.Clear();
-            foreach (var item in newItems)
-            {
-                Items.Add(item);
-            }
-            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
-            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
