@@ -40,16 +40,19 @@ namespace BoardSharedStructures
                 case LTVGenum.SubTotal:
                 case LTVGenum.LTVGSubtotal:
                 case LTVGenum.Value_Total:
-                case LTVGenum.GrandTotal:
-                case LTVGenum.Grandtotal:
-                case LTVGenum.Grand:
-                case LTVGenum.G:
-                case LTVGenum.LockedSubtotalFromGrandTotal:
-                case LTVGenum.LockedTotalFromGrandTotal:
                     return true;
                 default:
-                    return false;
+                    return type.IsGrandTotal();
             }
+        }
+
+        /// <summary>
+        /// A grand total.
+        /// </summary>
+        internal static bool IsGrandTotal(this LTVGenum type)
+        {
+            return type == LTVGenum.GrandTotal || type == LTVGenum.Grandtotal || type == LTVGenum.Grand || type == LTVGenum.G
+                || type == LTVGenum.LockedSubtotalFromGrandTotal || type == LTVGenum.LockedTotalFromGrandTotal;
         }
     }
 }

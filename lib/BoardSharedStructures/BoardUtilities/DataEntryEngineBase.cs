@@ -815,7 +815,7 @@ namespace BoardUtilities
                 }
                 return details;
             }
-            bool grand = IsGrandTotal(total.RowAttribute.LTVGtype);
+            bool grand = total.RowAttribute.LTVGtype.IsGrandTotal();
             foreach (int step in new[] { -1, 1 })
             {
                 var group = new List<BoardDataViewValue>();
@@ -905,35 +905,12 @@ namespace BoardUtilities
 
         private static bool IsTotal(ISpreadAttributeWithType attribute)
         {
-            if (attribute == null)
-            {
-                return false;
-            }
-            switch (attribute.LTVGtype)
-            {
-                case LTVGenum.Total:
-                case LTVGenum.TOTAL:
-                case LTVGenum.T:
-                case LTVGenum.TC:
-                case LTVGenum.SubTotal:
-                case LTVGenum.LTVGSubtotal:
-                case LTVGenum.Value_Total:
-                    return true;
-                default:
-                    return IsGrandTotal(attribute.LTVGtype);
-            }
-        }
-
-        private static bool IsGrandTotal(LTVGenum type)
-        {
-            return type == LTVGenum.GrandTotal || type == LTVGenum.Grandtotal || type == LTVGenum.Grand || type == LTVGenum.G
-                || type == LTVGenum.LockedSubtotalFromGrandTotal || type == LTVGenum.LockedTotalFromGrandTotal;
+            return attribute != null && attribute.LTVGtype.IsTotal();
         }
 
         private static bool IsDetail(ISpreadAttributeWithType attribute)
         {
-            var type = attribute.LTVGtype;
-            return type == LTVGenum.Value || type == LTVGenum.Detail || type == LTVGenum.Data || type == LTVGenum.DATA || type == LTVGenum.D || type == LTVGenum.ldv;
+            return attribute.LTVGtype.IsValue();
         }
 
         private static double Number(BoardDataViewValue cell)
