@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
@@ -76,7 +77,7 @@ namespace BoardSharedStructures
         /// </summary>
         public static DateTime FirstDateOfWeek2(int year, int weekNum, CalendarWeekRule rule, DayOfWeek firstDayOfWeek)
         {
-            return GetFirstDayOfFirstWeek(year, rule, firstDayOfWeek).AddDays(7 * (weekNum - 1));
+            return WeekProperties.GetFirstDayOfFirstWeek(year, rule, firstDayOfWeek).AddDays(7 * (weekNum - 1));
         }
 
         /// <summary>
@@ -93,15 +94,15 @@ namespace BoardSharedStructures
         {
             DateTime day = date.Date;
             weekYear = day.Year;
-            DateTime firstDay = GetFirstDayOfFirstWeek(weekYear, rule, firstDayOfWeek);
+            DateTime firstDay = WeekProperties.GetFirstDayOfFirstWeek(weekYear, rule, firstDayOfWeek);
             if (day < firstDay)
             {
                 weekYear--;
-                firstDay = GetFirstDayOfFirstWeek(weekYear, rule, firstDayOfWeek);
+                firstDay = WeekProperties.GetFirstDayOfFirstWeek(weekYear, rule, firstDayOfWeek);
             }
             else if (weekYear < DateTime.MaxValue.Year)
             {
-                DateTime nextFirstDay = GetFirstDayOfFirstWeek(weekYear + 1, rule, firstDayOfWeek);
+                DateTime nextFirstDay = WeekProperties.GetFirstDayOfFirstWeek(weekYear + 1, rule, firstDayOfWeek);
                 if (day >= nextFirstDay)
                 {
                     weekYear++;
@@ -115,25 +116,6 @@ namespace BoardSharedStructures
         {
             int daysBack = ((int)day.DayOfWeek - (int)firstDayOfWeek + 7) % 7;
             return day.AddDays(-daysBack);
-        }
-
-        private static DateTime GetFirstDayOfFirstWeek(int year, CalendarWeekRule rule, DayOfWeek firstDayOfWeek)
-        {
-            DateTime januaryFirst = new DateTime(year, 1, 1);
-            DateTime weekStart = GetWeekStart(januaryFirst, firstDayOfWeek);
-            int daysBack = (int)(januaryFirst - weekStart).TotalDays;
-            switch (rule)
-            {
-                case CalendarWeekRule.FirstFullWeek:
-                    // Week 1 is the first week that lies wholly in the year.
-                    return daysBack == 0 ? weekStart : weekStart.AddDays(7);
-                case CalendarWeekRule.FirstFourDayWeek:
-                    // Week 1 is the first week with at least four days in the year.
-                    return daysBack <= 3 ? weekStart : weekStart.AddDays(7);
-                default:
-                    // Week 1 is the week that holds the 1st of January.
-                    return weekStart;
-            }
         }
     }
 }

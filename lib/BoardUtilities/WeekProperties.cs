@@ -64,18 +64,19 @@ namespace BoardUtilities
             }
             int year = int.Parse(code.Substring(0, 4), CultureInfo.InvariantCulture);
             int week = int.Parse(code.Substring(4, 2), CultureInfo.InvariantCulture);
-            return GetFirstDayOfFirstWeek(year).AddDays(7 * (week - 1));
+            return GetFirstDayOfFirstWeek(year, _weekRule, _firstDayOfWeek).AddDays(7 * (week - 1));
         }
 
         /// <summary>
-        /// The day on which week 1 of <paramref name="year"/> starts under the current rule.
+        /// The day on which week 1 of <paramref name="year"/> starts, for weeks that start on
+        /// <paramref name="firstDayOfWeek"/> and the first week chosen by <paramref name="rule"/>.
         /// </summary>
-        private DateTime GetFirstDayOfFirstWeek(int year)
+        public static DateTime GetFirstDayOfFirstWeek(int year, CalendarWeekRule rule, DayOfWeek firstDayOfWeek)
         {
             DateTime januaryFirst = new DateTime(year, 1, 1);
-            int daysBack = ((int)januaryFirst.DayOfWeek - (int)_firstDayOfWeek + 7) % 7;
+            int daysBack = ((int)januaryFirst.DayOfWeek - (int)firstDayOfWeek + 7) % 7;
             DateTime weekStart = januaryFirst.AddDays(-daysBack);
-            switch (_weekRule)
+            switch (rule)
             {
                 case CalendarWeekRule.FirstFullWeek:
                     // Week 1 is the first week that lies wholly in the new year.
