@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using BoardUtilities;
-using BoardUtilities.Globalization;
 
 namespace BoardSharedStructures
 {
@@ -14,19 +13,16 @@ namespace BoardSharedStructures
     /// keypad, and OK and Cancel buttons for the window that shows it. The display may hold an
     /// expression (+, -, *, /, parentheses); its result is the value given back.
     /// </summary>
-    public class Calculator : UserControl, IDataEntryHelper
+    public class Calculator : DataEntryHelperControl
     {
-        private readonly BoardDataViewValue _editedValue;
         private readonly TextBox _display;
-        private readonly Button _okButton;
-        private readonly Button _cancelButton;
 
         /// <summary>
         /// Creates the calculator of a cell, showing the given text.
         /// </summary>
         public Calculator(BoardDataViewValue editedValue, string text)
+            : base(editedValue)
         {
-            _editedValue = editedValue;
             _display = new TextBox
             {
                 Text = text ?? string.Empty,
@@ -35,8 +31,6 @@ namespace BoardSharedStructures
                 Margin = new Thickness(0, 0, 0, 5),
             };
             _display.KeyDown += DisplayKeyDown;
-            _okButton = new Button { Content = Localize.Me("OK"), MinWidth = 75, Margin = new Thickness(0, 5, 5, 0), IsDefault = true };
-            _cancelButton = new Button { Content = Localize.Me("Cancel"), MinWidth = 75, Margin = new Thickness(0, 5, 0, 0), IsCancel = true };
 
             var keypad = new UniformGrid { Rows = 5, Columns = 4 };
             string[] keys =
@@ -54,17 +48,7 @@ namespace BoardSharedStructures
                 keypad.Children.Add(button);
             }
 
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
-            buttons.Children.Add(_okButton);
-            buttons.Children.Add(_cancelButton);
-
-            var panel = new DockPanel { Margin = new Thickness(5) };
-            DockPanel.SetDock(_display, Dock.Top);
-            DockPanel.SetDock(buttons, Dock.Bottom);
-            panel.Children.Add(_display);
-            panel.Children.Add(buttons);
-            panel.Children.Add(keypad);
-            Content = panel;
+            ShowEditor(_display, keypad);
             Loaded += (sender, e) =>
             {
                 _display.Focus();
@@ -73,34 +57,10 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// The cell being edited.
-        /// </summary>
-        public BoardDataViewValue EditedValue
-        {
-            get { return _editedValue; }
-        }
-
-        /// <summary>
-        /// The button that confirms the value.
-        /// </summary>
-        public Button OKButton
-        {
-            get { return _okButton; }
-        }
-
-        /// <summary>
-        /// The button that leaves the cell as it was.
-        /// </summary>
-        public Button CancelButton
-        {
-            get { return _cancelButton; }
-        }
-
-        /// <summary>
         /// The result of the display: a number; null when the display is empty; the cell's value
         /// as it was when the display cannot be read.
         /// </summary>
-        public object Value
+        public override object Value
         {
             get
             {
@@ -114,7 +74,7 @@ namespace BoardSharedStructures
                 {
                     return result;
                 }
-                return _editedValue == null ? null : _editedValue.UnformattedValue;
+                return EditedValue == null ? null : EditedValue.UnformattedValue;
             }
         }
 

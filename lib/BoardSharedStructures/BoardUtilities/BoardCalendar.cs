@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using BoardSharedStructures;
-using BoardUtilities.Globalization;
 using Calendar = System.Windows.Controls.Calendar;
 
 namespace BoardUtilities
@@ -12,20 +11,17 @@ namespace BoardUtilities
     /// The calendar that edits a date cell: it opens on the cell's date, and gives back the date
     /// picked. OK and Cancel are the buttons of the window that shows it.
     /// </summary>
-    public class BoardCalendar : UserControl, IDataEntryHelper
+    public class BoardCalendar : DataEntryHelperControl
     {
-        private readonly BoardDataViewValue _editedValue;
         private readonly Calendar _calendar;
-        private readonly Button _okButton;
-        private readonly Button _cancelButton;
 
         /// <summary>
         /// Creates the calendar of a cell whose date is written in the given text (the cell's
         /// value is used when the text is not a date).
         /// </summary>
         public BoardCalendar(BoardDataViewValue editedValue, string text)
+            : base(editedValue)
         {
-            _editedValue = editedValue;
             _calendar = new Calendar { SelectionMode = CalendarSelectionMode.SingleDate, Margin = new Thickness(0, 0, 0, 5) };
             DateTime date;
             if (TryGetDate(editedValue, text, out date))
@@ -37,50 +33,16 @@ namespace BoardUtilities
             {
                 if (_calendar.SelectedDate.HasValue)
                 {
-                    _okButton.RaiseEvent(new RoutedEventArgs(Button.ClickEvent, _okButton));
+                    OKButton.RaiseEvent(new RoutedEventArgs(Button.ClickEvent, OKButton));
                 }
             };
-            _okButton = new Button { Content = Localize.Me("OK"), MinWidth = 75, Margin = new Thickness(0, 5, 5, 0), IsDefault = true };
-            _cancelButton = new Button { Content = Localize.Me("Cancel"), MinWidth = 75, Margin = new Thickness(0, 5, 0, 0), IsCancel = true };
-
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
-            buttons.Children.Add(_okButton);
-            buttons.Children.Add(_cancelButton);
-            var panel = new DockPanel { Margin = new Thickness(5) };
-            DockPanel.SetDock(buttons, Dock.Bottom);
-            panel.Children.Add(buttons);
-            panel.Children.Add(_calendar);
-            Content = panel;
-        }
-
-        /// <summary>
-        /// The cell being edited.
-        /// </summary>
-        public BoardDataViewValue EditedValue
-        {
-            get { return _editedValue; }
-        }
-
-        /// <summary>
-        /// The button that confirms the date.
-        /// </summary>
-        public Button OKButton
-        {
-            get { return _okButton; }
-        }
-
-        /// <summary>
-        /// The button that leaves the cell as it was.
-        /// </summary>
-        public Button CancelButton
-        {
-            get { return _cancelButton; }
+            ShowEditor(null, _calendar);
         }
 
         /// <summary>
         /// The date picked; null when none is.
         /// </summary>
-        public object Value
+        public override object Value
         {
             get { return _calendar.SelectedDate.HasValue ? (object)_calendar.SelectedDate.Value.Date : null; }
         }
