@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// Carries out the actions of the entries of a navigation menu.
+    /// </summary>
     public interface IActionExecuter
     {
         /// <summary>

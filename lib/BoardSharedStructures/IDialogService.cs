@@ -3,6 +3,9 @@ using BoardUtilities;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// Shows the dialogs that the shared code asks for, so that it needs no window of its own.
+    /// </summary>
     public interface IDialogService
     {
         /// <summary>

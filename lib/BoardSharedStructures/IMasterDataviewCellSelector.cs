@@ -2,6 +2,9 @@ using System;
 
 namespace BoardSharedStructures
 {
+    /// <summary>
+    /// A master data view whose cells a slave control can select.
+    /// </summary>
     public interface IMasterDataviewCellSelector
     {
         /// <summary>

@@ -31,6 +31,9 @@ namespace BoardToolbox.Controls
         private AxesLoader m_AxesLoader;
         private bool m_ExpanderIsExpandedByZoom;
 
+        /// <summary>
+        /// Creates the chart with its axis kinds, label templates and pan-and-zoom behaviour.
+        /// </summary>
         public BoardCartesianChart()
         {
             m_Chart = new RadCartesianChart { Grid = new CartesianChartGrid() };
@@ -76,11 +79,17 @@ namespace BoardToolbox.Controls
             }
         }
 
+        /// <summary>
+        /// The cartesian chart shown.
+        /// </summary>
         public override RadChartBase SpecificChart
         {
             get { return m_Chart; }
         }
 
+        /// <summary>
+        /// The series of the chart.
+        /// </summary>
         public override List<ChartSeries> Series
         {
             get { return m_Chart.Series.Select(item => (ChartSeries)item).ToList(); }
@@ -97,6 +106,9 @@ namespace BoardToolbox.Controls
             ReloadPrimaryAxes();
         }
 
+        /// <summary>
+        /// Takes the primary axes again from the axis loader, once there is one.
+        /// </summary>
         public override void UpdatePrimaryYAxis()
         {
             if (m_AxesLoader != null)
@@ -241,6 +253,9 @@ namespace BoardToolbox.Controls
             return new DataTemplate { VisualTree = text };
         }
 
+        /// <summary>
+        /// Stops following the chart's zoom.
+        /// </summary>
         public override void Dispose()
         {
             DependencyPropertyDescriptor.FromProperty(RadChartBase.ZoomProperty, typeof(RadChartBase)).RemoveValueChanged(m_Chart, Chart_ZoomChanged);

@@ -1134,6 +1134,10 @@ namespace BoardToolbox.Controls
 
         #endregion
 
+        /// <summary>
+        /// Wires the control's events and its expander; a control just dropped on the screen then
+        /// opens its layout window.
+        /// </summary>
         public override void ControlEventsInitialization()
         {
             base.ControlEventsInitialization();
@@ -1147,6 +1151,9 @@ namespace BoardToolbox.Controls
             }
         }
 
+        /// <summary>
+        /// Marks the control as going away and lets go of its expander.
+        /// </summary>
         public override void Dispose()
         {
             m_IsDisposing = true;

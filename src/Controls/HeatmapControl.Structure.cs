@@ -11,6 +11,9 @@ using Telerik.Windows.Controls.HeatMap;
 
 namespace BoardToolbox.Controls
 {
+    /// <summary>
+    /// The heat map control: this part builds what the map shows from the layout's table.
+    /// </summary>
     public sealed partial class HeatmapControl
     {
         /// <summary>

@@ -42,6 +42,9 @@ namespace BoardToolbox.Controls
         private BoardConfigurationControlCollection m_RibbonConfigurationControls;
         private BoardConfigurationControlCollection m_WindowConfigurationControls;
 
+        /// <summary>
+        /// Creates the pager: its entity label, the previous and next buttons and the members list.
+        /// </summary>
         public PagerControl()
         {
             ConfigurationProperties = new PagerControlConfigurationProperties();
@@ -95,6 +98,9 @@ namespace BoardToolbox.Controls
             get { return (PagerControlConfigurationProperties)ConfigurationProperties; }
         }
 
+        /// <summary>
+        /// The ribbon panels of the pager, before those of every control.
+        /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public override BoardConfigurationControlCollection RibbonConfigurationControls
         {
@@ -114,6 +120,9 @@ namespace BoardToolbox.Controls
             }
         }
 
+        /// <summary>
+        /// The configuration window's pages of the pager, before those of every control.
+        /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public override BoardConfigurationControlCollection WindowConfigurationControls
         {
@@ -151,6 +160,9 @@ namespace BoardToolbox.Controls
             get { return PagerConfigurationProperties.MultiElement; }
         }
 
+        /// <summary>
+        /// The name of the control shown to the user.
+        /// </summary>
         public override string GetObjectFriendlyName
         {
             get { return Localize.Me("Pager"); }
@@ -521,6 +533,10 @@ namespace BoardToolbox.Controls
 
         #endregion
 
+        /// <summary>
+        /// Wires the control's events, loads the members of a cached entity and chooses the first
+        /// page.
+        /// </summary>
         public override void ControlEventsInitialization()
         {
             base.ControlEventsInitialization();
@@ -540,6 +556,9 @@ namespace BoardToolbox.Controls
             SelectInitialElement();
         }
 
+        /// <summary>
+        /// Lets go of the members list.
+        /// </summary>
         public override void Dispose()
         {
             m_ElementsCombo.SelectionChanged -= ElementsCombo_SelectionChanged;
@@ -550,6 +569,10 @@ namespace BoardToolbox.Controls
 
         #region Web client
 
+        /// <summary>
+        /// Makes the web client's copy of the pager, with its members, runs its layout and adds it
+        /// to <paramref name="targetList"/>; returns the copy.
+        /// </summary>
         public TransitToolboxControl AddSilverlightControl(List<TransitToolboxControl> targetList, ClientFilters clientFilters, ServerFilters serverFilters,
             BoardLayoutDirectProxyResult layoutResults, Action<TransitToolboxControl, BoardToolboxControl, BoardLayoutDirectProxyResult> ExecuteLayoutCallback,
             Guid masterObjectGuid, Screen scr)

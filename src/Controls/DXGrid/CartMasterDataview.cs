@@ -19,6 +19,9 @@ namespace BoardToolbox.Controls.DXGrid
     {
         private readonly GridControl m_Grid;
 
+        /// <summary>
+        /// Creates the item's grid, sized by its slot on the pinboard.
+        /// </summary>
         public CartMasterDataview() : base(false)
         {
             ConfigurationProperties = new DataViewConfigurationProperties();
@@ -31,6 +34,9 @@ namespace BoardToolbox.Controls.DXGrid
             BindingOperations.ClearBinding(this, HeightProperty);
         }
 
+        /// <summary>
+        /// The grid shown.
+        /// </summary>
         public override GridControl Grid
         {
             get { return m_Grid; }
