@@ -203,7 +203,7 @@ namespace BoardServerInterface
             if (withTotal)
             {
                 var row = rowCount - 1;
-                rows[row] = new SpreadRowAttribute { LTVGtype = LTVGenum.G, SpreadRow = row, RowInValues = row, RowReference = row, RowOk = true, ElementDescription = Localize.Me("Total") };
+                rows[row] = new SpreadRowAttribute { LTVGtype = LTVGenum.GrandTotal, SpreadRow = row, RowInValues = row, RowReference = row, RowOk = true, ElementDescription = Localize.Me("Total") };
                 values[row, 1] = Localize.Me("Total");
                 for (int column = 1 + labelColumns; column < columnCount; column++)
                 {
