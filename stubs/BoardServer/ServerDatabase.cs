@@ -42,8 +42,8 @@ namespace BoardServer
         public bool ReadOnly { get; set; }
 
         /// <summary>
-        /// Gets a number that changes whenever an entity or a cube is added, so that a client
-        /// knows when its copy of the dictionary is out of date.
+        /// Gets a number that changes whenever an entity, a member or a cube is added, so that a
+        /// client knows when its copy of the dictionary is out of date.
         /// </summary>
         public int Version { get; private set; }
 
@@ -85,7 +85,7 @@ namespace BoardServer
             {
                 throw new InvalidOperationException(string.Format("The database '{0}' already has an entity '{1}'.", Name, name));
             }
-            var entity = new ServerEntity(m_Entities.Count == 0 ? 1 : m_Entities.Max(e => e.Idx) + 1, name, description);
+            var entity = new ServerEntity(m_Entities.Count == 0 ? 1 : m_Entities.Max(e => e.Idx) + 1, name, description) { MemberAdded = () => Version++ };
             m_Entities.Add(entity);
             Version++;
             return entity;

@@ -60,6 +60,11 @@ namespace BoardServer
         }
 
         /// <summary>
+        /// Called after a member is added, so that the database can mark its dictionary changed.
+        /// </summary>
+        internal Action MemberAdded { get; set; }
+
+        /// <summary>
         /// Adds a member with the next free index (indexes start at 1).
         /// </summary>
         public ServerMember AddMember(string code, string description)
@@ -74,6 +79,7 @@ namespace BoardServer
             }
             var member = new ServerMember(m_Members.Count == 0 ? 1 : m_Members.Max(m => m.Idx) + 1, code, description);
             m_Members.Add(member);
+            MemberAdded?.Invoke();
             return member;
         }
 
