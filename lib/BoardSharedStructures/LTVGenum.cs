@@ -31,7 +31,6 @@ namespace BoardSharedStructures
         D,
         DATA,
         DetailAttributeRange,
-        Entity,
         Grand,
         Group,
         Hierarchy,
@@ -54,5 +53,10 @@ namespace BoardSharedStructures
         Trail,
         Value_Total,
         lbGrDv,
+        /// <summary>
+        /// A label column of the row entities, as the time bar looks it up: the same kind as
+        /// <see cref="Layout"/>.
+        /// </summary>
+        Entity = Layout,
     }
 }
