@@ -457,11 +457,11 @@ namespace BoardClientLibrary
 
         /// <summary>
         /// Returns where the grid puts its new-record row for a layout's new-row position: fixed
-        /// on top, or the grid's own place (after the records) for the bottom.
+        /// on top, or below the records for the bottom.
         /// </summary>
         public static AddNewRecordLocation? TranslateToInfragisticsValue(NewRowPosition position)
         {
-            return position == NewRowPosition.Top ? AddNewRecordLocation.OnTopFixed : (AddNewRecordLocation?)null;
+            return position == NewRowPosition.Top ? AddNewRecordLocation.OnTopFixed : AddNewRecordLocation.OnBottom;
         }
 
         /// <summary>

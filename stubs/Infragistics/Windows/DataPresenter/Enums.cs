@@ -30,7 +30,10 @@ namespace Infragistics.Windows.DataPresenter
     public enum AddNewRecordLocation
     {
         /// <summary>At the top, fixed while scrolling.</summary>
-        OnTopFixed
+        OnTopFixed,
+
+        /// <summary>Below the records.</summary>
+        OnBottom
     }
 
     /// <summary>Which clipboard operations the grid allows.</summary>
