@@ -3,23 +3,27 @@ using System;
 namespace BoardSharedStructures
 {
     /// <summary>
-    /// The kind of a row or column of a layout result (label, total, value, group, ...).
+    /// The kind of a row or column of a layout result (label, total, value, group, ...). The first
+    /// four codes (label 0, total 1, value 2, grand total 3) are those BoardUtilities.LTVGType
+    /// compares a cell's code with.
     /// </summary>
     public enum LTVGenum
     {
+        /// <summary>
+        /// A label (heading) row or column; the default kind, so a reader that asks for the format
+        /// of no particular kind gets the label format.
+        /// </summary>
+        Label,
         Total,
         Value,
         GrandTotal,
         Detail,
-        Label,
         Data,
-        G,
         ldv,
         L,
         Item,
         LockedSubtotalFromGrandTotal,
         None,
-        Grandtotal,
         T,
         AABM,
         AEBM,
@@ -31,7 +35,6 @@ namespace BoardSharedStructures
         D,
         DATA,
         DetailAttributeRange,
-        Grand,
         Group,
         Hierarchy,
         InitialDistribution,
@@ -58,5 +61,12 @@ namespace BoardSharedStructures
         /// <see cref="Layout"/>.
         /// </summary>
         Entity = Layout,
+        /// <summary>
+        /// The grand total, under the short names some readers use: the same kind as
+        /// <see cref="GrandTotal"/>.
+        /// </summary>
+        G = GrandTotal,
+        Grand = GrandTotal,
+        Grandtotal = GrandTotal,
     }
 }

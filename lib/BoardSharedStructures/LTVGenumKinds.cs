@@ -41,9 +41,6 @@ namespace BoardSharedStructures
                 case LTVGenum.LTVGSubtotal:
                 case LTVGenum.Value_Total:
                 case LTVGenum.GrandTotal:
-                case LTVGenum.Grandtotal:
-                case LTVGenum.Grand:
-                case LTVGenum.G:
                 case LTVGenum.LockedSubtotalFromGrandTotal:
                 case LTVGenum.LockedTotalFromGrandTotal:
                     return true;

@@ -62,9 +62,6 @@ namespace BoardSharedStructures
             switch (type)
             {
                 case LTVGenum.GrandTotal:
-                case LTVGenum.Grandtotal:
-                case LTVGenum.Grand:
-                case LTVGenum.G:
                 case LTVGenum.LockedSubtotalFromGrandTotal:
                 case LTVGenum.LockedTotalFromGrandTotal:
                     format = GrandTotalFormat;

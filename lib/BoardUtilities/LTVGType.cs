@@ -8,7 +8,7 @@ namespace BoardUtilities
     /// </summary>
     public enum LTVGType
     {
-        TOTAL = 0,
-        TOTAL_TTLCOLUMNS = 2,
+        TOTAL = 1,
+        TOTAL_TTLCOLUMNS = 3,
     }
 }

@@ -926,7 +926,7 @@ namespace BoardUtilities
 
         private static bool IsGrandTotal(LTVGenum type)
         {
-            return type == LTVGenum.GrandTotal || type == LTVGenum.Grandtotal || type == LTVGenum.Grand || type == LTVGenum.G
+            return type == LTVGenum.GrandTotal
                 || type == LTVGenum.LockedSubtotalFromGrandTotal || type == LTVGenum.LockedTotalFromGrandTotal;
         }
 
