@@ -51,7 +51,7 @@ namespace BoardSharedStructures
         /// </summary>
         internal static bool IsGrandTotal(this LTVGenum type)
         {
-            return type == LTVGenum.GrandTotal || type == LTVGenum.Grandtotal || type == LTVGenum.Grand || type == LTVGenum.G
+            return type == LTVGenum.GrandTotal
                 || type == LTVGenum.LockedSubtotalFromGrandTotal || type == LTVGenum.LockedTotalFromGrandTotal;
         }
     }
