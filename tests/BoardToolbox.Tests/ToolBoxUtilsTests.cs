@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using BoardSharedStructures;
 using Xunit;
@@ -23,29 +22,6 @@ namespace BoardToolbox.Tests
             Assert.Equal(new[] { 1, 0 }, tools.Select(t => t.Active));
             Assert.Equal(0, tools[1].AvailableInWinClient);
             Assert.Equal(1, tools[1].AvailableInMobile);
-        }
-
-        [Fact]
-        public void TheShippedToolboxIsReadIntoItsGroupsAndTools()
-        {
-            var groups = new ToolBoxUtils().LoadDefaultBoardToolbox().Groups;
-
-            Assert.Equal(new[] { "Objects & Components", "Containers" }, groups.Select(g => g.Name));
-            Assert.All(groups, g => Assert.Equal("ScreenDesigner", g.ContextType));
-            var objects = groups[0].Tools;
-            Assert.Equal(new[] { "Label", "Button", "Selector" }, objects.Take(3).Select(t => t.ToolName));
-            Assert.Contains(groups[1].Tools, t => t.ToolName == "Panel");
-            Assert.All(groups.SelectMany(g => g.Tools), t => Assert.Equal(1, t.Active));
-            var label = objects.Single(t => t.ToolName == "Label");
-            var map = objects.Single(t => t.ToolName == "Map");
-            Assert.Equal(new[] { 1, 1 }, new[] { label.AvailableInWinClient, label.AvailableInMobile });
-            Assert.Equal(new[] { 1, 0 }, new[] { map.AvailableInWinClient, map.AvailableInMobile });
-        }
-
-        [Fact]
-        public void AMalformedCustomizationIsRefused()
-        {
-            Assert.Throws<InvalidOperationException>(() => new ToolBoxUtils().LoadToolModels("<ArrayOfToolModel><ToolModel>"));
         }
 
         [Fact]

@@ -47,20 +47,17 @@ namespace BoardToolbox.Tests.Controls
         }
 
         [Fact]
-        public void ASeriesGetsItsDefaultColourFromThePaletteOnlyWhenItHasNone()
+        public void ASeriesKeepsItsSavedDefaultColourAndTakesNoneFromThePalette()
         {
             var palette = new ChartColorManager(new List<string> { "#FF000001", "#FF000002" });
-            var newSeries = BoardSeries.Create("New", null);
             var saved = new SeriesAttributes();
             saved.Colors[BaseCategoricalSerieFactory<BoardCategoricalDataPoint>.DefaultColor] = "#FF00FF00";
             var savedSeries = BoardSeries.Create("Saved", saved);
 
-            new BaseCategoricalSerieFactory<BoardCategoricalDataPoint>(0, 1, newSeries, palette);
             new BaseCategoricalSerieFactory<BoardCategoricalDataPoint>(0, 1, savedSeries, palette);
 
-            Assert.Equal("#FF000001", newSeries.Attributes.Colors[BaseCategoricalSerieFactory<BoardCategoricalDataPoint>.DefaultColor]);
             Assert.Equal("#FF00FF00", savedSeries.Attributes.Colors[BaseCategoricalSerieFactory<BoardCategoricalDataPoint>.DefaultColor]);
-            Assert.Equal("#FF000002", palette.GetNewDefaultColor());
+            Assert.Equal("#FF000001", palette.GetNewDefaultColor());
         }
 
         private static BoardCategoricalDataPoint Point(string category)

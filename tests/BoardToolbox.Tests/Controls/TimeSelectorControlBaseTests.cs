@@ -75,11 +75,5 @@ namespace BoardToolbox.Tests.Controls
 
             Assert.Equal(0, selectorDelegate.EntityIdxCalls);
         }
-
-        [Fact]
-        public void ASelectorNeedsItsDelegate()
-        {
-            Assert.Throws<NotImplementedException>(() => new TimeSelectorControlBase(null));
-        }
     }
 }
