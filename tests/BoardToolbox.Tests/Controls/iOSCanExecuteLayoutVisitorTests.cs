@@ -1,0 +1,32 @@
+using System;
+using BoardToolbox.Controls;
+using Xunit;
+
+namespace BoardToolbox.Tests.Controls
+{
+    public class iOSCanExecuteLayoutVisitorTests
+    {
+        [Fact]
+        public void AnImageKeepsTheScreenOffTheServiceAndIsNamed()
+        {
+            var image = new iOSImage { ID = Guid.NewGuid() };
+
+            Assert.Equal(Tuple.Create(false, image.ID), new iOSCanExecuteLayoutVisitor(Page(image)).Visit());
+        }
+
+        [Fact]
+        public void TheFirstControlWithoutMetadataKeepsTheScreenOffTheServiceAndIsNamed()
+        {
+            var dataView = new iOSDataView { ID = Guid.NewGuid() };
+
+            Assert.Equal(Tuple.Create(false, dataView.ID), new iOSCanExecuteLayoutVisitor(Page(dataView, new iOSImage { ID = Guid.NewGuid() })).Visit());
+        }
+
+        private static iOSScreenItem Page(params iOSControl[] controls)
+        {
+            var page = new iOSScreenItem { Screen = new iOSScreen() };
+            page.Screen.Controls.AddRange(controls);
+            return page;
+        }
+    }
+}
