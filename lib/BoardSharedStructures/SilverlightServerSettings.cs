@@ -33,13 +33,14 @@ namespace BoardSharedStructures
 
         /// <summary>
         /// The folder, under the web root, holding the images prepared for mobile clients (served
-        /// as "MobileCache/name"); it is created when missing.
+        /// as "MobileCache/name"); it is created when missing. It ends with a directory separator,
+        /// as callers append file names to it.
         /// </summary>
         public string GetMobileCachePath()
         {
             string path = Path.Combine(WebRootPath ?? AppDomain.CurrentDomain.BaseDirectory, "MobileCache");
             Directory.CreateDirectory(path);
-            return path;
+            return path + Path.DirectorySeparatorChar;
         }
     }
 }

@@ -17,11 +17,12 @@ namespace BoardCapsuleManager
         }
 
         /// <summary>
-        /// Gets the folder of the media prepared for the web and mobile clients.
+        /// Gets the folder of the media prepared for the web and mobile clients, ending with a
+        /// directory separator, as callers append file names to it.
         /// </summary>
         public static string TMP_SILVERLIGHT_MEDIA_DIRECTORY
         {
-            get { return Path.Combine(Path.GetTempPath(), "Board", "WebMedia"); }
+            get { return Path.Combine(Path.GetTempPath(), "Board", "WebMedia") + Path.DirectorySeparatorChar; }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using BoardSharedStructures;
 using BoardToolbox.Controls;
 using Xunit;
 
@@ -45,6 +46,18 @@ namespace BoardToolbox.Tests.Controls
                 Assert.Equal(9, stream.ReadByte());
             }
             Assert.Null(ImageCacheDownloader.CheckConvertImage(Path.Combine(_folder, "missing"), Guid.Empty));
+        }
+
+        [Fact]
+        public void ARemoteImageLandsInsideTheMobileCache()
+        {
+            var remote = Cached("remote.png", new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 4 });
+            var settings = new SilverlightServerSettings { WebRootPath = _folder };
+
+            var path = ImageCacheDownloader.DownloadRemoteImage(new Uri(remote).AbsoluteUri, settings.GetMobileCachePath());
+
+            // Callers hand the file on as "MobileCache/" + its name, relative to the web root.
+            Assert.Equal(File.ReadAllBytes(remote), File.ReadAllBytes(Path.Combine(_folder, "MobileCache", Path.GetFileName(path))));
         }
 
         private string Cached(string name, byte[] content)
