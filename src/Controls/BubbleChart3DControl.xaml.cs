@@ -814,24 +814,24 @@ namespace BoardToolbox.Controls
             switch (axis)
             {
                 case AxisEnum.x:
-                    Data.XAxisName = axisName;
                     layout.XAxis = layout.FromStringToBlock(axisName);
+                    Data.XAxisName = axisName;
                     break;
                 case AxisEnum.y:
-					Data.YAxisName = axisName;
                     layout.YAxis = layout.FromStringToBlock(axisName);
+					Data.YAxisName = axisName;
                     break;
                 case AxisEnum.z:
-                    Data.ZAxisName = axisName;
                     layout.ZAxis = layout.FromStringToBlock(axisName);
+                    Data.ZAxisName = axisName;
                     break;
                 case AxisEnum.radius:
-                    Data.SizeAxisName = axisName;
                     layout.Radius = layout.FromStringToBlock(axisName);
+                    Data.SizeAxisName = axisName;
                     break;
                 case AxisEnum.color:
-                    Data.ColorAxisName = axisName;
                     layout.Color = layout.FromStringToBlock(axisName);
+                    Data.ColorAxisName = axisName;
                     break;
             }
 
