@@ -905,7 +905,7 @@ namespace BoardToolbox.Controls
 
             Boolean reverse = localLayout.CockpitCube.ReverseAlert;
 
-            int valueCol = localLayout.CoreLayout.GetColumnPositionInResult(localLayout.CockpitCubeId, Result);
+            int valueCol = localLayout.CoreLayout.GetColumnPositionInResult(localLayout.CockpitCube.ID, Result);
             int alertCol = localLayout.CoreLayout.GetColumnPositionInResult(localLayout.CockpitCube.AlertByBlockID, Result);
             double minVal = double.MaxValue;
             double maxVal = double.MinValue;
