@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Controls;
 using BoardSharedStructures;
 
@@ -9,9 +10,9 @@ namespace BoardUILibrary
     /// kind of layout has (the value blocks of a heat map, the colour block of a chart, ...). The
     /// window hands the layout being edited over through <see cref="TempUserLayout"/>, and the page
     /// tells the window, through <see cref="StoplightChanged"/>, that the layout must be checked
-    /// again.
+    /// again. A change of the layout, or in it, is told to bindings on <see cref="TempUserLayout"/>.
     /// </summary>
-    public class LayoutOptionUserControl : UserControl
+    public class LayoutOptionUserControl : UserControl, INotifyPropertyChanged
     {
         private Layout m_TempUserLayout;
 
@@ -21,13 +22,23 @@ namespace BoardUILibrary
         public event EventHandler StoplightChanged;
 
         /// <summary>
+        /// Raised for <see cref="TempUserLayout"/> when the layout is handed over and when the page
+        /// has changed it, so that what the page shows of it is read again.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
         /// The layout being edited in the window; it becomes the control's layout only when the
         /// user confirms the window.
         /// </summary>
         public Layout TempUserLayout
         {
             get { return m_TempUserLayout; }
-            set { m_TempUserLayout = value; }
+            set
+            {
+                m_TempUserLayout = value;
+                NotifyTempUserLayoutChanged();
+            }
         }
 
         /// <summary>
@@ -35,9 +46,17 @@ namespace BoardUILibrary
         /// </summary>
         protected void NotifyStoplightChanged()
         {
+            NotifyTempUserLayoutChanged();
             var handler = StoplightChanged;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+
+        private void NotifyTempUserLayoutChanged()
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs("TempUserLayout"));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using BoardBaseClasses;
 using BoardSharedStructures;
@@ -14,9 +15,10 @@ namespace BoardLayoutConfigurator
     /// <summary>
     /// The window in which the user builds the layout of a control: its blocks (the columns of
     /// data), the entities by row and by column, and what only that kind of layout has, on a page
-    /// the control adds through <see cref="OptionsTabContent"/>. The window works on a copy of the
-    /// layout; the caller takes <see cref="PersistentUserLayout"/> when the window is closed with
-    /// OK or Apply. A line at the bottom tells whether the layout can run.
+    /// the control adds through <see cref="OptionsTabContent"/>, beside a list of the blocks to drag
+    /// onto it; a tile layout also gets a page for its label block and value blocks. The window
+    /// works on a copy of the layout; the caller takes <see cref="PersistentUserLayout"/> when the
+    /// window is closed with OK or Apply. A line at the bottom tells whether the layout can run.
     /// </summary>
     public class LayoutWindow : UserControl, IDisposable
     {
@@ -28,6 +30,10 @@ namespace BoardLayoutConfigurator
         private readonly ListBox m_Available = new ListBox { MinHeight = 150, DisplayMemberPath = "Description" };
         private readonly ListBox m_Rows = new ListBox { MinHeight = 70, DisplayMemberPath = "Description" };
         private readonly ListBox m_Columns = new ListBox { MinHeight = 70, DisplayMemberPath = "Description" };
+        private readonly ListBox m_OptionsBlocks = new ListBox { MinWidth = 150, Margin = new Thickness(0, 0, 10, 0) };
+        private readonly ContentControl m_OptionsPage = new ContentControl();
+        private readonly ComboBox m_TileLabel = new ComboBox { Margin = new Thickness(0, 2, 0, 2) };
+        private readonly ListBox m_TileValues = new ListBox { MinHeight = 70, SelectionMode = SelectionMode.Multiple };
         private readonly TextBlock m_Stoplight = new TextBlock { Margin = new Thickness(10, 0, 10, 0), TextWrapping = TextWrapping.Wrap };
         private readonly Layout m_Layout;
         private readonly DataDictionary m_DataDictionary;
@@ -35,6 +41,7 @@ namespace BoardLayoutConfigurator
         private readonly bool m_CanUseMultiValueAlert;
         private TabItem m_OptionsTab;
         private LayoutOptionUserControl m_OptionsTabContent;
+        private bool m_IsReadingTile;
 
         /// <summary>
         /// Creates the window for a layout.
@@ -56,6 +63,8 @@ namespace BoardLayoutConfigurator
 
             m_Tabs.Items.Add(new TabItem { Header = Localize.Me("Blocks"), Content = CreateBlocksPage() });
             m_Tabs.Items.Add(new TabItem { Header = Localize.Me("Axes"), Content = CreateAxesPage() });
+            if (m_Layout is TileLayout)
+                m_Tabs.Items.Add(new TabItem { Header = Localize.Me("Tile"), Content = CreateTilePage() });
             m_Tabs.SelectedIndex = 0;
 
             var header = new TextBlock { Text = title ?? string.Empty, FontWeight = FontWeights.Bold, FontSize = 14, Margin = new Thickness(10, 10, 10, 5) };
@@ -123,10 +132,15 @@ namespace BoardLayoutConfigurator
                 m_OptionsTabContent = value;
                 if (m_OptionsTab == null)
                 {
-                    m_OptionsTab = new TabItem { Header = Localize.Me("Options") };
+                    var page = new DockPanel { Margin = new Thickness(10) };
+                    DockPanel.SetDock(m_OptionsBlocks, Dock.Left);
+                    page.Children.Add(m_OptionsBlocks);
+                    page.Children.Add(m_OptionsPage);
+                    m_OptionsBlocks.PreviewMouseMove += DragBlock;
+                    m_OptionsTab = new TabItem { Header = Localize.Me("Options"), Content = page };
                     m_Tabs.Items.Add(m_OptionsTab);
                 }
-                m_OptionsTab.Content = value;
+                m_OptionsPage.Content = value;
                 if (value != null)
                 {
                     value.TempUserLayout = m_Layout;
@@ -146,8 +160,7 @@ namespace BoardLayoutConfigurator
                 m_OptionsTabContent.StoplightChanged -= OptionsTabContent_StoplightChanged;
                 m_OptionsTabContent.TempUserLayout = null;
             }
-            if (m_OptionsTab != null)
-                m_OptionsTab.Content = null;
+            m_OptionsPage.Content = null;
             m_OptionsTabContent = null;
         }
 
@@ -229,6 +242,19 @@ namespace BoardLayoutConfigurator
             m_Blocks.Items.Clear();
             foreach (var block in m_Layout.CoreLayout.Blocks.Values.OrderBy(b => b.Position))
                 m_Blocks.Items.Add(block);
+            m_OptionsBlocks.ItemsSource = m_Blocks.Items.OfType<Block>().ToList();
+            RefreshTile();
+        }
+
+        /// <summary>
+        /// Drags the block pressed in the list, as the options pages take a dropped block.
+        /// </summary>
+        private static void DragBlock(object sender, MouseEventArgs e)
+        {
+            var list = (ListBox)sender;
+            var block = list.SelectedItem as Block;
+            if (e.LeftButton == MouseButtonState.Pressed && block != null && ItemsControl.ContainerFromElement(list, (DependencyObject)e.OriginalSource) != null)
+                DragDrop.DoDragDrop(list, block, DragDropEffects.Copy | DragDropEffects.Move);
         }
 
         #endregion
@@ -319,6 +345,48 @@ namespace BoardLayoutConfigurator
             var entity = m_DataDictionary.GetEntity(entityIdx);
             if (entity != null)
                 list.Items.Add(entity);
+        }
+
+        #endregion
+
+        #region Tile
+
+        private UIElement CreateTilePage()
+        {
+            m_TileLabel.SelectionChanged += (sender, e) => WriteTile();
+            m_TileValues.SelectionChanged += (sender, e) => WriteTile();
+            var page = new StackPanel { Margin = new Thickness(10) };
+            page.Children.Add(DialogLayout.Label("Label block"));
+            page.Children.Add(m_TileLabel);
+            page.Children.Add(DialogLayout.Label("Value blocks"));
+            page.Children.Add(m_TileValues);
+            return page;
+        }
+
+        private void RefreshTile()
+        {
+            var tile = m_Layout as TileLayout;
+            if (tile == null)
+                return;
+            m_IsReadingTile = true;
+            var blocks = m_Blocks.Items.OfType<Block>().ToList();
+            m_TileLabel.ItemsSource = blocks;
+            m_TileLabel.SelectedItem = blocks.FirstOrDefault(b => b.ID == tile.LabelBlockId);
+            m_TileValues.ItemsSource = blocks;
+            m_TileValues.SelectedItems.Clear();
+            foreach (var block in blocks.Where(b => tile.ValueBlocksIds.Contains(b.ID)))
+                m_TileValues.SelectedItems.Add(block);
+            m_IsReadingTile = false;
+        }
+
+        private void WriteTile()
+        {
+            var tile = m_Layout as TileLayout;
+            if (m_IsReadingTile || tile == null)
+                return;
+            var label = m_TileLabel.SelectedItem as Block;
+            tile.LabelBlockId = label == null ? Guid.Empty : label.ID;
+            tile.ValueBlocksIds = m_TileValues.SelectedItems.OfType<Block>().Select(b => b.ID).ToList();
         }
 
         #endregion
