@@ -15,7 +15,7 @@ namespace BoardServer
     ///   &lt;Database name="Sales" readOnly="false"&gt;
     ///     &lt;Time day="true" week="false" quarter="true" firstWeekOfTheYear="FirstFourDayWeek" /&gt;
     ///     &lt;Entity name="Year" temporal="true"&gt;&lt;Member code="2024" description="2024" /&gt;&lt;/Entity&gt;
-    ///     &lt;Entity name="Month"&gt;
+    ///     &lt;Entity name="Month" caching="true"&gt;
     ///       &lt;Member code="202401" description="Jan 2024"&gt;&lt;Parent entity="Year" code="2024" /&gt;&lt;/Member&gt;
     ///     &lt;/Entity&gt;
     ///     &lt;Cube name="Revenue" dimensions="Month"&gt;&lt;Cell members="202401" value="100" /&gt;&lt;/Cube&gt;
@@ -25,7 +25,8 @@ namespace BoardServer
     ///   &lt;/Database&gt;
     /// &lt;/BoardServer&gt;
     /// </code>
-    /// Parents name members added before them; cells name one member code per dimension.
+    /// Parents name members added before them; cells name one member code per dimension. An
+    /// entity is cached unless it says <c>caching="false"</c>.
     /// </summary>
     public static class ServerDataFile
     {
@@ -60,6 +61,7 @@ namespace BoardServer
                 {
                     var entity = db.AddEntity((string)xentity.Attribute("name"), (string)xentity.Attribute("description") ?? (string)xentity.Attribute("name"));
                     entity.IsTemporal = (bool?)xentity.Attribute("temporal") ?? false;
+                    entity.Caching = (bool?)xentity.Attribute("caching") ?? true;
                     foreach (var xmember in xentity.Elements("Member"))
                     {
                         var code = (string)xmember.Attribute("code");

@@ -21,6 +21,7 @@ namespace BoardServer
             Idx = idx;
             Name = name;
             Description = description;
+            Caching = true;
         }
 
         /// <summary>
@@ -42,6 +43,12 @@ namespace BoardServer
         /// Gets or sets whether the entity is a level of the calendar (day, week, month, ...).
         /// </summary>
         public bool IsTemporal { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the client keeps the whole member list of the entity (true by
+        /// default): a cached entity is paged and listed in full on the client.
+        /// </summary>
+        public bool Caching { get; set; }
 
         /// <summary>
         /// Gets the members, in the order they were added.

@@ -43,9 +43,11 @@ namespace BoardServerInterface
                     Extended = serverEntity.Description,
                     IsTemporal = serverEntity.IsTemporal,
                     IsDescriptionEnabled = true,
+                    Caching = serverEntity.Caching,
                     ElementIdxMin = serverEntity.Members.Count == 0 ? 0 : serverEntity.Members.Min(m => m.Idx),
                     ElementIdxMax = serverEntity.Members.Count == 0 ? 0 : serverEntity.Members.Max(m => m.Idx),
                 });
+                dictionary.GetEntity(serverEntity.Idx).CoreEntity.ItemNumber = serverEntity.Members.Count;
             }
             foreach (var serverEntity in database.Entities)
             {
@@ -252,12 +254,17 @@ namespace BoardServerInterface
         }
 
         /// <summary>
-        /// Builds the answer of a selection: a copy of the filters, and the members left of every
-        /// entity (filtered by element where the selection narrows the entity, not filtered
-        /// otherwise).
+        /// Builds the answer of a selection: a copy of the filters with the number of members left
+        /// of each entity that the selects alone, and the selects with the pages, narrow; and the
+        /// members left of every entity (filtered by element where the selection narrows the
+        /// entity, not filtered otherwise).
         /// </summary>
         public static SelectResponse ToSelectResponse(ClientFilters filters, ServerDatabase database, Dictionary<int, List<int>> members)
         {
+            var clientFilters = filters == null ? new ClientFilters() : Cloner.Clone(filters);
+            var selects = database.ExecuteSelection(ToSelection(new ClientFilters { Selections = clientFilters.Selections }, database.Name));
+            clientFilters.ActiveCountSelection[database.Name] = ActiveCounts(database, selects);
+            clientFilters.ActiveCountPages[database.Name] = ActiveCounts(database, members);
             var serverFilters = new ServerFilters();
             serverFilters.Selections[database.Name] = members
                 .Select(p => new FilterParams
@@ -267,7 +274,17 @@ namespace BoardServerInterface
                     ElementIdxList = p.Value.ToArray(),
                 })
                 .ToList();
-            return new SelectResponse(filters == null ? new ClientFilters() : Cloner.Clone(filters), serverFilters);
+            return new SelectResponse(clientFilters, serverFilters);
+        }
+
+        private static GenericSerializableHashtable<int, int> ActiveCounts(ServerDatabase database, Dictionary<int, List<int>> members)
+        {
+            var counts = new GenericSerializableHashtable<int, int>();
+            foreach (var pair in members.Where(p => p.Value.Count < database.GetEntity(p.Key).Members.Count))
+            {
+                counts[pair.Key] = pair.Value.Count;
+            }
+            return counts;
         }
 
         /// <summary>
