@@ -267,10 +267,10 @@ namespace BoardServer
         }
 
         /// <summary>
-        /// Returns the members of an entity whose text in the cube matches the search text: the
-        /// text contains it, or one of its words is at most <paramref name="distance"/> edits
-        /// away from it (case is ignored). In a number cube the member code and description are
-        /// searched instead.
+        /// Returns the members of an entity whose text in the cube matches every word of the search
+        /// text: the text contains the word, or one of its words is at most
+        /// <paramref name="distance"/> edits away from it (case is ignored). In a number cube the
+        /// member code and description are searched instead.
         /// </summary>
         public List<int> SearchMembers(int entityIdx, string cubeName, ServerSelection selection, string text, int distance)
         {
@@ -676,12 +676,9 @@ namespace BoardServer
             {
                 return false;
             }
-            if (value.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
-            {
-                return true;
-            }
-            return distance > 0 && value.Split(new[] { ' ', '\t', ',', ';', '.' }, StringSplitOptions.RemoveEmptyEntries)
-                .Any(word => EditDistance(word.ToLowerInvariant(), text.ToLowerInvariant()) <= distance);
+            var words = value.Split(new[] { ' ', '\t', ',', ';', '.' }, StringSplitOptions.RemoveEmptyEntries);
+            return text.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).All(term => value.IndexOf(term, StringComparison.OrdinalIgnoreCase) >= 0
+                || distance > 0 && words.Any(word => EditDistance(word.ToLowerInvariant(), term.ToLowerInvariant()) <= distance));
         }
 
         private static int EditDistance(string a, string b)

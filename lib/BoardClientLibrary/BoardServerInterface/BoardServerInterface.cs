@@ -33,8 +33,8 @@ namespace BoardServerInterface
 
         /// <summary>
         /// Searches the members of an entity by their text in a cube (CutIron): the members whose
-        /// text contains the search text, or has a word at most <paramref name="distance"/> edits
-        /// away from it, within the given selection.
+        /// text, for every word of the search text, contains it or has a word at most
+        /// <paramref name="distance"/> edits away from it, within the given selection.
         /// </summary>
         public static UserSelectionList ExecuteCutIronSelection(ClientFilters originalSelection, string database, int entityIdx, string cubeName, string text, int distance)
         {
