@@ -1,6 +1,7 @@
 // Stand-in for the Infragistics WPF 12.1 XamCarouselPanel, written from the way BoardToolbox calls
 // it. It places ItemsPerPage items side by side, starting at the first visible item, and scrolls by
-// whole items. No path, perspective or animation is drawn.
+// whole items; a line step past either end goes round to the other, as in a continuous carousel.
+// No path, perspective or animation is drawn.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -72,6 +73,12 @@ namespace Infragistics.Windows.Controls
                     m_ScrollOwner.InvalidateScrollInfo();
                 }
             }
+        }
+
+        private void StepFirstItem(int step)
+        {
+            int count = Math.Max(1, InternalChildren.Count);
+            SetFirstItem(((m_FirstItem + step) % count + count) % count);
         }
 
         /// <summary>
@@ -178,28 +185,28 @@ namespace Infragistics.Windows.Controls
             set { m_ScrollOwner = value; }
         }
 
-        /// <summary>Moves back by one item.</summary>
+        /// <summary>Moves back by one item; from the first item, to the last.</summary>
         public void LineUp()
         {
-            SetFirstItem(m_FirstItem - 1);
+            StepFirstItem(-1);
         }
 
-        /// <summary>Moves forward by one item.</summary>
+        /// <summary>Moves forward by one item; from the last item, to the first.</summary>
         public void LineDown()
         {
-            SetFirstItem(m_FirstItem + 1);
+            StepFirstItem(1);
         }
 
-        /// <summary>Moves back by one item.</summary>
+        /// <summary>Moves back by one item; from the first item, to the last.</summary>
         public void LineLeft()
         {
-            SetFirstItem(m_FirstItem - 1);
+            StepFirstItem(-1);
         }
 
-        /// <summary>Moves forward by one item.</summary>
+        /// <summary>Moves forward by one item; from the last item, to the first.</summary>
         public void LineRight()
         {
-            SetFirstItem(m_FirstItem + 1);
+            StepFirstItem(1);
         }
 
         /// <summary>Moves back by one page of items.</summary>
