@@ -47,9 +47,24 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>
-    /// A headed item of a <see cref="RadPanelBar"/>.
+    /// A headed item of a <see cref="RadPanelBar"/>; the items under it are headed items too.
     /// </summary>
     public class RadPanelBarItem : HeaderedItemsControl
     {
+        /// <summary>
+        /// Each item is shown in a <see cref="RadPanelBarItem"/>.
+        /// </summary>
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new RadPanelBarItem();
+        }
+
+        /// <summary>
+        /// An item that is already a <see cref="RadPanelBarItem"/> is its own container.
+        /// </summary>
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is RadPanelBarItem;
+        }
     }
 }
