@@ -151,8 +151,8 @@ namespace BoardToolboxHost
         }
 
         /// <summary>
-        /// Runs the selection of the screen, hands its answer to the selectors, calendars and time
-        /// bars, then runs the layouts again (but the one of the control that asked, if any).
+        /// Runs the selection of the screen, keeps the counts of active members it answers, hands
+        /// the answer to the selectors, calendars and time bars, then runs the layouts again (but the one of the control that asked, if any).
         /// </summary>
         private void RefreshScreen(object sender, ExecutedRoutedEventArgs e)
         {
@@ -160,6 +160,8 @@ namespace BoardToolboxHost
             var screen = BoardContext.Current.GetScreen(args.ScreenID) ?? BoardContext.Current.CurrentScreen;
             var database = string.IsNullOrEmpty(args.DatabaseName) ? screen.DefaultDatabase : args.DatabaseName;
             var response = BoardServerInterface.BoardServerInterface.ExecuteSelection(screen.GetFilters(database), database);
+            screen.Filters.ActiveCountSelection = response.ClientFilters.ActiveCountSelection;
+            screen.Filters.ActiveCountPages = response.ClientFilters.ActiveCountPages;
             foreach (var selector in screen.ScreenObjects.OfType<SelectorControl>())
             {
                 selector.Refresh(response.ClientFilters, response.ServerFilters);
