@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 
 namespace BoardSilverlightSharedStructures
@@ -13,7 +14,8 @@ namespace BoardSilverlightSharedStructures
     public static class EnumUtils
     {
         /// <summary>
-        /// The values of an enum whose category is the filter's text, in declaration order.
+        /// The values of an enum whose category is the filter's text, in declaration order. An
+        /// enum value as filter matches under each of its names.
         /// </summary>
         public static IEnumerable GetFiltered(Type enumType, object filter)
         {
@@ -22,11 +24,13 @@ namespace BoardSilverlightSharedStructures
             {
                 return result;
             }
-            string category = filter.ToString();
+            var categories = filter is Enum
+                ? Enum.GetNames(filter.GetType()).Where(name => Enum.Parse(filter.GetType(), name).Equals(filter)).ToList()
+                : new List<string> { filter.ToString() };
             foreach (FieldInfo field in enumType.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
                 var attribute = (CategoryAttribute)Attribute.GetCustomAttribute(field, typeof(CategoryAttribute));
-                if (attribute != null && attribute.Category == category)
+                if (attribute != null && categories.Contains(attribute.Category))
                 {
                     result.Add(field.GetValue(null));
                 }
