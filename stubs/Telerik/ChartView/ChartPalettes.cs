@@ -8,7 +8,7 @@ using System.Windows.Media;
 namespace Telerik.Windows.Controls.ChartView
 {
     /// <summary>
-    /// The fills given to a chart's series (or slices) in turn.
+    /// The entries given to a chart's series (or slices) in turn.
     /// </summary>
     public class ChartPalette
     {
@@ -18,7 +18,11 @@ namespace Telerik.Windows.Controls.ChartView
         public ChartPalette(string name, IEnumerable<Color> colors)
         {
             Name = name;
-            Fills = new ReadOnlyCollection<Brush>(colors.Select(color => (Brush)Freeze(new SolidColorBrush(color))).ToList());
+            GlobalEntries = new PaletteEntryCollection();
+            foreach (var color in colors)
+            {
+                GlobalEntries.Add(new PaletteEntry { Fill = Freeze(new SolidColorBrush(color)) });
+            }
         }
 
         /// <summary>
@@ -27,15 +31,33 @@ namespace Telerik.Windows.Controls.ChartView
         public string Name { get; private set; }
 
         /// <summary>
-        /// The fills, in the order they are given.
+        /// The entries of every kind of series, in the order they are given.
         /// </summary>
-        public IList<Brush> Fills { get; private set; }
+        public PaletteEntryCollection GlobalEntries { get; private set; }
 
         private static SolidColorBrush Freeze(SolidColorBrush brush)
         {
             brush.Freeze();
             return brush;
         }
+    }
+
+    /// <summary>
+    /// One entry of a palette: the fill of a series or slice.
+    /// </summary>
+    public class PaletteEntry
+    {
+        /// <summary>
+        /// Gets or sets the fill.
+        /// </summary>
+        public Brush Fill { get; set; }
+    }
+
+    /// <summary>
+    /// The entries of a palette, in order.
+    /// </summary>
+    public class PaletteEntryCollection : Collection<PaletteEntry>
+    {
     }
 
     /// <summary>
