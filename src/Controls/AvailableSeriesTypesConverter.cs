@@ -22,7 +22,7 @@ namespace BoardToolbox.Controls
             {
                 return null;
             }
-            return EnumUtils.GetFiltered(typeof(SeriesTypes), value.ToString()).Cast<SeriesTypes>().ToDictionary(item => item, item => Localize.Me(item.GetDescription()));
+            return EnumUtils.GetFiltered(typeof(SeriesTypes), value).Cast<SeriesTypes>().ToDictionary(item => item, item => Localize.Me(item.GetDescription()));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
