@@ -60,5 +60,31 @@ namespace BoardToolbox.Controls
                 boardItemsFactory.MappingCompleted();
             }
         }
+
+        /// <summary>
+        /// Feeds table rows to the factories, one row at a time: the row list holds the cells of
+        /// cols in their order, and the groups the cells of groupCols. Rows that rowsToSkip takes
+        /// are left out.
+        /// </summary>
+        public void MapVerticalItems(List<int> cols, List<int> groupCols = null, IEnumerable<IBoardItemsFactory<T>> factories = null)
+        {
+            IEnumerable<IBoardItemsFactory<T>> enumerable = factories ?? _factories;
+            for (int row = 0; row < _adapter.Rows; row++)
+            {
+                var list = cols.Select(col => _adapter.GetCell(row, col)).ToList();
+                if (_rowsToSkip(list))
+                    continue;
+                var groups = (groupCols ?? new List<int>()).Select(col => _adapter.GetCell(row, col)).ToList();
+                foreach (var boardItemsFactory in enumerable)
+                {
+                    boardItemsFactory.MappingData(list, groups);
+                }
+            }
+
+            foreach (var boardItemsFactory in enumerable)
+            {
+                boardItemsFactory.MappingCompleted();
+            }
+        }
     }
 }

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using BoardSharedStructures;
 using BoardSilverlightSharedStructures;
 using BoardToolbox.Controls;
+using BoardUtilities;
 using Xunit;
 
 namespace BoardToolbox.Tests.Controls
@@ -44,6 +47,82 @@ namespace BoardToolbox.Tests.Controls
             Assert.Equal(new[] { "Costs 7 9", "Region North South" }, given.Columns);
             Assert.Empty(own.Columns);
             Assert.DoesNotContain("own completed", log);
+        }
+
+        [Fact]
+        public void EachValueColumnBecomesASeriesWhosePointsAreTheRowsOfItsGroup()
+        {
+            // The labels, two value columns and the group column.
+            var table = new CellTable(
+                new[] { "Region", "Sales", "Costs", "Area" },
+                new[] { new[] { "North", "South", "East" }, new[] { "10", "20", "30" }, new[] { "7", "9", "11" }, new[] { "000001  Inland", "000001  Inland", "000002  Coast" } });
+            var cols = new List<int> { 0, 1, 2 };
+            var factories = SeriesFactoriesCreation.CreateCategoricalFactories(cols, table, (row, col) => new SeriesAttributes { Type = SeriesTypes.Waterfall },
+                WaterfallModeType.Cumulative, false, new ChartColorManager(new List<string> { "#FF0000FF", "#FFFF0000" }));
+
+            new BoardTableMapper<IBoardDataViewValue>(table, factories).MapVerticalItems(cols, new List<int> { 3 });
+
+            var series = factories.Select(factory => factory.GetSerie()).ToList();
+            Assert.Equal(new[] { "Sales", "Costs" }, series.Select(serie => serie.Title));
+            var costs = series[1].DataPoints.Cast<BoardCategoricalDataPoint>().ToList();
+            Assert.Equal(new[] { "000001  North", "000001  South", "000002  East" }, costs.Select(point => point.Category));
+            Assert.Equal(new double?[] { 7, 9, 11 }, costs.Select(point => point.Value));
+            Assert.Equal(new[] { 7d, 16, 27 }, costs.Cast<BoardCategoricalWaterfallDataPoint>().Select(point => point.High));
+            Assert.Equal(new[] { "000001  Inland", "000002  Coast" }, ((WaterfallSerieFactory)factories[1]).Groups.Select(group => group.Item1));
+        }
+
+        private sealed class Cell : IBoardDataViewValue
+        {
+            private readonly string _text;
+
+            public Cell(string text)
+            {
+                _text = text;
+            }
+
+            public object OriginalValue { get { return _text; } }
+            public double GetNumericValue() { return double.Parse(_text); }
+            public string GetFormattedValue() { return _text; }
+            public Guid GetBlockID() { return Guid.Empty; }
+            public int GetRowLTVGenum() { return (int)LTVGenum.Value; }
+            public int GetColumnLTVGenum() { return (int)LTVGenum.Value; }
+            public int GetColumnTypeEnum() { return (int)ColumnType.Values; }
+            public bool HasColumnAttribute() { return true; }
+        }
+
+        private sealed class CellTable : IBoardTable<IBoardDataViewValue>
+        {
+            private readonly StringTable _table;
+
+            public CellTable(string[] titles, string[][] columns)
+            {
+                _table = new StringTable(titles, columns);
+            }
+
+            public int Rows
+            {
+                get { return _table.Rows; }
+            }
+
+            public int Columns
+            {
+                get { return _table.Columns; }
+            }
+
+            public IBoardDataViewValue GetCell(int row, int col)
+            {
+                return new Cell(_table.GetCell(row, col));
+            }
+
+            public string GetColumnTitle(int column)
+            {
+                return _table.GetColumnTitle(column);
+            }
+
+            public IEnumerable<IBoardDataViewValue> GetColumn(int columnIndex)
+            {
+                return _table.GetColumn(columnIndex).Select(text => (IBoardDataViewValue)new Cell(text));
+            }
         }
 
         private sealed class StringTable : IBoardTable<string>
