@@ -17,11 +17,7 @@ namespace BoardSharedStructures
         Total,
         Value,
         GrandTotal,
-        Detail,
-        Data,
-        ldv,
         L,
-        Item,
         LockedSubtotalFromGrandTotal,
         None,
         T,
@@ -32,8 +28,6 @@ namespace BoardSharedStructures
         Child,
         Column,
         Cube,
-        D,
-        DATA,
         DetailAttributeRange,
         Group,
         Hierarchy,
@@ -55,7 +49,6 @@ namespace BoardSharedStructures
         TitledHeader,
         Trail,
         Value_Total,
-        lbGrDv,
         /// <summary>
         /// A label column of the row entities, as the time bar looks it up: the same kind as
         /// <see cref="Layout"/>.
@@ -68,5 +61,16 @@ namespace BoardSharedStructures
         G = GrandTotal,
         Grand = GrandTotal,
         Grandtotal = GrandTotal,
+        lbGrDv = GrandTotal,
+        /// <summary>
+        /// A detail value, under the names some readers use: the same kind as <see cref="Value"/>,
+        /// so that every reader sees the server's data rows and value columns.
+        /// </summary>
+        Detail = Value,
+        Data = Value,
+        DATA = Value,
+        D = Value,
+        ldv = Value,
+        Item = Value,
     }
 }

@@ -15,11 +15,6 @@ namespace BoardSharedStructures
             switch (type)
             {
                 case LTVGenum.Value:
-                case LTVGenum.Detail:
-                case LTVGenum.Data:
-                case LTVGenum.DATA:
-                case LTVGenum.D:
-                case LTVGenum.ldv:
                     return true;
                 default:
                     return false;
