@@ -539,7 +539,6 @@ namespace BoardSharedStructures
             switch (ColumnAttribute.ColumnType)
             {
                 case ColumnTypeEnum.Number:
-                case ColumnTypeEnum.Double:
                 case ColumnTypeEnum.Actual:
                 case ColumnTypeEnum.CubeData:
                 case ColumnTypeEnum.PartialNumber:
@@ -567,7 +566,6 @@ namespace BoardSharedStructures
                         name = "Calendar";
                         break;
                     case ColumnTypeEnum.Number:
-                    case ColumnTypeEnum.Double:
                     case ColumnTypeEnum.Actual:
                     case ColumnTypeEnum.CubeData:
                     case ColumnTypeEnum.PartialNumber:

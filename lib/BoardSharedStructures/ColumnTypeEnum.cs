@@ -14,7 +14,6 @@ namespace BoardSharedStructures
         CubeData,
         CaptionColumns,
         Actual,
-        String,
         EntityRelationship,
         File,
         Note,
@@ -24,11 +23,18 @@ namespace BoardSharedStructures
         Boolean,
         Categorical,
         DateTime,
-        Double,
         Icon,
         Logic,
         Multi,
         Normal,
         Picture,
+        /// <summary>
+        /// A number column, under the name some readers use: the same type as <see cref="Number"/>.
+        /// </summary>
+        Double = Number,
+        /// <summary>
+        /// A text column, under the name some readers use: the same type as <see cref="Text"/>.
+        /// </summary>
+        String = Text,
     }
 }

@@ -28,7 +28,6 @@ namespace BoardUtilities
             {
                 case ColumnTypeEnum.Number:
                 case ColumnTypeEnum.PartialNumber:
-                case ColumnTypeEnum.Double:
                     return CompareMode.Number;
                 case ColumnTypeEnum.Date:
                 case ColumnTypeEnum.DateTime:
