@@ -21,7 +21,9 @@ namespace BoardServerInterface
     /// with, in column 0, the member index of each row entity (an <c>int[]</c>); a grand total
     /// row ends the table when the layout asks for it. Column 0 is never shown; the next columns
     /// hold the descriptions of the row entities (one per entity, or one empty label column when
-    /// there is none), then one column per column crossing and block.
+    /// there is none), then one column per column crossing and block. The values of a vertical
+    /// layout come transposed, as its readers take them: the first index is the column, the second
+    /// the row; the row and column attributes stay as above.
     /// </remarks>
     internal static class ServerTranslation
     {
@@ -214,11 +216,27 @@ namespace BoardServerInterface
 
             return new LayoutResponse
             {
-                Values = values,
+                Values = layout.Align == AlignDirection.Horizontal ? values : Transpose(values),
                 SpreadRowAttributes = rows,
                 SpreadColAttributes = columns,
                 ErrorCode = LayoutResponse.NoError,
             };
+        }
+
+        /// <summary>
+        /// Returns the values with rows and columns swapped.
+        /// </summary>
+        private static object[,] Transpose(object[,] values)
+        {
+            var transposed = new object[values.GetLength(1), values.GetLength(0)];
+            for (int row = 0; row < values.GetLength(0); row++)
+            {
+                for (int column = 0; column < values.GetLength(1); column++)
+                {
+                    transposed[column, row] = values[row, column];
+                }
+            }
+            return transposed;
         }
 
         /// <summary>
