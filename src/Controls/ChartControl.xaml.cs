@@ -982,7 +982,7 @@ namespace BoardToolbox.Controls
         protected override void DisplayLayoutResult()
         {
             //Invalid Result or Layout
-            if (Result == null || Result.Values == null || Layout == null || (Layout as ChartLayout).Chart_SelectedBlocks.Count == 0)
+            if (Result == null || Result.Values == null || Layout == null || (Layout as ChartLayout).ChartBlocks.Count == 0)
             {
                 return;
             }
@@ -1482,9 +1482,9 @@ namespace BoardToolbox.Controls
                 if (dataPoint != null)
                 {
                     BoardDataViewValue dataView = dataPoint.ExtraParameters as BoardDataViewValue;
-                    // Drill and master selection apply only to points whose column attribute is of
-                    // LTVG type L. dataView is used here without a null check.
-                    if (dataView.ColumnAttribute != null && dataView.ColumnAttribute.LTVGtype == LTVGenum.L) //Percorso per colonna
+                    // Drill and master selection apply only to points of a value column, the only
+                    // ones the series mapper charts. dataView is used here without a null check.
+                    if (dataView.ColumnAttribute != null && dataView.ColumnAttribute.LTVGtype == LTVGenum.ldv) //Percorso per colonna
                     {
                         int rowPos = dataView.RowPosition;
                         List<LayoutEntityByPage> layoutEntities = ChartSeriesMapper.GetValueSelection(this.Layout.CoreLayout, this.Result, dataView, IsMasterLayout);

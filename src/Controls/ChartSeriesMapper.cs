@@ -78,12 +78,12 @@ namespace BoardToolbox.Controls
 
          // With several selected blocks, each block is treated as one row and charted through the
          // single-row path.
-         if (layout.Chart_SelectedBlocks.Count > 1)// Quando se trata de varios bloques e como se fosse uma row de cada Bloco
+         if (layout.ChartBlocks.Count > 1)// Quando se trata de varios bloques e como se fosse uma row de cada Bloco
             return FillSingleRowLayout(layout, chartConfigurationProperties, ref axisXCharCounter, table);
 
          // This path assumes exactly one selected block. Points from columns of any other block
          // are skipped below.
-         Guid selectedBlock = layout.Chart_SelectedBlocks[0];
+         Guid selectedBlock = layout.ChartBlocks[0].ID;
 
          for (var i = 0; i < table.Rows.Count; i++)
          {
@@ -205,7 +205,7 @@ namespace BoardToolbox.Controls
          // Dictionary que irá guardar os pontos por ordem
          var pointsByRow = new Dictionary<Guid, List<DataPoint>>();
          foreach (Guid blockID in layout.CoreLayout.Blocks.Keys)
-            if (layout.Chart_SelectedBlocks.Contains(blockID))
+            if (layout.ChartBlocks.Any(b => b.ID == blockID))
             {
                // The series name is "a" followed by the 32 hex digits of the block id without
                // dashes. Configuration keys for type, axis and colour match against this name.
@@ -238,7 +238,7 @@ namespace BoardToolbox.Controls
          var nullRow = table.Rows.Count - 1;
 
          // Add points to each serie
-         var seriesHashSet = layout.Chart_SelectedBlocks;
+         var seriesHashSet = layout.ChartBlocks.Select(b => b.ID).ToList();
          for (var i = 0; i < table.Columns.Count; i++)
          {
             BoardEntities.BoardDataViewValue val = (BoardEntities.BoardDataViewValue)table.Rows[nullRow][i];
