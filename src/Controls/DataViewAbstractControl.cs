@@ -161,6 +161,7 @@ namespace BoardToolbox.Controls
         protected DataViewAbstractControl()
             : base()
         {
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/BoardToolbox;component/Controls/DataViewResources.xaml") });
             this.ConfigurationProperties = new DataViewConfigurationProperties();
             this.BoardLayoutRenderedOrFailed += new LayoutRenderedHandler(DataViewAbstractControl_BoardLayoutRenderedOrFailed);
 			// Font changes from other controls are ignored. Only a message carrying this control's

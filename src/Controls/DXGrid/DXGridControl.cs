@@ -98,6 +98,7 @@ namespace BoardToolbox.Controls.DXGrid
         protected DXGridControl(bool showToolTipOnFormulasIn = false) 
         {
             _showToolTipOnFormulasIn = showToolTipOnFormulasIn;
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/BoardToolbox;component/Controls/DataViewResources.xaml") });
             ConfigurationProperties = new DataViewConfigurationProperties();
             PerformanceReport = new PerformanceReport(DataViewConfigurationProperties);
             // Scroll sync between linked grids. An offset is applied only when the sender is this
