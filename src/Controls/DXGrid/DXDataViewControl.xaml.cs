@@ -381,6 +381,19 @@ namespace BoardToolbox.Controls.DXGrid
             return DataViewConfigurationProperties.FlattenGroups && DataViewConfigurationProperties.FlattenLevel == 0;
         }
 
+        /// <summary>
+        /// Fixes the problems of the performance report that can be fixed, and shows the grid
+        /// again.
+        /// </summary>
+        private void PerformanceReportClick(object sender, RoutedEventArgs e)
+        {
+            foreach (var problem in PerformanceReport.GetProblems())
+            {
+                problem.Fix(this);
+            }
+            DisplayLayoutResult();
+        }
+
         private void ExpandClick(object sender, RoutedEventArgs e)
         {
             Grid.ExpandAllGroups();
