@@ -299,7 +299,7 @@ namespace BoardToolbox.Controls
                         list.Add(new ParentDrillDown(richTitle, sb.ToString(), level, entityDrillBy, entitiesByPage));
 
                         DXDrillDownControl nvdc = new  DXDrillDownControl(controlID, drillLayout, originalDrilldownHashtable, result2, properties, list, ownerScreen.Guid, isSimpleMode, customRowFormat, atoContainer,
-                                                                     action.Width != 0 || action.Height != 0, DrillDownControlMode.Drilldown, ignoreMaster);
+                                                                     action.Width != 0 || action.Height != 0, DrillDownControlMode.Windowed, ignoreMaster);
 
                         BoardModalWindow mw = new BoardModalWindow(nvdc, nvdc.Close);
                         // The window is titled after the last row entity, which is the entity just
