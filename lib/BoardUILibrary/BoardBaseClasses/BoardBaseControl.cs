@@ -43,14 +43,15 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
-        /// The identity of the control in its screen; a new control gets a new one.
+        /// The identity of the control in its screen; a new control gets a new one, and so does a
+        /// control given the empty identity (a pasted copy).
         /// </summary>
         public virtual Guid ID
         {
             get { return m_ID; }
             set
             {
-                m_ID = value;
+                m_ID = value == Guid.Empty ? Guid.NewGuid() : value;
                 NotifyPropertyChanged("ID");
             }
         }
