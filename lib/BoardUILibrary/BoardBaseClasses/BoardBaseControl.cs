@@ -222,6 +222,15 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
+        /// Binds the control to its settings once it is initialized (see <see cref="CreateBaseBinding"/>).
+        /// </summary>
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            CreateBaseBinding();
+        }
+
+        /// <summary>
         /// Adapts the inner parts of the control after the screen has been scaled by the given
         /// ratios. The base control has no inner parts; controls that have some override this.
         /// </summary>
