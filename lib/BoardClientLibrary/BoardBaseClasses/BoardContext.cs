@@ -23,7 +23,6 @@ namespace BoardBaseClasses
     {
         private static readonly BoardContext s_Current = new BoardContext();
 
-        private bool m_IsDesignMode;
         private Capsule m_CurrentCapsule;
         private Screen m_CurrentScreen;
         private int m_RunningDataEntries;
@@ -63,18 +62,19 @@ namespace BoardBaseClasses
 
         /// <summary>
         /// Gets or sets whether the client is in design mode (screens are edited) rather than in
-        /// play mode. A change is notified and sent as an <see cref="IsDesignModeMessage"/>.
+        /// play mode. A change is notified and sent as an <see cref="IsDesignModeMessage"/>. The
+        /// flag itself is <see cref="EditModeState.Current"/>, which the editing commands follow.
         /// </summary>
         public bool IsDesignMode
         {
-            get { return m_IsDesignMode; }
+            get { return EditModeState.Current.IsDesignMode; }
             set
             {
-                if (m_IsDesignMode == value)
+                if (EditModeState.Current.IsDesignMode == value)
                 {
                     return;
                 }
-                m_IsDesignMode = value;
+                EditModeState.Current.IsDesignMode = value;
                 LocalizationManager.IsDesignMode = value;
                 NotifyPropertyChanged("IsDesignMode");
                 Messenger.Default.Send(new IsDesignModeMessage());

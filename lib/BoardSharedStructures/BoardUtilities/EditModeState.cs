@@ -5,7 +5,7 @@ namespace BoardUtilities
 {
     /// <summary>
     /// Whether the screens are being designed: the editing commands of the controls show only
-    /// then. The application context sets it when design mode is switched.
+    /// then. It is the flag behind BoardContext.IsDesignMode; design mode is switched there.
     /// </summary>
     public sealed class EditModeState : INotifyPropertyChanged
     {
