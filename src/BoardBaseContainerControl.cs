@@ -392,7 +392,7 @@ namespace BoardToolbox
 
         protected List<T> GetUserDroppedControlListAllChildren<T>()
         {
-            return AllChildren.Cast<FrameworkElement>().Select(e => GetUserDroppedObject(e)).OfType<T>().ToList();
+            return AllChildren.OfType<T>().ToList();
         }
 
         private void NotifyLayoutExecutionBlocked()

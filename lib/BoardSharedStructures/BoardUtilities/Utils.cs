@@ -42,7 +42,8 @@ namespace BoardUtilities
         }
 
         /// <summary>
-        /// Every element of the list and, for containers, every element inside them, depth first.
+        /// Every element of the list and, for containers, every control the user dropped inside them
+        /// (unwrapped from the container's tab, tile or panel), depth first.
         /// </summary>
         public static List<UIElement> GetAllChildren(IList elements)
         {
@@ -346,7 +347,7 @@ namespace BoardUtilities
                 var container = element as IBoardBaseContainerControl;
                 if (container != null)
                 {
-                    Collect(container.GetControlList(), result, forPrinting);
+                    Collect(container.GetControlList().OfType<FrameworkElement>().Select(container.GetUserDroppedObject).Where(x => x != null).ToList(), result, forPrinting);
                 }
             }
         }
