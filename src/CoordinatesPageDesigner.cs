@@ -763,6 +763,7 @@ namespace BoardToolbox {
                     Boolean isOpenTemplate = BoardContext.Current.CurrentCapsule.Templates.ContainsKey(OwnerScreen.ScreenTemplate);
                     Screen template = CapsuleManager.GetScreen(BoardContext.Current.CurrentCapsule, OwnerScreen.ScreenTemplate, ScreenType.Template);
                     if (template != null) {
+                        var clone = (Screen)template.XamlClone();
                         if (OwnerScreen.AspectRatioStrategy == AdjustRatioStrategy.None) {
                             if (template.AspectRatioStrategy != AdjustRatioStrategy.Resize) {
                                 if (OwnerScreen.ScreenRatioApplied != null) {
@@ -770,22 +771,20 @@ namespace BoardToolbox {
                                         || SystemParameters.PrimaryScreenHeight != template.ScreenResolution.Height) {
                                         if (OwnerScreen.ScreenRatioApplied.Value.Height != 1 &&
                                             OwnerScreen.ScreenRatioApplied.Value.Width != 1) {
-                                            BoardClientUtils.AdjustRatioUsingRatio(template,
+                                            BoardClientUtils.AdjustRatioUsingRatio(clone,
                                                  OwnerScreen.ScreenRatioApplied.Value, AdjustRatioStrategy.None);
                                         } else {
-                                            BoardClientUtils.AdjustRatio(template, AdjustRatioStrategy.None);
+                                            BoardClientUtils.AdjustRatio(clone, AdjustRatioStrategy.None);
                                         }
                                     }
                                 } else {
-                                    BoardClientUtils.AdjustRatio(template, AdjustRatioStrategy.None);
+                                    BoardClientUtils.AdjustRatio(clone, AdjustRatioStrategy.None);
                                 }
                             }
 
                         } else {
-                            BoardClientUtils.AdjustRatio(template, OwnerScreen.AspectRatioStrategy);
+                            BoardClientUtils.AdjustRatio(clone, OwnerScreen.AspectRatioStrategy);
                         }
-
-                        var clone = (Screen)template.XamlClone();
 
                         if (((IBoardConfigurableControl)(clone.PageDesigner))
                             .ConfigurationProperties.Background != null) {

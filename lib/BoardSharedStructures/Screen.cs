@@ -253,11 +253,14 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// A copy of the screen made through XAML.
+        /// A copy of the screen made through XAML, with a XAML copy of its page designer and the
+        /// controls in it; the screen's own designer is left as it is.
         /// </summary>
         public Screen XamlClone()
         {
-            return Cloner.XamlClone(this);
+            var clone = Cloner.XamlClone(this);
+            clone.PageDesigner = Cloner.XamlClone(PageDesigner);
+            return clone;
         }
 
         /// <summary>
