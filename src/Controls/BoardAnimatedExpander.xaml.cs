@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Markup;
 using ActiproSoftware.Windows.Controls;
 using BoardUtilities.Globalization;
 using GalaSoft.MvvmLight.Command;
 
 namespace BoardToolbox.Controls
 {
+    [ContentProperty("Customizations")]
     public partial class BoardAnimatedExpander : INotifyPropertyChanged
     {
         /// <summary>
@@ -200,17 +202,18 @@ namespace BoardToolbox.Controls
         private void CollapseCustomizations()
         {
             IsFullyExpanded = false;
-            // Hidden, unlike Collapsed, keeps the layout space of the customizations. Throws if
-            // Customizations is null.
-            Customizations.Visibility = Visibility.Hidden;
+            // Hidden, unlike Collapsed, keeps the layout space of the customizations.
+            if (Customizations != null)
+                Customizations.Visibility = Visibility.Hidden;
         }
 
         private void FullyExpand()
         {
             IsFullyExpanded = true;
             ContextualActionsVisibility = Visibility.Visible;
-            // Needs Customizations and the snapshot to be set, or this throws.
-            Customizations.Visibility = Visibility.Visible;
+            // Needs the snapshot to be set, or this throws.
+            if (Customizations != null)
+                Customizations.Visibility = Visibility.Visible;
             MoreVisibility = Visibility.Collapsed;
             ShowStandardActions();
             ForceToolbarOpen = false;
