@@ -167,6 +167,11 @@ namespace BoardToolbox
         /// <param name="e"></param>
         private void ControlList_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // A control moved within the list (reordering) is neither added nor removed.
+            if (e.Action == NotifyCollectionChangedAction.Move)
+            {
+                return;
+            }
             bool designMode = BoardContext.Current.IsDesignMode;
 
             // A Reset notification carries neither NewItems nor OldItems, so clearing the list

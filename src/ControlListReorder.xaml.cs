@@ -98,6 +98,18 @@ namespace BoardToolbox
         private BoardReorderContainerControl m_containerControl;
         private ObservableCollection<FrameworkElement> m_controlList;
 
+        /// <summary>
+        /// Moves the selected control one place up in the container's own list.
+        /// </summary>
+        private void MoveUp_Click(object sender, RoutedEventArgs e)
+        {
+            int index = lista.SelectedIndex;
+            if (index > 0)
+            {
+                ControlList.Move(index, index - 1);
+            }
+        }
+
 
         #region Dispose
         /// <summary>
