@@ -1,8 +1,9 @@
 // Stand-in for Telerik UI for WPF: the drag-and-drop manager's drop events and their arguments.
-// The events are routed events that a drag source raises on the drop target; the stand-in starts
-// no drag of its own.
+// The events are routed events raised on the drop target; the stand-in starts no drag of its own
+// and raises them when data is dropped (an ordinary WPF drop) on an element that has handlers.
 using System;
 using System.Windows;
+using Telerik.Windows.Controls.TreeView;
 
 namespace Telerik.Windows.Controls.DragDrop
 {
@@ -30,6 +31,7 @@ namespace Telerik.Windows.Controls.DragDrop
         public static void AddDropQueryHandler(DependencyObject target, EventHandler<DragDropQueryEventArgs> handler)
         {
             ((UIElement)target).AddHandler(DropQueryEvent, handler);
+            RaiseOnDrop((UIElement)target);
         }
 
         /// <summary>
@@ -38,6 +40,35 @@ namespace Telerik.Windows.Controls.DragDrop
         public static void AddDropInfoHandler(DependencyObject target, EventHandler<DragDropEventArgs> handler)
         {
             ((UIElement)target).AddHandler(DropInfoEvent, handler);
+            RaiseOnDrop((UIElement)target);
+        }
+
+        private static readonly DragEventHandler s_OnDrop = OnDrop;
+
+        private static void RaiseOnDrop(UIElement target)
+        {
+            target.RemoveHandler(UIElement.DropEvent, s_OnDrop);
+            target.AddHandler(UIElement.DropEvent, s_OnDrop);
+        }
+
+        /// <summary>
+        /// Asks the target whether it takes the dropped data, then tells it that the drop is
+        /// complete or impossible. The payload is the data in the first format of the drop.
+        /// </summary>
+        private static void OnDrop(object sender, DragEventArgs e)
+        {
+            var target = (UIElement)sender;
+            var formats = e.Data.GetFormats();
+            var options = new DragDropOptions
+            {
+                Payload = formats.Length == 0 ? null : e.Data.GetData(formats[0]),
+                DragCue = new TreeViewDragCue(),
+                RelativeDragPoint = e.GetPosition(target)
+            };
+            var query = new DragDropQueryEventArgs(options);
+            target.RaiseEvent(query);
+            options.Status = query.QueryResult ? DragStatus.DropComplete : DragStatus.DropImpossible;
+            target.RaiseEvent(new DragDropEventArgs(options));
         }
     }
 
