@@ -13,9 +13,9 @@ namespace BoardToolbox.Controls
     /// Base of the controls the user clicks (labels and buttons). They show a value of their
     /// layout, coloured by the alerts of its block, and a click runs the action of their settings:
     /// a procedure, another screen, a refresh, the save or undo of the ATO container, or a web
-    /// address.
+    /// address. They are value controls, so that a mask can hold them.
     /// </summary>
-    public class BoardClickableControl : BoardToolboxControlWithLayout, IBoardConfigurableControl
+    public class BoardClickableControl : BoardValueControl, IBoardConfigurableControl
     {
         /// <summary>
         /// Turns a value of the layout into the image it names, for the layouts whose value is an
@@ -38,15 +38,6 @@ namespace BoardToolbox.Controls
         {
             BoardClickableControlConfigurationProperties properties = GetConfigurationProperties();
             return properties == null ? string.Empty : properties.Caption;
-        }
-
-        /// <summary>
-        /// A clickable control shows one value, so its layout is a value layout on the default
-        /// database of the screen.
-        /// </summary>
-        public override Layout GetDefaultLayout()
-        {
-            return new ValueControlLayout(OwnerScreenObj == null ? null : OwnerScreenObj.DefaultDatabase);
         }
 
         /// <summary>
