@@ -8,9 +8,15 @@ namespace BoardUtilities
     public enum ScreenType
     {
         Template,
-        Mask,
+        /// <summary>
+        /// A mask under the other name some readers use: the same kind as <see cref="Template"/>.
+        /// </summary>
+        Mask = Template,
         Normal,
-        Screen,
+        /// <summary>
+        /// A plain screen under the other name some readers use: the same kind as <see cref="Normal"/>.
+        /// </summary>
+        Screen = Normal,
         Bp,
         Onl,
         CoreScreen,
