@@ -5,16 +5,17 @@ namespace BoardSilverlightSharedStructures
 {
     /// <summary>
     /// The kinds of series a chart can draw. The category names the chart type that can show
-    /// the series, the board string the chart series class that draws it.
+    /// the series, the board string the chart series class that draws it. Bar comes first: it is
+    /// the series type of a chart whose settings name none, as the chart's own default says.
     /// </summary>
     public enum SeriesTypes
     {
+        [Description("Bar"), Category("Cartesian"), BoardString("Telerik.Windows.Controls.ChartView.BarSeries")]
+        Bar,
         [Description("Waterfall"), Category("Cartesian"), BoardString("Telerik.Windows.Controls.ChartView.BarSeries")]
         Waterfall,
         [Description("Pie"), Category("Pie"), BoardString("Telerik.Windows.Controls.ChartView.PieSeries")]
         Pie,
-        [Description("Bar"), Category("Cartesian"), BoardString("Telerik.Windows.Controls.ChartView.BarSeries")]
-        Bar,
         [Description("Box and whisker"), Category("Cartesian"), BoardString("Telerik.Windows.Controls.ChartView.BoxPlotSeries")]
         BoxAndWhisker,
         [Description("Scatter point"), Category("Radar"), BoardString("Telerik.Windows.Controls.ChartView.RadarPointSeries")]
