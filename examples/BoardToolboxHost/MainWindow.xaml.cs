@@ -60,7 +60,7 @@ namespace BoardToolboxHost
         public MainWindow()
         {
             InitializeComponent();
-            var toolbox = new ToolBoxUtils();
+            IToolBoxUtils toolbox = new ToolBoxUtils();
             foreach (var group in toolbox.LoadToolbox().Groups)
             {
                 foreach (var tool in toolbox.GetToolboxTools(group.Name))
