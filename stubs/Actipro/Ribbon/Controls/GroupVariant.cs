@@ -20,21 +20,5 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             m_priority = priority;
             m_size = size;
         }
-
-        /// <summary>
-        /// When the layout is picked; lower values are picked first.
-        /// </summary>
-        public int Priority
-        {
-            get { return m_priority; }
-        }
-
-        /// <summary>
-        /// The size the items of the group take in this layout.
-        /// </summary>
-        public VariantSize Size
-        {
-            get { return m_size; }
-        }
     }
 }

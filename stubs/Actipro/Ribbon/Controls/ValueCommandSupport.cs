@@ -43,14 +43,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         }
 
         /// <summary>
-        /// Whether the control is showing a reported value, so that its change is not a pick.
-        /// </summary>
-        public bool IsShowingValue
-        {
-            get { return m_isShowingValue; }
-        }
-
-        /// <summary>
         /// Follows a new command of the control.
         /// </summary>
         public void OnCommandChanged(ICommand command)

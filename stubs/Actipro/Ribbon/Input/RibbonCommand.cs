@@ -3,7 +3,6 @@
 using System;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 
 namespace ActiproSoftware.Windows.Controls.Ribbon.Input
 {
@@ -16,8 +15,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
         private readonly object m_imageSourceLarge;
         private readonly object m_imageSourceSmall;
         private readonly string m_description;
-        private ImageSource m_largeImage;
-        private ImageSource m_smallImage;
 
         /// <summary>
         /// Creates a command without a label.
@@ -80,39 +77,10 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
             get { return m_description; }
         }
 
-        /// <summary>
-        /// The large image of the command; null when there is none. A path is loaded on first use.
-        /// </summary>
-        public ImageSource ImageSourceLarge
-        {
-            get { return m_largeImage ?? (m_largeImage = LoadImage(m_imageSourceLarge)); }
-        }
-
-        /// <summary>
-        /// The small image of the command; null when there is none. A path is loaded on first use.
-        /// </summary>
-        public ImageSource ImageSourceSmall
-        {
-            get { return m_smallImage ?? (m_smallImage = LoadImage(m_imageSourceSmall)); }
-        }
-
         private static void CheckImage(object image, string parameterName)
         {
             if (image != null && !(image is string) && !(image is ImageSource))
                 throw new ArgumentException("An image is given as an ImageSource or as the path of an image.", parameterName);
-        }
-
-        private static ImageSource LoadImage(object image)
-        {
-            var source = image as ImageSource;
-            if (source != null)
-                return source;
-
-            var path = image as string;
-            if (string.IsNullOrEmpty(path))
-                return null;
-
-            return new BitmapImage(new Uri(path, UriKind.RelativeOrAbsolute));
         }
     }
 }
