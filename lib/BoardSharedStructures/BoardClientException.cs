@@ -52,15 +52,6 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// Rebuilds an error from serialized data.
-        /// </summary>
-        protected BoardClientException(SerializationInfo info, StreamingContext context)
-            : base(info, context)
-        {
-            ExceptionType = (ExceptionTypeEnum)info.GetInt32("ExceptionType");
-        }
-
-        /// <summary>
         /// How serious the error is.
         /// </summary>
         public ExceptionTypeEnum ExceptionType { get; private set; }

@@ -27,15 +27,6 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// Creates a band with its brush and, optionally, the threshold that closes it.
-        /// </summary>
-        public BrushWrapper(Brush brush, ValueWrapper valueWrapper = null)
-        {
-            Brush = brush;
-            ValueWrapper = valueWrapper;
-        }
-
-        /// <summary>
         /// The brush of this band; the same instance is returned on every read.
         /// </summary>
         [XmlIgnore]

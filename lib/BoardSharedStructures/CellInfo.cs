@@ -16,15 +16,6 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// Creates the information of the cell at the given row and column.
-        /// </summary>
-        public CellInfo(int row, int column)
-        {
-            Row = row;
-            Column = column;
-        }
-
-        /// <summary>
         /// Row of the cell.
         /// </summary>
         public int Row { get; set; }

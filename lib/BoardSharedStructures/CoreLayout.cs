@@ -204,17 +204,6 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// Binds every block to the data dictionary of the layout's database.
-        /// </summary>
-        public void SetDataDictionary(DataDictionary dataDictionary)
-        {
-            foreach (var block in Blocks.Values)
-            {
-                block.SetDataDictionary(dataDictionary);
-            }
-        }
-
-        /// <summary>
         /// The first column of a result that belongs to the given block, or -1.
         /// </summary>
         public int GetColumnPositionInResult(Guid blockId, LayoutResponse result)

@@ -11,15 +11,5 @@ namespace BoardSharedStructures
         /// No restriction: the cube can be read and written.
         /// </summary>
         None,
-
-        /// <summary>
-        /// The cube can be read but not written.
-        /// </summary>
-        ReadOnly,
-
-        /// <summary>
-        /// The cube can be neither read nor written.
-        /// </summary>
-        Denied,
     }
 }

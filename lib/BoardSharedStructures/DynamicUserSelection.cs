@@ -16,15 +16,5 @@ namespace BoardSharedStructures
         {
             IsTemporal = true;
         }
-
-        /// <summary>
-        /// How many periods back from the current one the selection starts.
-        /// </summary>
-        public int PeriodsBack { get; set; }
-
-        /// <summary>
-        /// How many periods the selection spans.
-        /// </summary>
-        public int PeriodCount { get; set; }
     }
 }

@@ -16,10 +16,5 @@ namespace BoardSharedStructures
         /// Across the columns.
         /// </summary>
         Column,
-
-        /// <summary>
-        /// As a page: the layout is restricted to one member.
-        /// </summary>
-        Page,
     }
 }

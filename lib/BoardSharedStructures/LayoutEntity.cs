@@ -3,7 +3,7 @@ using System;
 namespace BoardSharedStructures
 {
     /// <summary>
-    /// An entity a layout is built on, and where it sits (rows, columns or pages).
+    /// An entity a layout is built on, and where it sits (rows or columns).
     /// </summary>
     [Serializable]
     public class LayoutEntity

@@ -88,16 +88,6 @@ namespace BoardSharedStructures
             return _cellInfoIndex.TryGetValue(Key(row, column), out found) ? found : null;
         }
 
-        /// <summary>
-        /// Adds or replaces the data-entry information of a cell.
-        /// </summary>
-        public void SetCellInfo(CellInfo info)
-        {
-            _cellsInfo.RemoveAll(i => i != null && i.Row == info.Row && i.Column == info.Column);
-            _cellsInfo.Add(info);
-            _cellInfoIndex = null;
-        }
-
         private static long Key(int row, int column)
         {
             return ((long)row << 32) | (uint)column;

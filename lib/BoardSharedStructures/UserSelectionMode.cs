@@ -11,10 +11,5 @@ namespace BoardSharedStructures
         /// By member index.
         /// </summary>
         Indexes,
-
-        /// <summary>
-        /// By member code.
-        /// </summary>
-        Codes,
     }
 }

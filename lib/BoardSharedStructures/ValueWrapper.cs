@@ -17,15 +17,6 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// Creates a threshold followed by the given band.
-        /// </summary>
-        public ValueWrapper(double value, BrushWrapper brushWrapper)
-        {
-            Value = value;
-            BrushWrapper = brushWrapper;
-        }
-
-        /// <summary>
         /// The threshold value.
         /// </summary>
         public double Value { get; set; }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Runtime.Serialization;
 using BoardSharedStructures;
 
 namespace BoardUtilities
@@ -19,17 +18,6 @@ namespace BoardUtilities
         /// Creates an empty table.
         /// </summary>
         public BoardDataTable()
-        {
-            RowPositionToDataRow = new Dictionary<int, int>();
-            ColumnMinValue = new Dictionary<int, double>();
-            ColumnMaxValue = new Dictionary<int, double>();
-        }
-
-        /// <summary>
-        /// Rebuilds a table from serialized data.
-        /// </summary>
-        protected BoardDataTable(SerializationInfo info, StreamingContext context)
-            : base(info, context)
         {
             RowPositionToDataRow = new Dictionary<int, int>();
             ColumnMinValue = new Dictionary<int, double>();

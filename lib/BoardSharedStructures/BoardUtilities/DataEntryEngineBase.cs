@@ -12,7 +12,7 @@ namespace BoardUtilities
     /// The data-entry flow of a grid: it collects the cells the user edits (redirecting edits of
     /// reverse algorithms to the cells they write back to), keeps the totals in line with the
     /// edited details (and spreads edited totals over the details), handles the locks on cells
-    /// and totals, validates the edits and turns them into the changes sent to the server.
+    /// and totals and validates the edits.
     /// Subclasses give it the grid's layout, result and table, decide which cells cannot be
     /// edited, send the changes and report errors.
     /// </summary>
@@ -548,76 +548,6 @@ namespace BoardUtilities
             var layout = CoreLayout.ModifyLayoutForMasterSelection(controlId, master, coreLayout, coreLayout.DatabaseName, filters, false);
             layout = CoreLayout.ModifyLayoutForATOTuners(layout, container);
             return new Tuple<CoreLayout, ClientFilters>(layout, filters);
-        }
-
-        /// <summary>
-        /// Turns the edited cells into the changes sent to the server: dates as dates, numbers as
-        /// numbers (empty as 0), anything else as it is; documents are not included.
-        /// </summary>
-        protected List<SpreadCellChangedClass> GetChangedCells()
-        {
-            var changes = new List<SpreadCellChangedClass>();
-            foreach (var cell in _editedCells)
-            {
-                if (cell.ColumnAttribute == null || cell.ColumnAttribute.ColumnType == ColumnTypeEnum.BLOB || cell.ColumnAttribute.ColumnType == ColumnTypeEnum.Binary)
-                {
-                    continue;
-                }
-                var change = new SpreadCellChangedClass { Row = cell.RowPosition, Col = cell.ColumnPosition, OldValue = cell.OriginalValue };
-                if (cell.ColumnAttribute.ColumnType == ColumnTypeEnum.Date)
-                {
-                    SetOldAndNewOnDateCell(cell, change);
-                }
-                else if (IsNumericColumn(cell.ColumnAttribute.ColumnType))
-                {
-                    string text = cell.UnformattedValue == null ? string.Empty : cell.UnformattedValue.ToString();
-                    double number;
-                    change.NewValue = string.IsNullOrEmpty(text) ? 0d : (text.BoardTryParseNumber(out number) ? (object)number : text);
-                }
-                else
-                {
-                    change.NewValue = cell.UnformattedValue;
-                }
-                changes.Add(change);
-            }
-            return changes;
-        }
-
-        /// <summary>
-        /// Saves the edited cells: they are checked, sent through <see cref="UpdateCells"/>, and
-        /// the edit state is cleared when the server accepts them. A refused check or a failure is
-        /// reported through <see cref="NotifyException"/> and gives null.
-        /// </summary>
-        public LayoutResponse SaveCells(Guid controlId, string screenName, string capsulePath, Guid screenID, Tuple<CoreLayout, ClientFilters> parameters)
-        {
-            string error = ValidateSilent();
-            if (!string.IsNullOrEmpty(error))
-            {
-                NotifyException(new InvalidOperationException(error), error);
-                return null;
-            }
-            var changes = GetChangedCells();
-            if (changes.Count == 0)
-            {
-                return GetLayoutResponse();
-            }
-            _commitingDataEntry = true;
-            try
-            {
-                var response = UpdateCells(controlId, screenName, capsulePath, screenID, changes, parameters);
-                _editedCells.Clear();
-                _editedTotalCells.Clear();
-                return response;
-            }
-            catch (Exception ex)
-            {
-                NotifyException(ex, string.Format(CultureInfo.CurrentCulture, Localize.Me("Data entry not performed: {0}"), ex.Message));
-                return null;
-            }
-            finally
-            {
-                _commitingDataEntry = false;
-            }
         }
 
         #endregion
