@@ -12,14 +12,6 @@ namespace BoardUtilities
         private static IBoardContext _threadContext;
 
         /// <summary>
-        /// The context set on this thread by <see cref="AsCurrent"/>, or null.
-        /// </summary>
-        public static IBoardContext ThreadContext
-        {
-            get { return _threadContext; }
-        }
-
-        /// <summary>
         /// Makes <paramref name="context"/> the context of the calling thread until the returned
         /// object is disposed, when the previous one comes back. A null context changes nothing.
         /// </summary>
