@@ -88,14 +88,6 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>
-        /// The number of data rows.
-        /// </summary>
-        public int DataRowCount
-        {
-            get { return _listIndexes.Length; }
-        }
-
-        /// <summary>
         /// The handles of all group rows, in display order.
         /// </summary>
         public IEnumerable<int> GroupRowHandles
