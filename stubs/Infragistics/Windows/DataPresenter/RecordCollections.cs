@@ -62,12 +62,6 @@ namespace Infragistics.Windows.DataPresenter
             get { return m_Records.Count; }
         }
 
-        /// <summary>The record at <paramref name="index"/>.</summary>
-        public Record this[int index]
-        {
-            get { return m_Records[index]; }
-        }
-
         /// <summary>Enumerates the records in the order they are shown.</summary>
         public IEnumerator<Record> GetEnumerator()
         {

@@ -88,11 +88,6 @@ namespace Infragistics.Windows.DataPresenter
             get { return m_Grid; }
         }
 
-        internal RecordCollection ParentCollection
-        {
-            get { return m_ParentCollection; }
-        }
-
         internal void Attach(Record parentRecord, RecordCollection parentCollection, int nestingDepth)
         {
             m_ParentRecord = parentRecord;

@@ -102,11 +102,6 @@ namespace Infragistics.Windows.DataPresenter
             m_ParentCollection = parentCollection;
         }
 
-        internal SummaryDefinition SummaryDefinition
-        {
-            get { return m_SummaryDefinition; }
-        }
-
         /// <summary>The field whose values were summarized.</summary>
         public Field SourceField
         {

@@ -169,12 +169,6 @@ namespace Infragistics.Windows.DataPresenter.Events
     /// </summary>
     public class CellValueHolder
     {
-        /// <summary>Creates a holder for <paramref name="value"/>.</summary>
-        public CellValueHolder(object value)
-        {
-            Value = value;
-        }
-
         /// <summary>The value to paste; may be replaced before it is written.</summary>
         public object Value { get; set; }
     }
@@ -185,12 +179,6 @@ namespace Infragistics.Windows.DataPresenter.Events
     public class ClipboardPastingEventArgs : RoutedEventArgs
     {
         private readonly IEnumerable<CellValueHolder> m_Values;
-
-        /// <summary>Creates the arguments for <paramref name="values"/>.</summary>
-        public ClipboardPastingEventArgs(IEnumerable<CellValueHolder> values)
-        {
-            m_Values = values;
-        }
 
         /// <summary>The values to paste.</summary>
         public IEnumerable<CellValueHolder> Values
@@ -212,14 +200,6 @@ namespace Infragistics.Windows.DataPresenter.Events
     {
         private readonly Cell m_Cell;
         private readonly Exception m_Exception;
-
-        /// <summary>Creates the arguments for the failure <paramref name="exception"/> on <paramref name="cell"/>.</summary>
-        public ClipboardOperationErrorEventArgs(Cell cell, Exception exception)
-        {
-            m_Cell = cell;
-            m_Exception = exception;
-            DisplayErrorMessage = true;
-        }
 
         /// <summary>The cell the operation failed on.</summary>
         public Cell Cell
