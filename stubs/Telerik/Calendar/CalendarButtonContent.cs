@@ -9,16 +9,6 @@ namespace Telerik.Windows.Controls.Calendar
     public class CalendarButtonContent
     {
         /// <summary>
-        /// Creates the content of a button of the given kind for the date.
-        /// </summary>
-        public CalendarButtonContent(DateTime date, CalendarButtonType buttonType, string text)
-        {
-            Date = date;
-            ButtonType = buttonType;
-            Text = text;
-        }
-
-        /// <summary>
         /// The date the button stands for.
         /// </summary>
         public DateTime Date { get; private set; }

@@ -44,15 +44,6 @@ namespace Telerik.Windows.Controls.ChartView
             "LabelInterval", typeof(int), typeof(Axis), new PropertyMetadata(1));
 
         /// <summary>
-        /// Gets or sets the brush of the axis line, ticks and labels.
-        /// </summary>
-        public Brush ElementBrush
-        {
-            get { return (Brush)GetValue(ElementBrushProperty); }
-            set { SetValue(ElementBrushProperty, value); }
-        }
-
-        /// <summary>
         /// Gets or sets how the last label is shown.
         /// </summary>
         public AxisLastLabelVisibility LastLabelVisibility

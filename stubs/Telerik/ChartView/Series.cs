@@ -358,14 +358,6 @@ namespace Telerik.Windows.Controls.ChartView
             set { SetValue(RadiusFactorProperty, value); }
         }
 
-        /// <summary>
-        /// One slice per item: its value.
-        /// </summary>
-        public Collection<PieDataPoint> DataPoints
-        {
-            get { return _dataPoints; }
-        }
-
         internal override IList Points
         {
             get { return _dataPoints; }

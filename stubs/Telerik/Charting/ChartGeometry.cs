@@ -115,16 +115,6 @@ namespace Telerik.Charting
     public class AxisLabelModel : LayoutNode
     {
         /// <summary>
-        /// Creates the model of the label at the index with the content, on the axis.
-        /// </summary>
-        public AxisLabelModel(LayoutNode parent, int collectionIndex, object content)
-        {
-            Parent = parent;
-            CollectionIndex = collectionIndex;
-            Content = content;
-        }
-
-        /// <summary>
         /// The axis the label belongs to.
         /// </summary>
         public LayoutNode Parent { get; private set; }

@@ -163,14 +163,6 @@ namespace Telerik.Windows.Controls.Charting
     public class ChartItemClickEventArgs : EventArgs
     {
         /// <summary>
-        /// Creates the arguments of a click on the point.
-        /// </summary>
-        public ChartItemClickEventArgs(DataPoint dataPoint)
-        {
-            DataPoint = dataPoint;
-        }
-
-        /// <summary>
         /// The clicked point.
         /// </summary>
         public DataPoint DataPoint { get; private set; }

@@ -11,20 +11,12 @@ namespace Telerik.Windows.Controls
         private static LocalizationManager _manager;
 
         /// <summary>
-        /// The manager that answers <see cref="GetString"/>; a plain manager until one is set.
+        /// The current manager; a plain manager until one is set.
         /// </summary>
         public static LocalizationManager Manager
         {
             get { return _manager ?? (_manager = new LocalizationManager()); }
             set { _manager = value; }
-        }
-
-        /// <summary>
-        /// The text for the key, as the current manager answers it.
-        /// </summary>
-        public static string GetString(string key)
-        {
-            return Manager.GetStringOverride(key);
         }
 
         /// <summary>

@@ -43,15 +43,6 @@ namespace Telerik.Windows.Controls.HeatMap
     public class HeatMapCellDataPoint
     {
         /// <summary>
-        /// Creates the cell of the item at the column.
-        /// </summary>
-        public HeatMapCellDataPoint(object dataItem, int columnIndex)
-        {
-            DataItem = dataItem;
-            ColumnIndex = columnIndex;
-        }
-
-        /// <summary>
         /// The item of the cell's row.
         /// </summary>
         public object DataItem { get; private set; }

@@ -44,15 +44,6 @@ namespace Telerik.Windows.Controls.Map
     public class MapObjectInfo
     {
         /// <summary>
-        /// Describes the item at the location.
-        /// </summary>
-        public MapObjectInfo(object item, Location location)
-        {
-            Item = item;
-            Location = location;
-        }
-
-        /// <summary>
         /// The map item.
         /// </summary>
         public object Item { get; private set; }
