@@ -3,13 +3,10 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 {
     /// <summary>
     /// One of the layouts of a ribbon group: the size its items take, and the priority at which the
-    /// ribbon picks it when space runs short.
+    /// ribbon picks it when space runs short. The stand-in lays no group out, so it keeps neither.
     /// </summary>
     public class GroupVariant
     {
-        private readonly int m_priority;
-        private readonly VariantSize m_size;
-
         /// <summary>
         /// Creates a layout of the given priority and item size.
         /// </summary>
@@ -17,8 +14,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
         /// <param name="size">The size the items of the group take in this layout.</param>
         public GroupVariant(int priority, VariantSize size)
         {
-            m_priority = priority;
-            m_size = size;
         }
     }
 }

@@ -8,12 +8,11 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
 {
     /// <summary>
     /// A routed command with the label, images and description that the ribbon controls show for
-    /// it. It runs through the command bindings of the elements, as any routed command.
+    /// it. It runs through the command bindings of the elements, as any routed command. The
+    /// stand-in shows no images, so it keeps none.
     /// </summary>
     public class RibbonCommand : RoutedUICommand
     {
-        private readonly object m_imageSourceLarge;
-        private readonly object m_imageSourceSmall;
         private readonly string m_description;
 
         /// <summary>
@@ -62,10 +61,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
         public RibbonCommand(string name, Type ownerType, string label, object imageSourceLarge, object imageSourceSmall, string description)
             : base(label ?? string.Empty, name, ownerType)
         {
-            CheckImage(imageSourceLarge, "imageSourceLarge");
-            CheckImage(imageSourceSmall, "imageSourceSmall");
-            m_imageSourceLarge = imageSourceLarge;
-            m_imageSourceSmall = imageSourceSmall;
             m_description = description;
         }
 
@@ -75,12 +70,6 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Input
         public string Description
         {
             get { return m_description; }
-        }
-
-        private static void CheckImage(object image, string parameterName)
-        {
-            if (image != null && !(image is string) && !(image is ImageSource))
-                throw new ArgumentException("An image is given as an ImageSource or as the path of an image.", parameterName);
         }
     }
 }

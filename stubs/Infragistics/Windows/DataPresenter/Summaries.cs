@@ -91,13 +91,11 @@ namespace Infragistics.Windows.DataPresenter
     /// </summary>
     public class SummaryResult
     {
-        private readonly SummaryDefinition m_SummaryDefinition;
         private readonly Field m_SourceField;
         private readonly SummaryResultCollection m_ParentCollection;
 
-        internal SummaryResult(SummaryDefinition summaryDefinition, Field sourceField, SummaryResultCollection parentCollection)
+        internal SummaryResult(Field sourceField, SummaryResultCollection parentCollection)
         {
-            m_SummaryDefinition = summaryDefinition;
             m_SourceField = sourceField;
             m_ParentCollection = parentCollection;
         }

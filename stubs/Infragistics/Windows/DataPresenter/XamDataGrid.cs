@@ -873,7 +873,7 @@ namespace Infragistics.Windows.DataPresenter
                         continue;
                     }
 
-                    var result = new SummaryResult(definition, field, results);
+                    var result = new SummaryResult(field, results);
                     var calculator = definition.Calculator;
                     results.Add(result);
 
