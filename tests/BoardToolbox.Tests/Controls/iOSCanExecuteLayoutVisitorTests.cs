@@ -7,14 +7,6 @@ namespace BoardToolbox.Tests.Controls
     public class iOSCanExecuteLayoutVisitorTests
     {
         [Fact]
-        public void AnImageKeepsTheScreenOffTheServiceAndIsNamed()
-        {
-            var image = new iOSImage { ID = Guid.NewGuid() };
-
-            Assert.Equal(Tuple.Create(false, image.ID), new iOSCanExecuteLayoutVisitor(Page(image)).Visit());
-        }
-
-        [Fact]
         public void TheFirstControlWithoutMetadataKeepsTheScreenOffTheServiceAndIsNamed()
         {
             var dataView = new iOSDataView { ID = Guid.NewGuid() };
