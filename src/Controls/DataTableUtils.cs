@@ -41,9 +41,9 @@ namespace BoardToolbox.Controls
             var viewPropertiesStruct = new DataViewPropertiesStruct(DataViewConfigurationProperties);
 
             AbstractDataTableBuilder dataTableBuilder;
-            // A vertical layout needs the vertical builder; any other alignment uses the default
-            // one.
-            if (Layout.CoreLayout.Align == AlignDirection.vertical)
+            // A horizontal layout uses the default builder; any other alignment comes back
+            // transposed and needs the vertical one, as in the grids.
+            if (Layout.CoreLayout.Align != AlignDirection.Horizontal)
             {
                 dataTableBuilder = new DefaultVerticalDataTableBuilder();
             }
