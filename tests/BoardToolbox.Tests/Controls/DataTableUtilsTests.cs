@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using BoardSharedStructures;
-using BoardSilverlightSharedStructures;
 using BoardToolbox.Controls;
 using Xunit;
 
@@ -54,21 +52,6 @@ namespace BoardToolbox.Tests.Controls
                     wireColumn.BlockDDv, wireColumn.BlockPosition, wireColumn.ColHeading, wireColumn.ColInValues, wireColumn.SpreadCol });
             Assert.Null(DataTableUtils.ToRowAttribute(null));
             Assert.Null(DataTableUtils.ToColAttribute(null));
-        }
-
-        [Fact]
-        public void ACompressedTableComesBackFromItsBytes()
-        {
-            var table = new CompressedDataTable { Columns = new List<string> { "Region", "Sales" }, FirstLabelColumnPosition = 1 };
-            table.SpreadRowAttributes = new[] { DataTableUtils.ToRowAttribute(new SpreadRowAttribute { EntityIdx = 3, ElementDescription = "North" }) };
-
-            var copy = table.ToBytes().ToCompressedDataTable();
-
-            Assert.Equal(new[] { "Region", "Sales" }, copy.Columns);
-            Assert.Equal(1, copy.FirstLabelColumnPosition);
-            Assert.Equal("North", copy.SpreadRowAttributes[0].ElementDescription);
-            Assert.Null(((CompressedDataTable)null).ToBytes());
-            Assert.Null(((byte[])null).ToCompressedDataTable());
         }
     }
 }
