@@ -521,7 +521,7 @@ namespace DevExpress.Xpf.Grid
             RowData data;
             if (!_rowData.TryGetValue(rowHandle, out data))
             {
-                data = new RowData(_view, rowHandle, GetRow(rowHandle), GetRowLevelByRowHandle(rowHandle), _tree.IsGroupRowHandle(rowHandle));
+                data = new RowData(_view, rowHandle, GetRow(rowHandle), GetRowLevelByRowHandle(rowHandle));
                 _rowData[rowHandle] = data;
             }
             return data;

@@ -14,7 +14,8 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>
         /// Makes the data of a row built by a printing tree builder, in the builder's view and
-        /// at the builder's level. The row object and handle are given afterwards.
+        /// at the builder's level. The row object and handle are given afterwards; the stand-in
+        /// reads neither <paramref name="isGroupRow"/> nor <paramref name="isPrinted"/>.
         /// </summary>
         public RowData(GridPrintingDataTreeBuilder treeBuilder, bool isGroupRow, bool isPrinted)
         {
@@ -23,17 +24,14 @@ namespace DevExpress.Xpf.Grid
                 View = treeBuilder.View;
                 Level = treeBuilder.Level;
             }
-            IsGroupRow = isGroupRow;
-            IsPrinted = isPrinted;
         }
 
-        internal RowData(TableView view, int rowHandle, object row, int level, bool isGroupRow)
+        internal RowData(TableView view, int rowHandle, object row, int level)
         {
             View = view;
             RowHandle = new RowHandle(rowHandle);
             _row = row;
             Level = level;
-            IsGroupRow = isGroupRow;
         }
 
         /// <summary>
@@ -69,9 +67,5 @@ namespace DevExpress.Xpf.Grid
         /// The view that shows the row.
         /// </summary>
         public TableView View { get; private set; }
-
-        internal bool IsGroupRow { get; private set; }
-
-        internal bool IsPrinted { get; private set; }
     }
 }

@@ -10,24 +10,17 @@ namespace DevExpress.Xpf.Grid.Printing
     public class GridPrintingDataTreeBuilder
     {
         /// <summary>
-        /// Makes a builder for <paramref name="view"/>'s rows from <paramref name="level"/> on,
-        /// generated through <paramref name="strategy"/>, printing <paramref name="printColumns"/>
-        /// (null prints the view's shown columns).
+        /// Makes a builder for <paramref name="view"/>'s rows from <paramref name="level"/> on.
+        /// The stand-in reads neither <paramref name="strategy"/> nor <paramref name="printColumns"/>.
         /// </summary>
         public GridPrintingDataTreeBuilder(TableView view, int level, ItemsGenerationSimpleStrategy strategy, IList<GridColumn> printColumns)
         {
             View = view;
             Level = level;
-            Strategy = strategy;
-            PrintColumns = printColumns;
         }
 
         internal TableView View { get; private set; }
 
         internal int Level { get; private set; }
-
-        internal ItemsGenerationSimpleStrategy Strategy { get; private set; }
-
-        internal IList<GridColumn> PrintColumns { get; private set; }
     }
 }

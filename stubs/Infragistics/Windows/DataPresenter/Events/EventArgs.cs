@@ -178,13 +178,8 @@ namespace Infragistics.Windows.DataPresenter.Events
     /// </summary>
     public class ClipboardPastingEventArgs : RoutedEventArgs
     {
-        private readonly IEnumerable<CellValueHolder> m_Values;
-
         /// <summary>The values to paste.</summary>
-        public IEnumerable<CellValueHolder> Values
-        {
-            get { return m_Values; }
-        }
+        public IEnumerable<CellValueHolder> Values { get; }
 
         /// <summary>Calls a typed handler.</summary>
         protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
@@ -198,20 +193,11 @@ namespace Infragistics.Windows.DataPresenter.Events
     /// </summary>
     public class ClipboardOperationErrorEventArgs : RoutedEventArgs
     {
-        private readonly Cell m_Cell;
-        private readonly Exception m_Exception;
-
         /// <summary>The cell the operation failed on.</summary>
-        public Cell Cell
-        {
-            get { return m_Cell; }
-        }
+        public Cell Cell { get; }
 
         /// <summary>The error.</summary>
-        public Exception Exception
-        {
-            get { return m_Exception; }
-        }
+        public Exception Exception { get; }
 
         /// <summary>Whether the grid shows the error to the user.</summary>
         public bool DisplayErrorMessage { get; set; }
