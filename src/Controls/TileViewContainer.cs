@@ -42,6 +42,9 @@ namespace BoardToolbox.Controls
             // instance.
             ConfigurationProperties = new TileviewContainerConfigurationProperties();
             InitializeComponent();
+            // The tiles follow ControlList. The binding goes on ItemsControl's property, which the
+            // tile view's own ItemsSource hides.
+            tileViewControl.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("ControlList") { Source = this });
             // The watermark visibility is evaluated once here and again on every size change.
             SetPlaceHolderVisibility(watermark);
             SizeChanged += TileViewContainer_SizeChanged;
