@@ -6,17 +6,22 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using BoardBaseClasses;
 using BoardClientLibrary;
+using BoardClientLibrary.DataStructures;
 using BoardSharedStructures;
+using BoardSilverlightSharedStructures;
 using BoardToolbox;
 using BoardToolbox.Controls;
 using BoardToolbox.Controls.DXGrid;
 using DravaBex.Controls;
+using GalaSoft.MvvmLight.Messaging;
+using ViewModelUtils;
 
 namespace BoardToolboxHost
 {
     /// <summary>
     /// The workspace: the screen designer with its palette, commands and ribbon panels, the
-    /// blackboard, the compile results, and the handlers of the workspace commands.
+    /// blackboard, the entity members to drag onto them, the compile results, the tile of the
+    /// current screen, and the handlers of the workspace commands.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -55,7 +60,8 @@ namespace BoardToolboxHost
         };
 
         /// <summary>
-        /// Creates the window, its palette and the buttons that call the designer.
+        /// Creates the window, its palette, the list of entity members and the buttons that call the
+        /// designer.
         /// </summary>
         public MainWindow()
         {
@@ -68,7 +74,7 @@ namespace BoardToolboxHost
                     Type type;
                     if (s_ControlsByTool.TryGetValue(tool.ToolName, out type))
                     {
-                        AddButton(palette, tool.ToolName, () => InsertControl(type));
+                        DragOut(AddButton(palette, tool.ToolName, () => InsertControl(type)), () => ToolData(type));
                     }
                 }
             }
@@ -85,22 +91,73 @@ namespace BoardToolboxHost
             AddButton(designerButtons, "Send to back", designer.SendToBack);
             AddButton(designerButtons, "Apply the mask", ApplyMask);
             designer.SelectionChanged += Designer_SelectionChanged;
+            // A drop of a control on the page or into a container; the designer refreshes the
+            // screen itself after an entity member's drop.
+            designer.AddHandler(DropEvent, new DragEventHandler(Designer_Drop), true);
+
+            // The members of the default database's entities, each dropped as the report
+            // configurator drops an entity member.
+            var database = BoardContext.Current.CurrentScreen.DefaultDatabase;
+            members.ItemsSource = BoardContext.Current.GetDataDictionary(database).Entities.Where(entity => !entity.IsTemporal)
+                .SelectMany(entity => new EntityElementsList(entity, database, null).Elements.Select(element => new EntityMemberReportConfiguratorItem
+                {
+                    Name = entity.Name + " " + element.Description, DbName = database, EntityIdx = entity.Idx, MemberIdx = element.Idx,
+                }))
+                .ToList();
+            DragOut(members, () => members.SelectedItem == null ? null : new DataObject(typeof(ReportConfiguratorDDContainer), new ReportConfiguratorDDContainer((ReportConfiguratorItem)members.SelectedItem)));
         }
 
-        private static void AddButton(Panel panel, string text, Action action)
+        private static Button AddButton(Panel panel, string text, Action action)
         {
             var button = new Button { Content = text };
             button.Click += (sender, e) => action();
             panel.Children.Add(button);
+            return button;
         }
 
         /// <summary>
-        /// Inserts a new control as a drop from the palette does: as XAML data.
+        /// Starts a drag of the element's data once the mouse, pressed on the element, leaves it,
+        /// as a toolbox does.
+        /// </summary>
+        private static void DragOut(FrameworkElement element, Func<DataObject> data)
+        {
+            element.PreviewMouseMove += (sender, e) =>
+            {
+                var dragged = e.LeftButton == MouseButtonState.Pressed && !new Rect(element.RenderSize).Contains(e.GetPosition(element)) ? data() : null;
+                if (dragged != null)
+                {
+                    DragDrop.DoDragDrop(element, dragged, DragDropEffects.Copy);
+                }
+            };
+        }
+
+        /// <summary>
+        /// A new control of the tool, as XAML data.
+        /// </summary>
+        private static DataObject ToolData(Type type)
+        {
+            var xaml = string.Format("<{0} xmlns=\"clr-namespace:{1};assembly={2}\" />", type.Name, type.Namespace, type.Assembly.GetName().Name);
+            return new DataObject(DataFormats.Xaml, xaml);
+        }
+
+        /// <summary>
+        /// Inserts a new control of the tool at the page's top left, then refreshes the screen.
         /// </summary>
         private void InsertControl(Type type)
         {
-            var xaml = string.Format("<{0} xmlns=\"clr-namespace:{1};assembly={2}\" />", type.Name, type.Namespace, type.Assembly.GetName().Name);
-            designer.AddObject(new DataObject(DataFormats.Xaml, xaml));
+            designer.AddObject(ToolData(type));
+            WorkspaceCommands.RefreshScreen.Execute(new ScreenEventArgs(designer.OwnerScreen.Guid), this);
+        }
+
+        /// <summary>
+        /// The first refresh of a control dropped from the palette, as the screen's at load.
+        /// </summary>
+        private void Designer_Drop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.Xaml))
+            {
+                WorkspaceCommands.RefreshScreen.Execute(new ScreenEventArgs(designer.OwnerScreen.Guid), this);
+            }
         }
 
         private void ApplyMask()
@@ -137,7 +194,9 @@ namespace BoardToolboxHost
         {
             if (e.OriginalSource == tabs)
             {
-                BoardContext.Current.CurrentScreen = tabs.SelectedItem == boardTab ? blackBoard.OwnerScreen : designer.OwnerScreen;
+                var screen = tabs.SelectedItem == boardTab ? blackBoard.OwnerScreen : designer.OwnerScreen;
+                BoardContext.Current.CurrentScreen = screen;
+                Messenger.Default.Send(new UpdateTileConfiguratorMessage(screen.Guid, screen.ScreenName, screen.DefaultDatabase));
             }
         }
 
@@ -146,8 +205,23 @@ namespace BoardToolboxHost
         /// </summary>
         private void Window_ContentRendered(object sender, EventArgs e)
         {
-            WorkspaceCommands.RefreshScreen.Execute(new ScreenEventArgs(designer.OwnerScreen.Guid), this);
-            designer.InitializeChildrenForDesignerRenderedNotification();
+            RefreshAndAwaitRendering(designer.OwnerScreen);
+        }
+
+        /// <summary>
+        /// Refreshes the screen, then waits for the layouts of its designer to be drawn.
+        /// </summary>
+        private void RefreshAndAwaitRendering(Screen screen)
+        {
+            WorkspaceCommands.RefreshScreen.Execute(new ScreenEventArgs(screen.Guid), this);
+            if (screen.PageDesigner == blackBoard)
+            {
+                blackBoard.InitializeChildrenForDesignerRenderedNotification();
+            }
+            else
+            {
+                designer.InitializeChildrenForDesignerRenderedNotification();
+            }
         }
 
         /// <summary>
@@ -193,7 +267,7 @@ namespace BoardToolboxHost
                 screen.Filters.Pages = parameter.Pagers;
             }
             tabs.SelectedItem = screen.PageDesigner == blackBoard ? boardTab : designTab;
-            WorkspaceCommands.RefreshScreen.Execute(new ScreenEventArgs(screen.Guid), this);
+            RefreshAndAwaitRendering(screen);
         }
 
         private void ShowNotification(object sender, ExecutedRoutedEventArgs e)

@@ -42,6 +42,8 @@ namespace BoardToolboxHost
             BoardContext.Current.CurrentCapsule = capsule;
             BoardContext.Current.CurrentScreen = sales;
             BoardContext.Current.IsDesignMode = true;
+            // A designing client checks layouts for performance problems.
+            BoardContext.Current.CheckChanges = true;
 
             // The mask holds the menu of the capsule, shown on the screens that use the mask.
             var maskDesigner = new CoordinatesPageDesigner { OwnerScreen = mask };

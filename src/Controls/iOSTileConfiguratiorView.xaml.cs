@@ -5,7 +5,7 @@ namespace BoardToolbox.Controls
     public partial class iOSTileConfiguratorView : UserControl
     {
         /// <summary>
-        /// Code-behind that only loads the XAML view, which declares no content of its own.
+        /// Loads the XAML view: the tile of a mobile screen, bound to its view model.
         /// </summary>
         public iOSTileConfiguratorView()
         {
