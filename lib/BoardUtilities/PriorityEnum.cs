@@ -7,6 +7,7 @@ namespace BoardUtilities
     /// </summary>
     public enum PriorityEnum
     {
+        Primary,
         Secondary,
     }
 }

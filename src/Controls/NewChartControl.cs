@@ -1399,7 +1399,12 @@ namespace BoardToolbox.Controls
             // picker.
             colorPicker.Loaded -= PieColorPicker_OnLoaded;
             var legendItem = (Telerik.Windows.Controls.Legend.LegendItem)colorPicker.DataContext;
-            var pieDataPoint = (PieDataPoint)legendItem.Presenter;
+            // Only a pie's legend item stands for a data point; a series item is left alone.
+            var pieDataPoint = legendItem.Presenter as PieDataPoint;
+            if (pieDataPoint == null)
+            {
+                return;
+            }
             var pieSeries = (PieSeries)pieDataPoint.Presenter;
             var chartControl = pieSeries.Chart.DataContext as NewChartControl;
             if (chartControl == null)

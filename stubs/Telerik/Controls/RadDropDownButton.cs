@@ -1,7 +1,9 @@
-// Stand-in for Telerik UI for WPF: the drop-down button. It holds its drop-down content; no
-// popup is drawn.
+// Stand-in for Telerik UI for WPF: the drop-down button. A click opens a popup under the button
+// with its drop-down content, which takes the button's data context.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 
 namespace Telerik.Windows.Controls
 {
@@ -16,6 +18,8 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty DropDownContentProperty = DependencyProperty.Register(
             "DropDownContent", typeof(object), typeof(RadDropDownButton), new PropertyMetadata(null));
 
+        private Popup _dropDown;
+
         /// <summary>
         /// Gets or sets what the drop-down shows.
         /// </summary>
@@ -23,6 +27,20 @@ namespace Telerik.Windows.Controls
         {
             get { return GetValue(DropDownContentProperty); }
             set { SetValue(DropDownContentProperty, value); }
+        }
+
+        /// <summary>
+        /// Opens the drop-down; a click outside it closes it.
+        /// </summary>
+        protected override void OnClick()
+        {
+            base.OnClick();
+            if (_dropDown == null)
+            {
+                _dropDown = new Popup { PlacementTarget = this, StaysOpen = false, Child = DropDownContent as UIElement };
+                _dropDown.SetBinding(DataContextProperty, new Binding("DataContext") { Source = this });
+            }
+            _dropDown.IsOpen = true;
         }
     }
 }

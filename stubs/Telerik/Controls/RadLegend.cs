@@ -1,4 +1,5 @@
-// Stand-in for Telerik UI for WPF: the legend. It lists its items with its item template.
+// Stand-in for Telerik UI for WPF: the legend. It lists its items with its item template, or
+// with the template its selector picks for each item.
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
@@ -24,6 +25,12 @@ namespace Telerik.Windows.Controls
             "ItemTemplate", typeof(DataTemplate), typeof(RadLegend), new PropertyMetadata(null));
 
         /// <summary>
+        /// Picks the template of each item when no item template is set.
+        /// </summary>
+        public static readonly DependencyProperty ItemTemplateSelectorProperty = DependencyProperty.Register(
+            "ItemTemplateSelector", typeof(DataTemplateSelector), typeof(RadLegend), new PropertyMetadata(null));
+
+        /// <summary>
         /// Gives the legend a template that lists the items.
         /// </summary>
         public RadLegend()
@@ -31,6 +38,7 @@ namespace Telerik.Windows.Controls
             var list = new FrameworkElementFactory(typeof(ItemsControl));
             list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Items") { RelativeSource = RelativeSource.TemplatedParent });
             list.SetBinding(ItemsControl.ItemTemplateProperty, new Binding("ItemTemplate") { RelativeSource = RelativeSource.TemplatedParent });
+            list.SetBinding(ItemsControl.ItemTemplateSelectorProperty, new Binding("ItemTemplateSelector") { RelativeSource = RelativeSource.TemplatedParent });
             Template = new ControlTemplate(typeof(RadLegend)) { VisualTree = list };
         }
 
@@ -50,6 +58,15 @@ namespace Telerik.Windows.Controls
         {
             get { return (DataTemplate)GetValue(ItemTemplateProperty); }
             set { SetValue(ItemTemplateProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets what picks the template of each item.
+        /// </summary>
+        public DataTemplateSelector ItemTemplateSelector
+        {
+            get { return (DataTemplateSelector)GetValue(ItemTemplateSelectorProperty); }
+            set { SetValue(ItemTemplateSelectorProperty, value); }
         }
     }
 }
