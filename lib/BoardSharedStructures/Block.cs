@@ -133,9 +133,16 @@ namespace BoardSharedStructures
         public AlertTypeEnum AlertType { get; set; }
 
         /// <summary>
-        /// The first band of the alert scale.
+        /// The first band of the alert scale. A block without one has a scale of one threshold, at
+        /// 0, and no colours: its first and last thresholds are equal, so a cockpit takes its scale
+        /// from the data.
         /// </summary>
-        public BrushWrapper FirstAlert { get; set; }
+        public BrushWrapper FirstAlert
+        {
+            get { return _firstAlert ?? (_firstAlert = new BrushWrapper { ValueWrapper = new ValueWrapper { BrushWrapper = new BrushWrapper() } }); }
+            set { _firstAlert = value; }
+        }
+        private BrushWrapper _firstAlert;
 
         /// <summary>
         /// The alert scale is read the other way round (low values are good).

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Media;
@@ -11,9 +10,10 @@ namespace BoardSharedStructures
     /// One band of an alert scale: the brush used for the values below the threshold held in
     /// <see cref="ValueWrapper"/>. The bands form a chain (brush, threshold, brush, threshold, ...,
     /// brush); the last band has no threshold and covers every value above the previous one.
+    /// It is not a collection, so that WPF's XamlWriter writes the chain as properties.
     /// </summary>
     [Serializable]
-    public class BrushWrapper : IEnumerable<BrushWrapper>
+    public class BrushWrapper
     {
         [NonSerialized]
         private Brush _brush;
@@ -52,16 +52,11 @@ namespace BoardSharedStructures
         public ValueWrapper ValueWrapper { get; set; }
 
         /// <summary>
-        /// Walks this band and the ones after it, in order.
+        /// Walks this band and the ones after it, in order (a foreach over the band).
         /// </summary>
         public IEnumerator<BrushWrapper> GetEnumerator()
         {
             return new BrushWrapperEnumerator(this);
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

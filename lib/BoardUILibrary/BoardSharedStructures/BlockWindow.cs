@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using BoardBaseClasses;
 using BoardUILibrary;
 using BoardUtilities;
@@ -36,12 +37,14 @@ namespace BoardSharedStructures
         private readonly CheckBox m_AllowChanges = new CheckBox { Content = Localize.Me("Data entry") };
         private readonly ComboBox m_AlertType = new ComboBox();
         private readonly ComboBox m_AlertByBlock = new ComboBox();
+        private readonly StackPanel m_AlertScale = new StackPanel();
 
         /// <summary>
         /// Creates the dialog for a block of a layout.
         /// </summary>
         /// <param name="block">The block; an empty position is a placeholder block.</param>
-        /// <param name="canUseMultiValueAlert">Whether the alerts that compare several values are offered.</param>
+        /// <param name="canUseMultiValueAlert">Whether the alerts that compare several values, and
+        /// alert scales with more than one threshold, are offered.</param>
         /// <param name="layout">The layout of the block.</param>
         /// <param name="isOfficeAddIn">Whether the dialog is shown in an Office add-in, where no
         /// data entry is done.</param>
@@ -72,6 +75,7 @@ namespace BoardSharedStructures
                 m_AlertByBlock.Items.Add(other);
 
             ShowBlock(block);
+            ShowAlertScale(block.FirstAlert, canUseMultiValueAlert);
 
             var form = new StackPanel { Margin = new Thickness(10) };
             form.Children.Add(DialogLayout.Label("What the block shows"));
@@ -93,6 +97,21 @@ namespace BoardSharedStructures
             form.Children.Add(m_AlertType);
             form.Children.Add(DialogLayout.Label("Alert based on"));
             form.Children.Add(m_AlertByBlock);
+            form.Children.Add(m_AlertScale);
+            if (canUseMultiValueAlert)
+            {
+                var addThreshold = new Button { Content = Localize.Me("Add threshold") };
+                var removeThreshold = new Button { Content = Localize.Me("Remove threshold"), Margin = new Thickness(5, 0, 0, 0) };
+                addThreshold.Click += (sender, e) => AddAlertThreshold(0, null);
+                // The first colour, a threshold and the colour after it always stay.
+                removeThreshold.Click += (sender, e) =>
+                {
+                    if (m_AlertScale.Children.Count > 6)
+                        m_AlertScale.Children.RemoveRange(m_AlertScale.Children.Count - 4, 4);
+                    Validate();
+                };
+                form.Children.Add(new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 4, 0, 0), Children = { addThreshold, removeThreshold } });
+            }
 
             m_Cubes.SelectionChanged += (sender, e) => Validate();
             m_Entities.SelectionChanged += (sender, e) => Validate();
@@ -121,13 +140,14 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// OK is offered once the kind of block chosen has what it shows: a cube or an entity.
+        /// OK is offered once the kind of block chosen has what it shows (a cube or an entity) and
+        /// the alert scale can be read.
         /// </summary>
         private void Validate()
         {
-            m_OkButton.IsEnabled = (m_CubeKind.IsChecked == true && m_Cubes.SelectedItem != null)
+            m_OkButton.IsEnabled = ((m_CubeKind.IsChecked == true && m_Cubes.SelectedItem != null)
                 || (m_EntityKind.IsChecked == true && m_Entities.SelectedItem != null)
-                || m_FormulaKind.IsChecked == true;
+                || m_FormulaKind.IsChecked == true) && ReadAlertScale() != null;
         }
 
         private static bool IsMultiValueAlert(AlertTypeEnum alert)
@@ -177,6 +197,72 @@ namespace BoardSharedStructures
             m_AlertType.SelectedItem = m_AlertType.Items.Contains(block.AlertType) ? (object)block.AlertType : AlertTypeEnum.None;
             var alertBy = m_AlertByBlock.Items.OfType<Block>().FirstOrDefault(b => b.ID == block.AlertByBlockID);
             m_AlertByBlock.SelectedItem = (object)alertBy ?? m_AlertByBlock.Items[0];
+        }
+
+        /// <summary>
+        /// Shows the colour of each band of the scale and the threshold that closes it: one
+        /// threshold, or all of them when scales of several thresholds are offered.
+        /// </summary>
+        private void ShowAlertScale(BrushWrapper band, bool canUseMultiValueAlert)
+        {
+            AddAlertField("Alert colour below the threshold", band.BrushSerialize);
+            do
+            {
+                var threshold = band.ValueWrapper ?? new ValueWrapper();
+                band = threshold.BrushWrapper ?? new BrushWrapper();
+                AddAlertThreshold(threshold.Value, band.BrushSerialize);
+            } while (canUseMultiValueAlert && band.ValueWrapper != null);
+        }
+
+        private void AddAlertThreshold(double value, string colour)
+        {
+            AddAlertField("Alert threshold", value.ToString());
+            AddAlertField("Alert colour from the threshold", colour);
+        }
+
+        private void AddAlertField(string label, string text)
+        {
+            var box = new TextBox { Text = text ?? string.Empty };
+            box.TextChanged += (sender, e) => Validate();
+            m_AlertScale.Children.Add(DialogLayout.Label(label));
+            m_AlertScale.Children.Add(box);
+        }
+
+        /// <summary>
+        /// The scale the fields give (colour, threshold, colour, ...), or null when a colour or a
+        /// threshold cannot be read. An empty colour is a band without colour.
+        /// </summary>
+        private BrushWrapper ReadAlertScale()
+        {
+            var texts = m_AlertScale.Children.OfType<TextBox>().Select(box => box.Text.Trim()).ToList();
+            var first = new BrushWrapper();
+            var band = first;
+            for (var i = 0; ; i += 2)
+            {
+                double value;
+                if (!IsColour(texts[i]))
+                    return null;
+                band.BrushSerialize = texts[i].Length == 0 ? null : texts[i];
+                if (i + 1 == texts.Count)
+                    return first;
+                if (!double.TryParse(texts[i + 1], out value))
+                    return null;
+                band.ValueWrapper = new ValueWrapper { Value = value, BrushWrapper = new BrushWrapper() };
+                band = band.ValueWrapper.BrushWrapper;
+            }
+        }
+
+        private static bool IsColour(string text)
+        {
+            try
+            {
+                return text.Length == 0 || ColorConverter.ConvertFromString(text) != null;
+            }
+            catch (Exception)
+            {
+                // The colour parser throws exceptions of several kinds on text it cannot read.
+                return false;
+            }
         }
 
         /// <summary>
@@ -230,6 +316,7 @@ namespace BoardSharedStructures
             result.AlertType = m_AlertType.SelectedItem is AlertTypeEnum ? (AlertTypeEnum)m_AlertType.SelectedItem : AlertTypeEnum.None;
             var alertBy = m_AlertByBlock.SelectedItem as Block;
             result.AlertByBlockID = alertBy == null ? Guid.Empty : alertBy.ID;
+            result.FirstAlert = ReadAlertScale();
 
             m_Layout.CoreLayout.AddBlock(result);
         }
