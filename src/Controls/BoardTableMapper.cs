@@ -66,22 +66,21 @@ namespace BoardToolbox.Controls
         /// cols in their order, and the groups the cells of groupCols. Rows that rowsToSkip takes
         /// are left out.
         /// </summary>
-        public void MapVerticalItems(List<int> cols, List<int> groupCols = null, IEnumerable<IBoardItemsFactory<T>> factories = null)
+        public void MapVerticalItems(List<int> cols, List<int> groupCols = null)
         {
-            IEnumerable<IBoardItemsFactory<T>> enumerable = factories ?? _factories;
             for (int row = 0; row < _adapter.Rows; row++)
             {
                 var list = cols.Select(col => _adapter.GetCell(row, col)).ToList();
                 if (_rowsToSkip(list))
                     continue;
                 var groups = (groupCols ?? new List<int>()).Select(col => _adapter.GetCell(row, col)).ToList();
-                foreach (var boardItemsFactory in enumerable)
+                foreach (var boardItemsFactory in _factories)
                 {
                     boardItemsFactory.MappingData(list, groups);
                 }
             }
 
-            foreach (var boardItemsFactory in enumerable)
+            foreach (var boardItemsFactory in _factories)
             {
                 boardItemsFactory.MappingCompleted();
             }

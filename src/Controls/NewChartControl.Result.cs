@@ -4,10 +4,12 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Media;
 using BoardSharedStructures;
 using BoardSilverlightSharedStructures;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
+using AlertTypeEnum = BoardUtilities.AlertTypeEnum;
 using ChartTypes = BoardUtilities.ChartTypes;
 
 namespace BoardToolbox.Controls
@@ -51,11 +53,17 @@ namespace BoardToolbox.Controls
                 return;
             }
 
-            // In the single block view only the chosen block is shown; series of several blocks
-            // keep their attributes apart by block.
-            var singleBlock = IsSingleBlockView ? _selectedValueBlock : null;
-            var customAttributes = UseCustomAttributes || singleBlock == null;
-            var valueColumns = GetValueColumns(adapter, singleBlock);
+            // In the single block view only the chosen block is shown; otherwise the layout's value
+            // blocks, or every block when it names none. Their columns are in table order.
+            var blocks = IsSingleBlockView && _selectedValueBlock != null ? new List<Block> { _selectedValueBlock } : NewChartLayout.ValueBlocks.ToList();
+            if (blocks.Count == 0)
+            {
+                blocks = Layout.CoreLayout.Blocks.Values.ToList();
+            }
+            var valueColumns = blocks.SelectMany(block => SeriesFactoriesCreation.GetColumnsToMap(adapter, block.ID) ?? new List<int>()).OrderBy(col => col).ToList();
+            // The bands of the alert scale are drawn when one block shown has alerts.
+            var alertBlocks = blocks.Where(block => block.AlertType != AlertTypeEnum.None).ToList();
+            Alerts = alertBlocks.Count == 1 ? SharedUtils.GetAlerts(alertBlocks[0].FirstAlert) : new List<Tuple<Brush, double, double>>();
             var labelColumn = table.FirstLabelColumnPosition;
             var colorManager = new ChartColorManager(SeriesFactoriesCreation.GetCurrentPalette(NewChartConfigurationProperties.CurrentPalette)
                 .GlobalEntries.Select(entry => entry.Fill.ToString()).ToList());
@@ -63,7 +71,7 @@ namespace BoardToolbox.Controls
             if (NewChartConfigurationProperties.SwitchRowColumn)
             {
                 factories = SeriesFactoriesCreation.CreateCategoricalFactoriesInverse(0, adapter.Rows, labelColumn, adapter,
-                    (row, col) => GetSeriesAttributes(adapter.GetCell(row, labelColumn), false, customAttributes),
+                    (row, col) => GetSeriesAttributes(adapter.GetCell(row, labelColumn), false, UseCustomAttributes),
                     NewChartConfigurationProperties.WaterfallMode, colorManager);
                 new BoardTableMapper<IBoardDataViewValue>(adapter, factories)
                     .MapHorizontalItems(title => new BoardDataViewValue { FormattedValue = title }, null, valueColumns);
@@ -72,9 +80,11 @@ namespace BoardToolbox.Controls
             {
                 var cols = new List<int> { labelColumn }.Concat(valueColumns).ToList();
                 factories = SeriesFactoriesCreation.CreateCategoricalFactories(cols, adapter,
-                    (row, col) => GetSeriesAttributes(adapter.GetCell(row, col), true, customAttributes),
+                    (row, col) => GetSeriesAttributes(adapter.GetCell(row, col), true, UseCustomAttributes),
                     NewChartConfigurationProperties.WaterfallMode, IsSingleBlockView, colorManager);
-                new BoardTableMapper<IBoardDataViewValue>(adapter, factories).MapVerticalItems(cols, adapter.ExtractGroupIndex());
+                // The grand total row is not a category, as in the old chart.
+                new BoardTableMapper<IBoardDataViewValue>(adapter, factories, row => row[0].GetRowLTVGenum() == (int)LTVGenum.GrandTotal)
+                    .MapVerticalItems(cols, adapter.ExtractGroupIndex());
             }
 
             // Every series has the same categories, so the groups of the first one hold for all.
@@ -116,6 +126,7 @@ namespace BoardToolbox.Controls
             innerChart.ParentChart = this;
             var provider = new ChartSeriesProvider { SeriesDescriptorSelector = CreateSeriesDescriptorSelector(innerChart) };
             BindingOperations.SetBinding(provider, ChartSeriesProvider.SourceProperty, new Binding("Series") { Source = this });
+            BindingOperations.SetBinding(innerChart, NewBoardBaseInnerChart.AlertsProperty, new Binding("Alerts") { Source = this });
             innerChart.SpecificChart.SeriesProvider = provider;
         }
 
@@ -147,20 +158,6 @@ namespace BoardToolbox.Controls
                 CategoricalSeriesDescriptor = new BoardCategoricalSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", ValuePath = "Value", Style = combineModeStyle },
                 RangeSeriesDescriptor = new RangeSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", LowPath = "Low", HighPath = "High" }
             };
-        }
-
-        /// <summary>
-        /// The columns of the value blocks shown, in table order: those of the given block, or
-        /// else those of the layout's value blocks (of every block when it names none).
-        /// </summary>
-        private List<int> GetValueColumns(BoardDataTableAdapter adapter, Block singleBlock)
-        {
-            var blockIds = singleBlock != null ? new List<Guid> { singleBlock.ID } : NewChartLayout.ValueBlocks.Select(block => block.ID).ToList();
-            return Enumerable.Range(0, adapter.Columns).Where(col =>
-            {
-                var cell = adapter.GetCell(0, col);
-                return cell != null && cell.GetBlockID() != Guid.Empty && (blockIds.Count == 0 || blockIds.Contains(cell.GetBlockID()));
-            }).ToList();
         }
 
         /// <summary>

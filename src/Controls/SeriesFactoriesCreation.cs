@@ -97,7 +97,7 @@ namespace BoardToolbox.Controls
         /// Groups the columns by the block id of their first row cell; returns null when the
         /// selected block has no columns.
         /// </summary>
-        private static List<int> GetColumnsToMap(IBoardTable<IBoardDataViewValue> adapter, Guid selectedValueBlockId)
+        internal static List<int> GetColumnsToMap(IBoardTable<IBoardDataViewValue> adapter, Guid selectedValueBlockId)
         {
             var entityColumnDictionary = new Dictionary<Guid, List<int>>();
             for (int col = 0; col < adapter.Columns; col++)
