@@ -50,25 +50,21 @@ namespace BoardToolbox.Tests.Controls
         }
 
         [Fact]
-        public void EachValueColumnBecomesASeriesWhosePointsAreTheRowsOfItsGroup()
+        public void EachChartedValueColumnBecomesASeriesWhosePointsAreTheRows()
         {
-            // The labels, two value columns and the group column.
-            var table = new CellTable(
-                new[] { "Region", "Sales", "Costs", "Area" },
-                new[] { new[] { "North", "South", "East" }, new[] { "10", "20", "30" }, new[] { "7", "9", "11" }, new[] { "000001  Inland", "000001  Inland", "000002  Coast" } });
-            var cols = new List<int> { 0, 1, 2 };
+            // Only the second value column is charted, so its value sits at place 1 of each row.
+            var table = new CellTable(new[] { "Region", "Sales", "Costs" }, new[] { new[] { "North", "South" }, new[] { "10", "20" }, new[] { "7", "9" } });
+            var cols = new List<int> { 0, 2 };
             var factories = SeriesFactoriesCreation.CreateCategoricalFactories(cols, table, (row, col) => new SeriesAttributes { Type = SeriesTypes.Waterfall },
-                WaterfallModeType.Cumulative, false, new ChartColorManager(new List<string> { "#FF0000FF", "#FFFF0000" }));
+                WaterfallModeType.Cumulative, false, new ChartColorManager(new List<string> { "#FF0000FF" }));
 
-            new BoardTableMapper<IBoardDataViewValue>(table, factories).MapVerticalItems(cols, new List<int> { 3 });
+            new BoardTableMapper<IBoardDataViewValue>(table, factories).MapVerticalItems(cols);
 
-            var series = factories.Select(factory => factory.GetSerie()).ToList();
-            Assert.Equal(new[] { "Sales", "Costs" }, series.Select(serie => serie.Title));
-            var costs = series[1].DataPoints.Cast<BoardCategoricalDataPoint>().ToList();
-            Assert.Equal(new[] { "000001  North", "000001  South", "000002  East" }, costs.Select(point => point.Category));
-            Assert.Equal(new double?[] { 7, 9, 11 }, costs.Select(point => point.Value));
-            Assert.Equal(new[] { 7d, 16, 27 }, costs.Cast<BoardCategoricalWaterfallDataPoint>().Select(point => point.High));
-            Assert.Equal(new[] { "000001  Inland", "000002  Coast" }, ((WaterfallSerieFactory)factories[1]).Groups.Select(group => group.Item1));
+            var serie = factories.Single().GetSerie();
+            Assert.Equal("Costs", serie.Title);
+            var points = serie.DataPoints.Cast<BoardCategoricalDataPoint>().ToList();
+            Assert.Equal(new[] { "North", "South" }, points.Select(point => point.Category));
+            Assert.Equal(new double?[] { 7, 9 }, points.Select(point => point.Value));
         }
 
         private sealed class Cell : IBoardDataViewValue

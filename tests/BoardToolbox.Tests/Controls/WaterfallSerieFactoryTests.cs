@@ -53,14 +53,14 @@ namespace BoardToolbox.Tests.Controls
         public void ChangesStackOnTheRunningSumTotalsStackOnEarlierTotalsAndTheGrandTotalStandsFromZero()
         {
             var points = Map(Factory(WaterfallModeType.Cumulative),
-                Row("Jan", 10), Row("Feb", -4), Row("Q1", 6, LTVGenum.Total), Row("Apr", 3), Row("Q2", 3, LTVGenum.Total), Row("Year", 9, LTVGenum.GrandTotal));
+                Row("Jan", 10), Row("Feb", -4), Row("Q1", 6, LTVGenum.Total), Row("Apr", 3), Row("May", 2), Row("Q2", 5, LTVGenum.Total), Row("Year", 11, LTVGenum.GrandTotal));
 
-            Assert.Equal(new[] { "Jan", "Feb", "Q1", "Apr", "Q2", "Year" }, points.Select(p => p.Category));
-            Assert.Equal(new[] { 0d, 6, 0, 6, 6, 0 }, points.Select(p => p.Low));
-            Assert.Equal(new[] { 10d, 10, 6, 9, 9, 9 }, points.Select(p => p.High));
-            Assert.Equal(new double?[] { 10, -4, 6, 3, 3, 9 }, points.Select(p => p.Value));
-            Assert.Equal(new[] { "#FF008800", "#FFFF0000", "#FF1E90FF", "#FF008800", "#FF1E90FF", "#FFAABBCC" }, points.Select(p => p.Color));
-            Assert.Equal(new[] { "#00000000", "#00000000", "#FF000000", "#00000000", "#FF000000", "#FF000000" }, points.Select(p => p.BorderBrush));
+            Assert.Equal(new[] { "Jan", "Feb", "Q1", "Apr", "May", "Q2", "Year" }, points.Select(p => p.Category));
+            Assert.Equal(new[] { 0d, 6, 0, 6, 9, 6, 0 }, points.Select(p => p.Low));
+            Assert.Equal(new[] { 10d, 10, 6, 9, 11, 11, 11 }, points.Select(p => p.High));
+            Assert.Equal(new double?[] { 10, -4, 6, 3, 2, 5, 11 }, points.Select(p => p.Value));
+            Assert.Equal(new[] { "#FF008800", "#FFFF0000", "#FF1E90FF", "#FF008800", "#FF008800", "#FF1E90FF", "#FFAABBCC" }, points.Select(p => p.Color));
+            Assert.Equal(new[] { "#00000000", "#00000000", "#FF000000", "#00000000", "#00000000", "#FF000000", "#FF000000" }, points.Select(p => p.BorderBrush));
         }
 
         [Fact]
