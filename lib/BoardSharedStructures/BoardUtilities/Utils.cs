@@ -28,7 +28,7 @@ namespace BoardUtilities
         /// A binding that shows an element (a menu item) only while the screens are in design
         /// mode, as <see cref="EditModeState.Current"/> tells.
         /// </summary>
-        public static BindingBase EditModeMenuItemBinding
+        public static Binding EditModeMenuItemBinding
         {
             get
             {

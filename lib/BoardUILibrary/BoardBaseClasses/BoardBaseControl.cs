@@ -173,13 +173,13 @@ namespace BoardBaseClasses
 
         /// <summary>
         /// A binding that shows an element (a menu item, a button) only while the screens are
-        /// being designed.
+        /// being designed: <see cref="Utils.EditModeMenuItemBinding"/>.
         /// </summary>
         [XmlIgnore]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Binding EditModeMenuItemBinding
         {
-            get { return DesignModeBinding(false); }
+            get { return Utils.EditModeMenuItemBinding; }
         }
 
         /// <summary>
@@ -189,16 +189,33 @@ namespace BoardBaseClasses
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Binding UserModeMenuItemBinding
         {
-            get { return DesignModeBinding(true); }
+            get
+            {
+                return new Binding("IsDesignMode")
+                {
+                    Source = EditModeState.Current,
+                    Converter = new UserModeVisibilityConverter()
+                };
+            }
         }
 
-        private static Binding DesignModeBinding(bool visibleInUserMode)
+        /// <summary>
+        /// Leaves the control's XAML content out of its XAML: the control builds it again. The
+        /// controls that a container holds are written through its own list.
+        /// </summary>
+        public override bool ShouldSerializeContent()
         {
-            return new Binding("IsDesignMode")
-            {
-                Source = BoardContext.Current,
-                Converter = new DesignModeVisibilityConverter(visibleInUserMode)
-            };
+            return false;
+        }
+
+        /// <summary>
+        /// Leaves the name and the context menu out of the control's XAML: two copies of a control
+        /// whose root is named could not be pasted together, and the control builds its menu, with
+        /// the menu's handlers, itself.
+        /// </summary>
+        protected override bool ShouldSerializeProperty(DependencyProperty dp)
+        {
+            return dp != NameProperty && dp != ContextMenuProperty && base.ShouldSerializeProperty(dp);
         }
 
         /// <summary>
@@ -369,21 +386,13 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
-        /// Turns the design-mode flag of the context into the visibility of an element.
+        /// Shows an element only while the screens are not being designed.
         /// </summary>
-        private class DesignModeVisibilityConverter : IValueConverter
+        private class UserModeVisibilityConverter : IValueConverter
         {
-            private readonly bool m_VisibleInUserMode;
-
-            public DesignModeVisibilityConverter(bool visibleInUserMode)
-            {
-                m_VisibleInUserMode = visibleInUserMode;
-            }
-
             public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
             {
-                bool isDesignMode = value is bool && (bool)value;
-                return isDesignMode != m_VisibleInUserMode ? Visibility.Visible : Visibility.Collapsed;
+                return value is bool && (bool)value ? Visibility.Collapsed : Visibility.Visible;
             }
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
