@@ -253,12 +253,12 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// A copy of the screen made through XAML, with a XAML copy of its page designer and the
-        /// controls in it; the screen's own designer is left as it is.
+        /// A copy of the screen, with a XAML copy of its page designer and the controls in it; the
+        /// screen's data is copied by serialization, and its own designer is left as it is.
         /// </summary>
         public Screen XamlClone()
         {
-            var clone = Cloner.XamlClone(this);
+            var clone = Cloner.Clone(this);
             clone.PageDesigner = Cloner.XamlClone(PageDesigner);
             return clone;
         }
