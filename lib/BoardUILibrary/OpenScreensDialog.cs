@@ -25,13 +25,13 @@ namespace BoardUILibrary
         /// Creates the dialog.
         /// </summary>
         /// <param name="type">Whether the screens (any type but a mask) or the masks
-        /// (<see cref="ScreenType.Template"/> or <see cref="ScreenType.Mask"/>) are listed.</param>
+        /// (<see cref="ScreenType.Template"/>, also named <see cref="ScreenType.Mask"/>) are listed.</param>
         /// <param name="senderId">The identity of the part of the workspace that asks; the screens
         /// open in the workspace whoever asks.</param>
         public OpenScreensDialog(ScreenType type, Guid senderId)
         {
             var capsule = BoardContext.Current.CurrentCapsule;
-            bool masks = type == ScreenType.Template || type == ScreenType.Mask;
+            bool masks = type == ScreenType.Template;
             var list = capsule == null ? null : (masks ? capsule.ScreenTemplateList : capsule.ScreenList);
             if (list != null)
             {
