@@ -185,7 +185,7 @@ namespace BoardSharedStructures
         /// <summary>
         /// Point-and-click formulas by element of the deepest row entity.
         /// </summary>
-        public Dictionary<int, string> DeepestEntityFormulas { get; set; }
+        public IntStringHashtable DeepestEntityFormulas { get; set; }
 
         /// <summary>
         /// The text block that stores this block's formulas; empty for none.

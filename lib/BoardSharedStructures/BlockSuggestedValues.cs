@@ -16,7 +16,7 @@ namespace BoardSharedStructures
         /// </summary>
         public BlockSuggestedValues()
         {
-            List = new List<string>();
+            List = new StringList();
             EntityDisplayEnum = DisplayEnum.Code;
         }
 
@@ -43,7 +43,7 @@ namespace BoardSharedStructures
         /// <summary>
         /// The fixed list of values.
         /// </summary>
-        public List<string> List { get; set; }
+        public StringList List { get; set; }
 
         /// <summary>
         /// Where the values come from: the explicit type when set, otherwise a list when one is

@@ -17,7 +17,7 @@ namespace BoardSharedStructures
         /// </summary>
         public ChartLayout()
         {
-            Chart_SelectedBlocks = new List<Guid>();
+            Chart_SelectedBlocks = new GuidList();
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace BoardSharedStructures
         /// <summary>
         /// The blocks chosen as series; empty draws every visible block.
         /// </summary>
-        public List<Guid> Chart_SelectedBlocks { get; set; }
+        public GuidList Chart_SelectedBlocks { get; set; }
 
         /// <summary>
         /// The blocks drawn as series, in position order.

@@ -19,12 +19,12 @@ namespace BoardSharedStructures
         /// </summary>
         public CoreLayout()
         {
-            ByRowIdx = new List<int>();
-            ByColIdx = new List<int>();
-            EntitiesByPage = new List<LayoutEntityByPage>();
-            Blocks = new SortedList<Guid, Block>();
-            References = new List<UserSelection>();
-            Selections = new List<UserSelection>();
+            ByRowIdx = new IntList();
+            ByColIdx = new IntList();
+            EntitiesByPage = new LayoutEntityByPageList();
+            Blocks = new BlockSortedList();
+            References = new LayoutSelectionList();
+            Selections = new LayoutSelectionList();
             Sort = new LayoutSort();
             Align = AlignDirection.Horizontal;
             TotalsAlign = HorizontalAlign.Left;
@@ -44,33 +44,39 @@ namespace BoardSharedStructures
         /// <summary>
         /// The entities down the rows, from the outermost to the innermost.
         /// </summary>
-        public List<int> ByRowIdx { get; set; }
+        public IntList ByRowIdx { get; set; }
 
         /// <summary>
         /// The entities across the columns, from the outermost to the innermost.
         /// </summary>
-        public List<int> ByColIdx { get; set; }
+        public IntList ByColIdx { get; set; }
 
         /// <summary>
         /// The entities the layout is restricted to one member of.
         /// </summary>
-        public List<LayoutEntityByPage> EntitiesByPage { get; set; }
+        public LayoutEntityByPageList EntitiesByPage { get; set; }
 
         /// <summary>
-        /// The selects the layout itself applies on its database, on top of the screen's.
+        /// The selects the layout itself applies on its database, on top of the screen's. A list
+        /// set from elsewhere is copied into a <see cref="LayoutSelectionList"/>.
         /// </summary>
-        public List<UserSelection> Selections { get; set; }
+        public List<UserSelection> Selections
+        {
+            get { return m_Selections; }
+            set { m_Selections = value == null ? null : value as LayoutSelectionList ?? new LayoutSelectionList(value); }
+        }
+        private LayoutSelectionList m_Selections;
 
         /// <summary>
         /// The selections a drill-through from the layout carries, on top of the row drilled
         /// from.
         /// </summary>
-        public List<UserSelection> References { get; set; }
+        public LayoutSelectionList References { get; set; }
 
         /// <summary>
         /// The blocks, by identifier.
         /// </summary>
-        public SortedList<Guid, Block> Blocks { get; set; }
+        public BlockSortedList Blocks { get; set; }
 
         /// <summary>
         /// The entities by row and then by column, with where each sits.

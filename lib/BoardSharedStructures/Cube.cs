@@ -17,7 +17,7 @@ namespace BoardSharedStructures
         public Cube()
         {
             DataType = DataTypeEnum.Number;
-            Structure = new List<int>();
+            Structure = new IntList();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace BoardSharedStructures
         /// <summary>
         /// The entities the cube is stored by.
         /// </summary>
-        public List<int> Structure { get; set; }
+        public IntList Structure { get; set; }
 
         /// <summary>
         /// The indexes of the entities the cube is split by, in the order of its structure.

@@ -19,8 +19,8 @@ namespace BoardSharedStructures
         public DataViewLayout()
         {
             BlocksActions = new DrillDownHashtable();
-            BlocksAppearance = new GenericSerializableHashtable<Guid, BlockAppearance>();
-            BlocksIDRequiredForThumbnails = new List<Guid>();
+            BlocksAppearance = new BlockAppearanceHashtable();
+            BlocksIDRequiredForThumbnails = new GuidList();
             InsertRowBasedOn = new IntStringHashtable();
             InsertRowPosition = NewRowPosition.Top;
         }
@@ -43,12 +43,12 @@ namespace BoardSharedStructures
         /// How the cells of a block are drawn (check box, drop-down, button, ...), by block
         /// identifier.
         /// </summary>
-        public GenericSerializableHashtable<Guid, BlockAppearance> BlocksAppearance { get; set; }
+        public BlockAppearanceHashtable BlocksAppearance { get; set; }
 
         /// <summary>
         /// The blocks drawn in the row thumbnails.
         /// </summary>
-        public List<Guid> BlocksIDRequiredForThumbnails { get; set; }
+        public GuidList BlocksIDRequiredForThumbnails { get; set; }
 
         /// <summary>
         /// The thumbnail blocks still present in the layout.

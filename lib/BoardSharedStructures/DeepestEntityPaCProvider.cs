@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
@@ -32,10 +32,9 @@ namespace BoardSharedStructures
             {
                 return Block.PointAndClickTotalFormula;
             }
-            string formula;
-            if (value.RowAttribute != null && Block.DeepestEntityFormulas != null
-                && Block.DeepestEntityFormulas.TryGetValue(value.RowAttribute.ElementIdx, out formula)
-                && !string.IsNullOrEmpty(formula))
+            string formula = value.RowAttribute != null && Block.DeepestEntityFormulas != null
+                ? Block.DeepestEntityFormulas[value.RowAttribute.ElementIdx] : null;
+            if (!string.IsNullOrEmpty(formula))
             {
                 return formula;
             }
@@ -62,7 +61,7 @@ namespace BoardSharedStructures
             }
             if (Block.DeepestEntityFormulas == null)
             {
-                Block.DeepestEntityFormulas = new Dictionary<int, string>();
+                Block.DeepestEntityFormulas = new IntStringHashtable();
             }
             if (string.IsNullOrWhiteSpace(formula))
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using BoardUtilities;
 
 namespace BoardSharedStructures
@@ -17,6 +18,21 @@ namespace BoardSharedStructures
         {
             typeOfKey = typeof(object);
             typeOfValue = typeof(AbstractDrillDownAction);
+        }
+
+        /// <summary>
+        /// A key read back from XAML as text is a drill level or a block identifier again.
+        /// </summary>
+        protected override object KeyFromXaml(object key)
+        {
+            var text = key as string;
+            int level;
+            Guid blockId;
+            if (text != null && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out level))
+            {
+                return level;
+            }
+            return text != null && Guid.TryParse(text, out blockId) ? blockId : key;
         }
 
         /// <summary>

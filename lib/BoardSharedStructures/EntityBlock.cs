@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Xml.Serialization;
 using BoardUtilities;
 
@@ -43,6 +44,7 @@ namespace BoardSharedStructures
         /// The entity, as set directly or as found in the bound data dictionary.
         /// </summary>
         [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Entity Ent
         {
             get

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
@@ -17,8 +18,8 @@ namespace BoardSharedStructures
         /// </summary>
         protected MultiBlockLayout()
         {
-            ValueBlocksIds = new List<Guid>();
-            ColorBlocksIds = new List<Guid>();
+            ValueBlocksIds = new GuidList();
+            ColorBlocksIds = new GuidList();
         }
 
         /// <summary>
@@ -33,12 +34,12 @@ namespace BoardSharedStructures
         /// <summary>
         /// The value blocks, in the order they were added.
         /// </summary>
-        public List<Guid> ValueBlocksIds { get; set; }
+        public GuidList ValueBlocksIds { get; set; }
 
         /// <summary>
         /// The colour blocks, in the order they were added.
         /// </summary>
-        public List<Guid> ColorBlocksIds { get; set; }
+        public GuidList ColorBlocksIds { get; set; }
 
         /// <summary>
         /// The value blocks still present in the layout.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
@@ -32,12 +33,12 @@ namespace BoardSharedStructures
         /// <summary>
         /// The value blocks whose series have attributes of their own.
         /// </summary>
-        public List<Guid> CustomSeriesAttributesBlockIds
+        public GuidList CustomSeriesAttributesBlockIds
         {
-            get { return _customSeriesAttributesBlockIds ?? (_customSeriesAttributesBlockIds = new List<Guid>()); }
+            get { return _customSeriesAttributesBlockIds ?? (_customSeriesAttributesBlockIds = new GuidList()); }
             set { _customSeriesAttributesBlockIds = value; }
         }
-        private List<Guid> _customSeriesAttributesBlockIds;
+        private GuidList _customSeriesAttributesBlockIds;
 
         /// <summary>
         /// Every value block is drawn in its own chart instead of one at a time.
@@ -55,7 +56,7 @@ namespace BoardSharedStructures
         public Guid[] ValueBlocksGuidSerialize
         {
             get { return ValueBlocksIds.ToArray(); }
-            set { ValueBlocksIds = value == null ? new List<Guid>() : new List<Guid>(value); }
+            set { ValueBlocksIds = value == null ? new GuidList() : new GuidList(value); }
         }
     }
 }

@@ -17,13 +17,13 @@ namespace BoardSharedStructures
         /// </summary>
         public ProcedureDrillDownAction()
         {
-            Procedures = new List<CoreProcedure>();
+            Procedures = new CoreProcedureList();
         }
 
         /// <summary>
         /// The procedures offered; the user picks one when there are several.
         /// </summary>
         [DataMember]
-        public List<CoreProcedure> Procedures { get; set; }
+        public CoreProcedureList Procedures { get; set; }
     }
 }

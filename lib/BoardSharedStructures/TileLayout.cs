@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BoardUtilities;
 
 namespace BoardSharedStructures
 {
@@ -15,7 +16,7 @@ namespace BoardSharedStructures
         /// </summary>
         public TileLayout()
         {
-            ValueBlocksIds = new List<Guid>();
+            ValueBlocksIds = new GuidList();
         }
 
         /// <summary>
@@ -35,6 +36,6 @@ namespace BoardSharedStructures
         /// <summary>
         /// The blocks whose values the tile shows.
         /// </summary>
-        public List<Guid> ValueBlocksIds { get; set; }
+        public GuidList ValueBlocksIds { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace BoardSharedStructures
         /// </summary>
         public UserSelection()
         {
-            ElementsList = new List<UserSelectionElement>();
+            ElementsList = new UserSelectionElementList();
             Mode = UserSelectionMode.Indexes;
         }
 
@@ -28,7 +28,7 @@ namespace BoardSharedStructures
         /// <summary>
         /// The members chosen.
         /// </summary>
-        public List<UserSelectionElement> ElementsList { get; set; }
+        public UserSelectionElementList ElementsList { get; set; }
 
         /// <summary>
         /// How the members are named.
@@ -91,7 +91,7 @@ namespace BoardSharedStructures
                 Mode = Mode,
                 PagerNoAll = PagerNoAll,
                 IsTemporal = IsTemporal,
-                ElementsList = ElementsList.Select(e => new UserSelectionElement(e.ElementIdx)).ToList()
+                ElementsList = new UserSelectionElementList(ElementsList.Select(e => new UserSelectionElement(e.ElementIdx)))
             };
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -101,7 +102,21 @@ namespace BoardUtilities
 
         void IDictionary.Add(object key, object value)
         {
-            data.Add(key, value);
+            data.Add(KeyFromXaml(key), value);
+        }
+
+        /// <summary>
+        /// The key an entry added through <see cref="IDictionary"/> is stored under. XAML reads
+        /// every key back as text, so a text key becomes a <see cref="typeOfKey"/> again.
+        /// </summary>
+        protected virtual object KeyFromXaml(object key)
+        {
+            var text = key as string;
+            if (text == null || typeOfKey == typeof(string) || typeOfKey == typeof(object))
+            {
+                return key;
+            }
+            return TypeDescriptor.GetConverter(typeOfKey).ConvertFromInvariantString(text);
         }
 
         bool IDictionary.Contains(object key)

@@ -70,7 +70,7 @@ namespace BoardServerInterface
                 }
                 dictionary.AddCube(new Cube(serverCube.Idx, serverCube.Name, dataType)
                 {
-                    Structure = serverCube.Dimensions.ToList(),
+                    Structure = new IntList(serverCube.Dimensions),
                 });
             }
             return dictionary;

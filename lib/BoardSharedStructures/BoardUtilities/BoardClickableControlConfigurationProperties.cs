@@ -26,7 +26,7 @@ namespace BoardUtilities
         private bool _propagateSelect;
         private string _confirmMessage;
         private string _comment;
-        private BoardList<string> _password = new BoardList<string>();
+        private StringList _password = new StringList();
 
         /// <summary>
         /// Text shown by the control (a capsule text, translated when shown).
@@ -262,12 +262,12 @@ namespace BoardUtilities
         /// text stands for "no password".
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public BoardList<string> Password
+        public StringList Password
         {
             get { return _password; }
             set
             {
-                _password = value ?? new BoardList<string>();
+                _password = value ?? new StringList();
                 NotifyPropertyChanged("Password");
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using BoardSharedStructures;
 
 namespace BoardUtilities
@@ -21,8 +22,11 @@ namespace BoardUtilities
         public CoreLayout CoreLayout { get; set; }
 
         /// <summary>
-        /// The filters in force when the configuration was saved.
+        /// The filters in force when the configuration was saved, which the server keeps. A XAML
+        /// copy of the grid that shows the configuration leaves them out: their tables hold lists
+        /// of a generic type, which XAML cannot write.
         /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public ClientFilters ClientFilters { get; set; }
 
         /// <summary>

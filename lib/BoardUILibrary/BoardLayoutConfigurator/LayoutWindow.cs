@@ -386,7 +386,7 @@ namespace BoardLayoutConfigurator
                 return;
             var label = m_TileLabel.SelectedItem as Block;
             tile.LabelBlockId = label == null ? Guid.Empty : label.ID;
-            tile.ValueBlocksIds = m_TileValues.SelectedItems.OfType<Block>().Select(b => b.ID).ToList();
+            tile.ValueBlocksIds = new BoardUtilities.GuidList(m_TileValues.SelectedItems.OfType<Block>().Select(b => b.ID));
         }
 
         #endregion

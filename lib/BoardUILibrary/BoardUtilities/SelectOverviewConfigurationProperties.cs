@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Xml.Serialization;
 using BoardSharedStructures;
 
@@ -47,6 +48,7 @@ namespace BoardUtilities
         /// The entity shown; null for none. Setting it sets <see cref="SelectedEntityIdx"/> too.
         /// </summary>
         [XmlIgnore]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Entity SelectedEntity
         {
             get { return m_SelectedEntity; }
