@@ -94,6 +94,9 @@ namespace BoardToolboxHost
             // A drop of a control on the page or into a container; the designer refreshes the
             // screen itself after an entity member's drop.
             designer.AddHandler(DropEvent, new DragEventHandler(Designer_Drop), true);
+            // The board asks its screen to refresh after an entity member's drop.
+            Messenger.Default.Register<BoardUtilities.ScreenRefreshingMessage>(this, m =>
+                WorkspaceCommands.RefreshScreen.Execute(new ScreenEventArgs(m.ScreenId, m.DoNotInvalidateThisId), this));
 
             // The members of the default database's entities, each dropped as the report
             // configurator drops an entity member.

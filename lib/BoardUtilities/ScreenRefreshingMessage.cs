@@ -3,7 +3,8 @@ using System;
 namespace BoardUtilities
 {
     /// <summary>
-    /// Message sent when a screen is about to refresh its controls.
+    /// Message that asks for a screen to be refreshed: its selection run and its layouts run again,
+    /// but the one of the control named.
     /// </summary>
     public class ScreenRefreshingMessage
     {
