@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Xml;
 using System.Xml.Schema;
@@ -72,6 +73,22 @@ namespace BoardUtilities
             return data.GetEnumerator();
         }
 
+        /// <summary>
+        /// The entries with each key in its invariant text form, as a table hands them out through
+        /// <see cref="IDictionary"/>: XAML writes the keys of such a table only when they are
+        /// text, and <see cref="KeyFromXaml"/> turns them back when the entries are added again.
+        /// </summary>
+        public static IDictionaryEnumerator WithTextKeys(IDictionary entries)
+        {
+            var texts = new ListDictionary();
+            foreach (DictionaryEntry entry in entries)
+            {
+                var text = entry.Key as string ?? TypeDescriptor.GetConverter(entry.Key).ConvertToInvariantString(entry.Key);
+                texts.Add(text, entry.Value);
+            }
+            return texts.GetEnumerator();
+        }
+
         #region IDictionary
 
         object IDictionary.this[object key]
@@ -134,9 +151,14 @@ namespace BoardUtilities
             data.CopyTo(array, index);
         }
 
+        IDictionaryEnumerator IDictionary.GetEnumerator()
+        {
+            return WithTextKeys(data);
+        }
+
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return data.GetEnumerator();
+            return WithTextKeys(data);
         }
 
         #endregion

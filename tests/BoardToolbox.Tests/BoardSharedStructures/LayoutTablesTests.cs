@@ -7,21 +7,37 @@ namespace BoardToolbox.Tests.BoardSharedStructures
 {
     public class LayoutTablesTests
     {
-        // XamlReader fills a non-generic table through IDictionary.Add, with each x:Key as text:
-        // a pasted or undone grid must still find its drill-downs and cell appearances.
+        // XamlWriter enumerates a table through IDictionary and writes each key as x:Key, which
+        // only text can be; XamlReader adds the entries back through IDictionary.Add with that
+        // text. A copied, pasted or undone grid must still find its blocks, drill-downs and cell
+        // appearances.
         [Fact]
-        public void TablesReadBackFromXamlKeepTheirKeyTypes()
+        public void TablesHandXamlTextKeysAndTakeThemBackTyped()
         {
             var layout = new DataViewLayout();
             var blockId = Guid.NewGuid();
+            var block = new InfocubeBlock { ID = blockId };
             var action = new GotoScreenDrillDownAction();
-            ((IDictionary)layout.DrillDownActions).Add("0", action);
-            ((IDictionary)layout.BlocksActions).Add(blockId.ToString(), action);
-            ((IDictionary)layout.BlocksAppearance).Add(blockId.ToString(), new BlockAppearance());
+            layout.CoreLayout.Blocks.Add(blockId, block);
+            layout.DrillDownActions.AddOrReplace(0, action);
+            layout.BlocksActions.AddOrReplace(blockId, action);
+            layout.BlocksAppearance.Add(blockId, BlockAppearance.Combobox);
 
-            Assert.Same(action, layout.DrillDownActions[0]);
-            Assert.Same(action, layout.BlocksActions[blockId]);
-            Assert.True(layout.BlocksAppearance.ContainsKey(blockId));
+            Assert.Same(block, ((BlockSortedList)ThroughXaml(layout.CoreLayout.Blocks))[blockId]);
+            Assert.Same(action, ((DrillDownHashtable)ThroughXaml(layout.DrillDownActions))[0]);
+            Assert.Same(action, ((DrillDownHashtable)ThroughXaml(layout.BlocksActions))[blockId]);
+            Assert.Equal(BlockAppearance.Combobox, ((BlockAppearanceHashtable)ThroughXaml(layout.BlocksAppearance))[blockId]);
+        }
+
+        private static IDictionary ThroughXaml(IDictionary table)
+        {
+            var copy = (IDictionary)Activator.CreateInstance(table.GetType());
+            foreach (DictionaryEntry entry in table)
+            {
+                Assert.IsType<string>(entry.Key);
+                copy.Add(entry.Key, entry.Value);
+            }
+            return copy;
         }
     }
 }
