@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Xml.Serialization;
@@ -209,13 +210,22 @@ namespace BoardBaseClasses
         }
 
         /// <summary>
-        /// Leaves the name and the context menu out of the control's XAML: two copies of a control
-        /// whose root is named could not be pasted together, and the control builds its menu, with
-        /// the menu's handlers, itself.
+        /// Leaves the control's own resources out of its XAML: the control builds them again when
+        /// it is read back, and the written ones would be added a second time.
+        /// </summary>
+        public bool ShouldSerializeResources(XamlDesignerSerializationManager manager)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Leaves the name, the context menu and the tooltip out of the control's XAML: two copies
+        /// of a control whose root is named could not be pasted together, the control builds its
+        /// menu, with the menu's handlers, itself, and it binds its tooltip to its settings.
         /// </summary>
         protected override bool ShouldSerializeProperty(DependencyProperty dp)
         {
-            return dp != NameProperty && dp != ContextMenuProperty && base.ShouldSerializeProperty(dp);
+            return dp != NameProperty && dp != ContextMenuProperty && dp != ToolTipProperty && base.ShouldSerializeProperty(dp);
         }
 
         /// <summary>
