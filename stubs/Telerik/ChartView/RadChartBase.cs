@@ -1,10 +1,11 @@
 // Stand-in for Telerik UI for WPF (ChartView): the base of the charts. It keeps its series (also
-// those made by its series provider), behaviours, annotations, zoom and legend items, and reports
-// point selection to its behaviours; nothing is drawn.
+// those made by its series provider), behaviours, annotations, zoom and titled legend items, and
+// reports point selection to its behaviours; nothing is drawn.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Charting;
@@ -137,7 +138,8 @@ namespace Telerik.Windows.Controls.ChartView
         }
 
         /// <summary>
-        /// Makes the legend items again: one per series, or one per slice of a pie series.
+        /// Makes the legend items again: one per series, titled with the Title of the series' data
+        /// context, or one per slice of a pie series, titled with the Category of the slice's item.
         /// </summary>
         internal void RefreshLegendItems()
         {
@@ -146,16 +148,26 @@ namespace Telerik.Windows.Controls.ChartView
             {
                 if (series is PieSeries)
                 {
-                    foreach (var point in series.Points)
+                    foreach (DataPoint point in series.Points)
                     {
-                        _legendItems.Add(new LegendItem(point));
+                        _legendItems.Add(new LegendItem(point) { Title = ReadText(point.DataItem, "Category") });
                     }
                 }
                 else
                 {
-                    _legendItems.Add(new LegendItem(series));
+                    _legendItems.Add(new LegendItem(series) { Title = ReadText(series.DataContext, "Title") });
                 }
             }
+        }
+
+        /// <summary>
+        /// The text of the named property of an object, or null when it has none.
+        /// </summary>
+        private static string ReadText(object source, string name)
+        {
+            var property = source == null ? null : TypeDescriptor.GetProperties(source)[name];
+            var value = property == null ? null : property.GetValue(source);
+            return value == null ? null : value.ToString();
         }
 
         private void OnSeriesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

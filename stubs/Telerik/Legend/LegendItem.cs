@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 namespace Telerik.Windows.Controls.Legend
 {
     /// <summary>
-    /// One entry of a legend: the chart element it stands for.
+    /// One entry of a legend: the chart element it stands for, and its text.
     /// </summary>
     public class LegendItem
     {
@@ -21,6 +21,11 @@ namespace Telerik.Windows.Controls.Legend
         /// The chart element the entry stands for: a series, or a data point of a pie.
         /// </summary>
         public object Presenter { get; private set; }
+
+        /// <summary>
+        /// The text of the entry: the series' title, or the slice's category.
+        /// </summary>
+        public string Title { get; set; }
     }
 
     /// <summary>
