@@ -1048,6 +1048,7 @@ namespace BoardToolbox.Controls
                 : ChartSeriesCombineMode.None;
             var oldValue = presenter.DispatchGetCombineMode();
             presenter.DispatchSetCombineMode(combineMode);
+            datacontext.CombineMode = combineMode;
 
             // Entering a 100% stack sets percent labels, autorange and linear scale only on the
             // axis that this series uses.
