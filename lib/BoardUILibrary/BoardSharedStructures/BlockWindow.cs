@@ -43,8 +43,8 @@ namespace BoardSharedStructures
         /// Creates the dialog for a block of a layout.
         /// </summary>
         /// <param name="block">The block; an empty position is a placeholder block.</param>
-        /// <param name="canUseMultiValueAlert">Whether the alerts that compare several values, and
-        /// alert scales with more than one threshold, are offered.</param>
+        /// <param name="canUseMultiValueAlert">Whether the alerts that compare several values are
+        /// offered.</param>
         /// <param name="layout">The layout of the block.</param>
         /// <param name="isOfficeAddIn">Whether the dialog is shown in an Office add-in, where no
         /// data entry is done.</param>
@@ -75,7 +75,7 @@ namespace BoardSharedStructures
                 m_AlertByBlock.Items.Add(other);
 
             ShowBlock(block);
-            ShowAlertScale(block.FirstAlert, canUseMultiValueAlert);
+            ShowAlertScale(block.FirstAlert);
 
             var form = new StackPanel { Margin = new Thickness(10) };
             form.Children.Add(DialogLayout.Label("What the block shows"));
@@ -98,20 +98,17 @@ namespace BoardSharedStructures
             form.Children.Add(DialogLayout.Label("Alert based on"));
             form.Children.Add(m_AlertByBlock);
             form.Children.Add(m_AlertScale);
-            if (canUseMultiValueAlert)
+            var addThreshold = new Button { Content = Localize.Me("Add threshold") };
+            var removeThreshold = new Button { Content = Localize.Me("Remove threshold"), Margin = new Thickness(5, 0, 0, 0) };
+            addThreshold.Click += (sender, e) => AddAlertThreshold(0, null);
+            // The first colour, a threshold and the colour after it always stay.
+            removeThreshold.Click += (sender, e) =>
             {
-                var addThreshold = new Button { Content = Localize.Me("Add threshold") };
-                var removeThreshold = new Button { Content = Localize.Me("Remove threshold"), Margin = new Thickness(5, 0, 0, 0) };
-                addThreshold.Click += (sender, e) => AddAlertThreshold(0, null);
-                // The first colour, a threshold and the colour after it always stay.
-                removeThreshold.Click += (sender, e) =>
-                {
-                    if (m_AlertScale.Children.Count > 6)
-                        m_AlertScale.Children.RemoveRange(m_AlertScale.Children.Count - 4, 4);
-                    Validate();
-                };
-                form.Children.Add(new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 4, 0, 0), Children = { addThreshold, removeThreshold } });
-            }
+                if (m_AlertScale.Children.Count > 6)
+                    m_AlertScale.Children.RemoveRange(m_AlertScale.Children.Count - 4, 4);
+                Validate();
+            };
+            form.Children.Add(new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 4, 0, 0), Children = { addThreshold, removeThreshold } });
 
             m_Cubes.SelectionChanged += (sender, e) => Validate();
             m_Entities.SelectionChanged += (sender, e) => Validate();
@@ -200,10 +197,9 @@ namespace BoardSharedStructures
         }
 
         /// <summary>
-        /// Shows the colour of each band of the scale and the threshold that closes it: one
-        /// threshold, or all of them when scales of several thresholds are offered.
+        /// Shows the colour of each band of the scale and the threshold that closes it.
         /// </summary>
-        private void ShowAlertScale(BrushWrapper band, bool canUseMultiValueAlert)
+        private void ShowAlertScale(BrushWrapper band)
         {
             AddAlertField("Alert colour below the threshold", band.BrushSerialize);
             do
@@ -211,7 +207,7 @@ namespace BoardSharedStructures
                 var threshold = band.ValueWrapper ?? new ValueWrapper();
                 band = threshold.BrushWrapper ?? new BrushWrapper();
                 AddAlertThreshold(threshold.Value, band.BrushSerialize);
-            } while (canUseMultiValueAlert && band.ValueWrapper != null);
+            } while (band.ValueWrapper != null);
         }
 
         private void AddAlertThreshold(double value, string colour)
