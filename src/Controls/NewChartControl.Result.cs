@@ -70,7 +70,9 @@ namespace BoardToolbox.Controls
             List<IBoardSeriesFactory> factories;
             if (NewChartConfigurationProperties.SwitchRowColumn)
             {
-                factories = SeriesFactoriesCreation.CreateCategoricalFactoriesInverse(0, adapter.Rows, labelColumn, adapter,
+                // The grand total row, the last one, is not a series either.
+                var rowTo = adapter.GetCell(adapter.Rows - 1, labelColumn).GetRowLTVGenum() == (int)LTVGenum.GrandTotal ? adapter.Rows - 1 : adapter.Rows;
+                factories = SeriesFactoriesCreation.CreateCategoricalFactoriesInverse(0, rowTo, labelColumn, adapter,
                     (row, col) => GetSeriesAttributes(adapter.GetCell(row, labelColumn), false, UseCustomAttributes),
                     NewChartConfigurationProperties.WaterfallMode, colorManager);
                 new BoardTableMapper<IBoardDataViewValue>(adapter, factories)
