@@ -27,7 +27,7 @@ namespace BoardToolbox
     /// <summary>
     /// Interaction logic for BlackBoardPageDesigner.xaml
     /// </summary>
-    public partial class BlackBoardPageDesigner : UserControl, IBoardPageDesigner
+    public partial class BlackBoardPageDesigner : UserControl, IBoardPageDesigner, INotifyPropertyChanged
     {
 
         List<IBoardToolboxControlWithLayout> m_Controls;
