@@ -91,6 +91,20 @@ namespace BoardToolboxHost
             AddButton(designerButtons, "Send to back", designer.SendToBack);
             AddButton(designerButtons, "Apply the mask", ApplyMask);
             designer.SelectionChanged += Designer_SelectionChanged;
+            // A control dropped from the palette takes the size a click gives (the designer's
+            // AddObject) before the designer keeps it for undo; its two-way size binding writes it
+            // to its settings. A size it already has, as an entity member's grid, is kept.
+            designer.ObjectInserted += (sender, element) =>
+            {
+                if (double.IsNaN(element.Width))
+                {
+                    element.Width = 300;
+                }
+                if (double.IsNaN(element.Height))
+                {
+                    element.Height = 200;
+                }
+            };
             // A drop of a control on the page or into a container; the designer refreshes the
             // screen itself after an entity member's drop.
             designer.AddHandler(DropEvent, new DragEventHandler(Designer_Drop), true);
