@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Charting;
@@ -161,12 +160,12 @@ namespace Telerik.Windows.Controls.ChartView
         }
 
         /// <summary>
-        /// The text of the named property of an object, or null when it has none.
+        /// The text of the named property of an object, read as a series reads its items, or
+        /// null when it has none.
         /// </summary>
         private static string ReadText(object source, string name)
         {
-            var property = source == null ? null : TypeDescriptor.GetProperties(source)[name];
-            var value = property == null ? null : property.GetValue(source);
+            var value = new PropertyNameDataPointBinding(name).GetValue(source);
             return value == null ? null : value.ToString();
         }
 
