@@ -75,8 +75,9 @@ namespace BoardUtilities
 
         /// <summary>
         /// The entries with each key in its invariant text form, as a table hands them out through
-        /// <see cref="IDictionary"/>: XAML writes the keys of such a table only when they are
-        /// text, and <see cref="KeyFromXaml"/> turns them back when the entries are added again.
+        /// <see cref="IDictionary"/> and copies them through <see cref="ICollection.CopyTo"/>:
+        /// XAML writes the keys of such a table only when they are text, and
+        /// <see cref="KeyFromXaml"/> turns them back when the entries are added again.
         /// </summary>
         public static IDictionaryEnumerator WithTextKeys(IDictionary entries)
         {
@@ -148,7 +149,11 @@ namespace BoardUtilities
 
         void ICollection.CopyTo(Array array, int index)
         {
-            data.CopyTo(array, index);
+            IDictionaryEnumerator entries = WithTextKeys(data);
+            while (entries.MoveNext())
+            {
+                array.SetValue(entries.Entry, index++);
+            }
         }
 
         IDictionaryEnumerator IDictionary.GetEnumerator()

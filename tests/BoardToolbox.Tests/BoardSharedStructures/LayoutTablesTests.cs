@@ -7,8 +7,9 @@ namespace BoardToolbox.Tests.BoardSharedStructures
 {
     public class LayoutTablesTests
     {
-        // XamlWriter enumerates a table through IDictionary and writes each key as x:Key, which
-        // only text can be; XamlReader adds the entries back through IDictionary.Add with that
+        // XamlWriter enumerates a table through IDictionary (written as an element) or copies it
+        // through ICollection.CopyTo (written as items) and writes each key as x:Key, which only
+        // text can be; XamlReader adds the entries back through IDictionary.Add with that
         // text. A copied, pasted or undone grid must still find its blocks, drill-downs and cell
         // appearances.
         [Fact]
@@ -27,6 +28,12 @@ namespace BoardToolbox.Tests.BoardSharedStructures
             Assert.Same(action, ((DrillDownHashtable)ThroughXaml(layout.DrillDownActions))[0]);
             Assert.Same(action, ((DrillDownHashtable)ThroughXaml(layout.BlocksActions))[blockId]);
             Assert.Equal(BlockAppearance.Combobox, ((BlockAppearanceHashtable)ThroughXaml(layout.BlocksAppearance))[blockId]);
+            foreach (ICollection table in new ICollection[] { layout.DrillDownActions, layout.BlocksActions, layout.BlocksAppearance })
+            {
+                var entries = new DictionaryEntry[table.Count];
+                table.CopyTo(entries, 0);
+                Assert.All(entries, entry => Assert.IsType<string>(entry.Key));
+            }
         }
 
         private static IDictionary ThroughXaml(IDictionary table)
