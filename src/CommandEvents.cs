@@ -221,9 +221,16 @@ namespace BoardToolbox
             {
                 foreach (var el in sarcit._removed)
                 {
-                    if (_addedXaml.Contains(((BoardToolboxControl)el).ID))
+                    if (el == null)
                     {
-                        _addedXaml[((BoardToolboxControl)el).ID] = XamlWriter.Save(el);
+                        continue;
+                    }
+                    // A wrapper (tab, tile, grid cell) is read through the container, as the
+                    // constructor does, and the control inside it is snapshotted.
+                    var control = el as BoardToolboxControl ?? (BoardToolboxControl)sarcit.GetContainer().GetUserDroppedObject((FrameworkElement)el);
+                    if (_addedXaml.Contains(control.ID))
+                    {
+                        _addedXaml[control.ID] = XamlWriter.Save(control);
                     }
                 }
             }
