@@ -150,16 +150,25 @@ namespace BoardToolbox.Controls
             {
                 return new RadarSeriesDescriptorSelector
                 {
-                    RadarDescriptor = new BoardCategoricalSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", ValuePath = "Value" }
+                    RadarDescriptor = new BoardCategoricalSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", ValuePath = "Value", Style = CombineModeStyle(typeof(RadarPointSeries), RadarPointSeries.CombineModeProperty) }
                 };
             }
-            var combineModeStyle = new Style(typeof(CategoricalSeries));
-            combineModeStyle.Setters.Add(new Setter(CategoricalSeries.CombineModeProperty, new Binding("CombineMode")));
             return new CartesianSeriesDescriptorSelector
             {
-                CategoricalSeriesDescriptor = new BoardCategoricalSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", ValuePath = "Value", Style = combineModeStyle },
-                RangeSeriesDescriptor = new RangeSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", LowPath = "Low", HighPath = "High" }
+                CategoricalSeriesDescriptor = new BoardCategoricalSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", ValuePath = "Value", Style = CombineModeStyle(typeof(CategoricalSeries), CategoricalSeries.CombineModeProperty) },
+                RangeSeriesDescriptor = new RangeSeriesDescriptor { ItemsSourcePath = "DataPoints", TypePath = "SeriesType", CategoryPath = "Category", LowPath = "Low", HighPath = "High", Style = CombineModeStyle(typeof(RangeBarSeries), RangeBarSeries.CombineModeProperty) }
             };
+        }
+
+        /// <summary>
+        /// The style that gives each new series of a descriptor the combine mode saved in its view
+        /// model, so a mode picked in the legend outlasts the next redraw.
+        /// </summary>
+        private static Style CombineModeStyle(Type seriesType, DependencyProperty combineModeProperty)
+        {
+            var style = new Style(seriesType);
+            style.Setters.Add(new Setter(combineModeProperty, new Binding("CombineMode")));
+            return style;
         }
 
         /// <summary>
