@@ -28,7 +28,7 @@ namespace BoardToolbox
         , ILayoutListener, IATOContainer, IBoardBaseContainerControl, INotMaximizable, BoardSilverlightSharedStructures.IVisitableItem
     {
         private bool m_IsActive;
-        private ATOEntityConfigurationHashtable _ATOEntityConfiguration;
+        private ATOEntityConfigurationHashtable _ATOEntityConfiguration = new ATOEntityConfigurationHashtable();
 
         public override Guid OwnerScreen
         {

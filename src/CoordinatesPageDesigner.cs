@@ -185,7 +185,7 @@ namespace BoardToolbox {
             set { m_ATOEntityConfiguration = value; }
         }
 
-        private ATOEntityConfigurationHashtable m_ATOEntityConfiguration;
+        private ATOEntityConfigurationHashtable m_ATOEntityConfiguration = new ATOEntityConfigurationHashtable();
 
         /// <summary>
         /// Performs when Selection of the Ink Canvas is moved

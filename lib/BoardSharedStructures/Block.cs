@@ -17,7 +17,8 @@ namespace BoardSharedStructures
         private DataDictionary _dataDictionary;
 
         /// <summary>
-        /// Creates a block with a new identifier, no decimal override and no based-on cube.
+        /// Creates a block with a new identifier, no decimal override, no deepest-entity formulas
+        /// and no based-on cube.
         /// </summary>
         protected Block()
         {
@@ -25,6 +26,7 @@ namespace BoardSharedStructures
             DecDigits = -1;
             AllowChanges = true;
             SuggestedValues = new BlockSuggestedValues();
+            DeepestEntityFormulas = new IntStringHashtable();
             DataEntryBasedOnCubeIdx = -1;
         }
 

@@ -7,7 +7,7 @@ namespace BoardUtilities
     /// <summary>
     /// The ATO settings of the entities of a container, by entity index: whether members can be
     /// inserted and edited, their default element, and so on. The keys are stored in their
-    /// invariant string form, so the table can be written as XAML or XML.
+    /// invariant string form, so the table can be written as XAML.
     /// </summary>
     [Serializable]
     public class ATOEntityConfigurationHashtable : SerializableHashtable

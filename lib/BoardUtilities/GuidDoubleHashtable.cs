@@ -4,7 +4,7 @@ namespace BoardUtilities
 {
     /// <summary>
     /// Numbers by Guid, for example column widths by block ID. The keys are stored as the string
-    /// form of the Guid, so the table can be written as XAML or XML.
+    /// form of the Guid, so the table can be written as XAML.
     /// </summary>
     [Serializable]
     public class GuidDoubleHashtable : SerializableHashtable

@@ -5,7 +5,7 @@ namespace BoardUtilities
 {
     /// <summary>
     /// Texts by integer, for example a cube name by entity index. The keys are stored in their
-    /// invariant string form, so the table can be written as XAML or XML.
+    /// invariant string form, so the table can be written as XAML.
     /// </summary>
     [Serializable]
     public class IntStringHashtable : SerializableHashtable

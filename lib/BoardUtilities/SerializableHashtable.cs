@@ -2,21 +2,18 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using System.Xml;
-using System.Xml.Schema;
-using System.Xml.Serialization;
 
 namespace BoardUtilities
 {
     /// <summary>
-    /// A hashtable that can be saved with the configuration: it is [Serializable], it is an
-    /// <see cref="IDictionary"/> (so XAML writes and reads its entries) and it writes itself as
-    /// XML. Subclasses fix the key and value types in <see cref="typeOfKey"/> and
-    /// <see cref="typeOfValue"/>, which the XML reader needs to rebuild the entries, and add typed
+    /// A hashtable that can be saved with the configuration: it is [Serializable], and it is an
+    /// <see cref="IDictionary"/>, so XAML writes its entries with text keys, whether the table is
+    /// a property's value or is written on its own, and reads them back. Subclasses fix the key
+    /// and value types in <see cref="typeOfKey"/> and <see cref="typeOfValue"/>, and add typed
     /// accessors over <see cref="data"/>.
     /// </summary>
     [Serializable]
-    public class SerializableHashtable : IDictionary, IXmlSerializable
+    public class SerializableHashtable : IDictionary
     {
         /// <summary>
         /// The entries.
@@ -24,12 +21,12 @@ namespace BoardUtilities
         public Hashtable data = new Hashtable();
 
         /// <summary>
-        /// Type of the keys, used when the table is read back from XML.
+        /// Type of the keys, which a text key read back from XAML is turned into.
         /// </summary>
         protected Type typeOfKey = typeof(string);
 
         /// <summary>
-        /// Type of the values, used when the table is read back from XML.
+        /// Type of the values.
         /// </summary>
         protected Type typeOfValue = typeof(string);
 
@@ -164,68 +161,6 @@ namespace BoardUtilities
         IEnumerator IEnumerable.GetEnumerator()
         {
             return WithTextKeys(data);
-        }
-
-        #endregion
-
-        #region IXmlSerializable
-
-        XmlSchema IXmlSerializable.GetSchema()
-        {
-            return null;
-        }
-
-        /// <summary>
-        /// Reads the entries written by <see cref="IXmlSerializable.WriteXml"/>: one Item element
-        /// per entry, holding a Key and a Value element.
-        /// </summary>
-        void IXmlSerializable.ReadXml(XmlReader reader)
-        {
-            XmlSerializer keySerializer = new XmlSerializer(typeOfKey);
-            XmlSerializer valueSerializer = new XmlSerializer(typeOfValue);
-            data.Clear();
-
-            bool isEmpty = reader.IsEmptyElement;
-            reader.Read();
-            if (isEmpty)
-            {
-                return;
-            }
-            reader.MoveToContent();
-            while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
-            {
-                reader.ReadStartElement("Item");
-                reader.ReadStartElement("Key");
-                object key = keySerializer.Deserialize(reader);
-                reader.ReadEndElement();
-                reader.ReadStartElement("Value");
-                object value = valueSerializer.Deserialize(reader);
-                reader.ReadEndElement();
-                reader.ReadEndElement();
-                data[key] = value;
-                reader.MoveToContent();
-            }
-            reader.ReadEndElement();
-        }
-
-        /// <summary>
-        /// Writes every entry as an Item element holding a Key and a Value element.
-        /// </summary>
-        void IXmlSerializable.WriteXml(XmlWriter writer)
-        {
-            XmlSerializer keySerializer = new XmlSerializer(typeOfKey);
-            XmlSerializer valueSerializer = new XmlSerializer(typeOfValue);
-            foreach (DictionaryEntry entry in data)
-            {
-                writer.WriteStartElement("Item");
-                writer.WriteStartElement("Key");
-                keySerializer.Serialize(writer, entry.Key);
-                writer.WriteEndElement();
-                writer.WriteStartElement("Value");
-                valueSerializer.Serialize(writer, entry.Value);
-                writer.WriteEndElement();
-                writer.WriteEndElement();
-            }
         }
 
         #endregion

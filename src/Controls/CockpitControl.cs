@@ -410,7 +410,7 @@ namespace BoardToolbox.Controls
         {
             get;
             set;
-        }
+        } = new CockpitPositionHashtable();
 
         public CockpitControl()
         {
@@ -740,7 +740,7 @@ namespace BoardToolbox.Controls
 
             // Sizes are only recomputed on a forced rearrange or when no saved positions exist.
             // Otherwise w and h stay 0 and each gauge keeps its own actual size or its saved size.
-            if (blnForceRearrange || CockpitPositions == null)
+            if (blnForceRearrange || CockpitPositions == null || CockpitPositions.Count == 0)
             {
                 foreach (AbstractGauge gauge in Canvas.Children)
                 {
@@ -1173,7 +1173,7 @@ namespace BoardToolbox.Controls
         {
 
             // Saves only once per request (m_savePositions) and only when no positions exist.
-            if (CockpitPositions == null && Canvas.Children.Count > 0
+            if ((CockpitPositions == null || CockpitPositions.Count == 0) && Canvas.Children.Count > 0
                 && m_savePositions)
             {
                 CockpitPositions = new CockpitPositionHashtable();
