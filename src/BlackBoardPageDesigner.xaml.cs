@@ -254,6 +254,10 @@ namespace BoardToolbox
 
         private void Thumb_DragDelta_1(object sender, DragDeltaEventArgs e)
         {
+            // The preview starts from the stored size, which it keeps while a change would make
+            // it too small.
+            if (isFirstDrag)
+                updateRect(sender, 0, 0);
             var actualItem = updateRect(sender, e.HorizontalChange, e.VerticalChange);
             //Just for the first stimulus: we want to set our margin to zero.
             if (isFirstDrag)
@@ -305,7 +309,8 @@ namespace BoardToolbox
         private void Thumb_DragCompleted(object sender, DragCompletedEventArgs e)
         {
             CompositeContainerWrapper actualItem = checkThumb(sender as Thumb);
-            if (actualItem == null)
+            // A click without a drag raises no DragDelta before this: the size stays as it is.
+            if (actualItem == null || isFirstDrag)
                 return;
 
             this.isFirstDrag = true;

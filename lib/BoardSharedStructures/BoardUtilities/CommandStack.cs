@@ -14,19 +14,28 @@ namespace BoardUtilities
     {
         private readonly List<CommandItem> _undoStack = new List<CommandItem>();
         private readonly Stack<CommandItem> _redoStack = new Stack<CommandItem>();
+        private bool _replaying;
+
+        // Taken and held as object: the designer's interface extends WPF's IInputElement, and
+        // the history itself, which needs no WPF, is then created and run where WPF is not there.
+        private readonly object _pageDesigner;
 
         /// <summary>
-        /// Creates the history of <paramref name="pageDesigner"/>.
+        /// Creates the history of <paramref name="pageDesigner"/>, an
+        /// <see cref="IBoardPageDesigner"/>.
         /// </summary>
-        public CommandStack(IBoardPageDesigner pageDesigner)
+        public CommandStack(object pageDesigner)
         {
-            PageDesigner = pageDesigner;
+            _pageDesigner = pageDesigner;
         }
 
         /// <summary>
         /// The designer whose changes are recorded.
         /// </summary>
-        public IBoardPageDesigner PageDesigner { get; private set; }
+        public IBoardPageDesigner PageDesigner
+        {
+            get { return (IBoardPageDesigner)_pageDesigner; }
+        }
 
         /// <summary>
         /// Whether there is a step to undo.
@@ -49,13 +58,18 @@ namespace BoardUtilities
         /// first, is offered the new one (see <see cref="CommandItem.Merge"/>): a step may update
         /// itself from it, and the first that absorbs it ends the recording. Otherwise the step is
         /// added on top. When <see cref="CommandItem.NeedsStackClearing"/> is true, the steps
-        /// undone so far are dropped and can no longer be redone.
+        /// undone so far are dropped and can no longer be redone. A step that an undo or a redo
+        /// causes is not recorded.
         /// </summary>
         public void Enqueue(CommandItem item)
         {
             if (item == null)
             {
                 throw new ArgumentNullException("item");
+            }
+            if (_replaying)
+            {
+                return;
             }
             if (item.NeedsStackClearing)
             {
@@ -82,7 +96,7 @@ namespace BoardUtilities
             }
             CommandItem item = _undoStack[_undoStack.Count - 1];
             _undoStack.RemoveAt(_undoStack.Count - 1);
-            item.Undo();
+            Replay(item.Undo);
             _redoStack.Push(item);
         }
 
@@ -96,8 +110,21 @@ namespace BoardUtilities
                 return;
             }
             CommandItem item = _redoStack.Pop();
-            item.Redo();
+            Replay(item.Redo);
             _undoStack.Add(item);
+        }
+
+        private void Replay(Action step)
+        {
+            _replaying = true;
+            try
+            {
+                step();
+            }
+            finally
+            {
+                _replaying = false;
+            }
         }
     }
 }
