@@ -104,8 +104,9 @@ namespace BoardToolbox
                 var treeViewItemData = payload.OfType<CartItem>().ElementAt(0);
                 // The 10-pixel offset places the dropped item's corner slightly up and left of the
                 // pointer, the same offset OnDrop uses for placed widgets.
-                treeViewItemData.Left = e.Options.RelativeDragPoint.X - 10;
-                treeViewItemData.Top = e.Options.RelativeDragPoint.Y - 10;
+                Point dropPoint = this.PointFromScreen(e.Options.CurrentDragPoint);
+                treeViewItemData.Left = dropPoint.X - 10;
+                treeViewItemData.Top = dropPoint.Y - 10;
                 treeViewItemData.ExecuteActionCommand.Execute(null);
             }
         }

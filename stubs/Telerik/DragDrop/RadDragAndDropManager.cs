@@ -63,7 +63,7 @@ namespace Telerik.Windows.Controls.DragDrop
             {
                 Payload = formats.Length == 0 ? null : e.Data.GetData(formats[0]),
                 DragCue = new TreeViewDragCue(),
-                RelativeDragPoint = e.GetPosition(target)
+                CurrentDragPoint = target.PointToScreen(e.GetPosition(target))
             };
             var query = new DragDropQueryEventArgs(options);
             target.RaiseEvent(query);
@@ -93,9 +93,9 @@ namespace Telerik.Windows.Controls.DragDrop
         public DragStatus Status { get; set; }
 
         /// <summary>
-        /// Gets or sets the pointer position relative to the drop target.
+        /// Gets or sets the pointer position, in screen coordinates.
         /// </summary>
-        public Point RelativeDragPoint { get; set; }
+        public Point CurrentDragPoint { get; set; }
     }
 
     /// <summary>
