@@ -91,11 +91,11 @@ namespace BoardToolbox
                 if (ContextMenu == null)
                 {
                     ContextMenu = new ContextMenu();
-                    
+                    ContextMenu.Items.Add(new Menu());
                 }
                 
                 // This assumes the first context menu item is a Menu. A menu created just above
-                // must already hold one or the cast fails.
+                // gets one added so the cast holds.
                 Menu containerMenu = (Menu)ContextMenu.Items[0];
 
                 Button reorder = new Button
@@ -112,7 +112,8 @@ namespace BoardToolbox
             }
 
             // This subscribes to the list the container holds at initialization. A list assigned
-            // later through the setter subscribes itself there.
+            // through the setter subscribes itself there, so any earlier subscription is dropped first.
+            ControlList.CollectionChanged -= ControlList_CollectionChanged;
             ControlList.CollectionChanged += ControlList_CollectionChanged;
             Loaded += BoardBaseContainerControl_Loaded;            
         }
