@@ -141,6 +141,8 @@ namespace BoardToolbox
             // so the bindings read them again.
             if (e.PropertyName == "ReferenceObjs")
             {
+                m_ChartSeriesPrimaryAxisY = null;
+                m_ChartSeriesSecondaryAxisY = null;
                 NotifyPropertyChanged("ChartSeriesPrimaryAxisY");
                 NotifyPropertyChanged("ChartSeriesSecondaryAxisY");
                 NotifyPropertyChanged("IsContentEnabled");
