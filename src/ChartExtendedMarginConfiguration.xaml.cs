@@ -74,10 +74,11 @@ namespace BoardToolbox
                         // right becomes 15.
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
-                            // The flag must be raised before the nested set and lowered after it,
-                            // or the two opposite setters would keep calling each other.
+                            // The flag must be raised before the mirror step and lowered after it,
+                            // so the opposite setter never mirrors back.
                             m_DoNotRefresh = true;
-                            GridAreaMarginRight -= value - chart.ChartConfigurationProperties.GridAreaMarginLeft;
+                            chart.ChartConfigurationProperties.GridAreaMarginRight -= value - chart.ChartConfigurationProperties.GridAreaMarginLeft;
+                            NotifyPropertyChanged("GridAreaMarginRight");
                             m_DoNotRefresh = false;
                         }
                         // The new value is stored only after the mirror step, because the delta
@@ -115,7 +116,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            GridAreaMarginLeft -= value - chart.ChartConfigurationProperties.GridAreaMarginRight;
+                            chart.ChartConfigurationProperties.GridAreaMarginLeft -= value - chart.ChartConfigurationProperties.GridAreaMarginRight;
+                            NotifyPropertyChanged("GridAreaMarginLeft");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.GridAreaMarginRight = value;
@@ -149,7 +151,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            GridAreaMarginBottom -= value - chart.ChartConfigurationProperties.GridAreaMarginTop;
+                            chart.ChartConfigurationProperties.GridAreaMarginBottom -= value - chart.ChartConfigurationProperties.GridAreaMarginTop;
+                            NotifyPropertyChanged("GridAreaMarginBottom");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.GridAreaMarginTop = value;
@@ -179,7 +182,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            GridAreaMarginTop -= value - chart.ChartConfigurationProperties.GridAreaMarginBottom;
+                            chart.ChartConfigurationProperties.GridAreaMarginTop -= value - chart.ChartConfigurationProperties.GridAreaMarginBottom;
+                            NotifyPropertyChanged("GridAreaMarginTop");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.GridAreaMarginBottom = value;
@@ -243,7 +247,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            LegendMarginRight -= value - chart.ChartConfigurationProperties.LegendMarginLeft;
+                            chart.ChartConfigurationProperties.LegendMarginRight -= value - chart.ChartConfigurationProperties.LegendMarginLeft;
+                            NotifyPropertyChanged("LegendMarginRight");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.LegendMarginLeft = value;
@@ -273,7 +278,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            LegendMarginLeft -= value - chart.ChartConfigurationProperties.LegendMarginRight;
+                            chart.ChartConfigurationProperties.LegendMarginLeft -= value - chart.ChartConfigurationProperties.LegendMarginRight;
+                            NotifyPropertyChanged("LegendMarginLeft");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.LegendMarginRight = value;
@@ -306,7 +312,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            LegendMarginBottom -= value - chart.ChartConfigurationProperties.LegendMarginTop;
+                            chart.ChartConfigurationProperties.LegendMarginBottom -= value - chart.ChartConfigurationProperties.LegendMarginTop;
+                            NotifyPropertyChanged("LegendMarginBottom");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.LegendMarginTop = value;
@@ -336,7 +343,8 @@ namespace BoardToolbox
                         if (((Keyboard.Modifiers & ModifierKeys.Shift) > 0) && !m_DoNotRefresh)
                         {
                             m_DoNotRefresh = true;
-                            LegendMarginTop -= value - chart.ChartConfigurationProperties.LegendMarginBottom;
+                            chart.ChartConfigurationProperties.LegendMarginTop -= value - chart.ChartConfigurationProperties.LegendMarginBottom;
+                            NotifyPropertyChanged("LegendMarginTop");
                             m_DoNotRefresh = false;
                         }
                         chart.ChartConfigurationProperties.LegendMarginBottom = value;
