@@ -55,7 +55,8 @@ namespace BoardToolbox
             {
                 return null;
             }
-            return ImagesDataStructure.Images[((FrameworkElement)value).GetValue(FrameworkElement.TagProperty)];
+            object tag = ((FrameworkElement)value).GetValue(FrameworkElement.TagProperty);
+            return tag == null ? null : ImagesDataStructure.Images[tag];
         }
         #endregion
         #region ConvertBack
