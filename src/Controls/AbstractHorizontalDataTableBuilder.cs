@@ -92,13 +92,10 @@ namespace BoardToolbox.Controls
                 var colName = sb.ToString();
                 // DataColumn names must be unique within a table. A heading that clashes with an
                 // existing column gets extra spaces, for example "Q1" becomes "Q1 ".
-                foreach (DataColumn col in tempDT.Columns)
+                while (tempDT.Columns.Cast<DataColumn>().Any(col => col.ColumnName.Equals(colName)))
                 {
-                    if (col.ColumnName.Equals(colName))
-                    {
-                        sb.Append(" ");
-                        colName = sb.ToString();
-                    }
+                    sb.Append(" ");
+                    colName = sb.ToString();
                 }
                 // When flattening, the very first column is named after the last by-row entity
                 // instead of its heading.

@@ -8,6 +8,7 @@ namespace BoardToolbox.Controls
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Data;
+    using System.Linq;
     using System.Text;
     using System.Windows;
     using System.Windows.Media;
@@ -41,13 +42,10 @@ namespace BoardToolbox.Controls
                 if (myBuilder.Length > 0)
                 {
                     string columnName = myBuilder.ToString();
-                    foreach (DataColumn column in tempDT.Columns)
+                    while (tempDT.Columns.Cast<DataColumn>().Any(column => column.ColumnName.Equals(columnName)))
                     {
-                        if (column.ColumnName.Equals(columnName))
-                        {
-                            myBuilder.Append(" ");
-                            columnName = myBuilder.ToString();
-                        }
+                        myBuilder.Append(" ");
+                        columnName = myBuilder.ToString();
                     }
                     tempDT.Columns.Add(new DataColumn(myBuilder.ToString(), typeof(BoardDataViewValue)));
                 }
@@ -55,13 +53,10 @@ namespace BoardToolbox.Controls
                 {
                     myBuilder.Append(" ");
                     string columnName = myBuilder.ToString();
-                    foreach (DataColumn column in tempDT.Columns)
+                    while (tempDT.Columns.Cast<DataColumn>().Any(column => column.ColumnName.Equals(columnName)))
                     {
-                        if (column.ColumnName.Equals(columnName))
-                        {
-                            myBuilder.Append(" ");
-                            columnName = myBuilder.ToString();
-                        }
+                        myBuilder.Append(" ");
+                        columnName = myBuilder.ToString();
                     }
                     tempDT.Columns.Add(new DataColumn(myBuilder.ToString(), typeof(BoardDataViewValue)));
                 }
