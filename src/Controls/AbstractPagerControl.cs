@@ -147,9 +147,10 @@ namespace BoardToolbox.Controls
                 //a algún elemento activo o hasta que no quede ninguno no activo para navegar, en
                 //cuyo caso se quedaría en el mismo.
                 int i = selElemPos;
+                int steps = 0;
                 // Steps cyclically until an active ElementToDisplay is found, or stops at the
-                // first step when this is the most aggregate pager. The loop ends only through one
-                // of these breaks.
+                // first step when this is the most aggregate pager. After a full cycle with no
+                // active element, the selection stays as it is.
                 do
                 {
                     if (moveNext)
@@ -170,6 +171,8 @@ namespace BoardToolbox.Controls
                         break;
                     else if (IsMostAggregatePager())
                         break;
+                    else if (++steps >= elements.Count)
+                        return;
                 } while (true);
                 nextOrPrev = i;
             }
