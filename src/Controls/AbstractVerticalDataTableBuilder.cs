@@ -185,9 +185,10 @@ namespace BoardToolbox.Controls
                 // counts T headers from there on.
                 for (int i = 2; i < result.SpreadRowAttributes.Length; i++)
                 {
-                    if (result.SpreadRowAttributes[i].LTVGtype == LTVGenum.G)
+                    LTVGenum type = (result.SpreadRowAttributes[i] == null) ? LTVGenum.T : result.SpreadRowAttributes[i].LTVGtype;
+                    if (type == LTVGenum.G)
                         toMove.Add(i);
-                    if (result.SpreadRowAttributes[i].LTVGtype == LTVGenum.T)
+                    if (type == LTVGenum.T)
                         index++;
                 }
 
