@@ -40,19 +40,19 @@ namespace BoardToolbox.Controls {
             var onBarsLabelsActive = false;
             var onLinesLabelsActive = false;
             // The scan stops at the first control whose DataContext is not a NewChartControl, so
-            // later charts are not examined. It also stops once a bar series has been seen. Each
-            // chart overwrites the flags, so a chart without bars can clear a bar flag set by an
-            // earlier one.
+            // later charts are not examined. It also stops once both a bar and a line series have
+            // been seen. The flags accumulate across charts, so a chart without bars cannot clear a
+            // bar flag set by an earlier one.
             foreach (var chartObject in chartObjects) {
                 var chart = chartObject.DataContext as NewChartControl;
-                if (chart == null || onBarsLabelsActive)
+                if (chart == null)
                     break;
 
-                onBarsLabelsActive = chart.Series.Any(s => s.Attributes.Type == SeriesTypes.Bar);
+                onBarsLabelsActive |= chart.Series.Any(s => s.Attributes.Type == SeriesTypes.Bar);
 
-                if (onLinesLabelsActive) break;
+                onLinesLabelsActive |= chart.Series.Any(s => s.Attributes.Type == SeriesTypes.Line);
 
-                onLinesLabelsActive = chart.Series.Any(s => s.Attributes.Type == SeriesTypes.Line);
+                if (onBarsLabelsActive && onLinesLabelsActive) break;
             }
 
             if (onBarsLabelsActive)
