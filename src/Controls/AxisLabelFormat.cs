@@ -166,6 +166,7 @@ namespace BoardToolbox.Controls
             }
 
             axisFormat.LabelFormat = finalFormatString.ToString();
+            axisFormat._numberFormat = axisFormat.ExtractAxisNumberFormat();
         }
 
         /// <summary>

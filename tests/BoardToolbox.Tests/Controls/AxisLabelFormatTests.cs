@@ -28,6 +28,7 @@ namespace BoardToolbox.Tests.Controls
             format.NumberOfDecimals = 0;
 
             Assert.Equal("$#,##0 USD", format.LabelFormat);
+            Assert.Equal("$1,235 USD", format.FormatValueWithPreAndPost(1234.5));
             Assert.Equal(1, calls);
         }
 
