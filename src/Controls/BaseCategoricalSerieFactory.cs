@@ -24,8 +24,8 @@ namespace BoardToolbox.Controls
         private TDataPoint _previous;
         private bool _isGrouping;
         /// <summary>
-        /// Group labels are cut to this many leading characters and prefixed to the category, so a
-        /// group value shorter than 8 characters makes Substring throw.
+        /// Group labels are cut or padded to exactly this many characters and prefixed to the
+        /// category, where the tooltips and radial labels remove them again.
         /// </summary>
         private const int GroupingStringSuffixLength = 8;
         
@@ -59,7 +59,7 @@ namespace BoardToolbox.Controls
             if (groups.Count <= 0) return;
             _isGrouping = true;
             var groupValue = groups[0].GetFormattedValue();
-            dataPoint.Category = groupValue.Substring(0, GroupingStringSuffixLength) + dataPoint.Category;
+            dataPoint.Category = groupValue.PadRight(GroupingStringSuffixLength).Substring(0, GroupingStringSuffixLength) + dataPoint.Category;
             // When the group changes, the finished run is closed from its first point to the
             // previous point.
             if (_actualGroup != groupValue)

@@ -47,6 +47,21 @@ namespace BoardToolbox.Tests.Controls
         }
 
         [Fact]
+        public void AShortOrEmptyGroupIsPaddedToTheGroupCodeLength()
+        {
+            var factory = new BaseCategoricalSerieFactory<BoardCategoricalDataPoint>(
+                0, 1, BoardSeries.Create("Sales", null), new ChartColorManager(new List<string> { "#FF000001" }));
+            var a = Point("Jan");
+            var b = Point("Feb");
+
+            factory.MapGroups(a, Group("North"));
+            factory.MapGroups(b, Group(""));
+
+            Assert.Equal("North   Jan", a.Category);
+            Assert.Equal("        Feb", b.Category);
+        }
+
+        [Fact]
         public void ASeriesKeepsItsSavedDefaultColourAndTakesNoneFromThePalette()
         {
             var palette = new ChartColorManager(new List<string> { "#FF000001", "#FF000002" });
