@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using Telerik.Windows.Controls.ChartView;
 
@@ -26,13 +27,13 @@ namespace BoardToolbox.Controls
         }
 
         /// <summary>
-        /// The setter takes a string, but the property is typed GridLineRenderMode, so SetValue
-        /// with a string argument fails the type check at runtime. Values set from XAML or bindings
+        /// The setter takes a string, and the property is typed GridLineRenderMode, so the string
+        /// is parsed into a GridLineRenderMode before SetValue. Values set from XAML or bindings
         /// go through the dependency property instead and are not affected.
         /// </summary>
         public static void SetMajorXLinesRenderMode(UIElement element, string value)
         {
-            element.SetValue(MajorXLinesRenderModeProperty, value);
+            element.SetValue(MajorXLinesRenderModeProperty, (GridLineRenderMode)Enum.Parse(typeof(GridLineRenderMode), value));
         }
 
         public static GridLineRenderMode GetMajorXLinesRenderMode(UIElement element)
@@ -58,7 +59,7 @@ namespace BoardToolbox.Controls
 
         public static void SetMajorYLinesRenderMode(UIElement element, string value)
         {
-            element.SetValue(MajorYLinesRenderModeProperty, value);
+            element.SetValue(MajorYLinesRenderModeProperty, (GridLineRenderMode)Enum.Parse(typeof(GridLineRenderMode), value));
         }
 
         public static GridLineRenderMode GetMajorYLinesRenderMode(UIElement element)
@@ -82,12 +83,12 @@ namespace BoardToolbox.Controls
         }
 
         /// <summary>
-        /// As with the render-mode setters, the value passed in must be a GridLineVisibility at
-        /// runtime for SetValue to accept it.
+        /// As with the render-mode setters, the value passed in is parsed into a GridLineVisibility
+        /// before SetValue.
         /// </summary>
         public static void SetStripLinesVisibility(UIElement element, string value)
         {
-            element.SetValue(StripLinesVisibilityProperty, value);
+            element.SetValue(StripLinesVisibilityProperty, (GridLineVisibility)Enum.Parse(typeof(GridLineVisibility), value));
         }
 
         public static GridLineVisibility GetStripLinesVisibility(UIElement element)
