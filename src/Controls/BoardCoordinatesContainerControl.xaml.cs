@@ -160,9 +160,10 @@ namespace BoardToolbox.Controls
 				if (ContextMenu == null)
 				{
 					ContextMenu = new ContextMenu();
+					ContextMenu.Items.Add(new Menu());
 				}
-				// Assumes the first item of the context menu is a ribbon Menu; a newly created
-				// ContextMenu has no items and this cast would throw.
+				// The first item of the context menu is a ribbon Menu: the BoardToolboxControl
+				// constructor installs one, and a menu created just above gets one added.
 				Menu menu = (Menu)ContextMenu.Items[0];
 
 				printAsSingleObject = new Button();
@@ -487,16 +488,16 @@ namespace BoardToolbox.Controls
             {
                 // Each child hit by the drop point shifts the point by 50,50; the shift is checked
                 // against the remaining children only, in collection order.
-                if ((Canvas.GetLeft(ctrl) <= dropPosition.X) && (Canvas.GetLeft(ctrl) + ctrl.ActualWidth >= dropPosition.X) && 
-                    (Canvas.GetTop(ctrl) <= dropPosition.Y) && (Canvas.GetTop(ctrl) + ctrl.ActualHeight >= dropPosition.Y))
+                if ((InkCanvas.GetLeft(ctrl) <= dropPosition.X) && (InkCanvas.GetLeft(ctrl) + ctrl.ActualWidth >= dropPosition.X) && 
+                    (InkCanvas.GetTop(ctrl) <= dropPosition.Y) && (InkCanvas.GetTop(ctrl) + ctrl.ActualHeight >= dropPosition.Y))
                 {
                     dropPosition.Y += 50;
                     dropPosition.X += 50;
                 }
             }
 
-            Canvas.SetTop(element, dropPosition.Y);
-            Canvas.SetLeft(element, dropPosition.X);
+            InkCanvas.SetTop(element, dropPosition.Y);
+            InkCanvas.SetLeft(element, dropPosition.X);
 
             designer.Children.Add(element);
             SetPlaceHolderVisibility(placeHolder);
