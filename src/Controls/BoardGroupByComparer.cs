@@ -77,10 +77,10 @@ namespace BoardToolbox.Controls
                     if (cellX != null && cellY != null && firstCell != null)
                     {
                         // A data row on either side is pushed after the other; if both are data
-                        // rows, x is placed last.
+                        // rows, they compare equal.
                         if (myDataView.Result.SpreadRowAttributes[cellX.RowPosition].LTVGtype == LTVGenum.Data)
                         {
-                            return 1;
+                            return myDataView.Result.SpreadRowAttributes[cellY.RowPosition].LTVGtype == LTVGenum.Data ? 0 : 1;
                         }
 
                         if (myDataView.Result.SpreadRowAttributes[cellY.RowPosition].LTVGtype == LTVGenum.Data)
