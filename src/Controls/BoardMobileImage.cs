@@ -33,8 +33,8 @@ namespace BoardToolbox.Controls
 
         /// <summary>
         /// The preview is fixed at 300 wide, with its height scaled by the source aspect ratio. For
-        /// example, 600x400 gives 300x200. The preview name uses an "S_" prefix; the full-size name
-        /// uses "/mob-".
+        /// example, 600x400 gives 300x200. Both images are in remoteImageFolder: the preview's name
+        /// starts with "S_", the full-size one's with "mob-".
         /// </summary>
         public BoardMobileImage(TransitImageControl silverCtrl, String remoteImageFolder, Guid drillScreenID)
         {
@@ -45,7 +45,7 @@ namespace BoardToolbox.Controls
             TempImageSize = new System.Windows.Size(silverCtrl.Width, silverCtrl.Height);
             TempImagePath = String.Concat(remoteImageFolder, "/mob-", silverCtrl.ImageID, ".png");
             PreviewTempImageSize = new Size(300, (silverCtrl.Height/silverCtrl.Width)*300);
-            PreviewTempImagePath = String.Concat(remoteImageFolder, "S_", silverCtrl.ImageID, ".png");
+            PreviewTempImagePath = String.Concat(remoteImageFolder, "/S_", silverCtrl.ImageID, ".png");
             DrillScreenID = drillScreenID;
             // The list is shared with the source control, not copied.
             ClickableSections = silverCtrl.ClickableSections;
