@@ -241,9 +241,9 @@ namespace BoardToolbox.Controls
         {
             get
             {
-                // This is true when the message is null or empty, so it reads as true when no
-                // failure message is set.
-                return string.IsNullOrEmpty(IsRenderFailedMessage);
+                // This is true when a failure message is set, and false when the message is
+                // null or empty.
+                return !string.IsNullOrEmpty(IsRenderFailedMessage);
             }
         }
         private string m_IsRenderFailedMessage;
