@@ -792,6 +792,7 @@ namespace BoardToolbox.Controls
             Cursor = Cursors.Wait;
 
             Storyboard half_story = (Storyboard)panel.FindResource("FadingEffectIn");
+            half_story.Completed -= Half_story_Completed;
             half_story.Completed += new EventHandler(Half_story_Completed);
 
             // With 2500 or more canvas children the fade is limited to 1 frame per second.
@@ -883,6 +884,7 @@ namespace BoardToolbox.Controls
             Cursor = Cursors.Wait;
 
             Storyboard half_story = (Storyboard)panel.FindResource("FadingEffectIn");
+            half_story.Completed -= Half_story_Completed;
             half_story.Completed += new EventHandler(Half_story_Completed);
 
             Timeline.SetDesiredFrameRate(half_story, (this.bubbleChart.ChartAreaCanvas.Children.Count < 2500 ? BenchmarkUtilities.FPS : 1));
@@ -927,6 +929,7 @@ namespace BoardToolbox.Controls
 
             if (m_backStory != null)
             {
+                m_backStory.Completed -= BackStoryCompleted;
                 m_backStory.Completed += BackStoryCompleted;
                 m_backStory.Begin(viewPort3D, true);
             }
@@ -946,6 +949,7 @@ namespace BoardToolbox.Controls
             // appear only during the fade-in.
             bubbleChart.ForceReDrawBubbles();
             Storyboard full_in_story = (Storyboard)panel.FindResource("FadingEffectOut");
+            full_in_story.Completed -= Story_Completed;
             full_in_story.Completed += new EventHandler(Story_Completed);
             Timeline.SetDesiredFrameRate(full_in_story, (this.bubbleChart.ChartAreaCanvas.Children.Count < 2500 ? BenchmarkUtilities.FPS : 1));
             Storyboard.SetTargetName(full_in_story, bubbleChart.ChartAreaCanvas.Name);
@@ -979,6 +983,7 @@ namespace BoardToolbox.Controls
 
             Cursor = Cursors.Wait;
             Storyboard story = (Storyboard)panel.FindResource("RotationEffectNext");
+            story.Completed -= Story_Completed;
             story.Completed += new EventHandler(Story_Completed);
             m_backStory = (Storyboard)panel.FindResource("RotationFastEffectBack");
             Timeline.SetDesiredFrameRate(story, (this.bubbleChart.ChartAreaCanvas.Children.Count < 2500 ? BenchmarkUtilities.FPS : 1));
@@ -1011,6 +1016,7 @@ namespace BoardToolbox.Controls
             // This rotation turns about the X axis. Its back storyboard resets RotateX to 0 in
             // 0.01 s.
             Storyboard story = (Storyboard)panel.FindResource("RotationEffectDown");
+            story.Completed -= Story_Completed;
             story.Completed += new EventHandler(Story_Completed);
             m_backStory = (Storyboard)panel.FindResource("RotationFastEffectUp");
             Timeline.SetDesiredFrameRate(story, (this.bubbleChart.ChartAreaCanvas.Children.Count < 2500 ? BenchmarkUtilities.FPS : 1));
@@ -1041,6 +1047,7 @@ namespace BoardToolbox.Controls
             Cursor = Cursors.Wait;
             // Uses the same Y-axis rotation and reset as XY.
             Storyboard story = (Storyboard)panel.FindResource("RotationEffectNext");
+            story.Completed -= Story_Completed;
             story.Completed += new EventHandler(Story_Completed);
             m_backStory = (Storyboard)panel.FindResource("RotationFastEffectBack");
             Timeline.SetDesiredFrameRate(story, (this.bubbleChart.ChartAreaCanvas.Children.Count < 2500 ? BenchmarkUtilities.FPS : 1));
