@@ -140,8 +140,8 @@ namespace BoardToolbox.Controls
             blockDigits = new Dictionary<string, int>();
             foreach (var block in layout.CoreLayout.Blocks.Values)
             {
-                // Dictionary.Add throws if two blocks share a label.
-                blockDigits.Add(block.Label, block.DecDigits);
+                // If two blocks share a label, the last one's digits are kept.
+                blockDigits[block.Label] = block.DecDigits;
             }
 
             CreateAxisNameList(layout);
@@ -201,8 +201,8 @@ namespace BoardToolbox.Controls
 
                 int columsLength = values.GetLength(1);
 
-                // Cleared when X or Y cannot be read, so that row is skipped; it is reset only
-                // after a point is added.
+                // Cleared when X or Y cannot be read, so that row is skipped; it is reset at the
+                // start of each row.
                 bool value = true;
 
                 double x = 0;
@@ -211,6 +211,7 @@ namespace BoardToolbox.Controls
                 // Rows start at StartColumn, so result rows 0 and 1 are never turned into points.
                 for (int rowIndex = StartColumn; rowIndex < values.GetLength(0); rowIndex++)
                 {
+                    value = true;
                     // A break row whose counter is zero becomes the parent of the rows after it
                     // and is not drawn itself.
                     if (!_UserDefinedColorBlock && rowAttributes[rowIndex].BreakRowCounter == 0)
@@ -390,6 +391,10 @@ namespace BoardToolbox.Controls
 
                             _data.Add(point);
                             value = true;
+                        }
+                        else if (existingPoint != null)
+                        {
+                            _data.Remove(existingPoint);
                         }
                     }
                 }
