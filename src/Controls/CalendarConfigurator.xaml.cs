@@ -67,9 +67,10 @@ namespace BoardToolbox.Controls
                 // Unlike IsDbEnabled and SelectedDb, this does not guard against a null
                 // ReferenceObjs, only an empty one.
                 if (ReferenceObjs.Count == 0) return DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek;
-                // The unboxing cast assumes the common value is a DayOfWeek; a null or differently
-                // typed result throws.
-                return (DayOfWeek) ConfigurationControlUtilities.GetCommonValue("FirstDayOfWeek", this);
+                // When the selected objects do not share a DayOfWeek value, the culture default is
+                // shown instead.
+                var day = ConfigurationControlUtilities.GetCommonValue("FirstDayOfWeek", this) as DayOfWeek?;
+                return day ?? DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek;
             }
             set { ConfigurationControlUtilities.SetCommonValue("FirstDayOfWeek", value, this); }
         }
@@ -95,9 +96,9 @@ namespace BoardToolbox.Controls
             get
             {
                 if (ReferenceObjs.Count == 0) return -1;
-                // Unboxing to int throws if no common value exists, so this relies on the selected
-                // objects agreeing.
-                return (int) ConfigurationControlUtilities.GetCommonValue("SelectedEntityIdx", this);
+                // When no common value exists, -1 is returned so no choice is shown.
+                var idx = ConfigurationControlUtilities.GetCommonValue("SelectedEntityIdx", this) as int?;
+                return idx ?? -1;
             }
             set { ConfigurationControlUtilities.SetCommonValue("SelectedEntityIdx", value, this); }
         }

@@ -100,11 +100,12 @@ namespace BoardToolbox.Controls
         {
             get
             {
-                // Unlike SelectedDb this does not check ReferenceObjs for null, and the cast needs
-                // the stored common value to be an int.
+                // Unlike SelectedDb this does not check ReferenceObjs for null. When no common
+                // value exists, -1 is returned so no choice is shown.
                 if (ReferenceObjs.Count == 0)
                     return -1;
-                return (int)ConfigurationControlUtilities.GetCommonValue("SelectedEntityIdx", this);
+                var idx = ConfigurationControlUtilities.GetCommonValue("SelectedEntityIdx", this) as int?;
+                return idx ?? -1;
             }
 
             set
@@ -123,7 +124,8 @@ namespace BoardToolbox.Controls
             {
                 if (ReferenceObjs.Count == 0)
                     return -1;
-                return (int)ConfigurationControlUtilities.GetCommonValue("SelectedCubeIdx", this);
+                var idx = ConfigurationControlUtilities.GetCommonValue("SelectedCubeIdx", this) as int?;
+                return idx ?? -1;
             }
 
             set
