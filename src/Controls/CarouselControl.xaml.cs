@@ -503,8 +503,8 @@ namespace BoardToolbox.Controls
 
                     placeHolder.TextWrapping = TextWrapping.Wrap;
                     placeHolder.Text = BoardUtilities.Globalization.Localize.Me("Placeholder: this control looks better with at least 3 items.");
-                    placeHolder.Width = ContentWidth;
-                    placeHolder.Height = ContentHeight;
+                    placeHolder.Width = Math.Max(0, ContentWidth);
+                    placeHolder.Height = Math.Max(0, ContentHeight);
                     placeHolder.Tag = "Placeholder";
 
                     ControlList.Add(placeHolder);
