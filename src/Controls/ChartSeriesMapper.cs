@@ -138,7 +138,8 @@ namespace BoardToolbox.Controls
                   {
                      var point = new DataPoint { Label = el.ColumnAttribute.ElementDescription };
                      // This accumulates the total character count of every x-axis label added.
-                     axisXCharCounter += el.ColumnAttribute.ElementDescription.Length;
+                     if (el.ColumnAttribute.ElementDescription != null)
+                        axisXCharCounter += el.ColumnAttribute.ElementDescription.Length;
 
                      point.ExtraParameters = el;
                      point.Value = valOut;
