@@ -9,10 +9,10 @@ namespace BoardToolbox.Controls
     public class ChartTemplateSelector : DataTemplateSelector
     {
         /// <summary>
-        /// The map is static and shared, but it is filled from the templates of whichever instance
-        /// first sets it up. A later instance rebuilds it with its own templates.
+        /// The map belongs to this instance and is filled from its own templates
+        /// the first time a template is selected.
         /// </summary>
-        private static Dictionary<ChartTypes, DataTemplate> _dataTemplates;
+        private Dictionary<ChartTypes, DataTemplate> _dataTemplates;
         private bool _isInit;
 
         public DataTemplate RadarDataTemplate { get; set; }
