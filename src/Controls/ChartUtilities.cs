@@ -31,6 +31,7 @@ namespace BoardToolbox.Controls
             chart.ChartElement.RefreshEnabled = false;
             if (chart.Layout == null)
             {                
+                chart.ChartElement.RefreshEnabled = true;
                 return;
             }
             // A marker setting may be keyed by series name or by label; a label key is moved over
@@ -54,6 +55,10 @@ namespace BoardToolbox.Controls
                     if (val)
                     {
                         CreateMarker(chart, s);
+                    }
+                    else
+                    {
+                        s.Marker = null;
                     }
                 }
                 else
