@@ -350,6 +350,7 @@ namespace BoardToolbox.Controls
 				string result = Convert.ToBase64String(BoardUtilities.SerializationHelper.SerializeImageToBytes(m_BackgroundImage));
 				if (filled)
 				{
+					filled = false;
 					FillBackground();
 				}
 
