@@ -133,11 +133,14 @@ namespace BoardToolbox.Controls
                 // it is written. A null state counts as unchecked, which means ReverseAlert
                 // becomes true.
                 bool isText = ((CheckableCommandParameter)e.Parameter).IsChecked ?? false;
-                // Unlike the CanExecute check, this loop does not skip cockpits whose Layout or
-                // CockpitCube is null.
+                // As in the CanExecute check, cockpits whose Layout or CockpitCube is null are
+                // skipped.
                 foreach (CockpitControl cockpit in ReferenceObjs.OfType<CockpitControl>())
                 {
-                    ((CockpitLayout)cockpit.Layout).CockpitCube.ReverseAlert = !isText;
+                    var cockpitLayout = cockpit.Layout as CockpitLayout;
+                    if (cockpitLayout == null || cockpitLayout.CockpitCube == null)
+                        continue;
+                    cockpitLayout.CockpitCube.ReverseAlert = !isText;
                     cockpit.LayoutResult();
                 }
             }

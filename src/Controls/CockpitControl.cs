@@ -695,8 +695,9 @@ namespace BoardToolbox.Controls
         {
             Canvas.Visibility = Visibility.Visible;
 
-            // Assumes CockpitCube is non-null whenever a layout exists.
+            // Alerts are shown only when a layout with a cockpit cube exists.
             Canvas.ShowAlert = this.Layout != null &&
+                ((CockpitLayout)this.Layout).CockpitCube != null &&
                 ((CockpitLayout)this.Layout).CockpitCube.AlertType != AlertTypeEnum.NoAlert;
             Canvas.DisableBackgroundFilling = this.CockpitConfigurationProperties.DisableBackgroundFilling;
             Canvas.CanvasStretch = this.CockpitConfigurationProperties.StretchCanvas;
@@ -825,9 +826,9 @@ namespace BoardToolbox.Controls
                 else
                 {
                     // A gauge with no saved position gets the common size. With w/h at 0 (saved
-                    // positions for other gauges), this sets its Width/Height to 0.
-                    gauge.Width = w;
-                    gauge.Height = h;
+                    // positions for other gauges), it keeps its own actual size.
+                    gauge.Width = gaugewidth;
+                    gauge.Height = gaugeheight;
                 }
 
 
