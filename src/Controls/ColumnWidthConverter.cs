@@ -16,8 +16,8 @@ namespace BoardToolbox.Controls
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             double maxWidth = 0;
-            // values[0] must be the configuration; any other type throws on the cast.
-            NavigationControlConfigurationProperties conf = (NavigationControlConfigurationProperties)values[0];
+            // values[0] should be the configuration; any other value is treated as null.
+            NavigationControlConfigurationProperties conf = values[0] as NavigationControlConfigurationProperties;
             if (conf == null)
             {
                 return null;
