@@ -456,6 +456,10 @@ namespace BoardToolbox.Controls {
             }
         }
         private void Select() {
+            if (Master.Layout == null) {
+                BoardMessageBox.Show("This control has no layout configured");
+                return;
+            }
             ClientFilters clientFilters = new ClientFilters();
             clientFilters.Selections.Add(Master.Layout.CoreLayout.DatabaseName, Master.Layout.CoreLayout.Selections);
             var gridConfigurator =
