@@ -31,7 +31,7 @@ namespace BoardToolbox.Controls
         {
             date => date.ToString("MMMM", CustomFormatterProviders.ClientLanguage).CapitalizeFirstLetter(),
             date => date.ToString("MMM", CustomFormatterProviders.ClientLanguage).CapitalizeFirstLetter(),
-            date => date.ToString("M", CustomFormatterProviders.ClientLanguage)
+            date => date.ToString("%M", CustomFormatterProviders.ClientLanguage)
         };
 
         private Func<DateTime, string>[] _intervalSpanFormatters;
