@@ -85,6 +85,8 @@ namespace BoardToolbox.Controls
                 // Changing the database resets cube and entity to -1, since indexes from the old
                 // data dictionary mean nothing in the new one.
                 ConfigurationControlUtilities.SetCommonValue("SelectedDatabase", value, this);
+                _SelectedCubeIdx = -1;
+                _SelectedEntityIdx = -1;
                 ConfigurationControlUtilities.SetCommonValue("SelectedCubeIdx", -1, this);
                 ConfigurationControlUtilities.SetCommonValue("SelectedEntityIdx", -1, this);
 
@@ -140,6 +142,7 @@ namespace BoardToolbox.Controls
                 // A new cube invalidates the entity choice, so it is reset and Entities is
                 // refreshed to list that cube's entities.
                 ConfigurationControlUtilities.SetCommonValue("SelectedEntityIdx", -1, this);
+                _SelectedEntityIdx = -1;
                 NotifyPropertyChanged("SelectedEntityIdx");
                 NotifyPropertyChanged("SelectedCubeIdx");
                 NotifyPropertyChanged("Entities");
