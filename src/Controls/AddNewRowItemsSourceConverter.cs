@@ -157,7 +157,7 @@ namespace BoardToolbox.Controls
                     else
                     {
                         // If several filter entries match the entity, the last one wins; if none
-                        // match, items stays null.
+                        // match, all active elements of the entity are offered.
                         foreach (var fp in SelectedServerFilteredEntities)
                         {
                             if (fp.EntityIdx == selectedEntity.EntityIdx)
@@ -165,6 +165,10 @@ namespace BoardToolbox.Controls
                                 items = entityElementsList.GetActiveElements(fp);
                             }
                         }
+                    }
+                    if (items == null)
+                    {
+                        items = entityElementsList.GetActiveElements(null);
                     }
 
                     // Resets the cursor again after the element lookup, which also runs under the

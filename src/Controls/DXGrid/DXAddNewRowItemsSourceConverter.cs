@@ -143,7 +143,7 @@ namespace BoardToolbox.Controls.DXGrid
                     else
                     {
                         // If several selections target the edited entity, the last one wins. If
-                        // none targets it, the result stays null.
+                        // none targets it, the entity's full active element list is used.
                         foreach (FilterParams prof2 in selections)
                         {
                             if (prof2.EntityIdx == eIdx)
@@ -151,6 +151,10 @@ namespace BoardToolbox.Controls.DXGrid
                                 result = entElements.GetActiveElements(prof2);
                             }
                         }
+                    }
+                    if (result == null)
+                    {
+                        result = entElements.GetActiveElements();
                     }
                     MouseManager.SetToNull();
                     return result;
