@@ -111,9 +111,11 @@ namespace BoardToolbox.Controls.DXGrid
 
             if (cell != null && cell.ColumnAttribute != null)
             {
-                // bx is dereferenced without a null test, so the column's BlockID must resolve to
-                // a block in the layout.
+                // When the column's BlockID does not resolve to a block in the layout, the bar
+                // falls back to 0.
                 var bx = cell.Owner.Layout.CoreLayout.GetBlockByID(cell.ColumnAttribute.BlockID);
+                if (bx == null)
+                    return 0d;
 
                 var sourceCell = cell;
                 // When the block's alerts are driven by another block in the layout, the bar shows
