@@ -93,8 +93,8 @@ namespace BoardToolbox.Controls.DXGrid
                     }
 			    }
 
-				if (value.RowAttribute.LTVGtype == LTVGenum.LockedTotalFromGrandTotal
-					|| value.RowAttribute.LTVGtype == LTVGenum.LockedSubtotalFromGrandTotal
+				if ((value.RowAttribute != null && (value.RowAttribute.LTVGtype == LTVGenum.LockedTotalFromGrandTotal
+					|| value.RowAttribute.LTVGtype == LTVGenum.LockedSubtotalFromGrandTotal))
 					|| value.ColumnAttribute.LTVGtype == LTVGenum.LockedSubtotalFromGrandTotal
 					|| value.ColumnAttribute.LTVGtype == LTVGenum.LockedTotalFromGrandTotal)
 				{
