@@ -35,10 +35,10 @@ namespace BoardToolbox.Controls.DXGrid
             var vue = (DXGridControl)values[1];
             // The block header is shown only when there is at most one row entity. With two or
             // more, the group header converter handles it instead.
-            if (vue.Layout.CoreLayout.ByRowIdx.Count <= 1)
+            if (null != vue.Layout && null != vue.Result && vue.Layout.CoreLayout.ByRowIdx.Count <= 1)
             {
-                // Unlike the group converter, this one does not check Layout and Result for null,
-                // so both must be set here.
+                // Like the group converter, Layout and Result are checked for null before use,
+                // so both are set here.
                 Block block = vue.Layout.CoreLayout.GetBlockByID(column.BlockID);
                 if (null != block)
                 {
