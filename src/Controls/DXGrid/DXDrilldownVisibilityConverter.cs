@@ -19,9 +19,14 @@ namespace BoardToolbox.Controls.DXGrid
         /// <returns></returns>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Input contract: values[0] is the visibility flag and values[1] is the grid. The hard
-            // cast throws if values[1] is not a DXGridControl.
-            var gridControl = (DXGridControl)values[1];
+            // Input contract: values[0] is the visibility flag and values[1] is the grid. Until the
+            // grid resolves, values[1] may be unset or null; with no grid there is nothing to
+            // drill from, so the expander is collapsed.
+            var gridControl = values[1] as DXGridControl;
+            if (gridControl == null)
+            {
+                return Visibility.Collapsed;
+            }
 
             //Suppressing Drill Down
             if (DrillDownHelper.DrillDownIsDisabledOnDataView(gridControl)){
