@@ -947,7 +947,7 @@ namespace BoardToolbox.Controls.DXGrid
                     // columns go to A and C.
                     for (int i = 0; i < values.GetLength(1); i++)
                     {
-                        var column = Grid.Columns[columnIndex] as BoardGridColumn;
+                        var column = columnIndex < Grid.Columns.Count ? Grid.Columns[columnIndex] as BoardGridColumn : null;
                         if (column == null) break;
 
                         columnPositions.Add(column.PositionInDataTable);
@@ -2000,6 +2000,7 @@ namespace BoardToolbox.Controls.DXGrid
                 // grid shows columns with no data rows.
                 if (Table.CreatedPhantomRow) ((System.Data.DataTable)Table).Rows.Clear();
                 Grid.ItemsSource = Table;
+                Grid.Visibility = Visibility.Visible;
             }
             catch (Exception)
             {
@@ -2019,7 +2020,6 @@ namespace BoardToolbox.Controls.DXGrid
                 NotifyPropertyChanged("LockIconsVisibility");
                 Grid.CustomColumnSort += Grid_CustomColumnSort;
                 _notDefaultExpandedGroups.Clear();
-                Grid.Visibility = Visibility.Visible;
             }
         }
 
