@@ -720,7 +720,10 @@ namespace BoardToolbox.Controls.DXGrid
 
 			Layout.CoreLayout.Blocks.Values.ForEach(x =>
 			{
-				x.DeepestEntityFormulas.Clear();
+				if (x.DeepestEntityFormulas != null)
+				{
+					x.DeepestEntityFormulas.Clear();
+				}
 				x.PointAndClickFormula = null;
 				x.PointAndClickTotalFormula = null;
 			});
