@@ -64,8 +64,8 @@ namespace BoardToolbox.Controls.DXGrid
             DependencyProperty.RegisterAttached("TrackMaxHeight", typeof(bool), typeof(HeadersHeightHelper), new UIPropertyMetadata(false, TrackMaxHeightChanged));
 
         /// <summary>
-        /// Only the change to true attaches a handler. Setting it back to false never detaches it,
-        /// and setting it to true twice adds a second handler.
+        /// The change to true attaches a single handler while the control is loaded. Setting it back
+        /// to false or unloading the control detaches it; loading it again reattaches it.
         /// </summary>
         private static void TrackMaxHeightChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -77,8 +77,40 @@ namespace BoardToolbox.Controls.DXGrid
                 // ActualHeight is read-only and raises no event of its own, so the property
                 // descriptor is used to get change notifications.
                 var descriptor = DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualHeightProperty, typeof(HeaderItemsControl));
+                descriptor.RemoveValueChanged(headerItemsControl, OnActualHeightChanged);
                 descriptor.AddValueChanged(headerItemsControl, OnActualHeightChanged);
+                headerItemsControl.Loaded -= OnHeaderLoaded;
+                headerItemsControl.Loaded += OnHeaderLoaded;
+                headerItemsControl.Unloaded -= OnHeaderUnloaded;
+                headerItemsControl.Unloaded += OnHeaderUnloaded;
             }
+            else
+            {
+                var headerItemsControl = sender as HeaderItemsControl;
+                if (headerItemsControl == null)
+                    return;
+                DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualHeightProperty, typeof(HeaderItemsControl))
+                    .RemoveValueChanged(headerItemsControl, OnActualHeightChanged);
+                headerItemsControl.Loaded -= OnHeaderLoaded;
+                headerItemsControl.Unloaded -= OnHeaderUnloaded;
+            }
+        }
+        private static void OnHeaderLoaded(object sender, RoutedEventArgs e)
+        {
+            var headerItemsControl = (HeaderItemsControl)sender;
+            var descriptor = DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualHeightProperty, typeof(HeaderItemsControl));
+            descriptor.RemoveValueChanged(headerItemsControl, OnActualHeightChanged);
+            if (GetTrackMaxHeight(headerItemsControl))
+            {
+                descriptor.AddValueChanged(headerItemsControl, OnActualHeightChanged);
+                // A height change while the control was unloaded was not heard; it is taken now.
+                OnActualHeightChanged(headerItemsControl, EventArgs.Empty);
+            }
+        }
+        private static void OnHeaderUnloaded(object sender, RoutedEventArgs e)
+        {
+            DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualHeightProperty, typeof(HeaderItemsControl))
+                .RemoveValueChanged((HeaderItemsControl)sender, OnActualHeightChanged);
         }
         private static void OnActualHeightChanged(object sender, EventArgs e)
         {
