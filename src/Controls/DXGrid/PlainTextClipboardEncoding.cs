@@ -16,6 +16,7 @@ namespace BoardToolbox.Controls.DXGrid
         private string _cellDelimiter;
         private char[] _delimiterCriteria;
         private string _delimiterEscape;
+        private Encoding _encoding;
 
         /// <summary>
         /// Initializes a new instance of the PlainTextClipboardEncoding class
@@ -31,6 +32,7 @@ namespace BoardToolbox.Controls.DXGrid
             // The escape is the given prefix followed by the delimiter, so a null prefix yields a
             // doubled delimiter; e.g. with a delimiter of one quote the escape is two quotes.
             _delimiterEscape = (delimiterEscape ?? _cellDelimiter) + _cellDelimiter;
+            _encoding = encoding;
         }
 
         /// <summary>
@@ -47,7 +49,7 @@ namespace BoardToolbox.Controls.DXGrid
             string clipboardString = null;
             if (clipboardStream != null)
             {
-                using (var reader = new System.IO.StreamReader(clipboardStream))
+                using (var reader = new System.IO.StreamReader(clipboardStream, _encoding ?? Encoding.UTF8))
                 {
                     clipboardString = reader.ReadToEnd();
                 }
@@ -191,7 +193,7 @@ namespace BoardToolbox.Controls.DXGrid
                 else
                 {
                     position += delimiterLength;
-                    if (_delimiterCriteria == null)
+                    if (_delimiterCriteria.Length == 0)
                         inDelimiter = true;
                 }
             }
@@ -264,8 +266,12 @@ namespace BoardToolbox.Controls.DXGrid
                 position += 1;
             }
 
-            // Data ends without a closing separator: the rest is returned as is, with no
-            // unescaping and without setting isEndOfLine.
+            // Data ends without a closing separator: a quoted cell has its delimiters trimmed and
+            // is unescaped, otherwise the rest is returned as is; isEndOfLine is not set.
+            if (inDelimiter == true && dataLength - beginningCellPosition >= 2 * delimiterLength
+                && StartsWith(data, dataLength - delimiterLength, _cellDelimiter))
+                return UnescapeDelimiter(data.Substring(beginningCellPosition + delimiterLength,
+                    dataLength - beginningCellPosition - 2 * delimiterLength), inDelimiter);
             return data.Substring(beginningCellPosition, dataLength - beginningCellPosition);
         }
 
