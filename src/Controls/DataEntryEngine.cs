@@ -610,6 +610,7 @@ namespace BoardToolbox.Controls
             // The flag and the counter are set here only after the checks, so the early return
             // above needs no decrement.
             _commitingDataEntry = true;
+            _isBackgroundWorkerBusy = true;
             BoardContext.Current.RunningDataEntries++;
             if (BoardContext.Current.DoesTheScreenExist(_control.OwnerScreen) &&
                 BoardContext.Current.GetScreen(_control.OwnerScreen).PageDesigner != null)
