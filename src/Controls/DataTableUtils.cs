@@ -186,7 +186,7 @@ namespace BoardToolbox.Controls
                 ElementDescription = colAttribute.ElementDescription,
                 ElementIdx = colAttribute.ElementIdx,
                 EntityDDe = colAttribute.EntityDDe,
-                EntityIdx = (int)colAttribute.EntityDDe,
+                EntityIdx = colAttribute.EntityIdx,
                 EntityOrdinalPosition = colAttribute.EntityOrdinalPosition,
                 LTVGtype = (DataCellLTVGenum) (colAttribute.LTVGtype),
                 SpreadCol = colAttribute.SpreadCol

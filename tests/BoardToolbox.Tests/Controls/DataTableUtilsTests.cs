@@ -33,7 +33,7 @@ namespace BoardToolbox.Tests.Controls
             var column = new SpreadColAttribute
             {
                 BlockID = blockId, ColumnType = ColumnTypeEnum.Text, LTVGtype = LTVGenum.Total, ElementIdx = 12,
-                ElementDescription = "2024", EntityDDe = 2, EntityOrdinalPosition = 3, BlockDDv = 11,
+                ElementDescription = "2024", EntityIdx = 6, EntityDDe = 2, EntityOrdinalPosition = 3, BlockDDv = 11,
                 BlockPosition = 1, ColHeading = "Sales", ColInValues = 4, SpreadCol = 5
             };
 
@@ -47,6 +47,7 @@ namespace BoardToolbox.Tests.Controls
                     wireRow.RowOk, wireRow.RowReference });
             Assert.Equal(DataCellColumnTypeEnum.Text, wireColumn.ColumnType);
             Assert.Equal(DataCellLTVGenum.Total, wireColumn.LTVGtype);
+            Assert.Equal(6, wireColumn.EntityIdx);
             Assert.Equal(new object[] { blockId, 12, "2024", 2, 3, 11, 1, "Sales", 4, 5 },
                 new object[] { wireColumn.BlockID, wireColumn.ElementIdx, wireColumn.ElementDescription, wireColumn.EntityDDe, wireColumn.EntityOrdinalPosition,
                     wireColumn.BlockDDv, wireColumn.BlockPosition, wireColumn.ColHeading, wireColumn.ColInValues, wireColumn.SpreadCol });
