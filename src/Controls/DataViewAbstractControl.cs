@@ -313,7 +313,7 @@ namespace BoardToolbox.Controls
 
                         // The width already matches the stored value, rounded to whole pixels, so
                         // there is nothing to propagate.
-                        if (ColumnsWidths.Contains(guid) && Math.Round(ColumnsWidths[guid]) == Math.Round(field.CellWidthResolved))
+                        if (ColumnsWidths.Contains(guid) && Math.Round(ColumnsWidths[guid]) == Math.Round(width))
                         {
                             m_ResizingField = false;
 
