@@ -214,7 +214,7 @@ namespace BoardToolbox.Controls
                 var itemizedInterface = ReferenceObjs.OfType<IDataViewOptionsControl>().FirstOrDefault();
                 if (itemizedInterface != null && itemizedInterface.Layout != null)
                 {
-                    ((DataViewLayout)itemizedInterface.Layout).EntityBasedRowFormatter = value.EntityIdx < 1 ? null : new SelectedRowFormatter(value.EntityIdx, value.Name);
+                    ((DataViewLayout)itemizedInterface.Layout).EntityBasedRowFormatter = value.EntityIdx < 0 ? null : new SelectedRowFormatter(value.EntityIdx, value.Name);
                     itemizedInterface.LayoutResult();
                 }
                 NotifyPropertyChanged("SelectedRowFormatter");
