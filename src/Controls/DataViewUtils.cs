@@ -1105,7 +1105,7 @@ namespace BoardToolbox.Controls
 
 				// A fixed range needs distinct bounds; Step is a quarter of the span, so values
 				// from 10 to 50 give gridlines every 10.
-				if (minVal != maxVal)
+				if (minVal < maxVal)
 				{
 					chart.DefaultView.ChartArea.AxisY.MinValue = minVal;
 					chart.DefaultView.ChartArea.AxisY.MaxValue = maxVal;
