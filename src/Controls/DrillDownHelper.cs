@@ -298,7 +298,7 @@ namespace BoardToolbox.Controls
                             list = new List<ParentDrillDown>();
                         list.Add(new ParentDrillDown(richTitle, sb.ToString(), level, entityDrillBy, entitiesByPage));
 
-                        DXDrillDownControl nvdc = new  DXDrillDownControl(controlID, drillLayout, originalDrilldownHashtable, result2, properties, list, ownerScreen.Guid, isSimpleMode, customRowFormat, atoContainer,
+                        DXDrillDownControl nvdc = new  DXDrillDownControl(controlID, drillLayout, originalDrilldownHashtable, result2, properties, list, ownerScreen == null ? BoardContext.Current.CurrentScreen.Guid : ownerScreen.Guid, isSimpleMode, customRowFormat, atoContainer,
                                                                      action.Width != 0 || action.Height != 0, DrillDownControlMode.Windowed, ignoreMaster);
 
                         BoardModalWindow mw = new BoardModalWindow(nvdc, nvdc.Close);
