@@ -574,8 +574,10 @@ namespace BoardToolbox.Controls
 			ManageFontConfigurationExecute("FontSize", e,
 				(PropertyInfo propertyToSet, BoardBaseControl control, ExecutedRoutedEventArgs eventArgs) =>
 				{
-					// The cast to double throws if propertyToSet is null or the property is not a
-					// double; this lambda has no null check, unlike the other execute handlers.
+					// The cast to double throws if the property is not a double; parts without
+					// the property are skipped, as in the other execute handlers.
+					if (propertyToSet == null)
+						return;
 					var currentValue = (double)propertyToSet.GetValue(control.ConfigurationProperties, null);
 					var pageDesigner = (BoardUtilities.IBoardPageDesigner)this.ReferenceObjs[0].GetType().GetProperty("PageDesigner").GetValue(this.ReferenceObjs[0], null);
 					if (pageDesigner != null)
@@ -604,6 +606,8 @@ namespace BoardToolbox.Controls
 			ManageFontConfigurationExecute("FontSize", e,
 				(PropertyInfo propertyToSet, BoardBaseControl control, ExecutedRoutedEventArgs eventArgs) =>
 				{
+					if (propertyToSet == null)
+						return;
 					var currentValue = (double)propertyToSet.GetValue(control.ConfigurationProperties, null);
 					var pageDesigner = (BoardUtilities.IBoardPageDesigner)this.ReferenceObjs[0].GetType().GetProperty("PageDesigner").GetValue(this.ReferenceObjs[0], null);
 					if (pageDesigner != null)
@@ -704,6 +708,8 @@ namespace BoardToolbox.Controls
 			ManageFontConfigurationExecute("Foreground", e,
 				(PropertyInfo propertyToSet, BoardBaseControl control, ExecutedRoutedEventArgs eventArgs) =>
 				{
+					if (propertyToSet == null)
+						return;
 					var pageDesigner = (BoardUtilities.IBoardPageDesigner)this.ReferenceObjs[0].GetType().GetProperty("PageDesigner").GetValue(this.ReferenceObjs[0], null);
 					if (pageDesigner != null)
 					{
@@ -727,6 +733,8 @@ namespace BoardToolbox.Controls
 			ManageFontConfigurationExecute("Foreground", e,
 				(PropertyInfo propertyToSet, BoardBaseControl control, ExecutedRoutedEventArgs eventArgs) =>
 				{
+					if (propertyToSet == null)
+						return;
 					var pageDesigner = (BoardUtilities.IBoardPageDesigner)this.ReferenceObjs[0].GetType().GetProperty("PageDesigner").GetValue(this.ReferenceObjs[0], null);
 					if (pageDesigner != null)
 					{
