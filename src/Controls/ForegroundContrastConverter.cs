@@ -27,9 +27,16 @@ namespace BoardToolbox.Controls
             if (defaultColor != null && color != null && 
                 defaultColor.ToString() == Brushes.White.ToString())
             {
-                // Throws if the string does not parse to a color.
-                var brush = (SolidColorBrush)new BrushConverter().ConvertFromString(color);
-                return HtmlUtils.ContrastBrush(brush);
+                // Falls back to the default if the string does not parse to a color.
+                try
+                {
+                    var brush = (SolidColorBrush)new BrushConverter().ConvertFromString(color);
+                    return HtmlUtils.ContrastBrush(brush);
+                }
+                catch (FormatException)
+                {
+                    return defaultColor;
+                }
             }
 
             return defaultColor;
