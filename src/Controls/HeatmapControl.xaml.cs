@@ -944,9 +944,9 @@ namespace BoardToolbox.Controls
             var point = e.GetPosition(cg);
 
             // Math.Floor before the cast keeps the index whole. A click exactly on the far edge
-            // gives an index equal to the count, which is outside SelectedCells.
-            int iRow = (int)Math.Floor(point.Y / rowHeight);
-            int jColumn = (int)Math.Floor(point.X / columnWidth);
+            // is kept in the last row or column.
+            int iRow = Math.Min((int)Math.Floor(point.Y / rowHeight), Map.RowHeaders.Count - 1);
+            int jColumn = Math.Min((int)Math.Floor(point.X / columnWidth), Map.ColumnHeaders.Count - 1);
 
             // A double-click drills down and then carries on through the selection logic below, so
             // the clicked cell also ends up selected.
