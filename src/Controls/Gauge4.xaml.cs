@@ -32,10 +32,12 @@ namespace BoardToolbox.Controls
         /// </summary>
         private double ValueConverter(double value, double maxValue)
         {
-            // A zero span divides by zero and yields NaN or infinity, because there is no NaN
-            // guard here, unlike Gauge5.
             double percent = value / maxValue;
 
+            // 0/0 gives NaN when Min equals Max (a zero reading); that case falls back to the low
+            // end angle, as in Gauge5.
+            if (double.IsNaN(percent))
+                return GAUGEMIN - OFFSET;
             return ((percent) * GAUGEMAX) - OFFSET;
         }
 

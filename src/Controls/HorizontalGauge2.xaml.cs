@@ -106,7 +106,8 @@ namespace BoardToolbox.Controls
             DoubleAnimation animation = new DoubleAnimation();
 
             // Readings outside Min..Max pin the bar to an end rather than overflowing the track.
-            // Equal Min and Max reach ValueConverter with a zero span.
+            // Equal Min and Max (a zero reading) leave the bar empty, as AbstractGauge.ValueConverter
+            // does for the needle gauges, rather than reaching ValueConverter with a zero span.
             if (_value < Min)
             {
                 animation.To = GAUGEMIN;
@@ -118,7 +119,7 @@ namespace BoardToolbox.Controls
             else
             {
                 // Shifting by Min lets a range such as 50..150 map 50 to empty and 150 to full.
-                animation.To = ValueConverter(_value - Min, Max - Min);
+                animation.To = (Max == Min) ? GAUGEMIN : ValueConverter(_value - Min, Max - Min);
             }
 
             // Width is reset before the animation begins, so every draw replays from empty, or

@@ -110,8 +110,8 @@ namespace BoardToolbox.Controls
             else
             {
                 // Double negation yields a positive height. Example: 75 of a span of 100 gives
-                // 0.75 * 198 = 148.5.
-                animation.To = -ValueConverter(_value - Min, Max - Min);
+                // 0.75 * 198 = 148.5. Equal Min and Max (a zero reading) leave the bar empty.
+                animation.To = (Max == Min) ? GAUGEMIN : -ValueConverter(_value - Min, Max - Min);
             }
 
             // Height is reset first, so each draw grows from empty, or shrinks from full when

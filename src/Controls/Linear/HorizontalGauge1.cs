@@ -69,8 +69,8 @@ namespace BoardToolbox.Controls.Linear
             }
             else
             {
-                // When Max equals Min this divides by zero and yields NaN or infinity.
-                animation.To = CalculateValue((this._value - Min), (Max - Min), GAUGEMAX, GAUGEMIN);
+                // Equal Min and Max (a zero reading) leave the bar empty rather than dividing by zero.
+                animation.To = (Max == Min) ? GAUGEMIN : CalculateValue((this._value - Min), (Max - Min), GAUGEMAX, GAUGEMIN);
             }
 
             // Shape to animate
