@@ -16,8 +16,8 @@ namespace BoardToolbox.Controls
         /// </summary>
         private static readonly double GAUGEMAX = 219;
         /// <summary>
-        /// Width used for readings below Min and as the forward start point. ValueConverter does
-        /// not add it, so in-range figures span 0 to 219.
+        /// Width used for readings below Min and as the forward start point. ValueConverter starts
+        /// from it, so in-range figures span 23 to 219.
         /// </summary>
         private static readonly double GAUGEMIN = 23;
         /// <summary>
@@ -44,8 +44,8 @@ namespace BoardToolbox.Controls
             // Fraction of the span covered. A zero maxValue gives NaN or infinity.
             double temp =  (value / maxValue);
 
-            // Example: 60 of 120 gives 0.5 * 219 = 109.5 pixels.
-            return temp*GAUGEMAX;
+            // Example: 60 of 120 gives 23 + 0.5 * (219 - 23) = 121 pixels.
+            return GAUGEMIN + temp*(GAUGEMAX - GAUGEMIN);
         }
 
         /// <summary>
