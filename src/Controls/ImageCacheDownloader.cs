@@ -61,17 +61,17 @@ namespace BoardToolbox.Controls
                 {
                     try
                     {
-                        if (File.Exists(localFilepath))
-                        {
-                            //bugfix in case of cache directory already purged
-                            File.Delete(localFilepath);
-                        }
                         // The "_ok" copy must go too, or CheckConvertImage would keep serving the
                         // old converted image.
                         if (File.Exists(localFilepath + "_ok"))
                         {
                             //bugfix in case of cache directory already purged
                             File.Delete(localFilepath + "_ok");
+                        }
+                        if (File.Exists(localFilepath))
+                        {
+                            //bugfix in case of cache directory already purged
+                            File.Delete(localFilepath);
                         }
                         handlingImageMeta = true;
                     }
@@ -327,9 +327,12 @@ namespace BoardToolbox.Controls
             // Adds TLS 1.2 to the process-wide protocol set without removing protocols already
             // enabled.
             ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-            using (WebClient client = new WebClient())
+            lock (CacheFileLock)
             {
-                client.DownloadFile(uri ?? string.Empty, remotePath);
+                using (WebClient client = new WebClient())
+                {
+                    client.DownloadFile(uri ?? string.Empty, remotePath);
+                }
             }
 
             // If no "_ok" copy existed before the download, currentChecksum is null and this block
