@@ -132,6 +132,8 @@ namespace BoardToolbox.Controls
 
    // A new collection is assigned, not filled into the cleared one.
    Colorizer.GradientStops = gradientStopCollection;
+   _gradientStopsCollection = null;
+   RaisePropertyChanged( () => GradientStops );
 
    if( _colorizerUpdate != null )
    {
