@@ -411,7 +411,7 @@ namespace BoardToolbox.Controls
                 if(BoardContext.Current.CurrentCapsule.ScreenList[Guid.Parse(actionId)] == null)
                 {
                     ServiceLocator.MessageBoxService.Show("The screen does not exist", true);
-                    
+                    return;
                 }
                 
                 // ApplyDataSelection is passed in both selection positions, and SameTab decides
