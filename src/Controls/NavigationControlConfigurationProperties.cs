@@ -863,9 +863,10 @@ namespace BoardToolbox.Controls
 		{
 			get
 			{
-				// Defaults to the site map root's id once a capsule is open. Outside a capsule it
+				// Defaults to the site map root's id once a capsule with a root is open. Otherwise it
 				// stays null until set.
-				if ( _startFolderID == null && BoardContext.Current.CurrentCapsule != null)
+				if ( _startFolderID == null && BoardContext.Current.CurrentCapsule != null &&
+				    BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root != null)
 				{
 					_startFolderID = BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root.ID;
 				}
@@ -875,8 +876,9 @@ namespace BoardToolbox.Controls
 			{
 				_startFolderID = value;
 				// Screens are looked up in the open capsule's site map, which is only possible
-				// while a capsule is open. Otherwise the previous folder is kept.
-				if (MenuTarget == MenuTarget.Screens && BoardContext.Current.CurrentCapsule != null)
+				// while a capsule with a site map root is open. Otherwise the previous folder is kept.
+				if (MenuTarget == MenuTarget.Screens && BoardContext.Current.CurrentCapsule != null &&
+				    BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root != null)
 				{
 					_startFolder = SearchStartFolder.SearchStartFolderFromID(StartFolderId, BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root);
 				}
@@ -975,11 +977,12 @@ namespace BoardToolbox.Controls
 
 		/// <summary>
 		/// Resolves the folder again from the stored id after the site map may have changed. A
-		/// capsule must be open, since CurrentCapsule is used without a null check.
+		/// capsule must be open, since CurrentCapsule is used without a null check; without a
+		/// site map root the folder is kept.
 		/// </summary>
 		public void UpdateScreens()
 		{
-			if (MenuTarget == MenuTarget.Screens)
+			if (MenuTarget == MenuTarget.Screens && BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root != null)
 			{
 				StartFolder = SearchStartFolder.SearchStartFolderFromID(StartFolderId,
 					BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root);
@@ -988,10 +991,12 @@ namespace BoardToolbox.Controls
 
 		/// <summary>
 		/// Always searches the screen site map, whatever MenuTarget is. It also needs an open
-		/// capsule.
+		/// capsule; without a site map root the folder is kept.
 		/// </summary>
 		public void UpdateStartFolder(string startFolderId)
 		{
+			if (BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root == null)
+				return;
 			StartFolder = SearchStartFolder.SearchStartFolderFromID(startFolderId,
 					BoardContext.Current.CurrentCapsule.SiteMapDefinition.Root);
 		}
