@@ -154,11 +154,15 @@ namespace BoardToolbox.Controls
         }
 
         /// <summary>
-        /// Disposes the items, then the root. Any call on this object afterwards fails, because the
+        /// Disposes the items, then the root. Any other call on this object afterwards fails, because the
         /// root is null.
         /// </summary>
         public virtual void Dispose()
         {
+            if (mItem == null)
+            {
+                return;
+            }
             foreach (SimpleMenuItem item in Children)
             {
                 item.Dispose();
