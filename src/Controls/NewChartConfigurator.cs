@@ -285,10 +285,13 @@ namespace BoardToolbox.Controls
 
                 // Only a chart that leaves BoxAndWhisker gets its waterfall colors reset; a chart
                 // that stays on BoxAndWhisker keeps them.
-                if (newChart.NewChartConfigurationProperties.DefaultSeriesType ==
-                    SeriesTypes.BoxAndWhisker && seriesType != SeriesTypes.BoxAndWhisker)
+                foreach (NewChartControl chart in ReferenceObjs.OfType<NewChartControl>())
                 {
-                    newChart.ResetWaterfallColors();
+                    if (chart.NewChartConfigurationProperties.DefaultSeriesType ==
+                        SeriesTypes.BoxAndWhisker && seriesType != SeriesTypes.BoxAndWhisker)
+                    {
+                        chart.ResetWaterfallColors();
+                    }
                 }
 
                 // The chart type is written before the series type, because the valid series types
