@@ -1295,8 +1295,8 @@ namespace BoardToolbox.Controls
         /// <summary>
         /// IsLayoutRendered is cleared before the draw. It is set at once for an on-screen chart.
         /// When printing or with no inner chart, it is set only at the end of the deferred arrange
-        /// chain. Exceptions from the draw are swallowed, and the wait cursor is always reset in
-        /// the finally block.
+        /// chain. An exception from the draw is reported as a failed layout, and the wait cursor is
+        /// always reset in the finally block.
         /// </summary>
         public override void LayoutResult()
         {
@@ -1308,6 +1308,7 @@ namespace BoardToolbox.Controls
                 DisplayLayoutResult();
                 // If a dispatcher exception happens before the deferred chain finishes, this
                 // handler still marks the layout as rendered, so waiters are not left blocked.
+                Dispatcher.UnhandledException -= Dispatcher_UnhandledException;
                 Dispatcher.UnhandledException += Dispatcher_UnhandledException;
                 if (InnerChart != null && !IsPrinting)
                 {
@@ -1320,7 +1321,11 @@ namespace BoardToolbox.Controls
 
                 UpdateLayout();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                IsRenderFailedMessage = ex.Message;
+                LayoutFailedReceived();
+            }
             finally
             {
                 MouseManager.SetToNull();
@@ -1376,6 +1381,7 @@ namespace BoardToolbox.Controls
             // BoardContext.Current outlives this control, so the handler is removed here.
             // Otherwise that object would keep the control referenced.
             BoardContext.Current.PropertyChanged -= BoardCoordinatesDesignerDesignModePropertyChanged;
+            Dispatcher.UnhandledException -= Dispatcher_UnhandledException;
             if (_innerChart != null)
             {
                 _innerChart.Dispose();
