@@ -247,7 +247,7 @@ namespace BoardToolbox.Controls
             // Same preview rule as the font family: a non-NaN PreviewValue is a live preview,
             // otherwise the committed size is applied.
             if (double.IsNaN(param.PreviewValue))
-                ((IRtfControl)ReferenceObjs[0]).RtfTextSelected.ApplyPropertyValue(Control.FontSizeProperty, param.UpdatedValue);
+                ((IRtfControl)ReferenceObjs[0]).RtfTextSelected.ApplyPropertyValue(Control.FontSizeProperty, param.Value);
             else
                 ((IRtfControl)ReferenceObjs[0]).RtfTextSelected.ApplyPropertyValue(Control.FontSizeProperty, param.PreviewValue);
         }
