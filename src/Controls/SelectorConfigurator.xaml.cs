@@ -213,8 +213,9 @@ namespace BoardToolbox.Controls
 				foreach (var sel in ReferenceObjs.OfType<SelectorControl>())
 				{
 					var slscp = sel.SelectorConfigurationProperties;
-					// Checked means show inactive items, so the stored flag is the inverse of this
-					// value and of the one set in ShowInactiveCanExecute.
+					// Checked means show inactive items. IsChecked holds the state before the
+					// click, which the click inverts, so the stored flag, the inverse of the new
+					// state, equals it.
 					slscp.ShowOnlyActiveElements = (bool)cp.IsChecked;
 				}
 			}

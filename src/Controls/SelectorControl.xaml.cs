@@ -661,7 +661,8 @@ namespace BoardToolbox.Controls
 
                     Binding showInactiveElementsBinding = new Binding("ShowOnlyActiveElements")
                     {
-                        Source = this.ConfigurationProperties
+                        Source = this.ConfigurationProperties,
+                        Converter = new BoolInverseConverter()
                     };
                     ocw.SetBinding(SelectMembersWindow.ShowInactiveElementsProperty, showInactiveElementsBinding);
 
@@ -680,9 +681,9 @@ namespace BoardToolbox.Controls
                 else
                 {
                     ocw.ExtendedUIElementsVisibility = Visibility.Visible;
-                    // ShowInactiveElements is fed from ShowOnlyActiveElements in both branches, so
-                    // the two flags are deliberately wired to each other as they stand.
-                    ocw.ShowInactiveElements = SelectorConfigurationProperties.ShowOnlyActiveElements;
+                    // ShowInactiveElements is the inverse of ShowOnlyActiveElements, as in the
+                    // constructor argument above.
+                    ocw.ShowInactiveElements = !SelectorConfigurationProperties.ShowOnlyActiveElements;
                 }
                 ocw.ItemsSelected += ocw_ItemsSelected;
                 // The window's own reset button reuses the toolbar reset handler, resetting only
