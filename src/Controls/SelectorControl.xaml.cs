@@ -100,7 +100,11 @@ namespace BoardToolbox.Controls
 			// visibility is reapplied whenever orientation changes in complete-list mode.
 			if (e.PropertyName == "Orientation" && SelectorConfigurationProperties.ShowCompleteList == true)
 			{
-				SetPopupSearchVisibility((SelectMembersWindow)this.MemberListControl);
+				var smw = (SelectMembersWindow)this.MemberListControl;
+				if (smw != null)
+				{
+					SetPopupSearchVisibility(smw);
+				}
 			}
 		}
 
@@ -614,9 +618,9 @@ namespace BoardToolbox.Controls
                 var serverSelection = ServerFilters.GetSelectionFilter(SelectorConfigurationProperties.SelectedDatabase, SelectorConfigurationProperties.SelectedEntityIdx);
 
                 List<UserSelection> activeSelection = new List<UserSelection>();
-                // The indexer throws if SelectedDatabase has no key in Selections; a null list
-                // only means no active selections are passed on.
-                if (OwnerScreenObj != null && CurrentScreenFilters != null && CurrentScreenFilters.Selections != null && CurrentScreenFilters.Selections[SelectorConfigurationProperties.SelectedDatabase] != null)
+                // A missing key for SelectedDatabase in Selections or a null list only means no
+                // active selections are passed on.
+                if (OwnerScreenObj != null && CurrentScreenFilters != null && CurrentScreenFilters.Selections != null && CurrentScreenFilters.Selections.ContainsKey(SelectorConfigurationProperties.SelectedDatabase) && CurrentScreenFilters.Selections[SelectorConfigurationProperties.SelectedDatabase] != null)
                 {
                     foreach (UserSelection userSel in CurrentScreenFilters.Selections[SelectorConfigurationProperties.SelectedDatabase])
                     {
