@@ -278,11 +278,14 @@ namespace BoardToolbox.Controls
                     return null;
                 if (BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities.Count == 0)
                     return null;
-                // A stale index is silently replaced by the first normal entity. This assumes
-                // Entities_Normal is not empty. No change notification is raised for the
-                // replacement.
+                // A stale index is silently replaced by the first normal entity; with no normal
+                // entity there is none. No change notification is raised for the replacement.
                 if (!BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities.ContainsKey(SelectedEntityIdx))
+                {
+                    if (BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities_Normal.Count == 0)
+                        return null;
                     _selectedEntityIdx = BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities_Normal[0].Idx;
+                }
                 return BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities[SelectedEntityIdx];
             }
             set

@@ -427,6 +427,10 @@ namespace BoardToolbox.Controls
 			// switch picks Entities_Normal[0]. This fallback is not written back to the field.
 			if (!BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities.ContainsKey(SelectedEntityIdx))
 			{
+				if (BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities_Normal.Count == 0)
+				{
+					return null;
+				}
 				selectedEntityIdx = BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities_Normal[0].Idx;
 			}
 			return BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities[selectedEntityIdx];

@@ -174,10 +174,14 @@ namespace BoardToolbox.Controls
                     return null;
                 }
                 // A stale index, one that is no longer in the dictionary, is replaced with the
-                // first normal entity. This write happens inside a getter and raises no change
+                // first normal entity, if there is one. This write happens inside a getter and raises no change
                 // notification.
                 if(BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities.ContainsKey(SelectedEntityIdx)==false)
                 {
+                    if (BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities_Normal.Count == 0)
+                    {
+                        return null;
+                    }
                     _selectedEntityIdx = BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities_Normal[0].Idx;
                 }
                 return BoardContext.Current.GetDataDictionary(SelectedDatabase).Entities[SelectedEntityIdx];
