@@ -140,6 +140,16 @@ namespace BoardToolbox.Controls
                 //we found the datapoint in the axis - so just select it by drawing it differently
                 dataPointToSelect.Fill = new SolidColorBrush(Colors.Black);
                 dataPointToSelect.Shape = MarkerShape.Diamond;
+
+                //clear the label and selection left by a previous point that was not drawn
+                foreach (DataSeries ds in this.DefaultView.ChartArea.DataSeries)
+                {
+                    foreach (DataPoint dp in ds)
+                    {
+                        dp.Label = " ";
+                        this.DefaultView.ChartArea.UnselectItem(dp);
+                    }
+                }
             }
             else
             {
