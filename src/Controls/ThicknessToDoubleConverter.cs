@@ -24,9 +24,9 @@ namespace BoardToolbox.Controls
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Text that doesn't parse throws FormatException and null throws, since no culture is
-            // passed to Parse. A valid number sets all four sides, so 5 becomes (5,5,5,5).
-            return new Thickness(double.Parse((string)value));
+            // Text that doesn't parse in the binding culture throws FormatException and null
+            // throws. A valid number sets all four sides, so 5 becomes (5,5,5,5).
+            return new Thickness(double.Parse((string)value, culture));
         }
     }
 }
