@@ -410,11 +410,9 @@ namespace BoardToolbox.Controls
             }
             set
             {
-                // This setter writes only the object field and passes no name string, unlike the
-                // other brush setters, which go through SetPropertyValue with both fields.
-                _selectionThumbRangeTitleBrush = value;
-
-                NotifyPropertyChanged("SelectionThumbRangeTitleBrush");
+                // Like the other brush setters, this goes through SetPropertyValue with both the
+                // object field and the name string.
+                SetPropertyValue(ref _selectionThumbRangeTitleBrush, ref _selectionThumbRangeTitleBrushName, value, "SelectionThumbRangeTitleBrush");
             }
         }
         #endregion
