@@ -33,24 +33,24 @@ namespace BoardToolbox.Controls
 
         /// <summary>
         /// The Is*Enabled getters read _timeProperties, which stays null until the background
-        /// time-range query completes, so reading them earlier throws.
+        /// time-range query completes, so reading them earlier returns false.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public bool IsDayEnabled
         {
-            get { return _timeProperties.ActiveDay; }
+            get { return _timeProperties != null && _timeProperties.ActiveDay; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public bool IsWeekEnabled
         {
-            get { return _timeProperties.ActiveWeek; }
+            get { return _timeProperties != null && _timeProperties.ActiveWeek; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public bool IsQuarterEnabled
         {
-            get { return _timeProperties.ActiveQuarter; }
+            get { return _timeProperties != null && _timeProperties.ActiveQuarter; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
