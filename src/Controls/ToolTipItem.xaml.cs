@@ -196,7 +196,8 @@ namespace BoardToolbox.Controls
         {
             get
             {
-                return !ShowDataEntryBasedOn(TrueValue) ? Visibility.Hidden : Visibility.Visible;
+                var val = TrueValue;
+                return val == null || val.Owner == null || val.Owner.Layout == null || !ShowDataEntryBasedOn(val) ? Visibility.Hidden : Visibility.Visible;
             }
         }
 
@@ -348,6 +349,7 @@ namespace BoardToolbox.Controls
         private void SetVisibilityAndToolTipCell()
         {
             var val = TrueValue;
+            _toolTipValue = null;
 
             if (val != null && val.Owner != null && val.Owner.Layout != null && val.ColumnAttribute != null)
             {
@@ -357,8 +359,8 @@ namespace BoardToolbox.Controls
                 {
                     if (val.Owner.Layout.CoreLayout.Blocks.ContainsKey(block.ToolTipByBlockID))
                     {
-                        // _toolTipValue is reassigned only on this path. On the other paths it
-                        // keeps its earlier value, which the visibility getters still read.
+                        // _toolTipValue is assigned only on this path. On the other paths it
+                        // stays null, which the visibility getters then read.
                         _toolTipValue = val.Owner.Table.FindCellBasedOnBlockID(val, block.ToolTipByBlockID);
                         
                         if (_toolTipValue != null)
