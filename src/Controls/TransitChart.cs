@@ -155,7 +155,7 @@ namespace BoardToolbox.Controls
                 {
                     this.Fill = configurationProperties.SeriesColor[originalSeries.Name];
                 }
-                else if (configurationProperties.SeriesColor.Contains(originalSeries.Label))
+                else if (configurationProperties.SeriesColor.ContainsKey(originalSeries.Label))
                 {
                     this.Fill = configurationProperties.SeriesColor[originalSeries.Label];
                 }
