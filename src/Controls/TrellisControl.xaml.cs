@@ -436,11 +436,11 @@ namespace BoardToolbox.Controls
 
             if (!string.IsNullOrEmpty(xaml))
             {
-                // DTD processing is turned off while the dragged XAML is parsed only to check its
-                // type. Only objects with a layout are accepted.
-                FrameworkElement element = System.Windows.Markup.XamlReader.Load(new XmlTextReader(new StringReader(xaml)) { DtdProcessing = DtdProcessing.Prohibit }) as FrameworkElement;
+                // The dragged XAML is only read to find its root type; no object is created from
+                // it. Only objects with a layout are accepted.
+                bool isLayoutControl = IsLayoutControlXaml(xaml);
 
-                if (!(element is BoardToolboxControlWithLayout))
+                if (!isLayoutControl)
                 {
                     AllowDrop = false;
                 }
@@ -448,6 +448,26 @@ namespace BoardToolbox.Controls
                 {
                     AllowDrop = true;
                 }
+            }
+        }
+
+        private static bool IsLayoutControlXaml(string xaml)
+        {
+            try
+            {
+                using (XmlReader reader = XmlReader.Create(new StringReader(xaml), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }))
+                {
+                    reader.MoveToContent();
+                    string rootName = reader.LocalName;
+                    return AppDomain.CurrentDomain.GetAssemblies()
+                        .Where(a => !a.IsDynamic)
+                        .SelectMany(a => { try { return a.GetExportedTypes(); } catch (Exception) { return new Type[0]; } })
+                        .Any(t => t.Name == rootName && typeof(BoardToolboxControlWithLayout).IsAssignableFrom(t));
+                }
+            }
+            catch (XmlException)
+            {
+                return false;
             }
         }
 
@@ -672,7 +692,7 @@ namespace BoardToolbox.Controls
             // be built yet. The source object is invalidated once. m_delaied prevents
             // re-subscribing on repeated calls. ControlToTrellis_BoardLayoutRendered resets it and
             // starts the invalidation again.
-            if (CheckScreenPager(db) && !BoardContext.Current.IsDesignMode)
+            if (this.CtrlToTrellis != null && CheckScreenPager(db) && !BoardContext.Current.IsDesignMode)
             {
                 if (!m_delaied)
                 {
@@ -764,8 +784,11 @@ namespace BoardToolbox.Controls
                 serverFilters = selectResult.ServerFilters;
             }
 
-            // If ExecuteSelection returns null, serverFilters stays null and GetSelectionFilter is
-            // called on null.
+            // If ExecuteSelection returns null, there is no selection and null is returned.
+            if (serverFilters == null)
+            {
+                return null;
+            }
             return new EntityElementsList(ent, db, null, BoardUtilities.SearchOption.ActiveDB) { ClientFilters = m_clientFilters }
                 .GetActiveElements(serverFilters.GetSelectionFilter(db, entIdx));
         }
@@ -872,6 +895,7 @@ namespace BoardToolbox.Controls
                                                                 select el.Content as BoardToolboxControlWithLayout))
                 {
                     ctrl.LayoutInvalidated(doNotInvalidateThisLayout, invalidateOnlyThisDb);
+                    ctrl.BoardLayoutRenderedOrFailed -= new LayoutRenderedHandler(ctrl_BoardLayoutRenderedOrFailed);
                     ctrl.BoardLayoutRenderedOrFailed += new LayoutRenderedHandler(ctrl_BoardLayoutRenderedOrFailed);
                 }
             }
