@@ -104,19 +104,18 @@ namespace BoardToolbox.Controls
                 {
                     return;
                 }
-                // These return statements leave the whole loop, not just the current control. With
-                // several controls selected, the first control decides whether the later ones are
-                // updated at all.
+                // A control that already shows the chosen entity is skipped, and the loop goes on
+                // to the next control.
                 foreach (TrellisControl trellisControl in ReferenceObjs.OfType<TrellisControl>())
                 {
                     int entityIdx = trellisControl.TrellisConfigurationProperties.SelectedEntityIdx;
                     if (value == null && entityIdx == -1)
                     {
-                        return;
+                        continue;
                     }
                     if (value != null && value.Idx == entityIdx)
                     {
-                        return;
+                        continue;
                     }
                     // A non-cached entity is refused only when its core entity is a rollup.
                     // Non-cached entities that are not rollups are accepted.
