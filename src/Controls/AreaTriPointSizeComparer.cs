@@ -42,7 +42,7 @@ namespace BoardToolbox.Controls
             }
 
             // Same order rule as TriPointSizeComparer, applied to the area size.
-            return m_direction != SortDirection.Descending ? Y.Size.CompareTo(X.Size) : X.Size.CompareTo(Y.Size);
+            return m_direction != SortDirection.Descending ? X.Size.CompareTo(Y.Size) : Y.Size.CompareTo(X.Size);
         }
     }
 }

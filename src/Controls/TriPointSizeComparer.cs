@@ -38,8 +38,8 @@ namespace BoardToolbox.Controls
                 return m_direction != SortDirection.Descending ? -1 : 1;
             }
 
-            // The default order is X before Y; note Descending passes X to CompareTo.
-            return m_direction != SortDirection.Descending ? Y.Size.CompareTo(X.Size) : X.Size.CompareTo(Y.Size);
+            // The default order is X before Y; note Descending passes Y to CompareTo.
+            return m_direction != SortDirection.Descending ? X.Size.CompareTo(Y.Size) : Y.Size.CompareTo(X.Size);
         }
     }
 }
