@@ -26,8 +26,8 @@ namespace BoardToolbox.Controls
        }
 
         /// <summary>
-        /// Scales a value already shifted by Min onto the sweep. For example, 50 of 100 gives 0.5 *
-        /// 178 - 90 = -1. Note the start is not added, so the lower end maps to -90, not -88.
+        /// Scales a value already shifted by Min onto the sweep from -88 to 88. For example, 50 of
+        /// 100 gives 2 + 0.5 * (178 - 2) - 90 = 0.
         /// </summary>
         private double ValueConverter(double value, double maxValue)
         {
@@ -38,7 +38,7 @@ namespace BoardToolbox.Controls
             if (double.IsNaN(percent))
                 return GAUGEMIN - OFFSET;
             else
-                return ((percent) * GAUGEMAX) - OFFSET;
+                return GAUGEMIN + percent * (GAUGEMAX - GAUGEMIN) - OFFSET;
         }
 
         protected override void DrawSpecificGauge(CockpitControl control, BoardSharedStructures.Block block, bool disableAnimation, Brush gaugeColor, Brush foreground, FontFamily fontfamily, FontStyle fontstyle, double fontsize, FontWeight fontweight)

@@ -16,8 +16,8 @@ namespace BoardToolbox.Controls
         /// </summary>
         private static readonly double GAUGEMAX = 219;
         /// <summary>
-        /// Height used below Min and as the forward start. In-range figures are not offset by it
-        /// and span 0 to 219.
+        /// Height used for readings below Min and as the forward start. ValueConverter starts
+        /// from it, so in-range figures span 22 to 219.
         /// </summary>
         private static readonly double GAUGEMIN = 22;
         /// <summary>
@@ -43,7 +43,7 @@ namespace BoardToolbox.Controls
             double temp = (value / maxValue);
 
             // Negative here. The caller negates it to get a height.
-            return -(temp * GAUGEMAX);
+            return -(GAUGEMIN + temp * (GAUGEMAX - GAUGEMIN));
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace BoardToolbox.Controls
             }
             else
             {
-                // Example: 40 of 80 gives a height of 0.5 * 219 = 109.5.
+                // Example: 40 of 80 gives a height of 22 + 0.5 * (219 - 22) = 120.5.
                 animation.To = -ValueConverter(_value - Min, Max - Min);
             }
 
