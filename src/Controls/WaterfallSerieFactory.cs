@@ -197,6 +197,7 @@ namespace BoardToolbox.Controls
                             low.Low = actual.GetNumericValue();
                             _cumulator = low.Low;
                         }
+                        if (IsTotal(actual)) _lastTotalValue = _cumulator;
                         return low;
                     }
 

@@ -64,6 +64,16 @@ namespace BoardToolbox.Tests.Controls
         }
 
         [Fact]
+        public void InCumulativeModeAnOpeningTotalIsStackedOnByTheNextTotal()
+        {
+            var points = Map(Factory(WaterfallModeType.Cumulative),
+                Row("Open", 6, LTVGenum.Total), Row("Jan", 2), Row("Q1", 5, LTVGenum.Total));
+
+            Assert.Equal(new[] { 0d, 6, 6 }, points.Select(p => p.Low));
+            Assert.Equal(new[] { 6d, 8, 11 }, points.Select(p => p.High));
+        }
+
+        [Fact]
         public void InDeltaModeEachRowIsALevelAndTheBarIsTheStepFromThePreviousLevel()
         {
             var points = Map(Factory(WaterfallModeType.Delta), Row("Jan", 10), Row("Feb", 7), Row("Mar", 12), Row("Q1", 12, LTVGenum.Total), Row("Apr", 5));
