@@ -374,6 +374,12 @@ namespace BoardToolbox.Controls
                     CurrentResultIndex = 0;
                     RefreshTileResults();
                 }
+                else
+                {
+                    Results = null;
+                    CurrentResultIndex = 0;
+                    RefreshTileResults();
+                }
             }
             catch (Exception)
             {
