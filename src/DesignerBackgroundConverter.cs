@@ -20,10 +20,12 @@ namespace BoardToolbox
                 var imageBrush = value as ImageBrush;
                 if (imageBrush != null)
                 {
-                    // Changes the incoming brush itself, so every other place that uses this brush
-                    // gets the new alignment too.
+                    // Changes a copy of the incoming brush, so every other place that uses this brush
+                    // keeps its own alignment.
+                    imageBrush = imageBrush.Clone();
                     imageBrush.AlignmentX = AlignmentX.Left;
                     imageBrush.AlignmentY = AlignmentY.Top;
+                    return imageBrush;
                 }
             }
 
