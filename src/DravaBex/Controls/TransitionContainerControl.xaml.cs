@@ -179,8 +179,8 @@ namespace DravaBex.Controls
 
         private void SetSelectedElement()
         {
-            // This only fills an empty selection; an existing selection is kept even if the list
-            // changes.
+            // This only fills an empty selection; an existing selection is kept here, and
+            // OnControlRemoved clears it when its element leaves the list.
             if(SelectedElement == null && ControlList.Any())
                 SelectedElement = ControlList.First();
         }
@@ -293,6 +293,8 @@ namespace DravaBex.Controls
 
         protected override void OnControlRemoved(System.Collections.IList removedControls, int startingIndex)
         {
+            if (SelectedElement != null && !ControlList.Contains(SelectedElement))
+                SelectedElement = null;
             SetSelectedElement();
         }
 
