@@ -1048,6 +1048,7 @@ namespace DravaBex.Controls
                 else if (triPoint.Drawn && (!triPoint.MustBeDrawn) && (!resize))
                 {
                     triPoint.Drawn = false;
+                    RemoveNameLabel(triPoint);
                     if (triPoint.Button != null)
                     {
                         ChartAreaCanvas.Children.Remove(triPoint.Button);
@@ -1082,6 +1083,12 @@ namespace DravaBex.Controls
             return (value / maxValue) * desiredMax;
         }
 
+        private void RemoveNameLabel(TriPoint triPoint)
+        {
+            foreach (Label old in LabelAreaCanvas.Children.OfType<Label>().Where(l => l.Tag == triPoint).ToList())
+                LabelAreaCanvas.Children.Remove(old);
+        }
+
         private int CreateRealBubble(double xMin, double xMax, double yMin, double yMax, int zIndex, TriPoint triPoint)
         {
             double bubbleSize = CalculateBubbleSize(triPoint.Size);
@@ -1107,6 +1114,7 @@ namespace DravaBex.Controls
 
             triBubble.Opacity = STANDARD_BUBBLE_OPACITY;
             if (triPoint.Button != null) ChartAreaCanvas.Children.Remove(triPoint.Button);
+            RemoveNameLabel(triPoint);
             
             triBubble.MouseEnter += bubble_MouseEnter;
             triBubble.MouseLeave += bubble_MouseLeave;
@@ -1168,6 +1176,7 @@ namespace DravaBex.Controls
             ChartAreaCanvas.Children.Add(triBubble);
             Label label = new Label();
             label.Content = triPoint.Name;
+            label.Tag = triPoint;
             label.Padding = new Thickness(2);
             label.FontSize = 7;
             // The name label goes on the separate LabelAreaCanvas, which shares the chart
@@ -1918,7 +1927,7 @@ namespace DravaBex.Controls
                 MouseManager.SetWait();
                 bool canKeep = false;
                 // A keep needs at least one selected point and at least one visible unselected
-                // one. Only the first visible unselected point found is marked hidden, and the
+                // one. Every visible unselected point is marked hidden, and the
                 // redraw then shows only the points passing the keep filter in CalculateMax.
                 keeping = true;
                 foreach (TriPoint tp in data.Data)
@@ -1939,13 +1948,15 @@ namespace DravaBex.Controls
                     {
                         tp.MustBeDrawn = false;
                         canKeep = true;
-                        break;
                     }
                 }
                 if (canKeep)
                 {
                     keepedChart = true;
                     DrawBubbles(true);
+                    // The resize pass rebuilds every bubble still drawn; this pass removes the
+                    // ones just hidden, as the band selection does after its Keep.
+                    DrawBubbles();
                 }
             }
             finally
