@@ -111,7 +111,7 @@ namespace BoardToolbox
             // Values are converted to the underlying type of a nullable property, e.g. a string
             // "5" becomes 5 for an int? property.
             Type type = IsNullableType(propertyInfo.PropertyType) ? Nullable.GetUnderlyingType(propertyInfo.PropertyType) : propertyInfo.PropertyType;
-            object setValue = Convert.ChangeType(value, type);
+            object setValue = value == null && IsNullableType(propertyInfo.PropertyType) ? null : Convert.ChangeType(value, type);
             propertyInfo.SetValue(objectToSet, setValue);
         }
 
@@ -138,9 +138,9 @@ namespace BoardToolbox
                 }
                 else
                 {
-                    // Comparison calls Equals on the current control's value, so a null value
-                    // there throws.
-                    if (!getProperty(element).Equals(value))
+                    // Comparison uses the static Equals, so null values compare without
+                    // throwing.
+                    if (!Equals(getProperty(element), value))
                     {
                         return defaultValue;
                     }
