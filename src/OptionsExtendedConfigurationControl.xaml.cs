@@ -152,7 +152,7 @@ namespace BoardToolbox
 
 				foreach (string s in HelpList.Keys)
 				{
-					if (HelpList[s] == this.ReferenceObjs.Count)
+					if (HelpList[s] == this.ReferenceObjs.OfType<BoardClickableControl>().Count())
 					{
 						ResList.Add(Utils.Decrypt(s, BoardToolboxRunnableControl.ENCRYPTION_KEY));
 					}
