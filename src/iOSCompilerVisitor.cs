@@ -225,13 +225,23 @@ namespace BoardToolbox
 			if (!chartProperties.PrimaryAxisYAutoRange && chartProperties.PrimaryAxisYMinimum > chartProperties.PrimaryAxisYMaximum)
 			{
 				_errors.Add(new CompilerError(chartControl, CompilerErrorType.Error, false, string.Format(Localize.Me("The Chart {0}minimum and maximum values for the primary axis are inverted."), iOSCompiler.GetControlNameForCompiler(chartControl)),
-					() => { chartProperties.ChartTheme = "Default"; }));
+					() =>
+					{
+						var primaryMinimum = chartProperties.PrimaryAxisYMinimum;
+						chartProperties.PrimaryAxisYMinimum = chartProperties.PrimaryAxisYMaximum;
+						chartProperties.PrimaryAxisYMaximum = primaryMinimum;
+					}));
 			}
 
 			if (!chartProperties.SecondaryAxisYAutoRange && chartProperties.SecondaryAxisYMinimum > chartProperties.SecondaryAxisYMaximum)
 			{
 				_errors.Add(new CompilerError(chartControl, CompilerErrorType.Error, false, string.Format(Localize.Me("The Chart {0}minimum and maximum values for the secondary axis are inverted."), iOSCompiler.GetControlNameForCompiler(chartControl)),
-					() => { chartProperties.ChartTheme = "Default"; }));
+					() =>
+					{
+						var secondaryMinimum = chartProperties.SecondaryAxisYMinimum;
+						chartProperties.SecondaryAxisYMinimum = chartProperties.SecondaryAxisYMaximum;
+						chartProperties.SecondaryAxisYMaximum = secondaryMinimum;
+					}));
 			}
 
 			if (chartProperties.PrimaryAxisYLogarithmic)
