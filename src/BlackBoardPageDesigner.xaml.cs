@@ -59,7 +59,7 @@ namespace BoardToolbox
             this.AllowDrop = true;
             this.Drop += OnDrop;
             this.Loaded += BlackBoardPageDesigner_Loaded;;
-            RadDragAndDropManager.AddDropInfoHandler(this, OnWishlistDropInfo);
+            RadDragAndDropManager.AddDropInfoHandler(this, OnDropInfo);
             RadDragAndDropManager.AddDropQueryHandler(this, OnDropQuery);
 
         }
@@ -80,7 +80,7 @@ namespace BoardToolbox
         /// <summary>
         /// Handle the drop
         /// </summary>
-        private void OnWishlistDropInfo(object sender, DragDropEventArgs e)
+        private void OnDropInfo(object sender, DragDropEventArgs e)
         {
             var payload = e.Options.Payload as ICollection;
             var dragCue = e.Options.DragCue as TreeViewDragCue;

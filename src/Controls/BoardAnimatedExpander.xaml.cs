@@ -221,9 +221,9 @@ namespace BoardToolbox.Controls
 
         private void UpdateContextualActionsVisibility(Visibility visibility)
         {
-            foreach (var patientActionViewModel in ContextualActions)
+            foreach (var actionViewModel in ContextualActions)
             {
-                patientActionViewModel.Visibility = visibility;
+                actionViewModel.Visibility = visibility;
             }
         }
 

@@ -655,20 +655,20 @@ namespace BoardToolbox.Controls
             {
                 if (sender is ListBox && e.LeftButton == MouseButtonState.Pressed)
                 {
-                    ListBox tester = sender as ListBox;
+                    ListBox listBox = sender as ListBox;
 
                     DataObject dataObject = new DataObject();
 
                     // The axis name is carried in the FileDrop format as a one-element array. The
                     // drop handlers read element 0.
-                    string data = (tester.SelectedItem as string);
+                    string data = (listBox.SelectedItem as string);
                     if (data != null)
                         dataObject.SetData(DataFormats.FileDrop, new string[] { data });
 
                     Mouse.Capture(sender as UIElement);
                     // DoDragDrop blocks until the drop ends; capture is released and the drag flag
                     // cleared only after that.
-                    DragDrop.DoDragDrop(tester, dataObject, DragDropEffects.Copy);
+                    DragDrop.DoDragDrop(listBox, dataObject, DragDropEffects.Copy);
                     Mouse.Capture(null);
 
                     dragStarted = false;

@@ -440,9 +440,9 @@ namespace BoardToolbox.Controls
             {
                 // Each new item is assumed to be a FrameworkElement; any other item type would
                 // throw an invalid cast here.
-                foreach (FrameworkElement foo in e.NewItems)
+                foreach (FrameworkElement child in e.NewItems)
                 {
-                    BindObjectSize(foo);
+                    BindObjectSize(child);
                 }
             }
             CalculateItemsPerPage();
@@ -510,9 +510,9 @@ namespace BoardToolbox.Controls
                     ControlList.Add(placeHolder);
                 }
 
-                foreach (FrameworkElement foo in ControlList)
+                foreach (FrameworkElement child in ControlList)
                 {
-                    if (foo is TextBlock && ((TextBlock)foo).Tag.ToString() == "Placeholder")
+                    if (child is TextBlock && ((TextBlock)child).Tag.ToString() == "Placeholder")
                     {
                         numberOfPlaceHolders += 1;
                     }
@@ -531,15 +531,15 @@ namespace BoardToolbox.Controls
             {
                 _isShowingOnlyPlaceholders = false;
 
-                foreach (FrameworkElement foo in ControlList)
+                foreach (FrameworkElement child in ControlList)
                 {
-                    if (foo is TextBlock)
+                    if (child is TextBlock)
                     {
-                        if (foo is IDisposable)
+                        if (child is IDisposable)
                         {
-                            ((IDisposable)foo).Dispose();
+                            ((IDisposable)child).Dispose();
                         }
-                        ControlList.Remove(foo);
+                        ControlList.Remove(child);
                         break;
                     }
                 }
@@ -655,13 +655,13 @@ namespace BoardToolbox.Controls
             // selecting index 4 sets the offset to 2.
             int rest = 0;
             Math.DivRem((int)carouselPresenter.ViewSettings.ItemsPerPage, 2, out rest);
-            int whetherSpaces = carouselPresenter.ViewSettings.ItemsPerPage / 2;
+            int middleSlot = carouselPresenter.ViewSettings.ItemsPerPage / 2;
             if (rest > 0)
             {
-                whetherSpaces++;
+                middleSlot++;
             }
 
-            carouselPresenter.ScrollInfo.SetVerticalOffset( carouselPresenter.SelectedIndex - whetherSpaces + 1  );
+            carouselPresenter.ScrollInfo.SetVerticalOffset( carouselPresenter.SelectedIndex - middleSlot + 1  );
         }
 
         public override void ActivateControl(FrameworkElement control)

@@ -837,20 +837,20 @@ namespace BoardToolbox.Controls
         /// </summary>
         public TransitStringStringHashtable(StringStringHashtable data)
         {
-            XElement xconstants = new XElement("hashtable");
+            XElement xhashtable = new XElement("hashtable");
 
             foreach (string key in data.Keys)
             {
                 // XElement escapes characters such as < and & in keys and values. A null value
                 // produces an empty value element, which reads back as an empty string, not null.
-                xconstants.Add(new XElement("pair",
+                xhashtable.Add(new XElement("pair",
                       new XElement("key", key),
                       new XElement("value", data[key])
                       ));
             }
             // Written without indentation, so the stored string holds no whitespace other than
             // what the keys and values contain.
-            this.internalData = xconstants.ToString(SaveOptions.DisableFormatting);
+            this.internalData = xhashtable.ToString(SaveOptions.DisableFormatting);
         }
 
 

@@ -123,16 +123,16 @@ namespace BoardToolbox.Controls.DXGrid
                 // end even when no ribbon window is found.
                 if (value && FirstLayoutRendered)
                 {
-                    var ratw = BoardClientUtils.FindParent(this, typeof(RibbonWindow)) as RibbonWindow;
+                    var ribbonWindow = BoardClientUtils.FindParent(this, typeof(RibbonWindow)) as RibbonWindow;
 
-                    if (ratw != null)
+                    if (ribbonWindow != null)
                     {
                         var screenSizeInRealPixels = BoardClientUtils.GetScreenSizeInRealPixels();
 
                         // The grid is top-aligned and the window made narrow and tall so that
                         // ActualHeight gives the grid's natural height rather than the window's.
                         Grid.VerticalAlignment = VerticalAlignment.Top;
-                        ratw.SetSize(100, screenSizeInRealPixels.Height * 0.85);
+                        ribbonWindow.SetSize(100, screenSizeInRealPixels.Height * 0.85);
                         UpdateLayout();
 
                         var windowWidth = Grid.Columns.Sum(x => x.Visible && !x.IsGrouped ? BoardClientUtils.ToWPFXPixels(x.Width) : 0);
@@ -148,13 +148,13 @@ namespace BoardToolbox.Controls.DXGrid
                         windowHeight = Math.Max(windowHeight + BoardClientUtils.ToWPFXPixels(WindowMargin.Height), WindowMinHeight);
                         windowHeight = Math.Min(screenSizeInRealPixels.Height * 0.85, windowHeight);
 
-                        ratw.SetSize(windowWidth, windowHeight);
+                        ribbonWindow.SetSize(windowWidth, windowHeight);
                         // Each window level moves the centred window 20 down and to the right, so
                         // stacked windows do not fully cover one another.
                         var positionOffset = WindowLevel * 20;
                         var newPosition = BoardClientUtils.ToRealPixels(new Point(screenSizeInRealPixels.Width / 2 - windowWidth / 2 + positionOffset, screenSizeInRealPixels.Height / 2 - windowHeight / 2 + positionOffset));
-                        ratw.Left = newPosition.X;
-                        ratw.Top = newPosition.Y;
+                        ribbonWindow.Left = newPosition.X;
+                        ribbonWindow.Top = newPosition.Y;
                     }
 
                     FirstLayoutRendered = false;

@@ -47,9 +47,9 @@ namespace BoardToolbox.BoardToolboxControls.HeatmapControl.LayoutWinCustomizatio
             ((ListViewItem)sender).IsSelected = true;
             // The item content must be a BoardBindableClass; any other type throws here.
             var data = (BoardBindableClass)contentPresenter.Content;
-            var sourcece = contentPresenter.Parent;
+            var source = contentPresenter.Parent;
 
-            DragDrop.DoDragDrop(sourcece, data, DragDropEffects.Move);
+            DragDrop.DoDragDrop(source, data, DragDropEffects.Move);
         }
 
         /// <summary>
