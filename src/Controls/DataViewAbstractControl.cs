@@ -672,21 +672,21 @@ namespace BoardToolbox.Controls
 				if ((validateResult > 7) || emptyValue)
 				{
 					object value = !emptyValue ? e.Exception.Message.Substring(7, validateResult - 7) : string.Empty;
-					var b = Layout.CoreLayout.GetBlockByID(((BoardDataViewValue)dc).ColumnAttribute.BlockID);
+					var b = Layout.CoreLayout.GetBlockByID(dc.ColumnAttribute.BlockID);
 
-					if (b != null && DataViewUtils.CellIsEditable((BoardDataViewValue)dc, Layout.CoreLayout, CanDoDataEntryOnBlock(LastLayoutAnalysis, Layout.CoreLayout, b, ((BoardDataViewValue)dc).ColumnAttribute.ColumnType, false), false, LastLayoutAnalysis, Table, m_DataEntryEngine.HasLockedTotals(b.ID)) && CanStartEditOnChoose())
+					if (b != null && DataViewUtils.CellIsEditable(dc, Layout.CoreLayout, CanDoDataEntryOnBlock(LastLayoutAnalysis, Layout.CoreLayout, b, dc.ColumnAttribute.ColumnType, false), false, LastLayoutAnalysis, Table, m_DataEntryEngine.HasLockedTotals(b.ID)) && CanStartEditOnChoose())
 					{
 						// Convert first the numeric before sending a format exception
 						double num;
 
-						if (((BoardDataViewValue)dc).ColumnAttribute.ColumnType == ColumnTypeEnum.Number && value.ToString().BoardTryParseNumber(out num))
+						if (dc.ColumnAttribute.ColumnType == ColumnTypeEnum.Number && value.ToString().BoardTryParseNumber(out num))
 						{
 							value = num;
 						}
 
-						((BoardDataViewValue)dc).SetUnformattedValue(b, value);
+						dc.SetUnformattedValue(b, value);
 
-						if (InputReceived((BoardDataViewValue)dc))
+						if (InputReceived(dc))
 						{
 							// With online data entry, InputReceived has already saved and redrawn.
 							// Only offline mode needs the repaint, and only once per paste.

@@ -361,7 +361,7 @@ namespace BoardToolbox.Controls
 		public override void MasterCommandExecute(object sender, ExecutedRoutedEventArgs e)
 		{
 			// Master selection is ignored on horizontally aligned layouts.
-			if (Layout != null && ((BoardSharedStructures.Layout)Layout).CoreLayout.Align == BoardUtilities.AlignDirection.Horizontal)
+			if (Layout != null && Layout.CoreLayout.Align == BoardUtilities.AlignDirection.Horizontal)
 				return;
 			var record = e.Parameter as DataRecord;
             // Clicks on the add-new row are excluded; the value cast relies on cell 0 holding a
@@ -404,7 +404,7 @@ namespace BoardToolbox.Controls
             // Drill down is ignored when disabled, with no layout, or on horizontal alignment.
             if (ConfigurationProperties.DisableDrillDown)
                 return;
-            if (Layout == null || ((BoardSharedStructures.Layout)Layout).CoreLayout.Align == BoardUtilities.AlignDirection.Horizontal)
+            if (Layout == null || Layout.CoreLayout.Align == BoardUtilities.AlignDirection.Horizontal)
                 return;
             var record = e.Parameter as DataRecord;
             if ((record != null) && (CheckAddNewRowClick(record) == false))
@@ -436,7 +436,7 @@ namespace BoardToolbox.Controls
         {
             if (ConfigurationProperties.DisableDrillDown)
                 return;
-            if (Layout != null && ((BoardSharedStructures.Layout)Layout).CoreLayout.Align == BoardUtilities.AlignDirection.Horizontal)
+            if (Layout != null && Layout.CoreLayout.Align == BoardUtilities.AlignDirection.Horizontal)
                 return;
             var record = e.Parameter as DataRecord;
             if ((record != null) && (CheckAddNewRowClick(record) == false) && Layout != null)

@@ -40,7 +40,7 @@ namespace BoardToolbox.Controls
                         }
                         else
                         {
-                            ((SiteMapFolder)folder21).AddContainer(folder2);
+                            folder21.AddContainer(folder2);
                         }
                     }
                     // When the folder had no non-folder children the unnamed group is dropped,

@@ -69,13 +69,12 @@ namespace BoardToolbox.Controls
         public TransitTabContainer(BoardToolboxControl originalControl, Guid masterObjectGuid)
             : base(originalControl, (originalControl.ID == masterObjectGuid))
         {
-            // The tab-specific colours replace the generic Background and Foreground. The cast
-            // relies on the base constructor having set a BaseTransitConfigurationProperties.
+            // The tab-specific colours replace the generic Background and Foreground.
             if (originalControl is BoardTabControl)
             {
                 // resetto altrimenti verrebbero utlizzate le proprietà di default di toolbox 
-                this.ConfigurationProperties.Background = ((BaseTransitConfigurationProperties)this.ConfigurationProperties).TabBackground;
-                this.ConfigurationProperties.Foreground = ((BaseTransitConfigurationProperties)this.ConfigurationProperties).TabForeground;
+                this.ConfigurationProperties.Background = this.ConfigurationProperties.TabBackground;
+                this.ConfigurationProperties.Foreground = this.ConfigurationProperties.TabForeground;
             }
         }
     }

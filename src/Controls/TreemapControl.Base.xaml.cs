@@ -834,8 +834,8 @@ namespace BoardToolbox.Controls
             var tMap = Layout as TreemapLayout;
             if (tMap != null)
             {
-                ((TransitTreemap)result).ValueBlocksGuids = tMap.ValueBlocksIds;
-                ((TransitTreemap)result).SelectedValueBlockGuid = SelectedValueBlockGuid;
+                result.ValueBlocksGuids = tMap.ValueBlocksIds;
+                result.SelectedValueBlockGuid = SelectedValueBlockGuid;
                 result.ColorBlocksGuids = tMap.ColorBlocksIds;
                 result.SelectedColorBlockGuid = SelectedColorBlockGuid;
             }
