@@ -224,12 +224,12 @@ namespace BoardToolbox
             {
                 // The value snaps to the nearest multiple of ten. For example, 137 becomes 140 and
                 // 134 becomes 130.
-                element.SetValue(InkCanvas.LeftProperty, Math.Round(left / rounder) * 10);
+                element.SetValue(InkCanvas.LeftProperty, Math.Round(left / rounder) * rounder);
             }
             if (top != oldtop)
             {
 
-                element.SetValue(InkCanvas.TopProperty, Math.Round(top / rounder) * 10);
+                element.SetValue(InkCanvas.TopProperty, Math.Round(top / rounder) * rounder);
             }
 
         }
