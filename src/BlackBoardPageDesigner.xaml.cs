@@ -226,8 +226,7 @@ namespace BoardToolbox
 
             // A thumb inherits the wrapper from the item template, not the widget, because its
             // DataContext is not rebound to Control.
-            CompositeContainerWrapper actualItem = (CompositeContainerWrapper)selectedItem.DataContext;
-            return actualItem;
+            return (CompositeContainerWrapper)selectedItem.DataContext;
         }
         private CompositeContainerWrapper updateRect(object sender, double HorizontalChange, double VerticalChange)
         {

@@ -9,8 +9,7 @@ namespace BoardToolbox.Controls
     {
         protected override ChartSeries CreateInstanceCore(object context)
         {
-            var series = base.CreateInstanceCore(context);
-            return series;
+            return base.CreateInstanceCore(context);
         }
     }
 }

@@ -626,8 +626,7 @@ namespace BoardToolbox.Controls
             var data = dataContext.DataContext as Telerik.Windows.Controls.TreeMap.TreeMapData;
             if (data == null)
                 return null;
-            var result = data.DataItem as TreemapItemViewModel;
-            return result;
+            return data.DataItem as TreemapItemViewModel;
         }
         /// <summary>
         /// Deselects the view models as well as clearing the map, so tiles still on screen lose

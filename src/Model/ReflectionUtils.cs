@@ -188,9 +188,7 @@ namespace BoardToolbox.Model
         public static Dictionary<Type, HashSet<string>> GetAllControlsConfigurationPropertiesToIgnore()
         {
             // Currently always returns an empty map.
-            var toReturn = new Dictionary<Type, HashSet<string>>();
-
-            return toReturn;
+            return new Dictionary<Type, HashSet<string>>();
         }
 
         /// <summary>

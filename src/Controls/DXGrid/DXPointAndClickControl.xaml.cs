@@ -512,8 +512,7 @@ namespace BoardToolbox.Controls.DXGrid
 		private string GetOldFormula()
 		{
 			var id = _selectedValue.GetBlockID();
-			var oldFormula = _blocksProviders[id].GetFormula(_selectedValue);
-			return oldFormula;
+			return _blocksProviders[id].GetFormula(_selectedValue);
 		}
 
 		private void SetSelectedValue(BoardSharedStructures.BoardDataViewValue value)
