@@ -848,7 +848,7 @@ namespace BoardToolbox {
         }
 
         private void CoordinatesPageDesigner_SelectionChanged(object sender, EventArgs e) {
-            // #3435 manage CTRL+Selection
+            // manage CTRL+Selection
             if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl)) {
                 if (m_previousSelectedElements != null) {
                     var sortedElements = new List<UIElement>(m_previousSelectedElements);
@@ -988,7 +988,7 @@ namespace BoardToolbox {
             CommandManager.InvalidateRequerySuggested(); // 4.06 to update p&k
 
             var ctrl2 = element as BoardToolboxControl;
-            //Process #6326. It verifies if the capsule is mobile. 
+            //It verifies if the capsule is mobile. 
             if (ctrl2 != null && BoardContext.Current.CurrentCapsule != null &&  BoardContext.Current.CurrentCapsule.IsMobile) {
                 ctrl2.Accept(new iOSMobileDefaultsVisitor());
             }
@@ -1066,7 +1066,7 @@ namespace BoardToolbox {
         /// Fired when the last layout was marked as drawn.
         /// </summary>
         protected void OnDesignerRendered() {
-            //Process #6328 - to notify that the screen was compiled/rendered.
+            //to notify that the screen was compiled/rendered.
             Messenger.Default.Send<ScreenCompileMessage>(new ScreenCompileMessage());
             if (DesignerRendered != null) {
                 DesignerRendered(this, new EventArgs());

@@ -118,7 +118,7 @@ namespace BoardToolbox.Controls
             IATOContainer cont = _control.GetMyATOContainer();
             if (cont != null && cont.IsActive && newRowFilters != null)
             {
-                // ElveroProject#89: Filter for ATO Tuner for new rows
+                // Filter for ATO Tuner for new rows
                 List<TunerElement> tunerNewRowFilters = new List<TunerElement>();
                 // Only tuners that are set and have a selected entity add a page filter for new
                 // rows.
@@ -142,7 +142,7 @@ namespace BoardToolbox.Controls
                 List<SpreadCellChangedClass> cells = new List<SpreadCellChangedClass>();
                 foreach (BoardDataViewValue editedCell in _editedCells)
                 {
-                    // Change ElveroProject#101: Probable attack in data entry. 
+                    // Probable attack in data entry. 
                     try
                     {
                         // Each edited cell is checked again for editability just before saving.
@@ -414,7 +414,7 @@ namespace BoardToolbox.Controls
                                                                                 BoardContext.Current.CurrentCapsule != null ? BoardContext.Current.CurrentCapsule.Path : string.Empty, _control.OwnerScreen);
                 }
 
-                // ElveroProject#131: Useless temp BLOBs remaining
+                // Useless temp BLOBs remaining
                 if (hasBlobs)
                     TempDirectoryUtilites.PurgeHTTPFiles(BoardCapsuleManager.BoardCapsuleManager.TMP_MEDIA_DIRECTORY);
             };
@@ -469,7 +469,7 @@ namespace BoardToolbox.Controls
             // below is then left to update the screen.
             if (_control.DataViewProperties.OnOpenCoreProcedure == null || !_control.DataViewProperties.OnOpenCoreProcedure.ExecuteBeforeLayouts)
             {
-                // BUG#47155: It sometimes failed at _control.Result being null here... pretty weird.
+                // It sometimes failed at _control.Result being null here... pretty weird.
                 if (!disableRefresh)
                 {
                     if (_control.Result != null)
@@ -527,7 +527,7 @@ namespace BoardToolbox.Controls
             CoreLayout cLayout = tuple.Item1;
             ClientFilters filters = tuple.Item2;
             
-            // ElveroProject#105: Can't perform based on deactivated Deependencies
+            // Can't perform based on deactivated Deependencies
             GenericSerializableHashtable<short, TypedPair<string, bool>> blocks = new GenericSerializableHashtable<short, TypedPair<string, bool>>();
             if (doBasedOn)
             {
@@ -545,7 +545,7 @@ namespace BoardToolbox.Controls
                 }
 
             }
-            // BUG#46972: Didn't check simulate whether this is a data enty or a data entry simulation.
+            // Didn't check simulate whether this is a data enty or a data entry simulation.
             BoardBackgroundWorker<object, LayoutResponse> bgw = new BoardBackgroundWorker<object, LayoutResponse>();
 
             bgw.DoWork += (o, workEvents) =>
@@ -806,7 +806,7 @@ namespace BoardToolbox.Controls
             MouseManager.SetToNull();
             _control.UndoDataEntry();
 
-            // ElveroProject#92: BoardException error. Avoid OverflowException
+            // BoardException error. Avoid OverflowException
             while (ex.InnerException != null)
             {
                 if (ex is BoardException)
