@@ -776,6 +776,8 @@ namespace BoardToolbox.Controls
             foreach (AbstractGauge gauge in Canvas.Children)
             {
                 CockpitPosition pos = null;
+                // A gauge that an earlier pass has sized already carries the GaugeSize percentage.
+                bool alreadySized = !double.IsNaN(gauge.Width);
                 // When w/h are 0 (saved positions kept), each gauge uses its own actual size.
                 double gaugewidth = w == 0 ? gauge.ActualWidth : w;
                 double gaugeheight = h == 0 ? gauge.ActualHeight : h;
@@ -838,8 +840,8 @@ namespace BoardToolbox.Controls
 
 
                 // GaugeSize is a percentage. For example, 80 scales a 200x150 gauge to 160x120,
-                // and the flow below uses the scaled size.
-                if (CockpitConfigurationProperties.GaugeSize != 100)
+                // and the flow below uses the scaled size. It is applied once, to a new gauge.
+                if (CockpitConfigurationProperties.GaugeSize != 100 && !alreadySized)
                 {
                     gauge.Height = (gaugeheight * CockpitConfigurationProperties.GaugeSize) / 100;
                     gaugeheight = gauge.Height;
