@@ -74,23 +74,19 @@ namespace BoardUtilities
             // replaced and selections on other databases stay as they are.
             string databaseName = control.Layout.CoreLayout.DatabaseName;
 
-            // Refresh the selection dictionary.
-            selectingControl.CurrentUserSelections[databaseName] =
-                new SortedDictionary<int, List<int>>();
-
-            // Instantiates a shortcut to the selection for the current database.
-            var userSelection = selectingControl.CurrentUserSelections[databaseName];
+            // The new selection for the current database is built apart.
+            var userSelection = new SortedDictionary<int, List<int>>();
 
             // And Apply the specified action to it.
             actionToApply(userSelection);
-            // An action that selects nothing leaves an empty dictionary in place of the old one
-            // but sends nothing to the server and does not refresh; callers get false.
+            // An action that selects nothing keeps the previous selection, sends nothing to the
+            // server and does not refresh; callers get false.
             if (userSelection.Count == 0)
             {
-                // The previous selection for this database has already been discarded at this
-                // point, so false does not mean the old selection is still there.
                 return false;
             }
+            // Refresh the selection dictionary.
+            selectingControl.CurrentUserSelections[databaseName] = userSelection;
             // Updates the global filter, once it is computed the current selection.
             ClientFilters.UpdateFilters(databaseName, control.CurrentScreenFilters, userSelection);
 
