@@ -105,9 +105,10 @@ namespace BoardToolbox.Controls
             // Set Rotate to Marker
             m.SetValue(UIElement.RenderTransformProperty, new RotateTransform(45));
 
-            // The marker decimal count is taken from the first layout block, so every series
-            // shares that block's precision.
-            chart.ChartConfigurationProperties.MarkerDecimalNumber = chart.Layout.CoreLayout.GetBlockByPos(0).DecDigits;
+            // Until a marker decimal count is set, it is taken from the first layout block, so
+            // every series shares that block's precision.
+            if (chart.ChartConfigurationProperties.MarkerDecimalNumber == 0)
+                chart.ChartConfigurationProperties.MarkerDecimalNumber = chart.Layout.CoreLayout.GetBlockByPos(0).DecDigits;
             m.Format = chart.ChartConfigurationProperties.MarkerFormat;
 
             s.Marker = m;
