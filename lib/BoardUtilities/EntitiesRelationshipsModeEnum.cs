@@ -3,7 +3,9 @@ using System;
 namespace BoardUtilities
 {
     /// <summary>
-    /// How the members of related entities are shown.
+    /// How the members of related entities are shown. The converters name the same modes in three
+    /// ways: Code and CODE are C, Description and DESC are D, CDesc and EXTENDED are CD, and
+    /// DEFAULT is Defaults.
     /// </summary>
     public enum EntitiesRelationshipsModeEnum
     {
@@ -11,12 +13,12 @@ namespace BoardUtilities
         D,
         CD,
         Defaults,
-        Code,
-        Description,
-        CDesc,
-        DEFAULT,
-        CODE,
-        EXTENDED,
-        DESC,
+        Code = C,
+        Description = D,
+        CDesc = CD,
+        DEFAULT = Defaults,
+        CODE = C,
+        EXTENDED = CD,
+        DESC = D,
     }
 }

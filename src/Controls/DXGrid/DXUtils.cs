@@ -249,9 +249,9 @@ namespace BoardToolbox.Controls.DXGrid
                     case EntitiesRelationshipsModeEnum.CODE:
                         return element.Code;
                     case EntitiesRelationshipsModeEnum.EXTENDED:
-                        return element.Description ?? element.Code;
-                    case EntitiesRelationshipsModeEnum.DESC:
                         return element.CodeAndDesc;
+                    case EntitiesRelationshipsModeEnum.DESC:
+                        return element.Description ?? element.Code;
                 }
 
             }
