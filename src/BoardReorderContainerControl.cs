@@ -378,8 +378,7 @@ namespace BoardToolbox
                 BoardClientUtils.RearrangeScreenObjects(container);
                 var numMatrix = 0;
                 // Any other combination of Rows and Columns leaves the transit's default
-                // orientation. The final else branch then sizes those children, and numMatrix is
-                // still 0 there.
+                // orientation, Horizontal, so those children are sized as a row below.
                 if (container.Rows == 0 && container.Columns == 1)
                 {
                     transit.Orientation = TransitStackPanelOrientation.Vertical;
